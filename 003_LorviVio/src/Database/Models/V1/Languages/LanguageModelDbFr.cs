@@ -1,0 +1,16 @@
+using System.Linq;
+using System.Threading.Tasks;
+using SQLite;
+
+namespace LorviVio.Database.Models.V1.Languages;
+
+public class LanguageModelDbFr : LanguageModelDbBase<LanguageModelDbFr>
+{
+    /// <summary>
+    /// Returns the first Translation matching key, or null when the key has no row.
+    /// </summary>
+    public override async Task<string> GetTranslationAsync(SQLiteAsyncConnection database, string key)
+    {
+        return (await database.Table<LanguageModelDbFr>().FirstOrDefaultAsync(x => x.Key.Equals(key)))?.Translation;
+    }
+}

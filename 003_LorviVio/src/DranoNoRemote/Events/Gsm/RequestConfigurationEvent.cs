@@ -1,0 +1,5 @@
+using Prism.Events;
+
+namespace DranoNoRemote.Events.Gsm;
+
+public class RequestConfigurationEvent : PubSubEvent<int> { }

@@ -1,0 +1,8 @@
+namespace LorviVio.Enums;
+/// <summary>
+/// Distinguishes alpha builds from production builds.
+/// </summary>
+public enum AppBuildTypeEnum {
+    Alpha,
+    Production
+}

@@ -1,0 +1,48 @@
+namespace LorviVio.Firmware.Enums
+{
+	/// <summary>
+	/// Starts at D5V1_CORE = 1 and matches the internal enum through VX_BLUETOOTH = 27. It has no
+	/// GULTRA or GSPEAKULTRA, so later codes are 2 lower, e.g. D3_CORE is 28 here and 30
+	/// internally. Cast between the two by name, not by number.
+	/// </summary>
+	public enum InfraVersionProductCodeExternalEnum
+	{
+		D5V1_CORE = 1,
+		D5_MC,
+		D5_BLUETOOTH,
+		DX_IO,
+		D5_CHARGER,
+		DX_POWER_PACK,
+		DX_SOLAR,
+		DX_CHARGER,
+		DX_GSM_4G,
+		D54G,
+		DX_CORE,
+		UNUSED1,
+		SDO4SMART,
+		PHOTON,
+		DX_BLUETOOTH,
+		FLJ_MAIN,
+		FLJ_BLE,
+		FLJ_2,
+		FLJ_3,
+		UNUSED2,
+		UNUSED3,
+		UNUSED4,
+		UNUSED5,
+		R_DX_CORE,
+		U5_DX_CORE,
+		VX_CORE,
+		VX_BLUETOOTH,
+		D3_CORE,
+		D3_BLUETOOTH,
+		D5ES_CORE,
+		D5ES_BLUETOOTH,
+		DX_CORE_PLUS,
+		DX_ESP,
+		D3_CORE_PLUS,
+		D3_ESP,
+		D5ES_CORE_PLUS,
+		D5ES_ESP
+	}
+}

@@ -1,0 +1,11 @@
+using System.Threading.Tasks;
+
+namespace LorviVio.Interfaces;
+
+/// <summary>
+/// Authenticates the app's API key.
+/// </summary>
+public interface IApiKeyAuthenticationService
+{
+    Task AuthenticateApiKey();
+}

@@ -1,0 +1,9 @@
+namespace LorviVio.Models.Api;
+
+public class ValidateOtpResponseApiModel
+{
+    /// <summary>
+    /// Token is null if the reply carries no token.
+    /// </summary>
+    public string Token { get; set; }
+}

@@ -1,0 +1,17 @@
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
+
+namespace LorviVio.Views.AccessSharing;
+
+[XamlFilePath("Views/AccessSharing/AccessSharingPage.xaml")]
+public partial class AccessSharingPage : ContentPage
+{
+    /// <summary>
+    /// Page layout comes from AccessSharingPage.xaml via the generated InitializeComponent.
+    /// </summary>
+    public AccessSharingPage()
+    {
+        // Must run first, or XAML-named elements stay null.
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,12 @@
+using LorviVio.ViewModels.NoDevicesFound;
+
+namespace LorviVio.Views.NoDevicesFound;
+
+public partial class NoDevicesFoundPage : ContentPage
+{
+    public NoDevicesFoundPage()
+    {
+        // Compiled XAML bindings expect a NoDevicesFoundPageViewModel as BindingContext.
+        InitializeComponent();
+    }
+}

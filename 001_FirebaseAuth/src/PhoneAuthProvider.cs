@@ -402,6 +402,26 @@ namespace Firebase.Auth
             {
             }
 
+            /// <summary>
+            /// Used by a caller's subclass: creates the Java peer, unless a handle was already set
+            /// by a derived constructor.
+            /// </summary>
+            [Register (".ctor", "()V", "")]
+            public unsafe OnVerificationStateChangedCallbacks () : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+            {
+                const string __id = "()V";
+
+                if (((global::Java.Lang.Object) this).Handle != IntPtr.Zero)
+                    return;
+
+                try {
+                    var __r = _members.InstanceMethods.StartCreateInstance (__id, ((object) this).GetType (), null);
+                    SetHandle (__r.Handle, JniHandleOwnership.TransferLocalRef);
+                    _members.InstanceMethods.FinishCreateInstance (__id, this, null);
+                } finally {
+                }
+            }
+
             static Delegate? cb_onCodeAutoRetrievalTimeOut_Ljava_lang_String_;
             static Delegate GetOnCodeAutoRetrievalTimeOut_Ljava_lang_String_Handler()
             {

@@ -6,6 +6,10 @@ namespace LorviVio.Enums;
 /// </summary>
 public enum GsmDeviceTypeEnum
 {
+    /// <summary>
+    /// 0: the type a Smart (Bluetooth) device keeps, since only GSM devices set one.
+    /// </summary>
+    GSM_DEVICE_TYPE_SMART = 0,
     Gultra2G = 10,
     GspeakUltra2G = 11,
     Gultra3G = 12,

@@ -1,3 +1,4 @@
+using LorviVio.Enums;
 using LorviVio.Models;
 using Application = Microsoft.Maui.Controls.Application;
 
@@ -10,7 +11,7 @@ public static class GsmStateDescriptionToStatusLabelColorMapper
   /// </summary>
   public static Color Map(ActivationModel activation)
   {
-    if (activation.Type == ActivationModel.TypeAction || activation.Type == ActivationModel.TypeGsmAction)
+    if (activation.Type == GsmActionTypeEnum.NotApplicable || activation.Type == GsmActionTypeEnum.Action)
     {
       return Colors.Transparent;
     }
@@ -24,10 +25,10 @@ public static class GsmStateDescriptionToStatusLabelColorMapper
       var appTheme = Application.Current.RequestedTheme;
       switch (activation.Type)
       {
-        case ActivationModel.TypeGsmBell:
-        case ActivationModel.TypeGsmDoor:
-        case ActivationModel.TypeGsmGate:
-        case ActivationModel.TypeGsmGarageDoor:
+        case GsmActionTypeEnum.Status:
+        case GsmActionTypeEnum.DoorStatus:
+        case GsmActionTypeEnum.GateStatus:
+        case GsmActionTypeEnum.LatchingAction:
           return activation.IoStateDescription switch
           {
             "Open" => appTheme == AppTheme.Dark ? Color.FromArgb("#FFD8DA6A") : Color.FromArgb("#FFD4AE28"),

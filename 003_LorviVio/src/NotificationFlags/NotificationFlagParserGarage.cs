@@ -435,7 +435,7 @@ namespace LorviVio.NotificationFlags
 
             DbThreadMutex = true;
 
-            var localNotification = new Shiny.Notifications.Notification
+            var localNotification = new global::Shiny.Notifications.Notification
             {
                 Title = $"{Operator!.Name} {LanguageHelpers.Translate(title)}",
                 Message = LanguageHelpers.Translate(description),

@@ -107,7 +107,7 @@ internal class BackgroundMediatorService : IBackgroundMediatorService
 
                     // Gate actions get their icon from the stored IO state description at load,
                     // before any poll result has arrived.
-                    if (actionStatus.Type is GsmActionTypeEnum.GATE_OFF or GsmActionTypeEnum.GATE_ON)
+                    if (actionStatus.Type is GsmActionTypeEnum.GateStatus or GsmActionTypeEnum.DoorStatus)
                     {
                         actionStatus.IconUri = GsmGateStatusImageMapper.Map(
                             actionStatus.IoStateDescription, actionStatus.Type, actionStatus.IconUri);
@@ -315,7 +315,7 @@ internal class BackgroundMediatorService : IBackgroundMediatorService
         {
             Identifier = "com.velnevel.dranonoremote.securitypin",
             Description = NotificationChannelConstants.EnterSecurityPinChannelDescription,
-            Importance = Shiny.Notifications.ChannelImportance.High,
+            Importance = global::Shiny.Notifications.ChannelImportance.High,
             Actions =
             {
                 new ChannelAction
@@ -411,7 +411,7 @@ internal class BackgroundMediatorService : IBackgroundMediatorService
         _gsmService.StopIoStatusPoll();
     }
 
-    private void IoStatusUpdateHandler(IoStateModel.Root ioStatus)
+    private void IoStatusUpdateHandler(Models.IoStateModel.Root ioStatus)
     {
         // Updates for a device not in the loaded list are ignored.
         var operatorToUpdate = OperatorModels.FirstOrDefault(x => x.DeviceId == ioStatus.DeviceId);
@@ -423,7 +423,7 @@ internal class BackgroundMediatorService : IBackgroundMediatorService
         foreach (var actionToUpdate in ActivationModels.Where(x => x.OperatorGuid == operatorToUpdate.Uuid))
         {
             // STANDARD actions have no IO line, so indexing IOList for them would be meaningless.
-            if (actionToUpdate.Type == GsmActionTypeEnum.STANDARD)
+            if (actionToUpdate.Type == GsmActionTypeEnum.Action)
             {
                 //skip standard actions as they don't have an IO state
                 continue;
@@ -461,7 +461,7 @@ internal class BackgroundMediatorService : IBackgroundMediatorService
         {
             ProductsEnum.SDO4Smart => "device_sdo4.png",
             ProductsEnum.GSM => "device_gultra.png",
-            ProductsEnum.VX_BDIS or ProductsEnum.VX_BDUS or ProductsEnum.VX_BDLS or ProductsEnum.VX_BD4S => "device_vx.png",
+            ProductsEnum.VSeries or ProductsEnum.Vantage or ProductsEnum.VertX or ProductsEnum.Vector or ProductsEnum.UnknownVx => "device_vx.png",
             _ => "device_dx.png"
         };
 

@@ -167,7 +167,7 @@ public class BleManagerService : IBleManagerService
             // SingleOrDefault throws if two cached peripherals share the same Uuid, and that throw
             // happens outside the try.
             IPeripheral? peripheral = _peripherals.SingleOrDefault(x => x.Uuid.ToLower() == operatorGuid.ToString().ToLower());
-            if (peripheral is null) return BleManagerConnectionResultType.MiveraUserNotFoundBle;
+            if (peripheral is null) return BleManagerConnectionResultType.DeviceNotFound;
             try
             {
                 await peripheral.ConnectAsync();
@@ -176,14 +176,14 @@ public class BleManagerService : IBleManagerService
             catch(Exception e)
             {
                 _loggerService.LogException("ConnectToOperatorAsUserAsync", e);
-                return BleManagerConnectionResultType.MiveraUserNotFoundBle;
+                return BleManagerConnectionResultType.DeviceNotFound;
             }
         }
 
         // Each successful call adds a new notification subscription and overwrites the handle of
         // the previous one without disposing it.
         _notifyDisposable = _connectedPeripheral.NotifyCharacteristic(_serverToClientCharacteristicInfo).Subscribe(result => RaiseServerToClientPacketReceived(result.Data));
-        return BleManagerConnectionResultType.ConnectedSuccessfully;
+        return BleManagerConnectionResultType.Success;
     }
 
     public async Task<BleManagerConnectionResultType> ConnectToOperatorAsRemoteAsync(Guid operatorGuid)
@@ -192,7 +192,7 @@ public class BleManagerService : IBleManagerService
         {
             // Unlike the user path, this match is case-sensitive.
             IPeripheral? peripheral = _peripherals.SingleOrDefault(x => x.Uuid.Equals(operatorGuid.ToString()));
-            if (peripheral is null) return BleManagerConnectionResultType.MiveraOperatorNotFoundBle;
+            if (peripheral is null) return BleManagerConnectionResultType.DeviceNotFound;
             try
             {
                 await peripheral.ConnectAsync();
@@ -204,12 +204,12 @@ public class BleManagerService : IBleManagerService
             catch(Exception e)
             {
                 _loggerService.LogException("ConnectToOperatorAsRemoteAsync", e);
-                return BleManagerConnectionResultType.MiveraOperatorNotFoundBle;
+                return BleManagerConnectionResultType.DeviceNotFound;
             }
         }
 
         _notifyDisposable = _connectedPeripheral.NotifyCharacteristic(_serverToClientCharacteristicInfo).Subscribe(result => RaiseRemotePacketReceived(result.Data));
-        return BleManagerConnectionResultType.ConnectedSuccessfully;
+        return BleManagerConnectionResultType.Success;
     }
 
     public void Disconnect()

@@ -305,7 +305,7 @@ namespace LorviVio.Services
                 }
             }
 
-            if (_registeredUser.Server == ServerSelectionEnum.Unspecified)
+            if (_registeredUser.Server == ServerSelectionEnum.None)
             {
                 switch (_registeredUser.CountryCode)
                 {
@@ -350,7 +350,7 @@ namespace LorviVio.Services
                 }
             }
 
-            if (_registeredUser.Server == ServerSelectionEnum.Unspecified)
+            if (_registeredUser.Server == ServerSelectionEnum.None)
             {
                 switch (_registeredUser.CountryCode)
                 {

@@ -286,7 +286,7 @@ namespace LorviVio.Services
                 foreach (SdoActivationsEnum activation in Enum.GetValues(typeof(SdoActivationsEnum)))
                 {
                     if (activation ==
-                        SdoActivationsEnum.None)
+                        SdoActivationsEnum.NONE)
                     {
                         i++;
                         continue;

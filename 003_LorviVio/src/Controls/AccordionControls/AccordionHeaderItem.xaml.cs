@@ -9,26 +9,26 @@ public partial class AccordionHeaderItem
 		InitializeComponent();
 	}
 
-	[BindableObjectProperty]
+	[BindableObjectProperty(typeof(string))]
 	public static readonly BindableProperty LabelProperty =
-		CreateBindableProperty<string>(defaultValue: "");
+		CreateBindableProperty<string>("Label", "");
 
-	[BindableObjectProperty]
+	[BindableObjectProperty(typeof(string))]
 	public static readonly BindableProperty WarningTextProperty =
-		CreateBindableProperty<string>(defaultValue: "");
+		CreateBindableProperty<string>("WarningText", "");
 	
 	/// <summary>
 	/// Drives only the arrow glyph via a converter in the template; the header never toggles it
 	/// itself, so the owner must set it.
 	/// </summary>
-	[BindableObjectProperty]
+	[BindableObjectProperty(typeof(bool))]
 	public static readonly BindableProperty IsExpandedProperty =
-		CreateBindableProperty<bool>(defaultValue: false);
+		CreateBindableProperty<bool>("IsExpanded", false);
 
 	/// <summary>
 	/// Defaults to true, so the arrow shows unless a section opts out.
 	/// </summary>
-	[BindableObjectProperty]
+	[BindableObjectProperty(typeof(bool))]
 	public static readonly BindableProperty IsExpandableProperty =
-		CreateBindableProperty<bool>(defaultValue: true);
+		CreateBindableProperty<bool>("IsExpandable", true);
 }

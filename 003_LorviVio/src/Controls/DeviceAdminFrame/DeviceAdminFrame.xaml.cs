@@ -10,16 +10,16 @@ public partial class DeviceAdminFrame
         InitializeComponent();
     }
 
-    [BindableObjectProperty]
-    public string Title { get; set; } = "";
+    [BindableObjectProperty(typeof(string))]
+    public static readonly BindableProperty TitleProperty = CreateBindableProperty<string>("Title", "");
 
     /// <summary>
     /// Default holds empty strings so the template's AdminUserItem.Name, PhoneNumber and
     /// LastConnected bindings have values before one is set.
     /// </summary>
-    [BindableObjectProperty]
-    public AdminModel AdminUserItem { get; set; } = new AdminModel() 
+    [BindableObjectProperty(typeof(AdminModel))]
+    public static readonly BindableProperty AdminUserItemProperty = CreateBindableProperty<AdminModel>("AdminUserItem", new AdminModel() 
     { 
         Name = "",PhoneNumber = "", LastConnected = ""
-    };
+    });
 }

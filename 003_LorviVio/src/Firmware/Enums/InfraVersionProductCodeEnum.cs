@@ -47,5 +47,7 @@ public enum InfraVersionProductCodeEnum
 	D3_CORE_PLUS,
 	D3_ESP,
 	D5ES_CORE_PLUS,
-	D5ES_ESP
+	D5ES_ESP,
+	Ultra20K,
+	Ultra20KE
 }

@@ -36,10 +36,11 @@ internal static class DeviceExtensions
 
                 var _ => "device_gultra.png"
             },
-            ProductsEnum.VX4G or
-            ProductsEnum.VX4Slim or
-            ProductsEnum.VXLtePenta or
-            ProductsEnum.VXSmart => "device_vx.png",
+            ProductsEnum.VSeries or
+            ProductsEnum.Vantage or
+            ProductsEnum.VertX or
+            ProductsEnum.Vector or
+            ProductsEnum.UnknownVx => "device_vx.png",
             var _ => "device_dx.png"
         };
 }

@@ -23,7 +23,7 @@ using BoilerplateGenerator;
 
 namespace LorviVio.ViewModels.AddRemoveFavorites;
 
-internal class AddRemoveFavoritePageViewModel : BindableBase, IInitialize
+internal partial class AddRemoveFavoritePageViewModel : BindableBase, IInitialize
 {
     #region Fields
 
@@ -114,8 +114,8 @@ internal class AddRemoveFavoritePageViewModel : BindableBase, IInitialize
 
                 deviceActions = deviceActions?.Select(action =>
                 {
-                    if (action.Type == GsmActionTypeEnum.GsmOutput ||
-                        action.Type == GsmActionTypeEnum.IpGsmOutput)
+                    if (action.Type == GsmActionTypeEnum.GateStatus ||
+                        action.Type == GsmActionTypeEnum.DoorStatus)
                     {
                         // Only GSM output actions get an icon chosen from their reported IO state;
                         // other types keep their stored icon.

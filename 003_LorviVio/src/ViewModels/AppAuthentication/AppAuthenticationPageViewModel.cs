@@ -10,7 +10,7 @@ using Prism.Commands;
 
 namespace LorviVio.ViewModels.AppAuthentication
 {
-    internal class AppAuthenticationPageViewModel : BindableBase, IInitialize
+    internal partial class AppAuthenticationPageViewModel : BindableBase, IInitialize
     {
         private readonly ITaskManager _taskManager;
         private readonly IUserAuthenticationService _userAuthenticationService;

@@ -26,12 +26,11 @@ using Plugin.Fingerprint;
 
 namespace LorviVio.ViewModels.AppSettings
 {
-    [BoilerplateGenerator(GenerateNativeClass = true, GenerateINavigationAware = true, IncludeLogging = false)]
-    class AppSettingsPageViewModel : BindableBase, IInitialize, INavigationAware, INavigatedAware
+    partial class AppSettingsPageViewModel : BindableBase, IInitialize, INavigationAware, INavigatedAware
     {
         [PrismProperty] internal bool _isInitializing = true;
         [PrismProperty] internal ObservableCollection<SettingsMenuItemModel> _filteredMenuItems = new();
-        [PrismProperty("_searchText", "")] internal string SearchText;
+        [PrismProperty] private string _searchText = "";
         [PrismTapLockCommand] public void SearchTextChangedCommandHandler() { if (!string.IsNullOrWhiteSpace(_searchText)) { FilteredMenuItems = new ObservableCollection<SettingsMenuItemModel>(_settingsMenuItems.Where(
                                item => item.SearchTags.Any(tag => tag.IndexOf(_searchText, StringComparison.OrdinalIgnoreCase) >= 0))); } else { FilteredMenuItems = new ObservableCollection<SettingsMenuItemModel>(_settingsMenuItems); } }
         [PrismTapLockCommand] private async Task AboutTappedCommandHandler() => await _navigationService.NavigateAsync(nameof(Views.AppSettings.AboutPage));

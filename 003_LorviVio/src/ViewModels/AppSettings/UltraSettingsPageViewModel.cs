@@ -1,4 +1,4 @@
-using BoilerplateGeneratorAttributes;
+using BoilerplateGenerator;
 using LorviVio.Events;
 using LorviVio.Interfaces;
 using LorviVio.Models;

@@ -18,7 +18,7 @@ using System.Threading.Tasks;
 
 namespace LorviVio.ViewModels.AppSettings
 {
-    internal class UserInformationPageViewModel : BindableBase, IInitialize
+    internal partial class UserInformationPageViewModel : BindableBase, IInitialize
     {
         private readonly IUserRegistrationService _userRegistrationService;
         private readonly IAlertService _alertService;

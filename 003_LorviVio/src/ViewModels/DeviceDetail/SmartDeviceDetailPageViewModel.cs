@@ -233,7 +233,7 @@ namespace LorviVio.ViewModels.DeviceDetail
                         SharedAccess.CurrentTriggerCount = user.CurrentTriggerCount;
                         // The summary is hidden for permanent-restricted and date-restricted
                         // shares and shown for every other access type.
-                        ShowSharedAccessSummary = SharedAccess.Type is not AccessTypeEnum.PermanentRestricted and not AccessTypeEnum.DateRestricted;
+                        ShowSharedAccessSummary = SharedAccess.Type is not AccessTypeEnum.PermanentRestricted and not AccessTypeEnum.TimeBased;
                     }
                 });
             });
@@ -397,7 +397,7 @@ namespace LorviVio.ViewModels.DeviceDetail
             // action without changing the frame state.
             if (_authenticateOnActionSent)
             {
-                UserAuthenticationModel result = await _userAuthenticationService.AuthenticateUser(AuthenticationRequestTypeEnum.Action);
+                var result = await _userAuthenticationService.AuthenticateUser(AuthenticationRequestTypeEnum.Action);
 
                 if (result.AuthenticationStatus != UserAuthenticationStatusEnum.AuthenticationSuccess)
                     return;
@@ -510,7 +510,7 @@ namespace LorviVio.ViewModels.DeviceDetail
             if (shouldAdd == false)
                 return;
 
-            UserAuthenticationModel result = await _userAuthenticationService.AuthenticateUser(AuthenticationRequestTypeEnum.Action);
+            var result = await _userAuthenticationService.AuthenticateUser(AuthenticationRequestTypeEnum.Action);
 
             if (result.AuthenticationStatus != UserAuthenticationStatusEnum.AuthenticationSuccess)
                 return;
@@ -612,7 +612,7 @@ namespace LorviVio.ViewModels.DeviceDetail
 
             // Always-type authentication is requested here, unlike the Action type used for
             // sending and for favourites.
-            UserAuthenticationModel result = await _userAuthenticationService.AuthenticateUser(AuthenticationRequestTypeEnum.Always);
+            var result = await _userAuthenticationService.AuthenticateUser(AuthenticationRequestTypeEnum.Always);
 
             if (result.AuthenticationStatus != UserAuthenticationStatusEnum.AuthenticationSuccess)
                 return;

@@ -305,7 +305,7 @@ internal partial class UltraDeviceDetailPageViewModel : BindableBase, IInitializ
             actionOrStatus.OfflineModeActivated = Connectivity.NetworkAccess != NetworkAccess.Internet;
 
             if (actionOrStatus.Type is not (GsmActionTypeEnum.Status
-                or GsmActionTypeEnum.GateStatus or GsmActionTypeEnum.FenceStatus))
+                or GsmActionTypeEnum.GateStatus or GsmActionTypeEnum.DoorStatus))
             {
                 _taskManager.InvokeOnMainThread(() =>
                 {
@@ -622,7 +622,7 @@ internal partial class UltraDeviceDetailPageViewModel : BindableBase, IInitializ
                 // _highContrastModeActivated, which the IO update path uses and which starts as
                 // true.
                 actionStatusModel.HighContrastModeActivated = _settings?.HighContrastModeActivated ?? false;
-                if (actionStatusModel.Type is GsmActionTypeEnum.GateStatus or GsmActionTypeEnum.FenceStatus)
+                if (actionStatusModel.Type is GsmActionTypeEnum.GateStatus or GsmActionTypeEnum.DoorStatus)
                 {
                     actionStatusModel.IconUri = GsmGateStatusImageMapper.Map(actionStatusModel.IoStateDescription,
                         actionStatusModel.Type, actionStatusModel.IconUri);

@@ -17,7 +17,7 @@ namespace LorviVio.ViewModels.DeviceSettings;
 /// Lists the administrators of one device; Initialize loads them once and GetDeviceAdminsCommand
 /// lets the user retry when none came back.
 /// </summary>
-internal class DevicesAdminsPageViewModel : BindableBase, IInitialize
+internal partial class DevicesAdminsPageViewModel : BindableBase, IInitialize
 {
     #region Services
 

@@ -1,4 +1,4 @@
-using BoilerplateGeneratorAttributes;
+using BoilerplateGenerator;
 using LorviVio.Database;
 using LorviVio.Events;
 using LorviVio.Events.Notifications;

@@ -349,7 +349,7 @@ public class WidgetForegroundService : global::Android.App.Service
                         _cancelTriggerId = widgetFavoriteTrigger.WidgetIndex;
                         SetGateStatus(LanguageResource.ActionPending, true, widgetFavoriteTrigger.WidgetIndex, WidgetTriggerStatusEnum.Pending);
                         
-                        var activationResult = ActivationResponseEnum.NONE;
+                        var activationResult = default(ActivationResponseEnum);
 
                         var authCheckResult = await _backgroundMediatorService.GetSecurityPinAsync();
                         

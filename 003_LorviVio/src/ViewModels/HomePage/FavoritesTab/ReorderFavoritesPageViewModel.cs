@@ -173,7 +173,7 @@ internal class ReorderFavoritesPageViewModel : BindableBase, IInitialize, IPageL
                
                // Only GSM gate types have their icon recomputed from the IO state. Other types
                // keep the icon they were stored with.
-               if (actionStatusModel.Type is GsmActionTypeEnum.GsmGateExtended or GsmActionTypeEnum.GsmGate)
+               if (actionStatusModel.Type is GsmActionTypeEnum.DoorStatus or GsmActionTypeEnum.GateStatus)
                {
                    actionStatusModel.IconUri = GsmGateStatusImageMapper.Map(actionStatusModel.IoStateDescription, actionStatusModel.Type, actionStatusModel.IconUri);
                }

@@ -1,0 +1,9 @@
+namespace Firebase.Auth
+{
+    /// <summary>
+    /// The implementation registered for <see cref="IAuthService"/>.
+    /// </summary>
+    public class AuthService : IAuthService
+    {
+    }
+}

@@ -1,0 +1,5 @@
+using Prism.Events;
+
+namespace LorviVio.Events.AccessSharing;
+
+public class AccessShareUpdatedEvent : PubSubEvent { }

@@ -1,0 +1,5 @@
+using Prism.Events;
+
+namespace LorviVio.Events.Car;
+
+public class CarActivationTappedEvent : PubSubEvent<int> { }

@@ -1,0 +1,6 @@
+using LorviVio.Models;
+using Prism.Events;
+
+namespace LorviVio.Events;
+
+public class DeviceRemovedEvent : PubSubEvent<OperatorModel> { }

@@ -1,0 +1,5 @@
+using Prism.Events;
+
+namespace LorviVio.Events.Gsm;
+
+public class BackgroundServicesGsmIoStateChange : PubSubEvent<Guid> { }

@@ -1,0 +1,5 @@
+using Prism.Events;
+
+namespace LorviVio.Events.Otp;
+
+public class OtpTimerTickedEvent : PubSubEvent<int> { }

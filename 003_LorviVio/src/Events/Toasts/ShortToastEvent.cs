@@ -1,0 +1,5 @@
+using Prism.Events;
+
+namespace LorviVio.Events.Toasts;
+
+public class ShortToastEvent : PubSubEvent<string> { }

@@ -1,0 +1,60 @@
+// Stands in for Shiny.BluetoothLE on the device side: the simulated peripherals around the phone, read from
+// a data file (peripherals.json beside the program, or the file that SHINY_BLE_PERIPHERALS / DataFile names).
+using System.Text.Json;
+
+namespace Shiny.BluetoothLE;
+
+public static class SimulatedBle
+{
+    static readonly object gate = new();
+    static string dataFile = Environment.GetEnvironmentVariable("SHINY_BLE_PERIPHERALS") is { Length: > 0 } path
+        ? path : Path.Combine(AppContext.BaseDirectory, "peripherals.json");
+    static List<SimulatedPeripheral>? peripherals;
+
+    public static TimeSpan AdvertisementInterval { get; set; } = TimeSpan.FromSeconds(1);
+
+    /// <summary>Setting it reloads the peripherals on next use.</summary>
+    public static string DataFile
+    {
+        get => dataFile;
+        set { lock (gate) { dataFile = value; peripherals = null; } }
+    }
+
+    public static IReadOnlyList<SimulatedPeripheral> Peripherals
+    {
+        get { lock (gate) return peripherals ??= Load(dataFile); }
+    }
+
+    static List<SimulatedPeripheral> Load(string path)
+    {
+        var options = new JsonSerializerOptions
+        {
+            PropertyNameCaseInsensitive = true,
+            ReadCommentHandling = JsonCommentHandling.Skip,
+            AllowTrailingCommas = true
+        };
+        var entries = JsonSerializer.Deserialize<List<PeripheralEntry>>(File.ReadAllText(path), options) ?? [];
+        return entries.Select(e =>
+        {
+            var ad = e.Advertisement;
+            var advertisement = new AdvertisementData(
+                ad?.LocalName ?? e.Name,
+                ad?.ServiceUuids ?? [],
+                ad?.ManufacturerData is { } m ? new ManufacturerData(m.CompanyId, Convert.FromHexString(m.Data ?? "")) : null,
+                ad?.IsConnectable ?? true);
+            var characteristics = (e.Services ?? []).SelectMany(s => (s.Characteristics ?? []).Select(c => new BleCharacteristicInfo(s.Uuid, c.Uuid)));
+            var peripheral = new SimulatedPeripheral(e.Uuid, e.Name, e.Rssi, advertisement, characteristics);
+            foreach (var s in e.Services ?? [])
+                foreach (var c in s.Characteristics ?? [])
+                    if (!string.IsNullOrEmpty(c.Value))
+                        peripheral.Notify(new BleCharacteristicInfo(s.Uuid, c.Uuid), Convert.FromHexString(c.Value));
+            return peripheral;
+        }).ToList();
+    }
+
+    record PeripheralEntry(string Uuid, string? Name, int Rssi, AdvertisementEntry? Advertisement, List<ServiceEntry>? Services);
+    record AdvertisementEntry(string? LocalName, string[]? ServiceUuids, ManufacturerEntry? ManufacturerData, bool? IsConnectable);
+    record ManufacturerEntry(ushort CompanyId, string? Data);
+    record ServiceEntry(string Uuid, List<CharacteristicEntry>? Characteristics);
+    record CharacteristicEntry(string Uuid, string? Value);
+}

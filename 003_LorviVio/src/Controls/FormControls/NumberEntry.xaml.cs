@@ -3,7 +3,6 @@ using CommunityToolkit.Maui.Core.Platform;
 
 namespace LorviVio.Controls.FormControls;
 
-[BoilerplateGenerator.BoilerplateGenerator]
 public partial class NumberEntry : BaseEntry
 {
     public NumberEntry()

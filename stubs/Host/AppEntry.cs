@@ -1,0 +1,47 @@
+// LorviVio's entry on the host phone, as Android starts it: the Application object (MainApplication, whose
+// CreateMauiApp builds the app through MauiProgram) and its OnCreate, then the launcher activity's OnCreate (the
+// lifecycle events the app registers with AddAndroid fire there, and it opens the app's window), then PhoneHost.Start
+// takes the window over. The back key goes to the activity. Tests boot the app through AppEntry.Boot, as the program does.
+// TODO(start): kept out of Host.csproj until MainApplication.cs, MainActivity.cs and MauiProgram.cs compile.
+using Android.OS;
+using Android.Runtime;
+using LorviVio;
+
+namespace Host;
+
+public static class AppEntry
+{
+    public static AppIdentity Identity { get; } = new("com.velnevel.dranonoremote", "LorviVio",
+        typeof(MauiProgram).Assembly.GetName().Version!.ToString(3), typeof(MauiProgram).Assembly.GetName().Version!.Revision.ToString(),
+        AppContext.BaseDirectory);
+
+    public static PhoneHost Boot(string phoneDir)
+    {
+        var host = new PhoneHost(phoneDir, Identity);
+        MainActivity activity = null;
+        host.Start(() =>
+        {
+            var application = new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
+            application.OnCreate();
+            activity = new MainActivity();
+            typeof(MainActivity).GetMethod("OnCreate", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, [typeof(Bundle)])!
+                .Invoke(activity, [null]);
+            return application.Services;
+        });
+        // Android 13+ sends the back key to the dispatcher's callbacks, else to the activity.
+        host.BackHandler = () =>
+        {
+            if (activity.OnBackPressedDispatcher.HasEnabledCallbacks)
+                activity.OnBackPressedDispatcher.OnBackPressed();
+            else
+                activity.OnBackPressed();
+            return true;
+        };
+        return host;
+    }
+}
+
+static partial class Program
+{
+    static partial void Boot(string phoneDir, ref PhoneHost host) => host = AppEntry.Boot(phoneDir);
+}

@@ -1,0 +1,91 @@
+// The person's side: each input line is a touch or a device event, and after it the screen is printed once the
+// app has gone quiet. Inputs: `tap N`, `type N TEXT`, `back`, `wait SECONDS`, `gps LAT LON`,
+// `notification N [ACTION [TEXT]]` (taps a notification in the shade, or one of its actions with a reply text),
+// `quit`; other device events are added to Commands. End of input ends the run.
+using System.Globalization;
+using Shiny.Locations;
+using Shiny.Notifications;
+
+namespace Host;
+
+public sealed class InputLoop
+{
+    static readonly CultureInfo CI = CultureInfo.InvariantCulture;
+    readonly PhoneHost _host;
+
+    public InputLoop(PhoneHost host)
+    {
+        _host = host;
+        Commands["gps"] = args => SimulatedGps.SetPosition(double.Parse(args[0], CI), double.Parse(args[1], CI)).GetAwaiter().GetResult();
+        Commands["notification"] = args =>
+        {
+            var rest = args.Length > 1 ? args[1].Split(' ', 2) : [];
+            SimulatedNotifications.Tap(SimulatedNotifications.Shown[int.Parse(args[0]) - 1], rest.ElementAtOrDefault(0), rest.ElementAtOrDefault(1))
+                .GetAwaiter().GetResult();
+        };
+    }
+
+    /// <summary>Device events by their first word; each gets the line's words after it (the second one holds the rest).</summary>
+    public Dictionary<string, Action<string[]>> Commands { get; } = [];
+
+    /// <summary>How long the app must stay quiet before the screen is printed, and the longest wait for that.</summary>
+    public TimeSpan Quiet { get; set; } = TimeSpan.FromMilliseconds(200);
+    public TimeSpan MaxWait { get; set; } = TimeSpan.FromSeconds(5);
+
+    public void Run(TextReader input, TextWriter output)
+    {
+        _host.Dispatcher.WaitIdle(Quiet, MaxWait);
+        output.Write(Screen());
+        while (input.ReadLine() is { } line && Execute(line))
+            output.Write($"> {line}\n{Screen()}");
+    }
+
+    public string Screen() => _host.Dispatcher.Invoke(_host.Screen.Print);
+
+    /// <summary>Carries out one input line and waits for the app to go quiet; false for `quit`.</summary>
+    public bool Execute(string line)
+    {
+        var words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
+            return true;
+        try
+        {
+            switch (words[0])
+            {
+                case "quit":
+                    return false;
+                case "tap":
+                    if (!_host.Dispatcher.Invoke(() => _host.Screen.Tap(int.Parse(words[1]))))
+                        _host.Screen.Notice($"nothing to tap at {words[1]}");
+                    break;
+                case "type":
+                    if (!_host.Dispatcher.Invoke(() => _host.Screen.Type(int.Parse(words[1]), words.ElementAtOrDefault(2) ?? "")))
+                        _host.Screen.Notice($"nothing to type into at {words[1]}");
+                    break;
+                case "back":
+                    _host.Dispatcher.Invoke(_host.Back);
+                    break;
+                case "wait":
+                    Thread.Sleep(TimeSpan.FromSeconds(double.Parse(words[1], CI)));
+                    break;
+                default:
+                    if (Commands.TryGetValue(words[0], out var command))
+                        command(words[1..]);
+                    else
+                        _host.Screen.Notice($"unknown input: {line}");
+                    break;
+            }
+        }
+        catch (Exception e) when (e is FormatException or IndexOutOfRangeException or ArgumentOutOfRangeException)
+        {
+            _host.Screen.Notice($"cannot read input: {line}");
+        }
+        catch (Exception e)
+        {
+            Console.Error.WriteLine(e);
+            _host.Screen.Notice($"app error: {e.GetType().Name}: {e.Message}");
+        }
+        _host.Dispatcher.WaitIdle(Quiet, MaxWait);
+        return true;
+    }
+}

@@ -1,5 +1,6 @@
 using Android.Appwidget;
 using Android.App;
+using Application = Android.App.Application;
 using Android.Content;
 using Java.Lang;
 using LorviVio.Interfaces;

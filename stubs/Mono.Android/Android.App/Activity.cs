@@ -1,13 +1,17 @@
 // Plain stand-in for Mono.Android's Android.App.Activity (no Android): a peer made through the recorded
-// constructor call, or wrapped around a handle coming from Java.
+// constructor call, or wrapped around a handle coming from Java. The host drives its lifecycle; the calls
+// it makes into the system (permission requests, starting activities, finishing) are recorded, and a
+// permission asked for is granted (the user allows).
 using System;
+using Android.Content;
+using Android.OS;
 using Android.Runtime;
 using Java.Interop;
 
 namespace Android.App
 {
     [Register ("android/app/Activity", DoNotGenerateAcw = true)]
-    public class Activity : Java.Lang.Object
+    public class Activity : ContextWrapper
     {
         static readonly JniPeerMembers _members = new XAPeerMembers ("android/app/Activity", typeof (Activity));
 
@@ -26,6 +30,58 @@ namespace Android.App
             var __r = _members.InstanceMethods.StartCreateInstance (__id, GetType (), null);
             SetHandle (__r.Handle, JniHandleOwnership.TransferLocalRef);
             _members.InstanceMethods.FinishCreateInstance (__id, this, null);
+        }
+
+        /// <summary>The activities created and not finished; the app is in the foreground while there is one.</summary>
+        internal static int Running;
+
+        public bool IsFinishing { get; private set; }
+
+        public virtual Android.Views.View? CurrentFocus => null;
+
+        public virtual Android.Views.Window? Window { get; } = new Android.Views.Window ();
+
+        protected virtual void OnCreate (Bundle? savedInstanceState)
+        {
+            JavaCalls.Record ("android/app/Activity", "onCreate.(Landroid/os/Bundle;)V", this, savedInstanceState);
+            System.Threading.Interlocked.Increment (ref Running);
+        }
+
+        protected virtual void OnActivityResult (int requestCode, [GeneratedEnum] Result resultCode, Intent? data)
+        {
+        }
+
+        [Obsolete ("deprecated")]
+        public virtual void OnBackPressed ()
+        {
+            JavaCalls.Record ("android/app/Activity", "onBackPressed.()V", this);
+            Finish ();
+        }
+
+        public void RequestPermissions (string [] permissions, int requestCode)
+        {
+            JavaCalls.Record ("android/app/Activity", "requestPermissions.([Ljava/lang/String;I)V", this, string.Join (",", permissions), requestCode);
+            lock (GrantedPermissions)
+                GrantedPermissions.UnionWith (permissions);
+        }
+
+        public virtual void StartActivityForResult (Intent? intent, int requestCode)
+        {
+            JavaCalls.Record ("android/app/Activity", "startActivityForResult.(Landroid/content/Intent;I)V", this, intent, requestCode);
+        }
+
+        public virtual void Finish ()
+        {
+            JavaCalls.Record ("android/app/Activity", "finish.()V", this);
+            if (!IsFinishing)
+                System.Threading.Interlocked.Decrement (ref Running);
+            IsFinishing = true;
+        }
+
+        public virtual void FinishAndRemoveTask ()
+        {
+            JavaCalls.Record ("android/app/Activity", "finishAndRemoveTask.()V", this);
+            Finish ();
         }
     }
 }

@@ -95,6 +95,17 @@ namespace Java.Interop
             return result;
         }
 
+        /// <summary>
+        /// Records one call made by a hand-written stand-in class (Android framework, AndroidX) with its
+        /// managed argument values; encodedMember is "name.signature" as above.
+        /// </summary>
+        public static void Record (string type, string encodedMember, IJavaObject? self, params object?[] arguments)
+        {
+            int dot = encodedMember.IndexOf ('.');
+            var call = new JavaCall (type, dot < 0 ? "<init>" : encodedMember.Substring (0, dot), encodedMember.Substring (dot + 1), self?.Handle ?? IntPtr.Zero, arguments, IntPtr.Zero);
+            lock (calls) calls.Add (call);
+        }
+
         static List<string> ParameterTypes (string signature)
         {
             var types = new List<string> ();

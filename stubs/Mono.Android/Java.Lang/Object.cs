@@ -1,5 +1,6 @@
 // Plain stand-in for Mono.Android's Java.Lang.Object (no Android): the managed peer of a Java object,
-// holding its JNI handle; GetObject finds or makes the peer of a handle.
+// holding its JNI handle; GetObject finds or makes the peer of a handle. A peer made in managed code
+// (a subclass such as a listener) gets a fresh handle.
 using System;
 using Android.Runtime;
 using Java.Interop;
@@ -10,6 +11,11 @@ namespace Java.Lang
     public class Object : IJavaObject
     {
         static readonly JniPeerMembers _members = new XAPeerMembers ("java/lang/Object", typeof (Object));
+
+        public Object ()
+        {
+            SetHandle (JNIEnv.NewHandle (), JniHandleOwnership.TransferLocalRef);
+        }
 
         public Object (IntPtr handle, JniHandleOwnership transfer)
         {
@@ -29,6 +35,16 @@ namespace Java.Lang
             Handle = value;
             if (value != IntPtr.Zero)
                 JNIEnv.RegisterPeer (this);
+        }
+
+        public void Dispose ()
+        {
+            Dispose (true);
+            GC.SuppressFinalize (this);
+        }
+
+        protected virtual void Dispose (bool disposing)
+        {
         }
 
         public static T? GetObject<T> (IntPtr handle, JniHandleOwnership transfer) where T : class, IJavaObject =>

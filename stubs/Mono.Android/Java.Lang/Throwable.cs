@@ -16,5 +16,9 @@ namespace Java.Lang
         }
 
         public IntPtr Handle { get; }
+
+        public void Dispose ()
+        {
+        }
     }
 }

@@ -1,11 +1,10 @@
 using Android.App;
+using Application = Android.App.Application;
 using Android.Bluetooth;
-using Android.Bluetooth.LE;
 using Android.Content;
 using Android.OS;
 using AndroidX.Core.Content;
 using Prism.Ioc;
-using LorviVio.Extensions;
 using LorviVio.Interfaces;
 using LorviVio.Resources.LanguageResources;
 

@@ -1,4 +1,3 @@
-using LorviVio.Services.ReconfigurationHelpers;
 
 namespace LorviVio.Constants
 {

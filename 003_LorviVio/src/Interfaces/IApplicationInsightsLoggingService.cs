@@ -22,5 +22,5 @@ public interface IApplicationInsightsLoggingService
 
     Task TrackEvent(string eventName, Dictionary<string, string> properties = null);
 
-    Task TrackCrash(CrashSendService.Crash crash);
+    Task TrackCrash(Services.CrashSendService.Crash crash);
 }

@@ -915,7 +915,7 @@ public class NotificationFlagParserSlider : NotificationFlagParserBase
             OperatorName = Operator.Name,
             Title = title,
             Description = description,
-            Type = Firmware.Enums.AppNotificationTypeEnum.MiveraSensorNotification,
+            Type = 0,
             Timestamp = DateTime.Now,
             Read = false,
             Urgent = isUrgent,

@@ -1,21 +1,16 @@
 using Mapster;
 using Microsoft.Maui.Storage;
 using LorviVio.Attributes;
-using LorviVio.Data;
 using LorviVio.Database;
 using LorviVio.Database.Models.V2;
 using LorviVio.Enums;
 using LorviVio.Events;
 using LorviVio.Events.Backups;
-using LorviVio.Extensions;
 using LorviVio.Interfaces;
 using LorviVio.Models;
 using LorviVio.Models.Backups;
 using LorviVio.Models.Backups.V1;
 using LorviVio.Models.Backups.V2;
-using LorviVio.Models.EmailOptions;
-using LorviVio.Models.EventArgs;
-using LorviVio.Models.EventBusModels;
 using LorviVio.Models.GeoFences;
 using LorviVio.Models.LegacyApi;
 using LorviVio.Models.LegacyApi.Backups;
@@ -253,7 +248,7 @@ namespace LorviVio.Services
                             // code already runs inside a main-thread invoke.
                             _taskManager.InvokeOnMainThread(() =>
                             {
-                                _navigationService.NavigateAsync(nameof(Pages.BackupManagementPage));
+                                _navigationService.NavigateAsync(nameof(Views.AppSettings.BackupManagementPage));
                             });
                         }
                     }

@@ -73,6 +73,9 @@ public class BleManagerService : IBleManagerService
     {
         ConsoleLogger.Log($"BleManagerService constructor");
         _bleManager = bleManager;
+        _clientToServerCharacteristicInfo = new(SerialCommunicationServiceGuid.ToString(), ClientToServerCharacGuid.ToString());
+        _serverToClientCharacteristicInfo = new(SerialCommunicationServiceGuid.ToString(), ServerToClientCharacGuid.ToString());
+        _remoteCharacteristicInfo = new(RemoteServiceGuid.ToString(), RemoteServiceTriggerGuid.ToString());
         _eventAggregator = eventAggregator;
         _loggerService = loggerService;
         // Loaded in the background, so until the settings read finishes _connectionTimeoutMs stays
@@ -221,6 +224,7 @@ public class BleManagerService : IBleManagerService
         // On iOS the peripheral is dropped from the cache, so a new scan must rediscover it before
         // reconnecting.
         if (PlatformHardware.IsIos() && _connectedPeripheral is not null) _peripherals.Remove(_connectedPeripheral);
+        _connectedPeripheral = null;
     }
 
     public async Task<bool> WriteSerialServiceAsync(byte[] data)

@@ -15,10 +15,8 @@ using System.Threading.Tasks;
 
 using SQLite;
 using System.IO;
-using static Java.Util.Jar.Attributes;
 using System.Resources;
 using Microsoft.Maui.Storage;
-using LorviVio.Controllers.Web.Models;
 using System.Reflection;
 
 namespace LorviVio.Services

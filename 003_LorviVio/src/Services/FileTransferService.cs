@@ -2,6 +2,7 @@ using DranoNoRemote.Utilities;
 using LorviVio.Enums;
 using LorviVio.Firmware.Enums;
 using LorviVio.Firmware.Structures;
+using LorviVio.Infrastructure.TransferProtocolTypes;
 using LorviVio.Interfaces;
 using LorviVio.Mappers;
 using LorviVio.Models;
@@ -147,7 +148,7 @@ internal class FileTransferService(
 
 
             var result = await transferService.Connect(deviceAdditionalNameToCompareOnSdoProducts, operatorModel);
-            if (result.ConnectionEvent != CommConnectableDeviceCallbackEventTypesEnum.ConnectionSuccessful)
+            if (result.ConnectionEvent != CONNECTION_EVENT.CONNECT_SUCCESS)
             {
                 // Scanning is restarted on this early exit. If a later step throws, scanning is
                 // not restarted and the link is not disconnected.
@@ -191,7 +192,7 @@ internal class FileTransferService(
         var deviceAdditionalNameToCompareOnSdoProducts = currentUser.Number;
 
         var result = await transferService.Connect(deviceAdditionalNameToCompareOnSdoProducts, operatorModel);
-        if (result.ConnectionEvent != CommConnectableDeviceCallbackEventTypesEnum.ConnectionSuccessful)
+        if (result.ConnectionEvent != CONNECTION_EVENT.CONNECT_SUCCESS)
         {
             transferService.StartScanningForOperators();
             return null;

@@ -14,7 +14,7 @@ using System.Threading.Tasks;
 using System.Timers;
 using LorviVio.Utilities;
 
-using static LorviVio.Infrastructure.TransferProtocolTypes;
+using LorviVio.Infrastructure.TransferProtocolTypes;
 
 namespace LorviVio.Services
 {

@@ -12,7 +12,6 @@ using LorviVio.Models.AccessSharing;
 using LorviVio.Resources.LanguageResources;
 using LorviVio.Utilities;
 using static LorviVio.Firmware.Enums.LogicalAddressesEnum;
-using ConfigurationParameter = LorviVio.Firmware.Enums.ConfigurationParameter;
 
 namespace LorviVio.Services
 {

@@ -13,4 +13,9 @@ public class GeoFenceTriggerModel
     /// </summary>
     public string MappedIconUri { get; set; }
     public int SequenceIndex { get; set; }
+    /// <summary>
+    /// The names geo-action sequences give to OperatorGuid and DeviceName.
+    /// </summary>
+    public Guid DeviceUid { get => OperatorGuid; set => OperatorGuid = value; }
+    public string AssociationMachineName { get => DeviceName; set => DeviceName = value; }
 }

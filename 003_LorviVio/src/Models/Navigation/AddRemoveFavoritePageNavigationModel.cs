@@ -7,6 +7,6 @@ namespace LorviVio.Models.Navigation;
 /// </summary>
 public class AddRemoveFavoritePageNavigationModel
 {
-    public Guid DeviceGuid { get; set; }
+    public Guid? DeviceGuid { get; set; }
     public AddRemoveFavoritePageModeEnum Mode { get; set; }
 }

@@ -47,4 +47,9 @@ internal class SigninService : ISignInService
    }
 
    public bool AppleIsAvailable { get; }
+
+   /// <summary>
+   /// Sign in with Apple is never available here (AppleIsAvailable is false), so no account comes back.
+   /// </summary>
+   public Task<AppleAccount> AppleSignInAsync() => Task.FromResult<AppleAccount>(null);
 }

@@ -9,7 +9,7 @@ using Microsoft.Maui.Controls;
 using LorviVio.Database;
 using LorviVio.Enums;
 using LorviVio.Events;
-using LorviVio.Infrastructure;
+using TransferProtocolTypes = LorviVio.Infrastructure.TransferProtocolTypes;
 using LorviVio.Interfaces;
 using LorviVio.Models;
 using LorviVio.Models.Navigation;

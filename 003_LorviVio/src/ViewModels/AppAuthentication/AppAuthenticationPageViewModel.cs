@@ -67,7 +67,7 @@ namespace LorviVio.ViewModels.AppAuthentication
             // navigation stack is replaced with the home shell.
             _taskManager.InvokeOnMainThreadAfterDelay(TimeSpan.FromMilliseconds(300), () =>
             {
-                _ = _navigationService.NavigateAsync($"/{nameof(Views.NavigationPage)}/{nameof(Views.Home.HomeShell)}");
+                _ = _navigationService.NavigateAsync($"/{nameof(NavigationPage)}/{nameof(Views.HomePage.HomeShell)}");
             });
         }
         #endregion TapLock Commands

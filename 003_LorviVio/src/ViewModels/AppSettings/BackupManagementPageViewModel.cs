@@ -1,3 +1,4 @@
+using LanguageResources = LorviVio.Resources.LanguageResources;
 using LorviVio.Database;
 using LorviVio.Events;
 using LorviVio.Events.Backups;

@@ -1,3 +1,4 @@
+using LanguageResources = LorviVio.Resources.LanguageResources;
 using System.Collections.ObjectModel;
 using EnumsNET;
 using DranoNoRemote.Events.Gsm;

@@ -212,7 +212,7 @@ namespace LorviVio.ViewModels.AppSettings
                 } },
             };
 
-            await _navigationService.NavigateAsync(nameof(Views.AppSettings.NumberVerificationPage), parametersForNextPage);
+            await _navigationService.NavigateAsync(nameof(Views.RegistrationJourney.NumberVerificationPage), parametersForNextPage);
         }
 
         [PrismTapLockCommand]
@@ -259,7 +259,7 @@ namespace LorviVio.ViewModels.AppSettings
 
             // The absolute route clears the stack, so back navigation cannot return to a screen
             // for a deleted user.
-            await _navigationService.NavigateAsync($"/{nameof(Views.NavigationPage)}/{nameof(Views.AppAuthentication.DataDeclarationPage)}");
+            await _navigationService.NavigateAsync($"/{nameof(NavigationPage)}/{nameof(Views.RegistrationJourney.DataDeclarationPage)}");
         }
 
         [PrismTapLockCommand]

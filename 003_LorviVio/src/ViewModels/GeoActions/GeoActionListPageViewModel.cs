@@ -107,7 +107,7 @@ namespace LorviVio.ViewModels.GeoActions
 
         [PrismTapLockCommand]
         private async Task AddGeoActionCommandHandler()
-            => await _navigationService.NavigateAsync(nameof(Pages.GeoActions.AddEditGeoActionPage));
+            => await _navigationService.NavigateAsync(nameof(Views.GeoActions.AddEditGeoActionPage));
 
         [PrismTapLockCommand]
         private async Task EditGeoActionCommandHandler(Guid? identifier)
@@ -130,7 +130,7 @@ namespace LorviVio.ViewModels.GeoActions
                     } } 
                 };
 
-                _taskManager.InvokeOnMainThread(async () => await _navigationService.NavigateAsync(nameof(Pages.GeoActions.AddEditGeoActionPage), parameters));
+                _taskManager.InvokeOnMainThread(async () => await _navigationService.NavigateAsync(nameof(Views.GeoActions.AddEditGeoActionPage), parameters));
             });
 
         }
@@ -306,7 +306,7 @@ namespace LorviVio.ViewModels.GeoActions
 
         [PrismTapLockCommand]
         public async Task TipsTappedCommandHandler()
-            => await _navigationService.NavigateAsync(nameof(Pages.GeoActions.GeoActionTipsPage));
+            => await _navigationService.NavigateAsync(nameof(Views.GeoActions.GeoActionTipsPage));
 
 
 

@@ -9,7 +9,7 @@ using System;
 using System.Threading.Tasks;
 using LorviVio.Utilities;
 using LorviVio.Models;
-using static LorviVio.Models.GoogleSignin;
+using LorviVio.Models.GoogleSignin;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Devices;
 

@@ -17,3 +17,8 @@ public interface IEnvironment
 {
     string AppIdentifier { get; }
 }
+
+public static class StringExtensions
+{
+    public static bool IsEmpty(this string value) => string.IsNullOrWhiteSpace(value);
+}

@@ -1,6 +1,7 @@
 using System.Globalization;
 using LorviVio.Database.Models.V1.Languages;
 using LorviVio.Enums;
+using LorviVio.Constants;
 
 namespace LorviVio.Resources.LanguageResources
 {
@@ -24,7 +25,7 @@ namespace LorviVio.Resources.LanguageResources
 
         public static void SetConfiguredLanguage()
         {
-            var language = Preferences.Get(PreferencesEnum.SelectedLanguageTag.ToString(), "NoLanguageSetDefault");
+            var language = Preferences.Get(PreferenceConstants.SelectedLanguageTag, "NoLanguageSetDefault");
             // With no saved choice the phone's current culture is used, e.g. "fr-FR".
             if (language.Equals("NoLanguageSetDefault")) language = CultureInfo.CurrentCulture.IetfLanguageTag;
 

@@ -15,6 +15,8 @@ using LorviVio.Controls.FixedFontSizeLabel;
 using LorviVio.Controls.FixedFontSizeEditor;
 using LorviVio.Controls.FixedFontSizeEntry;
 using Shiny.Locations;
+using Microsoft.Extensions.Logging;
+using LorviVio.Startups;
 
 namespace LorviVio
 {
@@ -25,6 +27,10 @@ namespace LorviVio
             var builder = MauiApp.CreateBuilder();
             _ = builder
                 .UseMauiApp<App>()
+                .UsePrism(PrismStartup.Configure)
+                .ConfigureAppSettings()
+                .RegisterDefaultServices()
+                .UseShiny()
                 .UseMauiCommunityToolkit()
                 .UseMauiIcons()
                 .ConfigureFonts(fonts =>
@@ -45,16 +51,17 @@ namespace LorviVio
             _ = builder.RegisterBackgroundNotifications();
             _ = builder.RegisterFirebaseServices();
             _ = builder.Services.AddBluetoothLE();
-            _ = builder.Services.AddSingleton<IDisplayAlertService, DisplayAlertService>();
-            _ = builder.Services.AddTransient<Services.IPermissionService, Services.PermissionService>();
+            _ = builder.Services.AddSingleton<Interfaces.IAlertService, Services.AlertService>();
+            _ = builder.Services.AddTransient<Interfaces.IPermissionService, Services.PermissionService.PermissionService>();
             _ = builder.Services.AddTransient<Firebase.Auth.IAuthService, Firebase.Auth.AuthService>();
 
 #if DEBUG
             builder.UseShinyEnvironment(new TestEnvironment());
             _ = builder.Logging.AddDebug();
 #endif
-            _ = builder.Services.AddNotifications();
+            _ = builder.Services.AddNotifications<Shiny.NotificationDelegate>();
             _ = builder.Services.AddGpsManager();
+            _ = builder.Services.AddGeofencing<Shiny.GeoFenceDelegate>();
 
             return builder.Build();
         }

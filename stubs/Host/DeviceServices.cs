@@ -46,6 +46,23 @@ public sealed class DeviceServices(string phoneDir, AppIdentity app, HostDispatc
         typeof(MainThread).GetMethod("SetCustomImplementation", BindingFlags.Static | BindingFlags.NonPublic)!
             .Invoke(null, [(Func<bool>)(() => !dispatcher.IsDispatchRequired), (Action<Action>)(a => dispatcher.Dispatch(a))]);
         PermissionPrompts.Install(new JsonStore(Path.Combine(PhoneDir, "permissions.json")), screen, app.Name);
+        Microsoft.Maui.Controls.DependencyService.Register<Microsoft.Maui.Controls.Internals.IFontNamedSizeService, NamedFontSizes>();
+    }
+
+    /// <summary>The named font sizes of the phone's platform (Android's, in sp).</summary>
+    sealed class NamedFontSizes : Microsoft.Maui.Controls.Internals.IFontNamedSizeService
+    {
+        public double GetNamedSize(Microsoft.Maui.Controls.NamedSize size, Type targetElementType, bool useOldSizes) => size switch
+        {
+            Microsoft.Maui.Controls.NamedSize.Micro => 10,
+            Microsoft.Maui.Controls.NamedSize.Medium => 17,
+            Microsoft.Maui.Controls.NamedSize.Large => 22,
+            Microsoft.Maui.Controls.NamedSize.Body or Microsoft.Maui.Controls.NamedSize.Subtitle => 16,
+            Microsoft.Maui.Controls.NamedSize.Header => 96,
+            Microsoft.Maui.Controls.NamedSize.Title => 24,
+            Microsoft.Maui.Controls.NamedSize.Caption => 12,
+            _ => 14,
+        };
     }
 
     // Each Essentials class keeps its implementation behind an internal SetDefault or SetCurrent.

@@ -3,12 +3,10 @@ using EnumsNET;
 using MauiIcons.Material.Outlined;
 using LorviVio.Database;
 using LorviVio.Enums.Security;
-using LorviVio.Enums.Settings;
 using LorviVio.Interfaces;
 using LorviVio.Models;
 using LorviVio.Models.Navigation;
 using LorviVio.Models.Security;
-using LorviVio.Models.Types;
 using LorviVio.Resources.LanguageResources;
 using LorviVio.Services;
 using LorviVio.Utilities;
@@ -43,8 +41,8 @@ namespace LorviVio.ViewModels.AppSettings
         [PrismTapLockCommand] private async Task HomePageCommandHandler() => await _navigationService.NavigateAsync(nameof(Views.AppSettings.DefaultHomeTabPage));
         [PrismTapLockCommand] private async Task LanguageSelectionPageCommandHandler() => await _navigationService.NavigateAsync(nameof(Views.AppSettings.LanguageSelectionPage));
         [PrismTapLockCommand] private async Task SecurityCommandHandler() { if ((await _userAuthenticationService.AuthenticateUser(AuthenticationRequestTypeEnum.Always)).AuthenticationStatus == UserAuthenticationStatusEnum.AuthenticationSuccess) { await _navigationService.NavigateAsync(nameof(Views.AppSettings.SecurityPage)); } }
-        [PrismTapLockCommand] private async Task GeoActionsCommandHandler() => await _navigationService.NavigateAsync(nameof(Views.AppSettings.GeoActionListPage));
-        [PrismTapLockCommand] private async Task AccessSharingTappedCommandHandler() { if (Connectivity.NetworkAccess == NetworkAccess.Internet) { await _navigationService.NavigateAsync(nameof(Views.AppSettings.AccessSharingPage)); } else { await _alertService.DisplayAlert(LanguageResource.VisitorAccessSharingTitle, LanguageResource.InternetAccessRequired, LanguageResource.Ok); } }
+        [PrismTapLockCommand] private async Task GeoActionsCommandHandler() => await _navigationService.NavigateAsync(nameof(Views.GeoActions.GeoActionListPage));
+        [PrismTapLockCommand] private async Task AccessSharingTappedCommandHandler() { if (Connectivity.NetworkAccess == NetworkAccess.Internet) { await _navigationService.NavigateAsync(nameof(Views.AccessSharing.AccessSharingPage)); } else { await _alertService.DisplayAlert(LanguageResource.VisitorAccessSharingTitle, LanguageResource.InternetAccessRequired, LanguageResource.Ok); } }
         [PrismTapLockCommand] private async Task UserInformationTappedCommandHandler() => await _navigationService.NavigateAsync(nameof(Views.AppSettings.UserInformationPage));
         [PrismTapLockCommand] private async Task DeveloperOptionsTappedCommandHandler() => await _navigationService.NavigateAsync(nameof(Views.AppSettings.DeveloperOptionsPage));
 

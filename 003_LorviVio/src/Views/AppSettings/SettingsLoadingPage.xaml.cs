@@ -4,10 +4,7 @@ using Microsoft.Maui.Platform;
 using LorviVio.Controls.FixedFontSizeLabel;
 using LorviVio.Constants;
 using LorviVio.Enums;
-using LorviVio.Extensions;
 using LorviVio.Models;
-using LorviVio.Models.Enums;
-using LorviVio.Properties;
 using LorviVio.Resources.LanguageResources;
 using System.Diagnostics.CodeAnalysis;
 
@@ -17,7 +14,7 @@ public partial class SettingsLoadingPage : ContentPage
 {
 	/// <summary>
 	/// Hides the navigation bar and back button, so this page offers no way back. The title label
-	/// binds to Title on the BindingContext, which nothing here sets.
+	/// binds to Title on the BindingContext, which SettingsLoadingPageViewModel sets.
 	/// </summary>
 	public SettingsLoadingPage()
 	{

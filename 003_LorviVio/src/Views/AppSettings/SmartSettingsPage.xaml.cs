@@ -1,7 +1,6 @@
 using Plugin.Fingerprint;
 using LorviVio.Controls.PageContainer;
 using LorviVio.Converters;
-using LorviVio.Extensions;
 using LorviVio.Models;
 using LorviVio.Resources.LanguageResources;
 using System.Diagnostics.CodeAnalysis;

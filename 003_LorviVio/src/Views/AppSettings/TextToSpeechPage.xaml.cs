@@ -1,7 +1,6 @@
 using CommunityToolkit.Maui.Media;
 using LorviVio.Controls.PageContainer;
 using LorviVio.Resources.LanguageResources;
-using LorviVio.Services.Authentication;
 using System.Diagnostics.CodeAnalysis;
 
 namespace LorviVio.Views.AppSettings;

@@ -1,5 +1,4 @@
 using LorviVio.Enums.AccessSharing;
-using LorviVio.Views.Sharing.Add;
 using System.Globalization;
 
 namespace LorviVio.Converters.AccessSharing

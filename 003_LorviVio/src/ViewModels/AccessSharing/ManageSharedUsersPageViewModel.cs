@@ -1,5 +1,6 @@
 using BoilerplateGenerator;
 using LorviVio.Enums;
+using LorviVio.Enums.AccessSharing;
 using LorviVio.Models;
 using LorviVio.Models.AccessSharing;
 using LorviVio.Models.Navigation;
@@ -24,6 +25,7 @@ internal partial class ManageSharedUsersPageViewModel : BindableBase, IInitializ
     private readonly IDatabaseService _databaseService;
     private readonly IUserRegistrationService _userRegistrationService;
     private readonly IPhoneNumberService _phoneNumberService;
+    private readonly IAccessSharingService _accessSharingService;
 
     [PrismProperty]
     private bool _isInitializing;
@@ -55,6 +57,12 @@ internal partial class ManageSharedUsersPageViewModel : BindableBase, IInitializ
     [PrismProperty]
     private bool _manualUserNameIsValid;
 
+    [PrismProperty]
+    private AccessTypeEnum _accessType;
+
+    [PrismProperty]
+    private int _maximumTriggerCount;
+
     private const int _maximumNumberOfUsers = 1500;
 
     private OperatorModel _selectedDevice;
@@ -65,6 +73,10 @@ internal partial class ManageSharedUsersPageViewModel : BindableBase, IInitializ
 
     private int _selectedTriggerCounts;
 
+    private Guid _sharedAccessGuid;
+
+    private AccessTypeEnum _selectedAccessType;
+
     public ManageSharedUsersPageViewModel(ITaskManager taskManager,
         INavigationService navigationService,
         IAlertService alertService,
@@ -72,7 +84,8 @@ internal partial class ManageSharedUsersPageViewModel : BindableBase, IInitializ
         ICustomToastService toastService,
         IDatabaseService databaseService,
         IUserRegistrationService userRegistrationService,
-        IPhoneNumberService phoneNumberService)
+        IPhoneNumberService phoneNumberService,
+        IAccessSharingService accessSharingService)
     {
         _taskManager = taskManager;
         _navigationService = navigationService;
@@ -82,6 +95,7 @@ internal partial class ManageSharedUsersPageViewModel : BindableBase, IInitializ
         _databaseService = databaseService;
         _userRegistrationService = userRegistrationService;
         _phoneNumberService = phoneNumberService;
+        _accessSharingService = accessSharingService;
 
         _isInitializing = true;
         _sharedAccessUsers = new ObservableCollection<SharedAccessUserModel>();
@@ -96,6 +110,7 @@ internal partial class ManageSharedUsersPageViewModel : BindableBase, IInitializ
         _changeCountryCodeCommandTapLock = new TapLock();
         _doneCommandTapLock = new TapLock();
         _deleteContactCommandTapLock = new TapLock();
+        _refreshTriggerCountCommandTapLock = new TapLock();
     }
 
     public void Initialize(INavigationParameters parameters)
@@ -113,6 +128,8 @@ internal partial class ManageSharedUsersPageViewModel : BindableBase, IInitializ
                 // list, and _selectedDevice stays null.
                 users = selectionModel.SharedAccessUsers ?? new List<SharedAccessUserModel>();
                 _selectedTriggerCounts = selectionModel.SelectedTriggerCounts;
+                _sharedAccessGuid = selectionModel.SharedAccessGuid;
+                _selectedAccessType = selectionModel.SelectedAccessType;
             }
             RegisteredUserModel registeredUser = await _userRegistrationService.GetUserAsync();
             _registeredUser = registeredUser;
@@ -126,6 +143,8 @@ internal partial class ManageSharedUsersPageViewModel : BindableBase, IInitializ
                 CountryCodeAbbreviation = selectedCountry?.CountryCode.ToString();
                 CountryCodeNumeric = selectedCountry?.PhoneCode;
                 SharedAccessUsers = new ObservableCollection<SharedAccessUserModel>(users);
+                AccessType = _selectedAccessType;
+                MaximumTriggerCount = _selectedTriggerCounts;
                 IsInitializing = false;
             });
         });
@@ -280,6 +299,19 @@ internal partial class ManageSharedUsersPageViewModel : BindableBase, IInitializ
         // The removal is made directly on the bound collection. This handler runs from a UI
         // command.
         SharedAccessUsers.Remove(user);
+    }
+
+    [PrismTapLockCommand]
+    private async Task RefreshTriggerCountCommandHandler(SharedAccessUserModel user)
+    {
+        if (!await _accessSharingService.RefreshTriggerCount(_sharedAccessGuid, user.User.Number))
+        {
+            return;
+        }
+
+        // The count is reset on the server; the list is rebuilt so the row shows it.
+        user.CurrentTriggerCount = 0;
+        SharedAccessUsers = new ObservableCollection<SharedAccessUserModel>(SharedAccessUsers);
     }
 
     public void OnNavigatedFrom(INavigationParameters parameters)

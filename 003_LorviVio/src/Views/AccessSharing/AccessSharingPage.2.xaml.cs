@@ -130,7 +130,7 @@ namespace LorviVio.Views.AccessSharing
             };
             sharedWithMeAccordion.SetBinding(VisualElement.IsVisibleProperty, "ShowSharedWithMe");
             sharedWithMeAccordion.SetBinding(BindableLayout.ItemsSourceProperty, "AccessesSharedWithMe");
-            var sharedWithMeItemTemplate = new DataTemplate(new SharedWithMeItemTemplate { root = this }.LoadDataTemplate);
+            var sharedWithMeItemTemplate = new DataTemplate(new eh().LoadDataTemplate);
             sharedWithMeAccordion.SetValue(BindableLayout.ItemTemplateProperty, sharedWithMeItemTemplate);
             sharedWithMeContent.Children.Add(sharedWithMeAccordion);
 
@@ -186,7 +186,7 @@ namespace LorviVio.Views.AccessSharing
             };
             sharedWithOthersAccordion.SetBinding(VisualElement.IsVisibleProperty, "ShowSharedWithOthers");
             sharedWithOthersAccordion.SetBinding(BindableLayout.ItemsSourceProperty, "AccessesSharedWithOthers");
-            var sharedWithOthersItemTemplate = new DataTemplate(new SharedWithOthersItemTemplate { root = this }.LoadDataTemplate);
+            var sharedWithOthersItemTemplate = new DataTemplate(AccordionControl);
             sharedWithOthersAccordion.SetValue(BindableLayout.ItemTemplateProperty, sharedWithOthersItemTemplate);
             sharedWithOthersContent.Children.Add(sharedWithOthersAccordion);
 

@@ -7,7 +7,7 @@ namespace LorviVio.Views.AccessSharing;
 public partial class AccessSharingPage : ContentPage
 {
     /// <summary>
-    /// Page layout comes from AccessSharingPage.xaml via the generated InitializeComponent.
+    /// Page layout is built in code by InitializeComponent (AccessSharingPage.2.xaml.cs).
     /// </summary>
     public AccessSharingPage()
     {

@@ -26,6 +26,8 @@ using EnumsNET;
 using Prism.Commands;
 using Prism.Mvvm;
 using Location = Microsoft.Maui.Devices.Sensors.Location;
+using Map = Microsoft.Maui.Controls.Maps.Map;
+using Distance = Microsoft.Maui.Maps.Distance;
 
 namespace LorviVio.ViewModels.GeoActions;
 

@@ -68,7 +68,7 @@ public partial class AddSmartDevicePage : ContentPage
         listView.SetValue(SfListView.ItemSpacingProperty, new Thickness(5));
         listView.SetValue(Element.AutomationIdProperty, "DemoDevicesLstVw");
 
-        var dataTemplate = new DataTemplate(LoadDemoDeviceItemTemplate);
+        var dataTemplate = DataTemplate();
         listView.SetValue(SfListView.ItemTemplateProperty, dataTemplate);
 
         return listView;

@@ -6,11 +6,6 @@ namespace LorviVio.Views.AddSmartDevice;
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class AddSmartDevicePage : ContentPage
 {
-    public AddSmartDevicePage()
-    {
-        InitializeComponent();
-    }
-
     private DataTemplate DataTemplate()
     {
         DataTemplate template = new(() =>

@@ -12,6 +12,8 @@ public partial class AddSmartDevicePage : ContentPage
 {
     private sealed partial class SmartDeviceItemTemplate
     {
+        internal object[] parentValues;
+
         /// <summary>
         /// Builds one list row: signal icon, name and description, and the state indicator, in
         /// three columns.

@@ -10,5 +10,7 @@ public partial class AddSmartDevicePage : ContentPage
     public AddSmartDevicePage()
 	{
 		InitializeComponent();
+		DemoModePopup.ContentTemplate = new DataTemplate(LoadDataTemplate);
+		ScanResultsListView.ItemTemplate = new DataTemplate(new SmartDeviceItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
 	}
 }

@@ -1,5 +1,3 @@
-using LorviVio.Enums.OlderMiveraVersion;
-using LorviVio.Views.Commands.Smart;
 using Microsoft.Maui.Controls;
 
 namespace LorviVio.Views.DeviceDetail;

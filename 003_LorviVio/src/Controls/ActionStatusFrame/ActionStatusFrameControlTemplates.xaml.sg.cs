@@ -65,6 +65,15 @@ namespace LorviVio.Controls.ActionStatusFrame
             public bay()
             {
             }
+
+            internal object LoadDataTemplate() => root.CreateCompactActionStatusFrame();
+        }
+
+        private sealed partial class baz
+        {
+            internal object[] parentValues;
+            internal ActionStatusFrameControlTemplates root;
+            internal global::Microsoft.Maui.Controls.Internals.NameScope _scope0, _scope1, _scope2, _scope3, _scope4;
         }
     }
 }

@@ -25,7 +25,7 @@ public partial class BindableAnimationControl : ContentView
         {
             return;
         }
-        else if (newvalue is not bool fadeInOut)
+        if (newvalue is not bool fadeInOut)
         {
             return;
         }
@@ -58,7 +58,7 @@ public partial class BindableAnimationControl : ContentView
         {
             return;
         }
-        else if (newvalue is not int translateY)
+        if (newvalue is not int translateY)
         {
             return;
         }

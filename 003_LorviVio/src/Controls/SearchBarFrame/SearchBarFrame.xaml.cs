@@ -1,6 +1,5 @@
 using System.Data;
 using BoilerplateGenerator;
-using Common.Extensions;
 using MauiIcons.Core;
 
 namespace LorviVio.Controls.SearchBarFrame;

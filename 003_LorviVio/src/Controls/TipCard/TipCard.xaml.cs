@@ -1,6 +1,6 @@
 using BoilerplateGenerator;
 using MauiIcons.Material.Outlined;
-using LorviVio.Resources.Languages;
+using LorviVio.Resources.LanguageResources;
 using System.Windows.Input;
 
 namespace LorviVio.Controls.TipCard;

@@ -1,14 +1,7 @@
 using LorviVio.ViewModels.HomePage.Favorites;
-using BaseComponents;
 using LorviVio.Helpers;
-using LorviVio.Helpers.RedirectionHandler;
-using LorviVio.Helpers.StateProvider;
-using LorviVio.Helpers.Telemetry;
 using LorviVio.Resources.LanguageResources;
 using Syncfusion.Maui.ListView;
-using Syncfusion.Maui.ListView.Helpers;
-using LorviVio.Services.Favorites;
-using LorviVio.Services.Views;
 using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Layouts;
 using LorviVio.Controls.FixedFontSizeLabel;
@@ -34,10 +27,6 @@ public partial class FavoritesTab : ContentView
 	public FavoritesTab()
 	{
 		InitializeComponent();
-        
-        // Clear swipe positions from any previous session (this can happen after logout/login)
-        // This ensures a fresh start and prevents stale swipe positions from affecting the new session
-        SfListViewSwipeHelper.ClearAllItems();
 	}
 
     /// <summary>
@@ -142,8 +131,8 @@ public partial class FavoritesTab : ContentView
         itemDoubleTappedBehavior.SetBinding(EventToCommandBehavior.CommandProperty, "ActionDoubleTappedCommand");
         favoritesListView.Behaviors.Add(itemDoubleTappedBehavior);
 
-        favoritesListView.ItemTemplate = new DataTemplate(CreateFavoriteItemView);
-        favoritesListView.FooterTemplate = new DataTemplate(CreateFooterView);
+        favoritesListView.ItemTemplate = CreateFavoriteItemTemplate();
+        favoritesListView.FooterTemplate = FavoriteItemTemplate;
 
         favoritesScrollView.Content = favoritesListView;
         contentGrid.Children.Add(favoritesScrollView);

@@ -1,14 +1,7 @@
 using LorviVio.ViewModels.HomePage.Favorites;
-using BaseComponents;
 using LorviVio.Helpers;
-using LorviVio.Helpers.RedirectionHandler;
-using LorviVio.Helpers.StateProvider;
-using LorviVio.Helpers.Telemetry;
 using LorviVio.Resources.LanguageResources;
 using Syncfusion.Maui.ListView;
-using Syncfusion.Maui.ListView.Helpers;
-using LorviVio.Services.Favorites;
-using LorviVio.Services.Views;
 using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Layouts;
 using LorviVio.Controls.FixedFontSizeLabel;
@@ -34,10 +27,6 @@ public partial class FavoritesTab : ContentView
 	public FavoritesTab()
 	{
 		InitializeComponent();
-        
-        // Clear swipe positions from any previous session (this can happen after logout/login)
-        // This ensures a fresh start and prevents stale swipe positions from affecting the new session
-        SfListViewSwipeHelper.ClearAllItems();
 	}
 
     /// <summary>
@@ -142,8 +131,8 @@ public partial class FavoritesTab : ContentView
         itemDoubleTappedBehavior.SetBinding(EventToCommandBehavior.CommandProperty, "ActionDoubleTappedCommand");
         favoritesListView.Behaviors.Add(itemDoubleTappedBehavior);
 
-        favoritesListView.ItemTemplate = new DataTemplate(CreateFavoriteItemView);
-        favoritesListView.FooterTemplate = new DataTemplate(CreateFooterView);
+        favoritesListView.ItemTemplate = CreateFavoriteItemTemplate();
+        favoritesListView.FooterTemplate = FavoriteItemTemplate;
 
         favoritesScrollView.Content = favoritesListView;
         contentGrid.Children.Add(favoritesScrollView);
@@ -289,69 +278,5 @@ public partial class FavoritesTab : ContentView
         }
 
         return null;
-    }
-
-    /// <summary>
-    /// Runs only when the sender is a BaseActionStatusFrame and the BindingContext is a
-    /// FavoriteViewModel. Taps made while the home page is busy are dropped, not queued.
-    /// </summary>
-    private async void actionStatusFrame_ActionStatusBtnClick(object sender, EventArgs e)
-    {
-        if (sender is BaseActionStatusFrame actionStatusFrame && BindingContext != null && BindingContext is FavoriteViewModel viewModel)
-        {
-            // Only call async if parent page is not busy
-            if (!LorviVio.Views.HomePage.MiveRaHomePage.PageIsBusy)
-            {
-                // This snapshot must be taken before the await, because the command can change the
-                // list. UpdateCurrentIndex compares it with the count afterwards.
-                HasFavoritesBeforeAction = viewModel.HasFavorites;
-                await viewModel.ActionTappedCommandAsync(actionStatusFrame.BindingContext);
-                UpdateCurrentIndex(actionStatusFrame);
-            }
-        }
-    }
-
-    /// <summary>
-    /// Does nothing unless the sender is a BaseActionStatusFrame that is attached to a ListView.
-    /// </summary>
-    private void UpdateCurrentIndex(object? sender)
-    {
-        if (sender != null && sender is BaseActionStatusFrame)
-        {
-            BaseActionStatusFrame returnedItem = (BaseActionStatusFrame)sender;
-
-            if (returnedItem.ListView != null)
-            {
-                // This cast assumes ItemsSource is a List<BaseActionStatusFrame>. A null or any
-                // other collection type throws here.
-                HasFavoritesAfterAction = ((List<BaseActionStatusFrame>)returnedItem.ListView!.ItemsSource!).Any();
-
-                // Scroll back to the top when the action emptied the list. Also scroll back when
-                // first and last visible index are equal, meaning a single row fills the view.
-                if ((HasFavoritesBeforeAction && !HasFavoritesAfterAction) || (returnedItem.ListView!.LayoutManager!.FirstVisibleIndex == returnedItem.ListView!.LayoutManager!.LastVisibleIndex))
-                {
-                    returnedItem.ListView!.LayoutManager.FirstVisibleIndex = 0;
-                }
-            }
-        }
-    }
-
-    /// <summary>
-    /// Sets the placeholder's command back to the shared static AddFavoriteCommand after each run.
-    /// This only happens while a home page instance exists. If the static is still null, the button
-    /// is left with no command.
-    /// </summary>
-    private void EMTLstPlHold_ButtonCommandExecutionFinished(object? sender, EventArgs e)
-    {
-        if(LorviVio.Views.HomePage.MiveRaHomePage.Current != null)
-        {
-            // Temporarily assign command so it works
-            var button = (LorviVio.Controls.EmptyListPlaceholder.EmptyListPlaceholder?)sender;
-
-            if (button != null)
-            {
-                button.ButtonCommand = AddFavoriteCommand;
-            }
-        }
     }
 }

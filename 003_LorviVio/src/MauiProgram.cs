@@ -53,6 +53,7 @@ namespace LorviVio
             _ = builder.Services.AddBluetoothLE();
             _ = builder.Services.AddSingleton<Interfaces.IAlertService, Services.AlertService>();
             _ = builder.Services.AddTransient<Interfaces.IPermissionService, Services.PermissionService.PermissionService>();
+            DependencyService.Register<Interfaces.ILoggerService, Services.LoggerService>();
             _ = builder.Services.AddTransient<Firebase.Auth.IAuthService, Firebase.Auth.AuthService>();
 
 #if DEBUG

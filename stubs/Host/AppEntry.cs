@@ -2,7 +2,6 @@
 // CreateMauiApp builds the app through MauiProgram) and its OnCreate, then the launcher activity's OnCreate (the
 // lifecycle events the app registers with AddAndroid fire there, and it opens the app's window), then PhoneHost.Start
 // takes the window over. The back key goes to the activity. Tests boot the app through AppEntry.Boot, as the program does.
-// TODO(start): kept out of Host.csproj until MainApplication.cs, MainActivity.cs and MauiProgram.cs compile.
 using Android.OS;
 using Android.Runtime;
 using LorviVio;

@@ -26,7 +26,7 @@ public sealed record AppIdentity(string PackageName, string Name, string Version
 
 public sealed class DeviceServices(string phoneDir, AppIdentity app, HostDispatcher dispatcher, ScreenPrinter screen)
     : IDeviceInfo, IAppInfo, IConnectivity, IFileSystem, IBrowser, ILauncher, ISms, IShare, ITextToSpeech, IVibration,
-      IHapticFeedback, IContacts, IGeocoding, IMediaPicker
+      IHapticFeedback, IContacts, IGeocoding, IMediaPicker, IClipboard
 {
     static readonly CultureInfo CI = CultureInfo.InvariantCulture;
     NetworkAccess _networkAccess = NetworkAccess.Internet;
@@ -35,11 +35,13 @@ public sealed class DeviceServices(string phoneDir, AppIdentity app, HostDispatc
 
     public void Install()
     {
+        // The app's own files (Environment's LocalApplicationData) live in the phone's files/ as on Android.
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", AppDataDirectory);
         var preferences = new PreferenceStore(new JsonStore(Path.Combine(PhoneDir, "preferences.json")));
         Set(typeof(Preferences), preferences);
         Set(typeof(SecureStorage), new SecureStore(new JsonStore(Path.Combine(PhoneDir, "securestorage.json"))));
         foreach (var owner in new[] { typeof(AppInfo), typeof(Connectivity), typeof(DeviceInfo), typeof(FileSystem), typeof(TextToSpeech), typeof(Browser),
-                     typeof(Launcher), typeof(Sms), typeof(Share), typeof(Contacts), typeof(Vibration), typeof(HapticFeedback), typeof(Geocoding), typeof(MediaPicker) })
+                     typeof(Launcher), typeof(Sms), typeof(Share), typeof(Contacts), typeof(Vibration), typeof(HapticFeedback), typeof(Geocoding), typeof(MediaPicker), typeof(Clipboard) })
             Set(owner, this);
         var versionTracking = typeof(IVersionTracking).Assembly.GetType("Microsoft.Maui.ApplicationModel.VersionTrackingImplementation")!;
         Set(typeof(VersionTracking), Activator.CreateInstance(versionTracking, preferences, (IAppInfo)this));
@@ -69,6 +71,19 @@ public sealed class DeviceServices(string phoneDir, AppIdentity app, HostDispatc
     static void Set(Type owner, object implementation) =>
         (owner.GetMethod("SetDefault", BindingFlags.Static | BindingFlags.NonPublic) ?? owner.GetMethod("SetCurrent", BindingFlags.Static | BindingFlags.NonPublic))!
             .Invoke(null, [implementation]);
+
+    // The phone's clipboard.
+    string _clipboard;
+    public bool HasText => !string.IsNullOrEmpty(_clipboard);
+    public event EventHandler<EventArgs> ClipboardContentChanged;
+    public Task<string> GetTextAsync() => Task.FromResult(_clipboard);
+
+    public Task SetTextAsync(string text)
+    {
+        _clipboard = text;
+        ClipboardContentChanged?.Invoke(this, EventArgs.Empty);
+        return Task.CompletedTask;
+    }
 
     /// <summary>The phone's network: the app hears changes through Connectivity.ConnectivityChanged.</summary>
     public NetworkAccess NetworkAccess

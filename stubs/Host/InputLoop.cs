@@ -36,8 +36,10 @@ public sealed class InputLoop
     {
         _host.Dispatcher.WaitIdle(Quiet, MaxWait);
         output.Write(Screen());
-        while (input.ReadLine() is { } line && Execute(line))
+        while (!_host.Closed && input.ReadLine() is { } line && Execute(line))
             output.Write($"> {line}\n{Screen()}");
+        if (_host.Closed)
+            output.Write("(the app's process ended)\n");
     }
 
     public string Screen() => _host.Dispatcher.Invoke(_host.Screen.Print);

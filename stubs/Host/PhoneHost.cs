@@ -27,6 +27,14 @@ public sealed class PhoneHost : IDisposable
         };
         DispatcherProvider.SetCurrent(Dispatcher);
         Device.Install();
+        // What the Android stand-in is asked to do on the phone: show a toast, end the app's process.
+        Java.Interop.JavaCalls.Called += call =>
+        {
+            if (call.Type == "android/widget/Toast" && call.Name == "show")
+                Screen.Notice($"toast: {call.Arguments[0]}");
+            else if (call.Type == "android/os/Process" && call.Name == "killProcess")
+                Closed = true;
+        };
     }
 
     public HostDispatcher Dispatcher { get; }
@@ -34,6 +42,9 @@ public sealed class PhoneHost : IDisposable
     public DeviceServices Device { get; }
     public IServiceProvider Services { get; private set; }
     public Window Window { get; private set; }
+
+    /// <summary>True once the app has ended its process.</summary>
+    public bool Closed { get; private set; }
 
     /// <summary>The activity's back key handling (the app's, when it has one); true when it was handled.</summary>
     public Func<bool> BackHandler { get; set; }

@@ -70,6 +70,9 @@ namespace Java.Interop
             get { lock (calls) return calls.ToArray (); }
         }
 
+        /// <summary>Raised for each call a hand-written stand-in class records, so the phone's host can act on it.</summary>
+        public static event Action<JavaCall>? Called;
+
         public static void Clear ()
         {
             lock (calls) calls.Clear ();
@@ -104,6 +107,7 @@ namespace Java.Interop
             int dot = encodedMember.IndexOf ('.');
             var call = new JavaCall (type, dot < 0 ? "<init>" : encodedMember.Substring (0, dot), encodedMember.Substring (dot + 1), self?.Handle ?? IntPtr.Zero, arguments, IntPtr.Zero);
             lock (calls) calls.Add (call);
+            Called?.Invoke (call);
         }
 
         static List<string> ParameterTypes (string signature)

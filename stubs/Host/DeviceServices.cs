@@ -47,6 +47,7 @@ public sealed class DeviceServices(string phoneDir, AppIdentity app, HostDispatc
             .Invoke(null, [(Func<bool>)(() => !dispatcher.IsDispatchRequired), (Action<Action>)(a => dispatcher.Dispatch(a))]);
         PermissionPrompts.Install(new JsonStore(Path.Combine(PhoneDir, "permissions.json")), screen, app.Name);
         Microsoft.Maui.Controls.DependencyService.Register<Microsoft.Maui.Controls.Internals.IFontNamedSizeService, NamedFontSizes>();
+        Network.Install(PhoneDir, screen);
     }
 
     /// <summary>The named font sizes of the phone's platform (Android's, in sp).</summary>

@@ -16,16 +16,20 @@ public static class AppEntry
 
     public static PhoneHost Boot(string phoneDir)
     {
+        // The app's package holds all its assemblies, and the XAML read at run time finds the controls' xmlns in them.
+        foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
+            if (System.Reflection.AssemblyName.GetAssemblyName(file) is var name && !AppDomain.CurrentDomain.GetAssemblies().Any(a => a.GetName().Name == name.Name))
+                try { System.Reflection.Assembly.Load(name); } catch (BadImageFormatException) { }
         var host = new PhoneHost(phoneDir, Identity);
         MainActivity activity = null;
         host.Start(() =>
         {
             var application = new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
             application.OnCreate();
+            host.Attach(application.Services);
             activity = new MainActivity();
             typeof(MainActivity).GetMethod("OnCreate", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, [typeof(Bundle)])!
                 .Invoke(activity, [null]);
-            return application.Services;
         });
         // Android 13+ sends the back key to the dispatcher's callbacks, else to the activity.
         host.BackHandler = () =>

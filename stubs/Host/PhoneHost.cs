@@ -49,18 +49,12 @@ public sealed class PhoneHost : IDisposable
     /// <summary>The activity's back key handling (the app's, when it has one); true when it was handled.</summary>
     public Func<bool> BackHandler { get; set; }
 
-    /// <summary>Runs <paramref name="boot"/> (which returns the app's services) on the UI thread and opens the app's window.</summary>
-    public void Start(Func<IServiceProvider> boot)
+    /// <summary>Runs <paramref name="boot"/> (which starts the application, then its activity) on the UI thread and opens the app's window.</summary>
+    public void Start(Action boot)
     {
         Dispatcher.Invoke(() =>
         {
-            Services = boot();
-            _context = new MauiContext(new ActivityServices(Services, new Dictionary<string, object>
-            {
-                ["Microsoft.Maui.Controls.DisplayAlert"] = (Func<Page, AlertArguments, Task<bool>>)Alert,
-                ["Microsoft.Maui.Controls.DisplayActionSheet"] = (Func<Page, ActionSheetArguments, Task<string>>)ActionSheet,
-                ["Microsoft.Maui.Controls.DisplayPrompt"] = (Func<Page, PromptArguments, Task<string>>)Prompt,
-            }));
+            boot();
             // The activity may have opened the window already (the Android stand-in's MauiAppCompatActivity does).
             var application = Services.GetRequiredService<IApplication>();
             var window = ((Application)application).Windows.FirstOrDefault() ?? (Window)application.CreateWindow(new ActivationState(_context));
@@ -80,6 +74,24 @@ public sealed class PhoneHost : IDisposable
                 ((IWindow)window).Activated();
             }
         });
+    }
+
+    /// <summary>
+    /// The application has been created with its services (before its activity starts): the platform's context and
+    /// application handler, through which elements find their MauiContext and its animation manager.
+    /// </summary>
+    public void Attach(IServiceProvider services)
+    {
+        Services = services;
+        _context = new MauiContext(new ActivityServices(Services, new Dictionary<string, object>
+        {
+            ["Microsoft.Maui.Controls.DisplayAlert"] = (Func<Page, AlertArguments, Task<bool>>)Alert,
+            ["Microsoft.Maui.Controls.DisplayActionSheet"] = (Func<Page, ActionSheetArguments, Task<string>>)ActionSheet,
+            ["Microsoft.Maui.Controls.DisplayPrompt"] = (Func<Page, PromptArguments, Task<string>>)Prompt,
+        }));
+        var appHandler = new ApplicationHandlerOnPhone();
+        appHandler.SetMauiContext(_context);
+        ((Application)Services.GetRequiredService<IApplication>()).Handler = appHandler;
     }
 
     /// <summary>The phone's back key: closes the top dialog or popup, else goes to the activity (MAUI's window by default).</summary>
@@ -125,6 +137,11 @@ public sealed class PhoneHost : IDisposable
     }
 
     public void Dispose() => Dispatcher.Dispose();
+
+    sealed class ApplicationHandlerOnPhone : Microsoft.Maui.Handlers.ApplicationHandler
+    {
+        protected override object CreatePlatformElement() => new();
+    }
 
     /// <summary>The activity's service scope: the app's services plus the platform's keyed alert delegates.</summary>
     sealed class ActivityServices(IServiceProvider services, Dictionary<string, object> keyed) : IKeyedServiceProvider

@@ -18,13 +18,7 @@ public sealed class Phone : IDisposable
     /// <summary>Starts the app, types each input line and returns the whole screen transcript.</summary>
     public string RunAll(params string[] inputs)
     {
-        var start = new ProcessStartInfo("dotnet", [HostDll, "--phone", Dir])
-        {
-            RedirectStandardInput = true,
-            RedirectStandardOutput = true,
-            RedirectStandardError = true,
-        };
-        using var process = Process.Start(start)!;
+        using var process = Process.Start(StartInfo())!;
         var error = process.StandardError.ReadToEndAsync();
         foreach (var line in inputs.Append("quit"))
             process.StandardInput.WriteLine(line);
@@ -35,12 +29,64 @@ public sealed class Phone : IDisposable
         return output;
     }
 
-    /// <summary>The screen printed after the last input (the one before `quit`).</summary>
-    public static string Last(string transcript)
+    /// <summary>The screen printed after the last input (`quit` prints none).</summary>
+    public static string Last(string transcript) => ("\n" + transcript).Split("\n> ")[^1];
+
+    /// <summary>Starts the app for inputs that depend on what the screen shows (a one-time code, say).</summary>
+    public Session Start() => new(Process.Start(StartInfo())!);
+
+    ProcessStartInfo StartInfo() => new("dotnet", [HostDll, "--phone", Dir])
     {
-        var screens = ("\n" + transcript).Split("\n> ");
-        return screens[^(screens.Length > 2 ? 2 : 1)];
-    }
+        RedirectStandardInput = true,
+        RedirectStandardOutput = true,
+        RedirectStandardError = true,
+    };
 
     public void Dispose() => Directory.Delete(Dir, true);
+
+    public sealed class Session : IDisposable
+    {
+        readonly Process _process;
+        readonly System.Text.StringBuilder _output = new();
+
+        internal Session(Process process)
+        {
+            _process = process;
+            _process.OutputDataReceived += (_, e) => { lock (_output) _output.Append(e.Data).Append('\n'); };
+            _process.ErrorDataReceived += (_, _) => { };
+            _process.BeginOutputReadLine();
+            _process.BeginErrorReadLine();
+        }
+
+        /// <summary>Types one input and returns the screen after it (an echo of a following `wait 0` marks its end).</summary>
+        public string Send(string line)
+        {
+            int from;
+            lock (_output) from = _output.Length;
+            _process.StandardInput.WriteLine(line);
+            _process.StandardInput.WriteLine("wait 0");
+            var deadline = DateTime.UtcNow.AddMinutes(2);
+            while (DateTime.UtcNow < deadline)
+            {
+                lock (_output)
+                {
+                    var text = _output.ToString(from, _output.Length - from);
+                    var start = text.IndexOf($"> {line}\n", StringComparison.Ordinal);
+                    var end = start < 0 ? -1 : text.IndexOf("> wait 0\n", start, StringComparison.Ordinal);
+                    if (end >= 0)
+                        return text[start..end];
+                }
+                Thread.Sleep(50);
+            }
+            throw new TimeoutException($"no screen after `{line}`");
+        }
+
+        public void Dispose()
+        {
+            _process.StandardInput.WriteLine("quit");
+            if (!_process.WaitForExit(30_000))
+                _process.Kill(true);
+            _process.Dispose();
+        }
+    }
 }

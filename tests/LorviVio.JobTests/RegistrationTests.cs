@@ -38,4 +38,27 @@ public class RegistrationTests
         var screen = phone.Run([.. AcceptDataDeclaration, "type 5 Ann Smith", "type 7 annmail", "tap 13"]);
         Assert.Contains("Label: Registration", screen);
     }
+
+    [Fact]
+    public void The_one_time_code_sent_to_the_number_finishes_registration_and_the_terms_open_the_home()
+    {
+        using var phone = new Phone();
+        using (var app = phone.Start())
+        {
+            foreach (var input in AcceptDataDeclaration.Concat(["type 5 Ann Smith", "type 7 ann@mail.test", "tap 13", "type 9 821234567"]))
+                app.Send(input);
+            var sent = app.Send("tap 15");
+            Assert.Contains("=== Otp verification ===", sent);
+            var code = System.Text.RegularExpressions.Regex.Match(sent, @"SMS to \+27821234567: WhatsApp: .* (\d{4})").Groups[1].Value;
+
+            app.Send($"type 9 {(code == "1111" ? "2222" : "1111")}");
+            Assert.Contains("=== Otp verification ===", app.Send("tap 10"));
+            app.Send($"type 9 {code}");
+            Assert.Contains("=== Terms and conditions ===", app.Send("tap 10"));
+            app.Send("tap 3");
+            Assert.Contains("=== Home ===", app.Send("tap 5"));
+        }
+        // Registered and configured, the next start opens the home shell.
+        Assert.Contains("=== Home ===", phone.Run("wait 0"));
+    }
 }

@@ -12,6 +12,35 @@ public sealed class Phone : IDisposable
 
     public string Dir { get; } = Directory.CreateTempSubdirectory("lorvivio-phone-").FullName;
 
+    static readonly Lazy<string> RegisteredTemplate = new(() =>
+    {
+        var phone = new Phone();
+        using var app = phone.Start();
+        foreach (var input in Registration.Take(7))
+            app.Send(input);
+        var code = System.Text.RegularExpressions.Regex.Match(app.Send(Registration[7]), @"Otp message (\d+)").Groups[1].Value;
+        foreach (var input in Registration.Skip(8))
+            app.Send(input.Replace("CODE", code));
+        return phone.Dir;
+    });
+
+    /// <summary>The registration journey of Ann Smith, +27 82 123 4567 (CODE is the one-time code the SMS shows).</summary>
+    public static readonly string[] Registration =
+        ["tap 1", "tap 10", "tap 12", "type 5 Ann Smith", "type 7 ann@mail.test", "tap 13", "type 9 821234567", "tap 15", "type 9 CODE", "tap 10", "tap 3", "tap 5"];
+
+    /// <summary>A phone on which the app has been registered (a copy of one registered through the app's screens).</summary>
+    public static Phone Registered()
+    {
+        var phone = new Phone();
+        foreach (var file in Directory.GetFiles(RegisteredTemplate.Value, "*", SearchOption.AllDirectories))
+        {
+            var target = Path.Combine(phone.Dir, Path.GetRelativePath(RegisteredTemplate.Value, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(target)!);
+            File.Copy(file, target);
+        }
+        return phone;
+    }
+
     /// <summary>Starts the app, types each input line and returns what the screen showed after the last one.</summary>
     public string Run(params string[] inputs) => Last(RunAll(inputs));
 

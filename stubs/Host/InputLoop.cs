@@ -29,7 +29,8 @@ public sealed class InputLoop
     public Dictionary<string, Action<string[]>> Commands { get; } = [];
 
     /// <summary>How long the app must stay quiet before the screen is printed, and the longest wait for that.</summary>
-    public TimeSpan Quiet { get; set; } = TimeSpan.FromMilliseconds(200);
+    public TimeSpan Quiet { get; set; } = TimeSpan.FromMilliseconds(
+        int.TryParse(Environment.GetEnvironmentVariable("LORVIVIO_QUIET_MS"), out var quiet) ? quiet : 200);
     public TimeSpan MaxWait { get; set; } = TimeSpan.FromSeconds(5);
 
     public void Run(TextReader input, TextWriter output)

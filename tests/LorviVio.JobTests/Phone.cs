@@ -69,6 +69,8 @@ public sealed class Phone : IDisposable
         RedirectStandardInput = true,
         RedirectStandardOutput = true,
         RedirectStandardError = true,
+        // A busy test machine gets more time for the app's background work to land on the screen.
+        Environment = { ["LORVIVIO_QUIET_MS"] = "700" },
     };
 
     public void Dispose() => Directory.Delete(Dir, true);

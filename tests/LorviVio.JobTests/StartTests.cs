@@ -10,4 +10,13 @@ public class StartTests
         Assert.Contains("=== Data declaration ===", screen);
         Assert.Contains("CheckBox: [ ]", screen);
     }
+
+    [Fact]
+    public void Back_on_the_first_page_asks_to_tap_again_and_the_second_back_ends_the_app()
+    {
+        using var phone = new Phone();
+        var transcript = phone.RunAll("tap 1", "back", "back", "tap 10");
+        Assert.Contains("toast: Tap again to exit", Phone.Last(transcript[..transcript.LastIndexOf("\n> back", StringComparison.Ordinal)]));
+        Assert.EndsWith("(the app's process ended)\n", transcript);
+    }
 }

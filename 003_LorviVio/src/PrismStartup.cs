@@ -88,6 +88,7 @@ class PrismStartup
         // If OneSignal options are missing, an empty string is passed instead of null.
         OneSignalSDK.DotNet.OneSignal.Initialize(oneSignalOptions?.ConnectionString ?? String.Empty);
         OneSignalSDK.DotNet.OneSignal.Notifications.RequestPermissionAsync(true);
+        OneSignalSDK.DotNet.OneSignal.Notifications.ForegroundWillDisplay += OneSignalHelper.ProcessReceivedNotification;
         // This runs after OneSignal has been initialised, which the helper depends on.
         OneSignalHelper.InitializeOneSignalId();
 

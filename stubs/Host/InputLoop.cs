@@ -1,7 +1,8 @@
 // The person's side: each input line is a touch or a device event, and after it the screen is printed once the
 // app has gone quiet. Inputs: `tap N`, `type N TEXT`, `back`, `wait SECONDS`, `gps LAT LON`,
 // `notification N [ACTION [TEXT]]` (taps a notification in the shade, or one of its actions with a reply text),
-// `quit`; other device events are added to Commands. End of input ends the run.
+// `push JSON` (a push arrives: {"title": ..., "alert": ..., and its custom data such as "NOTIFICATION_TYPE"}),
+// `widget [N]`, `car [N|back]` (see HomeScreenAndCar.cs), `quit`; other device events are added to Commands. End of input ends the run.
 using System.Globalization;
 using Shiny.Locations;
 using Shiny.Notifications;
@@ -23,6 +24,16 @@ public sealed class InputLoop
             SimulatedNotifications.Tap(SimulatedNotifications.Shown[int.Parse(args[0]) - 1], rest.ElementAtOrDefault(0), rest.ElementAtOrDefault(1))
                 .GetAwaiter().GetResult();
         };
+        Commands["push"] = args =>
+        {
+            var data = System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, object>>(string.Join(' ', args));
+            string Take(string key) => data.Remove(key, out var value) ? value.ToString() : null;
+            var title = Take("title");
+            var alert = Take("alert");
+            if (OneSignalSDK.DotNet.OneSignal.Deliver(title, alert, data))
+                _host.Screen.Notice($"push notification: {title}: {alert}");
+        };
+        _ = new HomeScreenAndCar(host, Commands);
     }
 
     /// <summary>Device events by their first word; each gets the line's words after it (the second one holds the rest).</summary>

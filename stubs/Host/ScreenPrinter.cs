@@ -60,6 +60,9 @@ public sealed class ScreenPrinter
         dialog.Complete(choice);
     }
 
+    /// <summary>Screens the phone shows beside the app's (the home-screen widget, the car display), printed below the page.</summary>
+    public List<Func<string>> Extras { get; } = [];
+
     /// <summary>Something the phone did outside the app; shown on the next screen.</summary>
     public void Notice(string text)
     {
@@ -144,6 +147,8 @@ public sealed class ScreenPrinter
                 Walk(titleView, 0, null);
             Walk(page, 0, null);
         }
+        foreach (var extra in Extras)
+            _out.Append(extra());
         foreach (var toast in Toast.Visible)
             _out.AppendLine($"── toast: {toast.Text}");
         var shown = SimulatedNotifications.Shown;

@@ -1,5 +1,10 @@
 using LorviVio.Constants;
+using LorviVio.Interfaces;
+using LorviVio.Models.AndroidNotifications;
+using Newtonsoft.Json;
 using OneSignalSDK.DotNet;
+using Prism.Ioc;
+using OneSignalSDK.DotNet.Core.Notifications;
 
 namespace LorviVio.Utilities;
 
@@ -22,5 +27,18 @@ public static class OneSignalHelper
     {
         var playerId = OneSignal.User.PushSubscription.Id;
         AppOneSignalPlayerId = string.IsNullOrEmpty(playerId) ? InitializationConstants.OnesignalPlayerIdUnavailable : playerId;
+    }
+
+    /// <summary>
+    /// A received push (a Google message whose custom data holds TIME_SENT, DEVICE_ID and NOTIFICATION_TYPE) goes to
+    /// the notification processing; a push it does not keep is not shown.
+    /// </summary>
+    public static void ProcessReceivedNotification(object sender, NotificationWillDisplayEventArgs e)
+    {
+        var payload = JsonConvert.DeserializeObject<GoogleNotificationPayload>(e.Notification.RawPayload);
+        var data = JsonConvert.DeserializeObject<AndroidNotificationCustomPayload>(payload.custom).a;
+        var notification = new AndroidNotificationPayloadModel(int.Parse(data.DEVICE_ID), data.NOTIFICATION_TYPE, DateTime.Parse(data.TIME_SENT), payload.title, payload.alert);
+        if (!AsyncHelper.RunSync(() => ContainerLocator.Container.Resolve<INotificationProcessingService>().Process(notification, false)))
+            e.PreventDefault();
     }
 }

@@ -116,6 +116,10 @@ public sealed class HomeScreenAndCar
         return text.ToString();
     }
 
+    /// <summary>The drawable's name (an icon-only car action).</summary>
+    static string Icon(CarIcon icon) =>
+        typeof(ResourceConstant.Drawable).GetFields().FirstOrDefault(f => f.GetValue(null) is int id && id == icon?.Icon?.ResId)?.Name is { } name ? $"({name})" : "";
+
     void ConnectCar()
     {
         var service = (CarAppService)Activator.CreateInstance(AppType("LorviVio.Platforms.Android.AndroidAuto.Services.AndroidAutoCarAppService"), true);
@@ -147,7 +151,7 @@ public sealed class HomeScreenAndCar
             if (action.Kind == "BACK")
                 Line($"{where}: Back", () => screen.ScreenManager.Pop());
             else if (action.Kind != "APP_ICON")
-                Line($"{where}: {action.Title}", action.OnClickListener is { } listener ? listener.OnClick : null);
+                Line($"{where}: {(string.IsNullOrEmpty(action.Title) ? Icon(action.Icon) : action.Title)}", action.OnClickListener is { } listener ? listener.OnClick : null);
         }
         void List(ItemList list)
         {

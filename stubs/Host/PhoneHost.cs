@@ -27,11 +27,13 @@ public sealed class PhoneHost : IDisposable
         };
         DispatcherProvider.SetCurrent(Dispatcher);
         Device.Install();
-        // What the Android stand-in is asked to do on the phone: show a toast, end the app's process.
+        // What the Android stand-in is asked to do on the phone: show a toast, play a tone, end the app's process.
         Java.Interop.JavaCalls.Called += call =>
         {
             if (call.Type == "android/widget/Toast" && call.Name == "show")
                 Screen.Notice($"toast: {call.Arguments[0]}");
+            else if (call.Type == "android/media/Ringtone" && call.Name.StartsWith("play"))
+                Screen.Notice($"plays tone: {call.Arguments[0]}");
             else if (call.Type == "android/os/Process" && call.Name == "killProcess")
                 Closed = true;
         };

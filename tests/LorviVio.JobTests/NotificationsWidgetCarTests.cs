@@ -1,0 +1,76 @@
+using System.Text.Json.Nodes;
+
+namespace LorviVio.JobTests;
+
+public class NotificationsWidgetCarTests
+{
+    const int DeviceId = 4711;
+
+    /// <summary>A registered phone whose user (+27 82 123 4567) has the Ultra "Front gate" on the server: a gate, its status, a light.</summary>
+    static Phone WithFrontGate()
+    {
+        var phone = Phone.Registered();
+        var path = Path.Combine(phone.Dir, "server", "state.json");
+        var state = JsonNode.Parse(File.ReadAllText(path))!;
+        state["GsmDevices"] = JsonNode.Parse($$"""
+            [{"DeviceId": {{DeviceId}}, "Name": "Front gate", "DeviceType": 16, "Imei": "350000000004711", "RefreshPermission": 2, "Online": true,
+              "SimNumber": "+27820000001", "Signal": 20, "Voltage": "12.1", "Antenna": 0, "Firmware": "1.0",
+              "Users": [{"Number": "+27821234567", "Muted": false}],
+              "Ios": [{"IoNumber": 1, "Name": "Gate", "Type": 1, "OnStateName": "Open", "OffStateName": "Closed", "ButtonImageId": 1, "State": 0},
+                      {"IoNumber": 2, "Name": "Gate status", "Type": 4, "OnStateName": "Open", "OffStateName": "Closed", "ButtonImageId": 1, "State": 0},
+                      {"IoNumber": 3, "Name": "Light", "Type": 3, "OnStateName": "On", "OffStateName": "Off", "ButtonImageId": 1, "State": 0}]}]
+            """);
+        File.WriteAllText(path, state.ToJsonString());
+        return phone;
+    }
+
+    static string Push(string type, string title, string alert, string sent, int deviceId = DeviceId) =>
+        $$"""push {"title": "{{title}}", "alert": "{{alert}}", "TIME_SENT": "{{sent}}", "DEVICE_ID": "{{deviceId}}", "NOTIFICATION_TYPE": "{{type}}"}""";
+
+    // The home shell's inbox tab, with the home page's one device listed.
+    const string InboxTab = "tap 25";
+
+    [Fact]
+    public void A_push_for_a_device_is_shown_with_its_tone_and_stored_in_the_inbox()
+    {
+        using var phone = WithFrontGate();
+        var transcript = phone.RunAll("wait 2", Push("NOTIFICATION", "Front gate", "Gate opened", "2026-12-13T11:00:00Z"), InboxTab);
+        Assert.Contains("── phone: push notification: Front gate: Gate opened", transcript);
+        Assert.Contains("── phone: plays tone:", transcript);
+        var inbox = Phone.Last(transcript);
+        Assert.Contains("Label: Gate opened", inbox);
+        Assert.Contains("Label: 11:00", inbox);
+    }
+
+    [Fact]
+    public void A_configuration_push_and_a_repeated_push_are_not_shown_and_not_stored_twice()
+    {
+        using var phone = WithFrontGate();
+        var push = Push("NOTIFICATION", "Front gate", "Gate opened", "2026-12-13T11:00:00Z");
+        var transcript = phone.RunAll("wait 2", Push("CONFIG", "", "", "2026-12-13T10:00:00Z"), push, push, InboxTab);
+        Assert.DoesNotContain("push notification: : ", transcript);
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(transcript, "push notification: Front gate: Gate opened"));
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(Phone.Last(transcript), "Label: Gate opened"));
+    }
+
+    [Fact]
+    public void A_system_push_reaches_the_inbox_and_a_push_for_an_unknown_device_does_not()
+    {
+        using var phone = WithFrontGate();
+        var screen = phone.Run("wait 2", Push("SYSTEM", "Server news", "Maintenance tonight", "2026-12-13T09:00:00Z", 0),
+            Push("NOTIFICATION", "Back gate", "Back gate opened", "2026-12-13T09:30:00Z", 999), InboxTab);
+        Assert.Contains("Label: Maintenance tonight", screen);
+        Assert.DoesNotContain("Back gate opened", screen);
+    }
+
+    [Fact]
+    public void The_car_lists_the_devices_and_fires_a_device_action()
+    {
+        using var phone = WithFrontGate();
+        // The light is latching: the device's status, read again while the car shows its actions, turns it on.
+        var transcript = phone.RunAll("wait 3", "car", "car 1", "car 2", "wait 4");
+        Assert.Contains("{1} Row: Front gate", transcript);
+        Assert.Contains("{2} Grid item: Light · Off", transcript);
+        Assert.Contains("{2} Grid item: Light · On", Phone.Last(transcript));
+    }
+}

@@ -90,8 +90,9 @@ public sealed class HomeScreenAndCar
             typeof(ResourceConstant.Id).GetField(name)?.GetValue(null) is int id && views.TryGetValue(id, out var state) ? state : null;
         bool Shown(string name, bool byDefault) => View(name)?.Visibility is { } visibility ? visibility == ViewStates.Visible : byDefault;
         var text = new StringBuilder("── widget ──\n");
-        if (!string.IsNullOrEmpty(View("status_txt_id")?.Text))
-            text.AppendLine($"Status: {View("status_txt_id").Text}");
+        foreach (var status in new[] { "gate_actionbar_label", "status_txt_id" })
+            if (!string.IsNullOrEmpty(View(status)?.Text))
+                text.AppendLine($"Status: {View(status).Text}");
         if (Shown("loading_layout_id", false))
             text.AppendLine("(busy)");
         if (Shown("no_favorites_layout_id", false))

@@ -212,7 +212,6 @@ public class WidgetForegroundService : global::Android.App.Service
     {
         try
         {
-            _widgetUpdateService.SendWidgetUpdateRequest();
             _backgroundMediatorService.StopGsmPolling();
             _backgroundMediatorService.StopBleScanning();
             _stopServiceTimer?.Stop();
@@ -220,6 +219,8 @@ public class WidgetForegroundService : global::Android.App.Service
             _doubleTapTimer?.Stop();
             _serviceInForeground = false;
             ClearStatus(true);
+            // After the reset, whose full update would otherwise wipe the favourites it draws.
+            _widgetUpdateService.SendWidgetUpdateRequest();
             _disposeTimer?.Start();
         }
         catch (Exception)

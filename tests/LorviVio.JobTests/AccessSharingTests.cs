@@ -1,0 +1,232 @@
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+
+namespace LorviVio.JobTests;
+
+/// <summary>
+/// Access sharing between Ann (the registered phone, +27821234567) and Bob (+27829990000), who meet on the phone's
+/// server: what Bob's side did is put into the server's state before the app starts.
+/// </summary>
+public class AccessSharingTests
+{
+    const string Ann = "+27821234567";
+    const string Bob = "+27829990000";
+    const string ShareGuid = "11111111-2222-3333-4444-555555555555";
+
+    [Fact]
+    public void A_pending_share_is_announced_at_start_and_accepting_it_in_the_hub_tells_the_server()
+    {
+        using var phone = Phone.Registered();
+        Seed(phone, state => state["SharedAccesses"] = new JsonArray(Share(owner: Bob, user: Ann)));
+        using var app = phone.Start();
+
+        var screen = app.Send("wait 3");
+        Assert.Contains("Label: Access share granted", screen);
+        screen = app.Send("tap " + Number(screen, "Button: Ok"));
+        screen = app.Send("wait 2");
+        Assert.Contains("=== Visitor access sharing ===", screen);
+        Assert.Contains("Label: Bob Jones", screen);
+
+        screen = app.Send("tap " + Number(screen, "Label: Accept"));
+        screen = app.Send("wait 1");
+        Assert.DoesNotContain("Label: Accept", screen);
+        Assert.True((bool)ServerShare(phone)["Users"]![0]!["Accepted"]!);
+    }
+
+    [Fact]
+    public void Declining_the_start_prompt_leaves_the_badge_and_rejecting_the_share_takes_ann_off_it()
+    {
+        using var phone = Phone.Registered();
+        Seed(phone, state => state["SharedAccesses"] = new JsonArray(Share(owner: Bob, user: Ann)));
+        using var app = phone.Start();
+
+        var screen = app.Send("wait 3");
+        screen = app.Send("tap " + Number(screen, "Button: Cancel"));
+        Assert.Contains("=== Home ===", screen);
+        Assert.Contains("Label: !", screen);
+
+        screen = app.Send("tap " + Number(screen, "Label: More"));
+        screen = app.Send("tap " + Number(screen, "Label: Snackbar access sharing"));
+        screen = app.Send("wait 2");
+        screen = app.Send("tap " + Number(screen, "Label: Reject"));
+        app.Send("wait 1");
+        Assert.True((bool)ServerShare(phone)["Users"]![0]!["Removed"]!);
+    }
+
+    [Fact]
+    public void The_owner_revokes_a_share_from_the_hub_and_reinstates_it()
+    {
+        using var phone = Phone.Registered();
+        Seed(phone, state => state["SharedAccesses"] = new JsonArray(Share(owner: Ann, user: Bob)));
+        using var app = phone.Start();
+
+        var screen = OpenSharedWithOthers(app);
+        screen = app.Send("tap " + Number(screen, "Label: Revoke"));
+        screen = app.Send("wait 1");
+        Assert.Contains("Label: Access revoked", screen);
+        Assert.Contains("Label: Reinstate shared access", screen);
+        Assert.True((bool)ServerShare(phone)["AccessRevoked"]!);
+
+        screen = app.Send("tap " + Number(screen, "Label: Reinstate shared access"));
+        screen = app.Send("wait 1");
+        Assert.DoesNotContain("Label: Access revoked", screen);
+        Assert.False((bool)ServerShare(phone)["AccessRevoked"]!);
+    }
+
+    [Fact]
+    public void A_share_of_an_ultra_device_with_a_contact_is_created_and_listed_as_shared_with_others()
+    {
+        using var phone = Phone.Registered();
+        Seed(phone, state => state["GsmDevices"] = new JsonArray(GateUltra(Ann)));
+        File.WriteAllText(Path.Combine(phone.Dir, "contacts.json"),
+            """[{"GivenName":"Bob","FamilyName":"Jones","Phones":[{"PhoneNumber":"082 999 0000"}],"Emails":[]}]""");
+        using var app = phone.Start();
+
+        var screen = app.Send("wait 2");
+        screen = app.Send("tap " + Number(screen, "Label: More"));
+        screen = app.Send("tap " + Number(screen, "Label: Snackbar access sharing"));
+        screen = app.Send("tap " + Number(screen, "Button: Access sharing with others"));
+        screen = app.Send("tap " + Number(screen, "Label: Share"));
+        screen = app.Send("tap " + Number(screen, "Label: Gate Ultra"));                 // the device
+        screen = app.Send("wait 1");
+        screen = app.Send("tap " + Number(screen, "Label: Gate"));                       // its action
+        screen = app.Send("tap " + Number(screen, "Label: Done"));
+        Assert.Contains("=== Share ===", screen);
+        screen = app.Send("tap " + Number(screen, "Label: Manage users"));
+        screen = app.Send("tap " + Number(screen, "Label: Select from phonebook"));
+        screen = app.Send("tap " + Number(screen, "Button: Allow"));
+        screen = app.Send("tap " + Number(screen, "Label: Bob Jones"));
+        screen = app.Send("tap " + Number(screen, "Label: Done"));
+        Assert.Contains("Label: " + Bob, screen);
+        screen = app.Send("tap " + Number(screen, "Label: Done"));
+        screen = app.Send("tap " + Number(screen, "Label: Save"));
+        screen = app.Send("wait 2");
+
+        Assert.Contains("Label: Access sharing send welcome message", screen);
+        Assert.Contains("Label: Access share type trigger count", screen);
+        var share = ServerShare(phone);
+        Assert.Equal(Bob, (string)share["Users"]![0]!["User"]!["Number"]);
+        Assert.Equal(Ann, (string)share["Owner"]!["User"]!["Number"]);
+        Assert.Equal(501, (int)share["UltraDeviceId"]!);
+    }
+
+    [Fact]
+    public void The_access_logs_of_a_share_show_who_used_which_action()
+    {
+        using var phone = Phone.Registered();
+        Seed(phone, state =>
+        {
+            state["SharedAccesses"] = new JsonArray(Share(owner: Ann, user: Bob));
+            state["AccessLogs"] = new JsonArray(new JsonObject
+            {
+                ["Guid"] = Guid.NewGuid().ToString(), ["AccessGuid"] = ShareGuid, ["Username"] = "Bob Jones", ["DeviceName"] = "Gate Ultra",
+                ["DeviceType"] = 1, ["RequestingNumber"] = Bob, ["TimeStampUtc"] = DateTime.UtcNow.AddHours(-1).ToString("o"),
+                ["AccessType"] = 4, ["TriggerId"] = 1, ["TriggerName"] = "Gate", ["AccessLogResult"] = 2
+            });
+        });
+        using var app = phone.Start();
+
+        var screen = OpenSharedWithOthers(app);
+        screen = app.Send("tap " + Number(screen, "Label: Logs"));
+        screen = app.Send("wait 2");
+        Assert.Contains("=== Access logs ===", screen);
+        Assert.Contains("Label: Action sent", screen);
+        Assert.Contains("Label: Bob Jones", screen);
+        Assert.Contains("Label: Gate\n", screen);
+    }
+
+    [Fact]
+    public void A_share_of_a_device_already_on_the_phone_cannot_be_accepted()
+    {
+        using var phone = Phone.Registered();
+        Seed(phone, state =>
+        {
+            state["GsmDevices"] = new JsonArray(GateUltra(Ann));
+            state["SharedAccesses"] = new JsonArray(Share(owner: Bob, user: Ann));
+        });
+        using var app = phone.Start();
+
+        var screen = app.Send("wait 3");
+        screen = app.Send("tap " + Number(screen, "Button: Ok"));
+        screen = app.Send("wait 2");
+        screen = app.Send("tap " + Number(screen, "Label: Accept"));
+        screen = app.Send("wait 1");
+        Assert.Contains("Label: Already added", screen);
+        Assert.False((bool)ServerShare(phone)["Users"]![0]!["Accepted"]!);
+    }
+
+    /// <summary>From the start to the expanded first share on the hub's "shared with others" tab.</summary>
+    static string OpenSharedWithOthers(Phone.Session app)
+    {
+        var screen = app.Send("wait 2");
+        screen = app.Send("tap " + Number(screen, "Label: More"));
+        screen = app.Send("tap " + Number(screen, "Label: Snackbar access sharing"));
+        screen = app.Send("tap " + Number(screen, "Button: Access sharing with others"));
+        return app.Send("tap " + Number(screen, "Label: Bob Jones"));
+    }
+
+    /// <summary>The number to tap for the element whose line ends with the text: the nearest tappable at or above it, else the element itself.</summary>
+    static int Number(string screen, string text)
+    {
+        var lines = screen.Split('\n');
+        var at = Array.FindIndex(lines, line => line.TrimEnd().EndsWith(text));
+        Assert.True(at >= 0, $"no `{text}` on the screen:\n{screen}");
+        var indent = lines[at].Length - lines[at].TrimStart().Length;
+        for (var i = at; i >= 0; i--)
+        {
+            var line = lines[i];
+            var depth = line.Length - line.TrimStart().Length;
+            if ((i == at || depth < indent) && Regex.Match(line, @"\[(\d+)\] (Tappable|Button)") is { Success: true } m)
+                return int.Parse(m.Groups[1].Value);
+            if (depth < indent)
+                indent = depth;
+        }
+        return int.Parse(Regex.Match(lines[at], @"\[(\d+)\]").Groups[1].Value);
+    }
+
+    static string StatePath(Phone phone) => Path.Combine(phone.Dir, "server", "state.json");
+
+    static void Seed(Phone phone, Action<JsonObject> change)
+    {
+        var state = JsonNode.Parse(File.ReadAllText(StatePath(phone)))!.AsObject();
+        change(state);
+        File.WriteAllText(StatePath(phone), state.ToJsonString());
+    }
+
+    static JsonObject ServerShare(Phone phone) =>
+        JsonNode.Parse(File.ReadAllText(StatePath(phone)))!["SharedAccesses"]!.AsArray().Single()!.AsObject();
+
+    static JsonObject GateUltra(string user) => new()
+    {
+        ["DeviceId"] = 501, ["Name"] = "Gate Ultra", ["DeviceType"] = 1, ["Imei"] = "356000000000501", ["RefreshPermission"] = 1,
+        ["Online"] = true, ["SimNumber"] = "+27820000501", ["Signal"] = 20, ["Voltage"] = "12.1", ["Antenna"] = 1, ["Firmware"] = "1.0",
+        ["Users"] = new JsonArray(new JsonObject { ["Number"] = user, ["Muted"] = false }),
+        ["Ios"] = new JsonArray(new JsonObject
+        {
+            ["IoNumber"] = 1, ["Name"] = "Gate", ["Type"] = 1, ["OnStateName"] = "Open", ["OffStateName"] = "Closed", ["State"] = 0
+        })
+    };
+
+    /// <summary>A permanent share of the Gate Ultra from owner to user, not yet accepted, as the owner's phone sent it.</summary>
+    static JsonObject Share(string owner, string user) => new()
+    {
+        ["Version"] = 1, ["CreatedDateUtc"] = "2026-12-01T00:00:00Z", ["LastModifiedDateUtc"] = "2026-12-01T00:00:00Z",
+        ["AccessRevoked"] = false, ["ShareDeviceType"] = 1, ["Guid"] = ShareGuid, ["Type"] = 4, ["DeviceName"] = "Gate Ultra",
+        ["UltraDeviceId"] = 501, ["TimeWindowCollections"] = new JsonArray(),
+        ["SerializedSharedAccessPayload"] = """{"Operator":{"DeviceId":501,"Name":"Gate Ultra","DeviceType":1},"Activations":[]}""",
+        ["Users"] = new JsonArray(new JsonObject
+        {
+            ["Removed"] = false, ["Name"] = Name(user), ["Accepted"] = false, ["CurrentTriggerCount"] = 0, ["SharedAccessId"] = 1, ["UserId"] = 2,
+            ["User"] = ShareUser(user)
+        }),
+        ["Owner"] = new JsonObject { ["Name"] = Name(owner), ["NotificationsEnabled"] = true, ["UserId"] = 1, ["User"] = ShareUser(owner) }
+    };
+
+    static string Name(string number) => number == Ann ? "Ann Smith" : "Bob Jones";
+
+    static JsonObject ShareUser(string number) => new()
+    {
+        ["CreatedDateUtc"] = "2026-12-01T00:00:00Z", ["Number"] = number, ["CountryCode"] = "27",
+        ["LastModifiedDateUtc"] = "2026-12-01T00:00:00Z", ["OneSignalPlayerId"] = "x", ["PreferredLanguage"] = 0
+    };
+}

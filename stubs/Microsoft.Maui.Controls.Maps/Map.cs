@@ -1,6 +1,7 @@
 // Stands in for Microsoft.Maui.Controls.Maps (package Microsoft.Maui.Controls.Maps): the map control with its pins,
 // map elements (circles) and visible region. Nothing draws a map here, so the control shows what it holds as
-// lines of text, and the host's tap on the map is SendMapClicked with the tapped coordinates.
+// lines of text, and the host's tap on the map is SendMapClicked with the tapped coordinates (`tap N` on the map taps
+// the centre of the region it shows).
 using System.Collections.ObjectModel;
 using System.Globalization;
 using Microsoft.Maui.Devices.Sensors;
@@ -55,6 +56,7 @@ public class Map : ContentView
     public Map()
     {
         Content = _lines;
+        _lines.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { if (VisibleRegion != null) SendMapClicked(VisibleRegion.Center); }) });
         _pins.CollectionChanged += (_, _) => Show();
         _mapElements.CollectionChanged += (_, _) => Show();
         Show();

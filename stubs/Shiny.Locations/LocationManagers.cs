@@ -1,5 +1,7 @@
 // Stands in for Shiny.Locations: the GPS manager and the geofence manager over the simulated GPS, and their
-// registration. A fix that crosses a monitored region's edge calls the app's IGeofenceDelegate.
+// registration. A fix that crosses a monitored region's edge calls the app's IGeofenceDelegate. As Shiny's repository
+// does, the monitored regions are kept in the app's data folder (shiny-geofences.json) from one start to the next.
+using System.Text.Json;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.DependencyInjection.Extensions;
 using Shiny.Locations;
@@ -16,10 +18,30 @@ namespace Shiny.Locations
         readonly IServiceProvider services;
         readonly Dictionary<string, (GeofenceRegion Region, GeofenceState State)> regions = new();
 
+        readonly string? file;
+
+        record StoredRegion(string Id, double Latitude, double Longitude, double Meters, bool NotifyOnEntry, bool NotifyOnExit, bool SingleUse);
+
         public GeofenceManager(IServiceProvider services)
         {
             this.services = services;
+            file = services.GetService<IPlatform>() is { } platform ? Path.Combine(platform.AppData.FullName, "shiny-geofences.json") : null;
+            if (File.Exists(file))
+                foreach (var r in JsonSerializer.Deserialize<List<StoredRegion>>(File.ReadAllText(file)) ?? [])
+                {
+                    var region = new GeofenceRegion(r.Id, new Position(r.Latitude, r.Longitude), Distance.FromMeters(r.Meters))
+                        { NotifyOnEntry = r.NotifyOnEntry, NotifyOnExit = r.NotifyOnExit, SingleUse = r.SingleUse };
+                    regions[r.Id] = (region, StateAt(region, SimulatedGps.Current));
+                }
             SimulatedGps.PositionChanged += OnPositionChanged;
+        }
+
+        /// <summary>Called under the lock after each change of the monitored regions.</summary>
+        void Save()
+        {
+            if (file != null)
+                File.WriteAllText(file, JsonSerializer.Serialize(regions.Values.Select(x => new StoredRegion(x.Region.Identifier,
+                    x.Region.Center.Latitude, x.Region.Center.Longitude, x.Region.Radius.TotalMeters, x.Region.NotifyOnEntry, x.Region.NotifyOnExit, x.Region.SingleUse))));
         }
 
         public void Dispose() => SimulatedGps.PositionChanged -= OnPositionChanged;
@@ -30,19 +52,31 @@ namespace Shiny.Locations
         {
             if (SimulatedGps.Access != AccessState.Available)
                 throw new InvalidOperationException("Location permission is not granted");
-            lock (regions) regions[region.Identifier] = (region, StateAt(region, SimulatedGps.Current));
+            lock (regions)
+            {
+                regions[region.Identifier] = (region, StateAt(region, SimulatedGps.Current));
+                Save();
+            }
             return Task.CompletedTask;
         }
 
         public Task StopMonitoring(string identifier)
         {
-            lock (regions) regions.Remove(identifier);
+            lock (regions)
+            {
+                regions.Remove(identifier);
+                Save();
+            }
             return Task.CompletedTask;
         }
 
         public Task StopAllMonitoring()
         {
-            lock (regions) regions.Clear();
+            lock (regions)
+            {
+                regions.Clear();
+                Save();
+            }
             return Task.CompletedTask;
         }
 
@@ -65,6 +99,7 @@ namespace Shiny.Locations
                     crossed.Add((region, state));
                     if (region.SingleUse) regions.Remove(id);
                 }
+                Save();
             }
 
             foreach (var (region, state) in crossed)

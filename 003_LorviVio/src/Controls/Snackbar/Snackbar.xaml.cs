@@ -17,12 +17,12 @@ public partial class Snackbar : ContentView
     [BindableObjectProperty(typeof(ICommand))]
     public static readonly BindableProperty GeoFencingTappedCommandProperty 
         = CreateBindableProperty<ICommand>(nameof(GeoFencingTappedCommand), null,
-            defaultBindingMode: BindingMode.OneWayToSource);
+            defaultBindingMode: BindingMode.OneWay);
 
     [BindableObjectProperty(typeof(ICommand))]
     public static readonly BindableProperty AccessSharingTappedCommandProperty 
         = CreateBindableProperty<ICommand>(nameof(AccessSharingTappedCommand), null, 
-            defaultBindingMode: BindingMode.OneWayToSource);
+            defaultBindingMode: BindingMode.OneWay);
     
     [BindableObjectProperty(typeof(bool))]
     public static readonly BindableProperty IsAccessSharingBadgeVisibleProperty 

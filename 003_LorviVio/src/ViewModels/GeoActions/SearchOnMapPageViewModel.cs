@@ -77,7 +77,7 @@ internal class SearchOnMapPageViewModel : BindableBase, IInitialize, IPageLifecy
         (
             TimeSpan.FromMilliseconds(700),
             PerformSearchTimerCallback,
-            true
+            false
         );
 
         Task.Run(async () =>

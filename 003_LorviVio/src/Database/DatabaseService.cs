@@ -965,7 +965,7 @@ public class DatabaseService : IDatabaseService
     public async Task AddUpdateGeoFenceAsync(GeoFenceModel geoFence)
     {
         // The geofence is matched on Identifier. The existing row is updated in place and saved
-        // with InsertOrReplace so it keeps its key.
+        // with InsertOrReplace so it keeps its key; its triggers are written with it.
         var geoFenceDb = (await _database.GetAllWithChildrenAsync<GeoFenceModelDbV2>(x => x.Identifier == geoFence.Identifier, true)).FirstOrDefault();
         if (geoFenceDb == null)
         {
@@ -974,7 +974,7 @@ public class DatabaseService : IDatabaseService
         else
         {
             GeoFenceModelDbV2.Update(GeoFenceModelMapper.ToDb(geoFence), geoFenceDb);
-            await _database.InsertOrReplaceWithChildrenAsync(geoFenceDb);
+            await _database.InsertOrReplaceWithChildrenAsync(geoFenceDb, true);
         }
     }
     

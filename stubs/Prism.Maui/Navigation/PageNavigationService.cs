@@ -13,6 +13,9 @@ internal sealed class PageNavigationService(ViewRegistry views) : INavigationSer
 {
     internal Window? Window { get; set; }
 
+    // True while the service pops a page itself (PrismNavigationPage then leaves the navigation calls to it).
+    internal static bool Popping { get; private set; }
+
     // The top modal page, else the window's page.
     private Page? TopPage => Window?.Page?.Navigation.ModalStack.LastOrDefault() ?? Window?.Page;
 
@@ -62,7 +65,10 @@ internal sealed class PageNavigationService(ViewRegistry views) : INavigationSer
             if (navigation.ModalStack.Count > 0)
                 await navigation.PopModalAsync();
             else if (Window.Page is NavigationPage { Navigation.NavigationStack.Count: > 1 } navigationPage)
-                await navigationPage.PopAsync();
+            {
+                Popping = true;
+                try { await navigationPage.PopAsync(); } finally { Popping = false; }
+            }
             else
                 throw new InvalidOperationException("There is no page to go back to.");
             Navigated(from, parameters);
@@ -82,7 +88,8 @@ internal sealed class PageNavigationService(ViewRegistry views) : INavigationSer
             var from = CurrentPage;
             if (Window!.Page is not NavigationPage navigationPage)
                 throw new InvalidOperationException("The window's page is not a NavigationPage.");
-            await navigationPage.PopToRootAsync();
+            Popping = true;
+            try { await navigationPage.PopToRootAsync(); } finally { Popping = false; }
             Navigated(from, parameters);
             return new NavigationResult();
         }
@@ -109,7 +116,22 @@ internal sealed class PageNavigationService(ViewRegistry views) : INavigationSer
 }
 
 // The page registered as "NavigationPage": the container builds it empty (NavigationPage's other constructor would
-// get a blank root page), and the segments after it fill its stack.
+// get a blank root page), and the segments after it fill its stack. A page popped outside the navigation service (the
+// app's back key) is a system go-back, as Prism's NavigationPageSystemGoBackBehavior has it: the popped page hears
+// OnNavigatedFrom and the page shown OnNavigatedTo.
 internal sealed class PrismNavigationPage : NavigationPage
 {
+    private Page? _shown;
+
+    public PrismNavigationPage() => PropertyChanged += (_, e) =>
+    {
+        if (e.PropertyName != nameof(CurrentPage))
+            return;
+        var from = _shown;
+        _shown = CurrentPage;
+        if (PageNavigationService.Popping || from is null || Navigation.NavigationStack.Contains(from))
+            return;
+        MvvmHelpers.InvokeViewAndViewModelAction<INavigatedAware>(from, a => a.OnNavigatedFrom(new NavigationParameters()));
+        MvvmHelpers.InvokeViewAndViewModelAction<INavigatedAware>(CurrentPage, a => a.OnNavigatedTo(new NavigationParameters()));
+    };
 }

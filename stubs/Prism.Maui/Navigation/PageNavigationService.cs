@@ -59,12 +59,20 @@ internal sealed class PageNavigationService(ViewRegistry views) : INavigationSer
         {
             var from = CurrentPage;
             var navigation = Window!.Page!.Navigation;
-            if (navigation.ModalStack.Count > 0)
-                await navigation.PopModalAsync();
-            else if (Window.Page is NavigationPage { Navigation.NavigationStack.Count: > 1 } navigationPage)
-                await navigationPage.PopAsync();
-            else
-                throw new InvalidOperationException("There is no page to go back to.");
+            PrismNavigationPage.ServicePop = true;
+            try
+            {
+                if (navigation.ModalStack.Count > 0)
+                    await navigation.PopModalAsync();
+                else if (Window.Page is NavigationPage { Navigation.NavigationStack.Count: > 1 } navigationPage)
+                    await navigationPage.PopAsync();
+                else
+                    throw new InvalidOperationException("There is no page to go back to.");
+            }
+            finally
+            {
+                PrismNavigationPage.ServicePop = false;
+            }
             Navigated(from, parameters);
             return new NavigationResult();
         }
@@ -82,7 +90,15 @@ internal sealed class PageNavigationService(ViewRegistry views) : INavigationSer
             var from = CurrentPage;
             if (Window!.Page is not NavigationPage navigationPage)
                 throw new InvalidOperationException("The window's page is not a NavigationPage.");
-            await navigationPage.PopToRootAsync();
+            PrismNavigationPage.ServicePop = true;
+            try
+            {
+                await navigationPage.PopToRootAsync();
+            }
+            finally
+            {
+                PrismNavigationPage.ServicePop = false;
+            }
             Navigated(from, parameters);
             return new NavigationResult();
         }
@@ -109,7 +125,25 @@ internal sealed class PageNavigationService(ViewRegistry views) : INavigationSer
 }
 
 // The page registered as "NavigationPage": the container builds it empty (NavigationPage's other constructor would
-// get a blank root page), and the segments after it fill its stack.
+// get a blank root page), and the segments after it fill its stack. A pop the navigation service did not make (the
+// device's back key) tells the popped page OnNavigatedFrom and the new top page OnNavigatedTo with the same
+// parameters, as Prism's NavigationPageSystemGoBackBehavior does on Popped (which MAUI raises only with a handler).
 internal sealed class PrismNavigationPage : NavigationPage
 {
+    internal static bool ServicePop;
+    private Page? _popped;
+
+    public PrismNavigationPage()
+    {
+        ChildRemoved += (_, e) => _popped = !ServicePop && e.Element == CurrentPage ? (Page)e.Element : null;
+        PropertyChanged += (_, e) =>
+        {
+            if (e.PropertyName != nameof(CurrentPage) || _popped is not { } popped)
+                return;
+            _popped = null;
+            var parameters = new NavigationParameters();
+            MvvmHelpers.InvokeViewAndViewModelAction<INavigatedAware>(popped, a => a.OnNavigatedFrom(parameters));
+            MvvmHelpers.InvokeViewAndViewModelAction<INavigatedAware>(CurrentPage, a => a.OnNavigatedTo(parameters));
+        };
+    }
 }

@@ -23,6 +23,7 @@ internal class BackupManagementPageViewModel : BindableBase, IInitialize, INavig
     private readonly IAlertService _alertService;
     private readonly ILoggerService _loggerService;
     private readonly IDatabaseService _databaseService;
+    private readonly INavigationService _navigationService;
 
     private bool _backupIsSynced;
     
@@ -65,6 +66,7 @@ internal class BackupManagementPageViewModel : BindableBase, IInitialize, INavig
         _alertService = alertService;
         _loggerService = loggerService;
         _databaseService = databaseService;
+        _navigationService = navigationService;
 
         _isInitializing = true;
 
@@ -289,6 +291,24 @@ internal class BackupManagementPageViewModel : BindableBase, IInitialize, INavig
     private void LanguageSettingsSetEventHandler(LanguageSettingsSet languageSettingsSet)
     {
         _eventAggregator.GetEvent<LanguageSettingsSetEvent>().Unsubscribe(LanguageSettingsSetEventHandler);
+
+        // The restore already applied the backup's language; the loading page rebuilds the pages in it.
+        if (!languageSettingsSet.NavigateToLanguageLoadingPage)
+        {
+            return;
+        }
+
+        var settingsLoadingNavParams = new NavigationParameters
+        {
+            { nameof(SettingsLoadingPageNavigationModel), new SettingsLoadingPageNavigationModel
+                {
+                    Title = LanguageResources.LanguageResource.ApplyingLanguage,
+                    SettingsLoadingType = SettingsLoadingType.ApplyingLanguage
+                }
+            }
+        };
+
+        _taskManager.InvokeOnMainThread(() => _navigationService.NavigateAsync(nameof(Views.AppSettings.SettingsLoadingPage), settingsLoadingNavParams));
     }
     
     private void BackupOnlineSyncCompleteEventHandler()

@@ -264,9 +264,11 @@ namespace LorviVio.ViewModels.AppSettings
                 // Store the required version privately for updating required update when offline
                 _updateService.SetRequiredUpdateVersionCache(appVersionInfo);
 
-                _taskManager.InvokeOnMainThread(() =>
+                // Awaited, so a failure while showing the versions (a "null" reply) lands in the catch.
+                await _taskManager.InvokeOnMainThreadAsync(() =>
                 {
                     DisplayAppVersion(appVersionInfo);
+                    return Task.CompletedTask;
                 });
             }
             catch (Exception)

@@ -1,0 +1,448 @@
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+using LorviVio.Database.Models.V1;
+using SQLite;
+
+namespace LorviVio.JobTests;
+
+/// <summary>App settings (jobs 23-35), reached from the home shell's Settings button.</summary>
+public class AppSettingsTests
+{
+    /// <summary>Taps the first numbered element whose line holds the text.</summary>
+    static string Tap(Phone.Session app, string screen, string text) => app.Send($"tap {Number(screen, text)}");
+
+    static int Number(string screen, string text)
+    {
+        var match = Regex.Match(screen, @"\[(\d+)\] [^\n]*" + Regex.Escape(text));
+        Assert.True(match.Success, $"no `{text}` on the screen:\n{screen}");
+        return int.Parse(match.Groups[1].Value);
+    }
+
+    /// <summary>The text of the selected-value label under a settings list item (the line after its two title labels).</summary>
+    static string SelectedText(string screen, string title)
+    {
+        var match = Regex.Match(screen, $@"Label: {Regex.Escape(title)}\n[^\n]*Label: {Regex.Escape(title)}\n[^\n]*Label: ([^\n]*)");
+        return match.Success ? match.Groups[1].Value : "";
+    }
+
+    static JsonNode ServerState(Phone phone) => JsonNode.Parse(File.ReadAllText(Path.Combine(phone.Dir, "server", "state.json")));
+
+    static void SetServerState(Phone phone, Action<JsonNode> change)
+    {
+        var state = ServerState(phone);
+        change(state);
+        File.WriteAllText(Path.Combine(phone.Dir, "server", "state.json"), state.ToJsonString());
+    }
+
+    static void PublishVersions(Phone phone, string latest, string required) => SetServerState(phone, state =>
+        state["AppVersions"]["LorviVio Maui"] = new JsonObject
+        {
+            ["AppName"] = "LorviVio Maui",
+            ["LatestAndroidVersion"] = latest,
+            ["RequiredAndroidVersion"] = required,
+            ["LatestIosVersion"] = latest,
+            ["RequiredIosVersion"] = required,
+            ["LatestHuaweiVersion"] = latest,
+            ["RequiredHuaweiVersion"] = required,
+        });
+
+    [Fact]
+    public void Settings_list_shows_each_area_with_its_current_value_and_search_keeps_the_matching_items()
+    {
+        using var phone = Phone.Registered();
+        using var app = phone.Start();
+        var screen = app.Send("tap 2");
+        Assert.Contains("=== Settings ===", screen);
+        foreach (var title in new[] { "About", "Home page", "Security", "Smart settings", "Double tap", "Appearance", "Language selection", "User information", "Backup management", "Text to speech" })
+            Assert.Contains($"Label: {title}", screen);
+        Assert.Equal("30 Seconds", SelectedText(screen, "Smart settings"));
+        Assert.Equal("Language translation english", SelectedText(screen, "Language selection"));
+        Assert.DoesNotContain("Developer options", screen);
+
+        screen = app.Send("type 1 backup");
+        Assert.Contains("Label: Backup management", screen);
+        Assert.DoesNotContain("Label: About", screen);
+        Assert.DoesNotContain("Label: Language selection", screen);
+    }
+
+    [Fact]
+    public void About_shows_the_version_and_opens_the_data_declaration_and_terms_read_only()
+    {
+        using var phone = Phone.Registered();
+        using var app = phone.Start();
+        var screen = app.Send("tap 2");
+        screen = Tap(app, screen, "Label: About");
+        Assert.Contains("=== About ===", screen);
+        Assert.Contains("Current version 1.0.0", screen);
+
+        screen = Tap(app, screen, "View data declaration");
+        Assert.Contains("=== Data declaration ===", screen);
+        Assert.DoesNotContain("CheckBox", screen);
+        Assert.DoesNotContain("Continue", screen);
+
+        screen = app.Send("back");
+        screen = Tap(app, screen, "View terms and conditions");
+        Assert.Contains("=== Terms and conditions ===", screen);
+        Assert.DoesNotContain("CheckBox", screen);
+    }
+
+    [Fact]
+    public void App_updates_shows_the_published_versions_and_download_opens_the_store()
+    {
+        using var phone = Phone.Registered();
+        PublishVersions(phone, latest: "1.2.0", required: "1.0.0");
+        using var app = phone.Start();
+        var screen = app.Send("tap 2");
+        screen = Tap(app, screen, "Label: About");
+        screen = Tap(app, screen, "App updates");
+        screen = app.Send("wait 1");
+        Assert.Contains("=== App updates ===", screen);
+        Assert.Contains("App update online latest update", screen);
+        Assert.Matches(@"Current Version:\n[^\n]*1\.0\.0\n[^\n]*Minimum Required Version\n[^\n]*1\.0\.0\n[^\n]*Latest Version\n[^\n]*1\.2\.0", screen);
+        Assert.Contains("Skip update", screen);
+
+        screen = Tap(app, screen, "App update download update");
+        Assert.Contains("opens: https://play.google.com/store/apps/details?id=", screen);
+        Assert.Contains("App update launched google play update", screen);
+    }
+
+    [Fact]
+    public void A_required_update_opens_the_update_page_at_start_without_skip_and_stays_required_once_the_server_stops_answering()
+    {
+        using (var phone = Phone.Registered())
+        {
+            PublishVersions(phone, latest: "1.2.0", required: "1.1.0");
+            var screen = phone.Run("wait 2");
+            Assert.Contains("=== App updates ===", screen);
+            Assert.Contains("App update online required update", screen);
+            Assert.DoesNotContain("Skip update", screen);
+            // The required version is cached: with no published versions the next start still forces the page.
+            SetServerState(phone, state => state["AppVersions"] = new JsonObject());
+            screen = phone.Run("wait 2");
+            Assert.Contains("=== App updates ===", screen);
+            Assert.Contains("App update offline required update", screen);
+            Assert.Matches(@"Minimum Required Version\n[^\n]*1\.1\.0", screen);
+        }
+        using (var phone = Phone.Registered())
+        {
+            var screen = phone.Run("tap 2", "tap 3", "tap 1", "wait 1");
+            Assert.Contains("=== App updates ===", screen);
+            Assert.Contains("App update offline unknown update", screen);
+            Assert.DoesNotContain("app error", screen);
+        }
+    }
+
+    [Fact]
+    public void The_default_home_tab_chosen_shows_in_the_list_and_opens_at_the_next_start()
+    {
+        using var phone = Phone.Registered();
+        using (var app = phone.Start())
+        {
+            var screen = app.Send("tap 2");
+            screen = Tap(app, screen, "Label: Home page");
+            Assert.Contains("=== Home page ===", screen);
+            screen = Tap(app, screen, "Label: Inbox");
+            Assert.Matches(@"Label: Inbox\n[^\n]*Label: CheckCircle", screen);
+            app.Send("back");
+            app.Send("back");
+            screen = app.Send("tap 2");
+            Assert.Equal("Inbox", SelectedText(screen, "Home page"));
+        }
+        Assert.Contains("Label: No messages", phone.Run("wait 1"));
+    }
+
+    [Fact]
+    public void Appearance_saves_high_contrast_and_the_comfortable_layout_and_reloads_the_app()
+    {
+        using var phone = Phone.Registered();
+        using var app = phone.Start();
+        var screen = app.Send("tap 2");
+        screen = Tap(app, screen, "Label: Appearance");
+        screen = Tap(app, screen, "Switch: off");
+        Assert.Contains("Switch: on", screen);
+        screen = Tap(app, screen, "Action status frame layout comfortable");
+        screen = app.Send("back");
+        // A changed layout goes through the settings-loading page to a new home shell.
+        Assert.Contains("=== Home ===", screen);
+        screen = app.Send("tap 2");
+        Assert.Equal("Action status frame layout comfortable", SelectedText(screen, "Appearance"));
+        screen = Tap(app, screen, "Label: Appearance");
+        Assert.Contains("Switch: on", screen);
+        Assert.Matches(@"Action status frame layout comfortable\n[^\n]*Label: CheckCircle", screen);
+    }
+
+    [Fact]
+    public void A_new_language_is_applied_through_the_loading_page_and_kept_at_the_next_start()
+    {
+        using var phone = Phone.Registered();
+        using (var app = phone.Start())
+        {
+            var screen = app.Send("tap 2");
+            screen = Tap(app, screen, "Label: Language selection");
+            screen = Tap(app, screen, "Language translation spanish mexico");
+            Assert.Matches(@"spanish mexico\n[^\n]*Label: CheckCircle", screen);
+            screen = app.Send("back");
+            Assert.Contains("=== Home ===", screen);
+        }
+        var settings = phone.Run("tap 2");
+        Assert.Equal("Language translation spanish mexico", SelectedText(settings, "Language selection"));
+    }
+
+    [Fact]
+    public void A_V1_database_is_remapped_at_start_into_the_user_and_settings_of_V2()
+    {
+        using var phone = Phone.Registered();
+        File.Delete(Path.Combine(phone.Dir, "files", "DatabaseV2.db3"));
+        var preferences = Path.Combine(phone.Dir, "preferences.json");
+        var prefs = JsonNode.Parse(File.ReadAllText(preferences));
+        prefs[""].AsObject().Remove("DataRemapRequired");
+        File.WriteAllText(preferences, prefs.ToJsonString());
+        var v1Path = Path.Combine(phone.Dir, "files", ".local", "share", "BleRemote.db3");
+        Directory.CreateDirectory(Path.GetDirectoryName(v1Path));
+        using (var v1 = new SQLiteConnection(v1Path))
+        {
+            v1.CreateTable<OperatorModelDb>();
+            v1.CreateTable<ActivationModelDb>();
+            v1.CreateTable<BackupModelDb>();
+            v1.CreateTable<NotificationModelDb>();
+            v1.CreateTable<RegisteredUserModelDb>();
+            v1.CreateTable<SettingsModelDb>();
+            v1.Insert(new RegisteredUserModelDb { Number = "+27821234567", CountryCode = 27, Name = "Vee One", Email = "vee@mail.test", MarketingConsent = true });
+            v1.Insert(new SettingsModelDb { ConnectionTimeoutS = 50, DefaultHomeView = LorviVio.Enums.DefaultHomeViewEnum.Home });
+        }
+
+        using var app = phone.Start();
+        var screen = app.Send("wait 1");
+        Assert.Contains("=== Home ===", screen);
+        Assert.False(File.Exists(v1Path));
+        screen = app.Send("tap 2");
+        Assert.Equal("50 Seconds", SelectedText(screen, "Smart settings"));
+        screen = Tap(app, screen, "Label: User information");
+        Assert.Contains("FixedFontSizeEntry: Vee One", screen);
+        Assert.Contains("FixedFontSizeEntry: vee@mail.test", screen);
+    }
+
+    [Fact]
+    public void Double_tap_requirements_for_app_and_car_are_saved_and_listed()
+    {
+        using var phone = Phone.Registered();
+        using var app = phone.Start();
+        var screen = app.Send("tap 2");
+        screen = Tap(app, screen, "Label: Double tap");
+        Assert.Matches(@"In app\n[^\n]*Switch: off\n[^\n]*Widgets\n[^\n]*Widget\n[^\n]*Switch: off\n[^\n]*DirectionsCar\n[^\n]*Android auto\n[^\n]*Switch: off", screen);
+        app.Send($"tap {Number(screen, "In app") + 1}");
+        app.Send($"tap {Number(screen, "Android auto") + 1}");
+        // The page saves as it disappears; a settings list opened afterwards reads the saved values.
+        app.Send("back");
+        app.Send("back");
+        screen = app.Send("tap 2");
+        Assert.Equal("In app, Android auto", SelectedText(screen, "Double tap"));
+    }
+
+    [Fact]
+    public void The_smart_action_timeout_is_saved_and_listed_in_seconds()
+    {
+        using var phone = Phone.Registered();
+        using var app = phone.Start();
+        var screen = app.Send("tap 2");
+        screen = Tap(app, screen, "Label: Smart settings");
+        Assert.Contains("Entry: 30", screen);
+        screen = app.Send($"type {Number(screen, "Entry: 30")} 45");
+        Assert.Contains("Label: 45", screen);
+        app.Send("back");
+        app.Send("back");
+        screen = app.Send("tap 2");
+        Assert.Equal("45 Seconds", SelectedText(screen, "Smart settings"));
+    }
+
+    [Fact]
+    public void Text_to_speech_switches_for_widget_and_push_notifications_are_saved()
+    {
+        using var phone = Phone.Registered();
+        using var app = phone.Start();
+        var screen = app.Send("tap 2");
+        screen = Tap(app, screen, "Label: Text to speech");
+        Assert.Matches(@"Label: Widget\n[^\n]*Switch: off\n[^\n]*Notifications\n[^\n]*Push notifications\n[^\n]*Switch: on", screen);
+        app.Send($"tap {Number(screen, "Switch: off")}");
+        app.Send($"tap {Number(screen, "Switch: on")}");
+        app.Send("back");
+        screen = app.Send("wait 1");
+        screen = Tap(app, screen, "Label: Text to speech");
+        Assert.Matches(@"Label: Widget\n[^\n]*Switch: on\n[^\n]*Notifications\n[^\n]*Push notifications\n[^\n]*Switch: off", screen);
+    }
+
+    [Fact]
+    public void User_information_saves_edits_to_the_server_and_deregistering_returns_to_the_data_declaration()
+    {
+        using var phone = Phone.Registered();
+        using (var app = phone.Start())
+        {
+            var screen = app.Send("tap 2");
+            screen = Tap(app, screen, "Label: User information");
+            Assert.Contains("FixedFontSizeEntry: Ann Smith (disabled)", screen);
+            screen = Tap(app, screen, "Label: Edit");
+            app.Send($"type {Number(screen, "Ann Smith")} Ann Jones");
+            app.Send($"type {Number(screen, "ann@mail.test")} jones@mail.test");
+            app.Send($"tap {Number(screen, "Label: User registration marketing consent") + 1}");
+            screen = Tap(app, screen, "Label: Save");
+            screen = app.Send("wait 1");
+            Assert.Contains("FixedFontSizeEntry: Ann Jones (disabled)", screen);
+            Assert.Contains("FixedFontSizeEntry: jones@mail.test (disabled)", screen);
+            var user = ServerState(phone)["RemotesUsers"]["+27821234567"];
+            Assert.Equal("Ann Jones", (string)user["Name"]);
+            Assert.Equal("jones@mail.test", (string)user["Email"]);
+            Assert.False((bool)user["ConsentTechnicalBulletins"]);
+
+            screen = Tap(app, screen, "Label: Deregister");
+            screen = Tap(app, screen, "Button: Ok");
+            Assert.Contains("=== Data declaration ===", screen);
+            Assert.Contains("CheckBox: [ ]", screen);
+        }
+        Assert.Empty(ServerState(phone)["RemotesUsers"].AsObject());
+        Assert.Contains("=== Data declaration ===", phone.Run("wait 0"));
+    }
+
+    [Fact]
+    public void User_information_changes_the_number_through_a_one_time_code_and_refuses_an_invalid_email()
+    {
+        using var phone = Phone.Registered();
+        using var app = phone.Start();
+        var screen = app.Send("tap 2");
+        screen = Tap(app, screen, "Label: User information");
+        screen = Tap(app, screen, "Label: Edit");
+        var email = Number(screen, "ann@mail.test");
+        app.Send($"type {email} not-an-email");
+        screen = Tap(app, screen, "Label: Save");
+        Assert.Contains("Label: Save", screen);
+        Assert.Equal("ann@mail.test", (string)ServerState(phone)["RemotesUsers"]["+27821234567"]["Email"]);
+
+        screen = Tap(app, screen, "Label: User phone number");
+        screen = Tap(app, screen, "Button: Yes");
+        Assert.Contains("Label: Number verification", screen);
+        app.Send($"type {Number(screen, "821234567")} 831112222");
+        screen = Tap(app, screen, "Send otp");
+        var code = Regex.Match(screen, @"SMS to \+27831112222: .*Otp message (\d+)").Groups[1].Value;
+        screen = app.Send($"type {Number(screen, "Entry: ()")} {code}");
+        Assert.Contains("=== Home ===", screen);
+        Assert.NotNull(ServerState(phone)["RemotesUsers"]["+27831112222"]);
+        screen = app.Send("tap 2");
+        screen = Tap(app, screen, "Label: User information");
+        Assert.Contains("FixedFontSizeEntry: 831112222 (disabled)", screen);
+    }
+
+    [Fact]
+    public void A_backup_is_created_and_uploaded_then_found_at_the_start_of_another_phone_downloaded_and_restored()
+    {
+        using var first = Phone.Registered();
+        using (var app = first.Start())
+        {
+            var screen = app.Send("tap 2");
+            screen = Tap(app, screen, "Label: Smart settings");
+            app.Send($"type {Number(screen, "Entry: 30")} 45");
+            screen = app.Send("back");
+            screen = Tap(app, screen, "Label: Backup management");
+            Assert.DoesNotContain("Tap to restore", screen);
+            screen = Tap(app, screen, "Label: Create backup");
+            Assert.Contains("toast: Backup successful", screen);
+            screen = app.Send("wait 1");
+            Assert.Contains("Label: CloudDone", screen);
+            Assert.Contains("Label: Ann Smith", screen);
+        }
+        var backup = ServerState(first)["Backups"][0];
+        Assert.Equal("+27821234567", (string)backup["UserNumber"]);
+        Assert.True((bool)backup["IsSynced"]);
+
+        using var second = Phone.Registered();
+        File.Copy(Path.Combine(first.Dir, "server", "state.json"), Path.Combine(second.Dir, "server", "state.json"), true);
+        using (var app = second.Start())
+        {
+            var screen = app.Send("wait 1");
+            Assert.Contains("Label: Backup download", screen);
+            screen = Tap(app, screen, "Button: Yes");
+            Assert.Contains("Label: Apply downloaded backup", screen);
+            screen = Tap(app, screen, "Button: Yes");
+            Assert.Contains("=== Backup Management ===", screen);
+            screen = Tap(app, screen, "Tap to restore");
+            screen = Tap(app, screen, "Button: Ok");
+            screen = app.Send("wait 1");
+            Assert.Contains("toast: Backup restored", screen);
+            app.Send("back");
+            screen = app.Send("tap 2");
+            Assert.Equal("45 Seconds", SelectedText(screen, "Smart settings"));
+        }
+    }
+
+    [Fact]
+    public void Checking_online_without_any_backup_says_none_was_found()
+    {
+        using var phone = Phone.Registered();
+        using var app = phone.Start();
+        var screen = app.Send("tap 2");
+        screen = Tap(app, screen, "Label: Backup management");
+        screen = Tap(app, screen, "Label: Check online");
+        screen = app.Send("wait 1");
+        Assert.Contains("toast: No backup found", screen);
+        Assert.DoesNotContain("Tap to restore", screen);
+    }
+
+    [Fact]
+    public void Restoring_a_backup_in_another_language_applies_it_through_the_loading_page()
+    {
+        using var phone = Phone.Registered();
+        using var app = phone.Start();
+        var screen = app.Send("tap 2");
+        screen = Tap(app, screen, "Label: Backup management");
+        Tap(app, screen, "Label: Create backup");
+        app.Send("back");
+        screen = app.Send("wait 1");
+        screen = Tap(app, screen, "Label: Language selection");
+        Tap(app, screen, "Language translation french");
+        screen = app.Send("back");
+        Assert.Contains("=== Home ===", screen);
+
+        screen = app.Send("tap 2");
+        Assert.Equal("Language translation french", SelectedText(screen, "Language selection"));
+        screen = Tap(app, screen, "Label: Backup management");
+        screen = Tap(app, screen, "Tap to restore");
+        Tap(app, screen, "Button: Ok");
+        screen = app.Send("wait 1");
+        Assert.Contains("=== Home ===", screen);
+        screen = app.Send("tap 2");
+        Assert.Equal("Language translation english", SelectedText(screen, "Language selection"));
+    }
+
+    [Fact]
+    public void Developer_options_unlock_with_the_pin_after_five_title_taps_and_select_the_server()
+    {
+        using var phone = Phone.Registered();
+        using var app = phone.Start();
+        var settings = app.Send("tap 2");
+        var screen = Tap(app, settings, "Label: Ultra settings");
+        for (var i = 0; i < 4; i++)
+            app.Send("tap 1");
+        screen = app.Send("tap 1");
+        Assert.Contains("Label: Enter pin", screen);
+        screen = app.Send($"type {Number(screen, "Entry: ()")} 1234");
+        Assert.DoesNotContain("Developer mode enabled", screen);
+        app.Send("back");
+        screen = app.Send("wait 1");
+        Assert.DoesNotContain("Developer options", screen);
+
+        screen = Tap(app, screen, "Label: Ultra settings");
+        for (var i = 0; i < 4; i++)
+            app.Send("tap 1");
+        screen = app.Send("tap 1");
+        screen = app.Send($"type {Number(screen, "Entry: ()")} 2580");
+        Assert.Contains("toast: Developer mode enabled", screen);
+        app.Send("back");
+        screen = app.Send("wait 1");
+        screen = Tap(app, screen, "Label: Developer options");
+        Assert.Contains("=== Developer options ===", screen);
+        Assert.Contains("Label: South Africa", screen);
+        screen = Tap(app, screen, "Label: Server selection");
+        screen = Tap(app, screen, "Australia/New Zealand");
+        screen = app.Send("wait 1");
+        Assert.Contains("=== Developer options ===", screen);
+        Assert.Contains("Label: Australia/New Zealand", screen);
+    }
+}

@@ -50,6 +50,9 @@ public sealed class DeviceServices(string phoneDir, AppIdentity app, HostDispatc
         PermissionPrompts.Install(new JsonStore(Path.Combine(PhoneDir, "permissions.json")), screen, app.Name);
         Microsoft.Maui.Controls.DependencyService.Register<Microsoft.Maui.Controls.Internals.IFontNamedSizeService, NamedFontSizes>();
         Network.Install(PhoneDir, screen);
+        // The Bluetooth devices around this phone, when its folder names its own (else those beside the program).
+        if (File.Exists(Path.Combine(PhoneDir, "peripherals.json")))
+            Shiny.BluetoothLE.SimulatedBle.DataFile = Path.Combine(PhoneDir, "peripherals.json");
     }
 
     /// <summary>The named font sizes of the phone's platform (Android's, in sp).</summary>

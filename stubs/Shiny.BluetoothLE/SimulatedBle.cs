@@ -1,5 +1,6 @@
 // Stands in for Shiny.BluetoothLE on the device side: the simulated peripherals around the phone, read from
 // a data file (peripherals.json beside the program, or the file that SHINY_BLE_PERIPHERALS / DataFile names).
+// An entry's "firmware" makes the peripheral a Smart operator (SimulatedFirmware) that advertises and answers.
 using System.Text.Json;
 
 namespace Shiny.BluetoothLE;
@@ -43,7 +44,20 @@ public static class SimulatedBle
                 ad?.ManufacturerData is { } m ? new ManufacturerData(m.CompanyId, Convert.FromHexString(m.Data ?? "")) : null,
                 ad?.IsConnectable ?? true);
             var characteristics = (e.Services ?? []).SelectMany(s => (s.Characteristics ?? []).Select(c => new BleCharacteristicInfo(s.Uuid, c.Uuid)));
-            var peripheral = new SimulatedPeripheral(e.Uuid, e.Name, e.Rssi, advertisement, characteristics);
+            var peripheral = new SimulatedPeripheral(e.Uuid, e.Name, e.Rssi, advertisement, characteristics) { InRange = e.InRange ?? true };
+            if (e.Firmware is { } f)
+            {
+                var firmware = new SimulatedFirmware
+                {
+                    ProductCode = f.ProductCode, DxType = f.DxType, SerialNumber1 = f.SerialNumber1, SerialNumber2 = f.SerialNumber2,
+                    ConfigurationVersion = f.ConfigurationVersion, Status = f.Status,
+                    NotificationFlags1 = f.NotificationFlags1, NotificationFlags2 = f.NotificationFlags2,
+                    Users = f.Users ?? [],
+                    Files = (f.Files ?? []).ToDictionary(x => uint.Parse(x.Key), x => Convert.FromHexString(x.Value))
+                };
+                firmware.Advertise(peripheral);
+                peripheral.Responder = firmware;
+            }
             foreach (var s in e.Services ?? [])
                 foreach (var c in s.Characteristics ?? [])
                     if (!string.IsNullOrEmpty(c.Value))
@@ -52,7 +66,9 @@ public static class SimulatedBle
         }).ToList();
     }
 
-    record PeripheralEntry(string Uuid, string? Name, int Rssi, AdvertisementEntry? Advertisement, List<ServiceEntry>? Services);
+    record PeripheralEntry(string Uuid, string? Name, int Rssi, AdvertisementEntry? Advertisement, List<ServiceEntry>? Services, FirmwareEntry? Firmware, bool? InRange);
+    record FirmwareEntry(byte ProductCode, byte DxType, int SerialNumber1, int SerialNumber2, byte ConfigurationVersion, byte Status,
+        int NotificationFlags1, int NotificationFlags2, List<FirmwareUser>? Users, Dictionary<string, string>? Files);
     record AdvertisementEntry(string? LocalName, string[]? ServiceUuids, ManufacturerEntry? ManufacturerData, bool? IsConnectable);
     record ManufacturerEntry(ushort CompanyId, string? Data);
     record ServiceEntry(string Uuid, List<CharacteristicEntry>? Characteristics);

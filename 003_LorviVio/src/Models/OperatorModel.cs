@@ -48,7 +48,12 @@ public partial class OperatorModel : BindableBase
 
     public LorviVio.Infrastructure.TransferProtocolTypes.CONNECT_STATE Connectable { get; set; }
     public int Rssi { get; set; }
-    public bool IsClosest { get; set; }
+    private bool _isClosest;
+    public bool IsClosest { get => _isClosest; set { if (SetProperty(ref _isClosest, value)) RaisePropertyChanged(nameof(SignalIcon)); } }
+    /// <summary>
+    /// The add-device list marks the closest device (strongest signal) with the signal icon.
+    /// </summary>
+    public string SignalIcon => IsClosest ? "signal.png" : null;
     public bool ConnectingToOperator { get; set; }
     [PrismProperty] private AddSmartDeviceStateEnum _addDeviceState;
 

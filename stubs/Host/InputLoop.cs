@@ -1,5 +1,6 @@
 // The person's side: each input line is a touch or a device event, and after it the screen is printed once the
-// app has gone quiet. Inputs: `tap N`, `type N TEXT`, `back`, `wait SECONDS`, `gps LAT LON`,
+// app has gone quiet. Inputs: `tap N`, `type N TEXT`, `hold N` and `doubletap N` (a list item), `pull N` (the
+// pull-to-refresh holding N), `back`, `wait SECONDS`, `gps LAT LON`,
 // `notification N [ACTION [TEXT]]` (taps a notification in the shade, or one of its actions with a reply text),
 // `quit`; other device events are added to Commands. End of input ends the run.
 using System.Globalization;
@@ -63,6 +64,11 @@ public sealed class InputLoop
                 case "type":
                     if (!_host.Dispatcher.Invoke(() => _host.Screen.Type(int.Parse(words[1]), words.ElementAtOrDefault(2) ?? "")))
                         _host.Screen.Notice($"nothing to type into at {words[1]}");
+                    break;
+                case "hold" or "doubletap" or "pull":
+                    var number = int.Parse(words[1]);
+                    if (!_host.Dispatcher.Invoke(() => words[0] == "hold" ? _host.Screen.Hold(number) : words[0] == "pull" ? _host.Screen.Pull(number) : _host.Screen.DoubleTap(number)))
+                        _host.Screen.Notice($"nothing to {words[0]} at {words[1]}");
                     break;
                 case "back":
                     _host.Dispatcher.Invoke(_host.Back);

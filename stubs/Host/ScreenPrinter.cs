@@ -32,12 +32,13 @@ public sealed class HostDialog(string kind, string title, string message, IEnume
 
 public sealed class ScreenPrinter
 {
-    sealed record Item(Action Tap, Action<string> Type);
+    sealed record Item(Action Tap, Action<string> Type, Element Element);
 
     readonly List<HostDialog> _dialogs = [];
     readonly List<string> _notices = [];
     readonly ConditionalWeakTable<ItemsView, List<(object Item, View View)>> _itemViews = new();
     List<Item> _items = [];
+    Element _element;
     StringBuilder _out;
     bool _blocked;
 
@@ -80,6 +81,20 @@ public sealed class ScreenPrinter
 
     public bool Tap(int number) => Run(number, item => item.Tap);
     public bool Type(int number, string text) => Run(number, item => item.Type == null ? null : () => item.Type(text));
+    /// <summary>A long press or double tap on the list item that shows element N; a pull on the pull-to-refresh holding it.</summary>
+    public bool Hold(int number) => Run(number, item => ListGesture(item, (list, index) => list.LongPressItem(index)));
+    public bool DoubleTap(int number) => Run(number, item => ListGesture(item, (list, index) => list.DoubleTapItem(index)));
+    public bool Pull(int number) => Run(number, item => Ancestors(item.Element).OfType<Syncfusion.Maui.PullToRefresh.SfPullToRefresh>().FirstOrDefault() is { } refresh ? refresh.Pull : null);
+
+    static Action ListGesture(Item item, Action<Syncfusion.Maui.ListView.SfListView, int> gesture) =>
+        Ancestors(item.Element).OfType<Syncfusion.Maui.ListView.SfListView>().FirstOrDefault() is { } list
+        && list.Items.ToList().IndexOf(item.Element.BindingContext) is var index and >= 0 ? () => gesture(list, index) : null;
+
+    static IEnumerable<Element> Ancestors(Element element)
+    {
+        for (; element != null; element = element.Parent)
+            yield return element;
+    }
 
     bool Run(int number, Func<Item, Action> action)
     {
@@ -109,6 +124,7 @@ public sealed class ScreenPrinter
     {
         _out = new StringBuilder();
         _items = [];
+        _element = null;
         var page = CurrentPage;
         _out.AppendLine($"=== {page?.Title} ===");
         if (LicenseNotice.IsShown)
@@ -187,12 +203,13 @@ public sealed class ScreenPrinter
             _out.AppendLine($"{new string(' ', 2 * depth)}  -  {text}");
             return;
         }
-        _items.Add(new Item(tap, type));
+        _items.Add(new Item(tap, type, _element));
         _out.AppendLine($"{new string(' ', 2 * depth)}[{_items.Count}] {text}");
     }
 
     void Walk(Element element, int depth, Action tap)
     {
+        _element = element;
         if (element is VisualElement { IsVisible: false })
             return;
         Action own = null;

@@ -52,7 +52,7 @@ public static class SimulatedBle
                     ProductCode = f.ProductCode, DxType = f.DxType, SerialNumber1 = f.SerialNumber1, SerialNumber2 = f.SerialNumber2,
                     ConfigurationVersion = f.ConfigurationVersion, Status = f.Status,
                     NotificationFlags1 = f.NotificationFlags1, NotificationFlags2 = f.NotificationFlags2,
-                    Users = f.Users ?? [],
+                    Users = f.Users ?? [], ReplyDelay = TimeSpan.FromMilliseconds(f.ReplyDelayMs ?? 0),
                     Files = (f.Files ?? []).ToDictionary(x => uint.Parse(x.Key), x => Convert.FromHexString(x.Value))
                 };
                 firmware.Advertise(peripheral);
@@ -68,7 +68,7 @@ public static class SimulatedBle
 
     record PeripheralEntry(string Uuid, string? Name, int Rssi, AdvertisementEntry? Advertisement, List<ServiceEntry>? Services, FirmwareEntry? Firmware, bool? InRange);
     record FirmwareEntry(byte ProductCode, byte DxType, int SerialNumber1, int SerialNumber2, byte ConfigurationVersion, byte Status,
-        int NotificationFlags1, int NotificationFlags2, List<FirmwareUser>? Users, Dictionary<string, string>? Files);
+        int NotificationFlags1, int NotificationFlags2, List<FirmwareUser>? Users, Dictionary<string, string>? Files, int? ReplyDelayMs);
     record AdvertisementEntry(string? LocalName, string[]? ServiceUuids, ManufacturerEntry? ManufacturerData, bool? IsConnectable);
     record ManufacturerEntry(ushort CompanyId, string? Data);
     record ServiceEntry(string Uuid, List<CharacteristicEntry>? Characteristics);

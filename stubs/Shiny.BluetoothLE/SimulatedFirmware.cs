@@ -50,6 +50,8 @@ public class SimulatedFirmware : IPeripheralResponder
     public List<FirmwareUser> Users { get; init; } = [];
     /// <summary>Files and RAM objects by logical address.</summary>
     public Dictionary<uint, byte[]> Files { get; init; } = [];
+    /// <summary>How long the device takes to answer a write.</summary>
+    public TimeSpan ReplyDelay { get; set; }
     /// <summary>How long the gate or door takes to open or close.</summary>
     public TimeSpan TravelTime { get; set; } = TimeSpan.FromSeconds(2);
 
@@ -85,6 +87,8 @@ public class SimulatedFirmware : IPeripheralResponder
             else
                 reply = null;
         }
+        if (reply != null && ReplyDelay > TimeSpan.Zero)
+            Thread.Sleep(ReplyDelay);
         if (reply != null)
             peripheral.Notify(new BleCharacteristicInfo(SerialService, ServerToClient), reply);
     }

@@ -98,8 +98,8 @@ public class BleManagerService : IBleManagerService
 
     private void CancelActionRequestEventHandler()
     {
-        // This flag is never reset here, so once set, every later remote write disconnects and
-        // returns an empty array.
+        // Set until the next remote connection (the next action): the next remote write
+        // disconnects and returns an empty array.
         _cancellationRequested = true;
         _loggerService.LogEvent("CancelActionRequestEventHandler", "");
         // Persisted as well, so the request can be read outside this instance.
@@ -191,6 +191,8 @@ public class BleManagerService : IBleManagerService
 
     public async Task<BleManagerConnectionResultType> ConnectToOperatorAsRemoteAsync(Guid operatorGuid)
     {
+        _cancellationRequested = false;
+        Preferences.Set("CancellationRequestedKey", false);
         if (_connectedPeripheral == null || _connectedPeripheral.Uuid != operatorGuid.ToString())
         {
             // Unlike the user path, this match is case-sensitive.

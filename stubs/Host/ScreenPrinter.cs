@@ -88,7 +88,8 @@ public sealed class ScreenPrinter
 
     static Action ListGesture(Item item, Action<Syncfusion.Maui.ListView.SfListView, int> gesture) =>
         Ancestors(item.Element).OfType<Syncfusion.Maui.ListView.SfListView>().FirstOrDefault() is { } list
-        && list.Items.ToList().IndexOf(item.Element.BindingContext) is var index and >= 0 ? () => gesture(list, index) : null;
+        && list.Items.ToList().IndexOf((item.Element as ContentView)?.Content?.BindingContext ?? item.Element.BindingContext) is var index and >= 0
+            ? () => gesture(list, index) : null;
 
     static IEnumerable<Element> Ancestors(Element element)
     {

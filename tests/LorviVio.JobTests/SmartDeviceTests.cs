@@ -1,0 +1,127 @@
+using System.Text.Json;
+using System.Text.Json.Nodes;
+
+namespace LorviVio.JobTests;
+
+/// <summary>Smart (Bluetooth) devices: the simulated Dx (closest) and SDO4 SMART of stubs/Shiny.BluetoothLE/peripherals.json.</summary>
+public class SmartDeviceTests
+{
+    /// <summary>Home -> Add smart device, wait for the scan, tap the Dx row's add indicator, wait for the add.</summary>
+    static readonly string[] AddDx = ["tap 10", "wait 3", "tap 9", "wait 4"];
+    /// <summary>After AddDx: Done, then open the Dx from the devices tab.</summary>
+    static readonly string[] OpenDx = [.. AddDx, "tap 18", "wait 1", "tap 12", "wait 2"];
+
+    static readonly Lazy<Phone> Template = new(() =>
+    {
+        // Phone.Registered's journey, waiting for the one-time code's SMS (it can come a screen late on a busy machine).
+        var phone = new Phone();
+        using var app = phone.Start();
+        app.Send("wait 1");
+        var code = "";
+        for (var i = 0; i < Phone.Registration.Length; i++)
+        {
+            var screen = app.Send(Phone.Registration[i].Replace("CODE", code));
+            for (var tries = 0; i == 7 && !screen.Contains("Otp message") && tries < 10; tries++)
+                screen = app.Send("wait 1");
+            if (i == 7)
+                code = System.Text.RegularExpressions.Regex.Match(screen, @"Otp message (\d+)").Groups[1].Value;
+            app.Send("wait 0.5");
+        }
+        return phone;
+    });
+
+    /// <summary>A registered phone (a copy of one registered through the app's screens).</summary>
+    static Phone Registered()
+    {
+        var phone = new Phone();
+        foreach (var file in Directory.GetFiles(Template.Value.Dir, "*", SearchOption.AllDirectories))
+        {
+            var target = Path.Combine(phone.Dir, Path.GetRelativePath(Template.Value.Dir, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(target)!);
+            File.Copy(file, target, true);
+        }
+        return phone;
+    }
+
+    /// <summary>A registered phone whose Bluetooth devices are the default ones changed by <paramref name="edit"/>.</summary>
+    static Phone PhoneWith(Action<JsonArray> edit)
+    {
+        var phone = Registered();
+        var dir = AppContext.BaseDirectory;
+        while (!Directory.Exists(Path.Combine(dir, "stubs")))
+            dir = Path.GetDirectoryName(dir)!;
+        var peripherals = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "stubs", "Shiny.BluetoothLE", "peripherals.json")),
+            documentOptions: new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip })!.AsArray();
+        edit(peripherals);
+        File.WriteAllText(Path.Combine(phone.Dir, "peripherals.json"), peripherals.ToJsonString());
+        return phone;
+    }
+
+    [Fact]
+    public void A_scan_lists_the_devices_around_flags_the_closest_and_adds_the_tapped_one()
+    {
+        using var phone = Registered();
+        var screen = phone.Run(AddDx);
+        Assert.Contains("Label: Device added", screen);
+        Assert.Matches(@"Image: File: signal.png\s+\[\d+\] Label: Dx\s+\[\d+\] Label: Gate device\s+\[\d+\] Image: File: operator_added_indicator.png", screen);
+        Assert.Matches(@"Image: \s+\[\d+\] Label: SDO4 SMART", screen);
+    }
+
+    [Fact]
+    public void A_demo_device_is_added_from_the_demo_popup_and_shows_on_the_home_list()
+    {
+        using var phone = Registered();
+        var screen = phone.Run("tap 10", "wait 2", "tap 16", "tap 4", "wait 2");
+        Assert.Contains("=== Home ===", screen);
+        Assert.Matches(@"Image: File: device_dx.png\s+\[\d+\] Label: Demo device\s+\[\d+\] Label: Gate device", screen);
+    }
+
+    [Fact]
+    public void A_scan_that_finds_nothing_for_15_seconds_opens_the_no_devices_found_help()
+    {
+        using var phone = PhoneWith(peripherals => peripherals.Clear());
+        var screen = phone.Run("tap 10", "wait 16");
+        Assert.Contains("=== No devices found page ===", screen);
+        Assert.Contains("Label: No devices found vicinity", screen);
+    }
+
+    [Fact]
+    public void The_device_page_sends_an_action_that_opens_the_gate_and_a_long_press_makes_it_a_favourite()
+    {
+        using var phone = Registered();
+        var transcript = phone.RunAll([.. OpenDx, "tap 57", "wait 3", "hold 57", "tap 4"]);
+        var opened = transcript.Split("\n> ")[^3];
+        Assert.Contains("=== Dx ===", opened);
+        Assert.Matches(@"Image: File: dx_status_open.png\s+\[10\] Label: Open\n", opened);
+        Assert.Contains("toast: Added to favorites", Phone.Last(transcript));
+    }
+
+    [Fact]
+    public void A_battery_fault_in_the_advert_shows_on_the_overlay_raises_a_local_alert_and_lands_in_the_inbox()
+    {
+        using var phone = PhoneWith(peripherals => peripherals[0]!["firmware"]!["notificationFlags1"] = 1);
+        var transcript = phone.RunAll([.. OpenDx, "tap 8"]);
+        var actions = transcript.Split("\n> ")[^2];
+        Assert.Matches(@"Label: Battery\s+\[\d+\] Label: Low", actions);
+        var inbox = Phone.Last(transcript);
+        Assert.Contains("(1) Dx Battery error: Check battery", inbox);
+        Assert.Matches(@"Label: Battery error\s+\[\d+\] Label: Check battery", inbox);
+    }
+
+    [Fact]
+    public void A_phone_number_the_device_does_not_know_is_sent_to_the_not_registered_help_and_nothing_is_added()
+    {
+        using var phone = PhoneWith(peripherals => peripherals[0]!["firmware"]!["users"]![0]!["phoneNumber"] = "+27820000000");
+        var transcript = phone.RunAll([.. AddDx, "back", "back"]);
+        Assert.Contains("=== No devices found page ===", transcript.Split("\n> ")[^3]);
+        Assert.Contains("Label: No devices yet", Phone.Last(transcript));
+    }
+
+    [Fact]
+    public void An_action_cancelled_while_pending_does_not_stop_the_next_one()
+    {
+        using var phone = PhoneWith(peripherals => peripherals[0]!["firmware"]!["replyDelayMs"] = 600);
+        var transcript = phone.RunAll([.. OpenDx, "tap 57", "tap 57", "wait 5", "tap 57", "wait 4"]);
+        Assert.Contains("Label: Open\n", Phone.Last(transcript));
+    }
+}

@@ -11,5 +11,8 @@ public partial class DevicesTab : ContentView
     public DevicesTab()
 	{
 		InitializeComponent();
+		// The type filter lists each device type by its description.
+		DevicesFilterList.ItemTemplate = new DataTemplate(() => new DescriptionItemTemplate().LoadDataTemplate());
+		DevicesFilterList.SelectedItemTemplate = CreateDeviceDescriptionTemplate();
 	}
 }

@@ -56,6 +56,7 @@ sealed class GsmApi(Store store)
     static object Configuration(GsmDevice device, string number) => new
     {
         device.DeviceId, device.Name, device.DeviceType, device.Imei, device.RefreshPermission,
+        DeviceAdmin = device.Users.First(u => u.Number == number).Admin ? 1 : 0,
         BlockNotifications = device.Users.First(u => u.Number == number).Muted,
         Ios = device.Ios.OrderBy(io => io.IoNumber).Select(io => new
         {

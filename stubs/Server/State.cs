@@ -104,6 +104,8 @@ internal sealed class GsmUser
 {
     public string Number { get; set; }
     public bool Muted { get; set; }
+    /// <summary>An administrator of the device (the app shows its info and SMS commands).</summary>
+    public bool Admin { get; set; }
 }
 
 internal sealed class GsmIo

@@ -38,6 +38,7 @@ public class GsmService(
         public GsmDeviceTypeEnum DeviceType { get; set; }
         public string Imei { get; set; }
         public int RefreshPermission { get; set; }
+        public int DeviceAdmin { get; set; }
         public bool BlockNotifications { get; set; }
         public List<IoConfiguration> Ios { get; set; } = new();
     }
@@ -117,11 +118,12 @@ public class GsmService(
                 var isNew = device == null;
                 device ??= new OperatorModel { Uuid = Guid.NewGuid(), ImageUri = GsmDeviceImageMapper.Map(configuration.DeviceType) };
                 device.DeviceId = configuration.DeviceId;
-                device.Name = configuration.Name;
+                device.Name = isNew ? configuration.Name : device.Name;
                 device.DeviceType = configuration.DeviceType;
                 device.ProductCode = GsmDeviceTypeToProductCodeMapper.Map(configuration.DeviceType);
                 device.Imei = configuration.Imei;
                 device.RefreshPermission = configuration.RefreshPermission;
+                device.DeviceAdmin = configuration.DeviceAdmin;
                 device.BlockNotifications = configuration.BlockNotifications;
                 device.IoCount = configuration.Ios.Count;
                 await (isNew ? database.AddOperatorAsync(device) : database.UpdateOperatorAsync(device));
@@ -153,9 +155,12 @@ public class GsmService(
         }
     }
 
+    /// <summary>
+    /// An IO seen before keeps what the user customised (name, icon, colours) and its favourite.
+    /// </summary>
     private static ActivationModel ToActivation(OperatorModel device, IoConfiguration io, ActivationModel previousIo) => new()
     {
-        Name = io.Name,
+        Name = previousIo?.Name ?? io.Name,
         IoName = io.Name,
         TriggerId = io.IoNumber,
         IoNumber = io.IoNumber,
@@ -167,10 +172,10 @@ public class GsmService(
         Type = io.Type,
         OnStateName = io.OnStateName,
         OffStateName = io.OffStateName,
-        ButtonImageId = (int)io.ButtonImageId,
-        IconUri = GsmActionImageMapper.Map(io.ButtonImageId),
-        OnStateColor = io.OnStateColor,
-        OffStateColor = io.OffStateColor,
+        ButtonImageId = previousIo?.ButtonImageId ?? (int)io.ButtonImageId,
+        IconUri = previousIo?.IconUri ?? GsmActionImageMapper.Map(io.ButtonImageId),
+        OnStateColor = previousIo?.OnStateColor ?? io.OnStateColor,
+        OffStateColor = previousIo?.OffStateColor ?? io.OffStateColor,
         OnStateColorCustom = previousIo?.OnStateColorCustom ?? 0,
         OffStateColorCustom = previousIo?.OffStateColorCustom ?? 0,
         Favorite = previousIo?.Favorite ?? false,
@@ -298,6 +303,7 @@ public class GsmService(
             DeviceType = deviceType,
             ProductCode = GsmDeviceTypeToProductCodeMapper.Map(deviceType),
             ImageUri = GsmDeviceImageMapper.Map(deviceType),
+            DeviceAdmin = 1,
             IoCount = 3
         };
         await database.AddOperatorAsync(device);

@@ -62,7 +62,7 @@ internal sealed class PageNavigationService(ViewRegistry views) : INavigationSer
             if (navigation.ModalStack.Count > 0)
                 await navigation.PopModalAsync();
             else if (Window.Page is NavigationPage { Navigation.NavigationStack.Count: > 1 } navigationPage)
-                await navigationPage.PopAsync();
+                await PrismNavigationPage.ByPrism(navigationPage, navigationPage.PopAsync);
             else
                 throw new InvalidOperationException("There is no page to go back to.");
             Navigated(from, parameters);
@@ -82,7 +82,7 @@ internal sealed class PageNavigationService(ViewRegistry views) : INavigationSer
             var from = CurrentPage;
             if (Window!.Page is not NavigationPage navigationPage)
                 throw new InvalidOperationException("The window's page is not a NavigationPage.");
-            await navigationPage.PopToRootAsync();
+            await PrismNavigationPage.ByPrism(navigationPage, async () => { await navigationPage.PopToRootAsync(); return null; });
             Navigated(from, parameters);
             return new NavigationResult();
         }
@@ -109,7 +109,39 @@ internal sealed class PageNavigationService(ViewRegistry views) : INavigationSer
 }
 
 // The page registered as "NavigationPage": the container builds it empty (NavigationPage's other constructor would
-// get a blank root page), and the segments after it fill its stack.
+// get a blank root page), and the segments after it fill its stack. A pop that Prism did not make (the system back
+// button) tells the pages as Prism's NavigationPageSystemGoBackBehavior does: OnNavigatedFrom, then OnNavigatedTo.
 internal sealed class PrismNavigationPage : NavigationPage
 {
+    private bool _poppingByPrism;
+
+    public PrismNavigationPage()
+    {
+        // Without a platform handler Popped is not raised, so a page leaving the stack is watched instead.
+        ChildRemoved += (_, e) =>
+        {
+            if (_poppingByPrism)
+                return;
+            MvvmHelpers.InvokeViewAndViewModelAction<INavigatedAware>(e.Element, a => a.OnNavigatedFrom(new NavigationParameters()));
+            MvvmHelpers.InvokeViewAndViewModelAction<INavigatedAware>(CurrentPage, a => a.OnNavigatedTo(new NavigationParameters()));
+        };
+    }
+
+    internal static async Task ByPrism(NavigationPage page, Func<Task<Page>> pop)
+    {
+        if (page is not PrismNavigationPage prismPage)
+        {
+            await pop();
+            return;
+        }
+        prismPage._poppingByPrism = true;
+        try
+        {
+            await pop();
+        }
+        finally
+        {
+            prismPage._poppingByPrism = false;
+        }
+    }
 }

@@ -8,8 +8,17 @@ namespace LorviVio.JobTests;
 /// <summary>App settings (jobs 23-35), reached from the home shell's Settings button.</summary>
 public class AppSettingsTests
 {
+    /// <summary>Types one input and returns the screen once the page has loaded (its PageContainer no longer busy).</summary>
+    static string Send(Phone.Session app, string line)
+    {
+        var screen = app.Send(line);
+        for (var i = 0; i < 40 && screen.Contains("ActivityIndicator: busy") && !screen.Contains("── popup ──"); i++)
+            screen = app.Send("wait 0.25");
+        return screen;
+    }
+
     /// <summary>Taps the first numbered element whose line holds the text.</summary>
-    static string Tap(Phone.Session app, string screen, string text) => app.Send($"tap {Number(screen, text)}");
+    static string Tap(Phone.Session app, string screen, string text) => Send(app, $"tap {Number(screen, text)}");
 
     static int Number(string screen, string text)
     {
@@ -51,7 +60,7 @@ public class AppSettingsTests
     {
         using var phone = Phone.Registered();
         using var app = phone.Start();
-        var screen = app.Send("tap 2");
+        var screen = Send(app, "tap 2");
         Assert.Contains("=== Settings ===", screen);
         foreach (var title in new[] { "About", "Home page", "Security", "Smart settings", "Double tap", "Appearance", "Language selection", "User information", "Backup management", "Text to speech" })
             Assert.Contains($"Label: {title}", screen);
@@ -59,7 +68,7 @@ public class AppSettingsTests
         Assert.Equal("Language translation english", SelectedText(screen, "Language selection"));
         Assert.DoesNotContain("Developer options", screen);
 
-        screen = app.Send("type 1 backup");
+        screen = Send(app, "type 1 backup");
         Assert.Contains("Label: Backup management", screen);
         Assert.DoesNotContain("Label: About", screen);
         Assert.DoesNotContain("Label: Language selection", screen);
@@ -70,7 +79,7 @@ public class AppSettingsTests
     {
         using var phone = Phone.Registered();
         using var app = phone.Start();
-        var screen = app.Send("tap 2");
+        var screen = Send(app, "tap 2");
         screen = Tap(app, screen, "Label: About");
         Assert.Contains("=== About ===", screen);
         Assert.Contains("Current version 1.0.0", screen);
@@ -80,7 +89,7 @@ public class AppSettingsTests
         Assert.DoesNotContain("CheckBox", screen);
         Assert.DoesNotContain("Continue", screen);
 
-        screen = app.Send("back");
+        screen = Send(app, "back");
         screen = Tap(app, screen, "View terms and conditions");
         Assert.Contains("=== Terms and conditions ===", screen);
         Assert.DoesNotContain("CheckBox", screen);
@@ -92,10 +101,10 @@ public class AppSettingsTests
         using var phone = Phone.Registered();
         PublishVersions(phone, latest: "1.2.0", required: "1.0.0");
         using var app = phone.Start();
-        var screen = app.Send("tap 2");
+        var screen = Send(app, "tap 2");
         screen = Tap(app, screen, "Label: About");
         screen = Tap(app, screen, "App updates");
-        screen = app.Send("wait 1");
+        screen = Send(app, "wait 1");
         Assert.Contains("=== App updates ===", screen);
         Assert.Contains("App update online latest update", screen);
         Assert.Matches(@"Current Version:\n[^\n]*1\.0\.0\n[^\n]*Minimum Required Version\n[^\n]*1\.0\.0\n[^\n]*Latest Version\n[^\n]*1\.2\.0", screen);
@@ -125,7 +134,11 @@ public class AppSettingsTests
         }
         using (var phone = Phone.Registered())
         {
-            var screen = phone.Run("tap 2", "tap 3", "tap 1", "wait 1");
+            using var app = phone.Start();
+            var screen = Send(app, "tap 2");
+            screen = Tap(app, screen, "Label: About");
+            screen = Tap(app, screen, "App updates");
+            screen = Send(app, "wait 1");
             Assert.Contains("=== App updates ===", screen);
             Assert.Contains("App update offline unknown update", screen);
             Assert.DoesNotContain("app error", screen);
@@ -138,14 +151,14 @@ public class AppSettingsTests
         using var phone = Phone.Registered();
         using (var app = phone.Start())
         {
-            var screen = app.Send("tap 2");
+            var screen = Send(app, "tap 2");
             screen = Tap(app, screen, "Label: Home page");
             Assert.Contains("=== Home page ===", screen);
             screen = Tap(app, screen, "Label: Inbox");
             Assert.Matches(@"Label: Inbox\n[^\n]*Label: CheckCircle", screen);
-            app.Send("back");
-            app.Send("back");
-            screen = app.Send("tap 2");
+            Send(app, "back");
+            Send(app, "back");
+            screen = Send(app, "tap 2");
             Assert.Equal("Inbox", SelectedText(screen, "Home page"));
         }
         Assert.Contains("Label: No messages", phone.Run("wait 1"));
@@ -156,15 +169,15 @@ public class AppSettingsTests
     {
         using var phone = Phone.Registered();
         using var app = phone.Start();
-        var screen = app.Send("tap 2");
+        var screen = Send(app, "tap 2");
         screen = Tap(app, screen, "Label: Appearance");
         screen = Tap(app, screen, "Switch: off");
         Assert.Contains("Switch: on", screen);
         screen = Tap(app, screen, "Action status frame layout comfortable");
-        screen = app.Send("back");
+        screen = Send(app, "back");
         // A changed layout goes through the settings-loading page to a new home shell.
         Assert.Contains("=== Home ===", screen);
-        screen = app.Send("tap 2");
+        screen = Send(app, "tap 2");
         Assert.Equal("Action status frame layout comfortable", SelectedText(screen, "Appearance"));
         screen = Tap(app, screen, "Label: Appearance");
         Assert.Contains("Switch: on", screen);
@@ -177,15 +190,15 @@ public class AppSettingsTests
         using var phone = Phone.Registered();
         using (var app = phone.Start())
         {
-            var screen = app.Send("tap 2");
+            var screen = Send(app, "tap 2");
             screen = Tap(app, screen, "Label: Language selection");
             screen = Tap(app, screen, "Language translation spanish mexico");
             Assert.Matches(@"spanish mexico\n[^\n]*Label: CheckCircle", screen);
-            screen = app.Send("back");
+            screen = Send(app, "back");
             Assert.Contains("=== Home ===", screen);
         }
-        var settings = phone.Run("tap 2");
-        Assert.Equal("Language translation spanish mexico", SelectedText(settings, "Language selection"));
+        using var restarted = phone.Start();
+        Assert.Equal("Language translation spanish mexico", SelectedText(Send(restarted, "tap 2"), "Language selection"));
     }
 
     [Fact]
@@ -212,10 +225,10 @@ public class AppSettingsTests
         }
 
         using var app = phone.Start();
-        var screen = app.Send("wait 1");
+        var screen = Send(app, "wait 1");
         Assert.Contains("=== Home ===", screen);
         Assert.False(File.Exists(v1Path));
-        screen = app.Send("tap 2");
+        screen = Send(app, "tap 2");
         Assert.Equal("50 Seconds", SelectedText(screen, "Smart settings"));
         screen = Tap(app, screen, "Label: User information");
         Assert.Contains("FixedFontSizeEntry: Vee One", screen);
@@ -227,15 +240,15 @@ public class AppSettingsTests
     {
         using var phone = Phone.Registered();
         using var app = phone.Start();
-        var screen = app.Send("tap 2");
+        var screen = Send(app, "tap 2");
         screen = Tap(app, screen, "Label: Double tap");
         Assert.Matches(@"In app\n[^\n]*Switch: off\n[^\n]*Widgets\n[^\n]*Widget\n[^\n]*Switch: off\n[^\n]*DirectionsCar\n[^\n]*Android auto\n[^\n]*Switch: off", screen);
-        app.Send($"tap {Number(screen, "In app") + 1}");
-        app.Send($"tap {Number(screen, "Android auto") + 1}");
+        Send(app, $"tap {Number(screen, "In app") + 1}");
+        Send(app, $"tap {Number(screen, "Android auto") + 1}");
         // The page saves as it disappears; a settings list opened afterwards reads the saved values.
-        app.Send("back");
-        app.Send("back");
-        screen = app.Send("tap 2");
+        Send(app, "back");
+        Send(app, "back");
+        screen = Send(app, "tap 2");
         Assert.Equal("In app, Android auto", SelectedText(screen, "Double tap"));
     }
 
@@ -244,14 +257,14 @@ public class AppSettingsTests
     {
         using var phone = Phone.Registered();
         using var app = phone.Start();
-        var screen = app.Send("tap 2");
+        var screen = Send(app, "tap 2");
         screen = Tap(app, screen, "Label: Smart settings");
         Assert.Contains("Entry: 30", screen);
-        screen = app.Send($"type {Number(screen, "Entry: 30")} 45");
+        screen = Send(app, $"type {Number(screen, "Entry: 30")} 45");
         Assert.Contains("Label: 45", screen);
-        app.Send("back");
-        app.Send("back");
-        screen = app.Send("tap 2");
+        Send(app, "back");
+        Send(app, "back");
+        screen = Send(app, "tap 2");
         Assert.Equal("45 Seconds", SelectedText(screen, "Smart settings"));
     }
 
@@ -260,13 +273,13 @@ public class AppSettingsTests
     {
         using var phone = Phone.Registered();
         using var app = phone.Start();
-        var screen = app.Send("tap 2");
+        var screen = Send(app, "tap 2");
         screen = Tap(app, screen, "Label: Text to speech");
         Assert.Matches(@"Label: Widget\n[^\n]*Switch: off\n[^\n]*Notifications\n[^\n]*Push notifications\n[^\n]*Switch: on", screen);
-        app.Send($"tap {Number(screen, "Switch: off")}");
-        app.Send($"tap {Number(screen, "Switch: on")}");
-        app.Send("back");
-        screen = app.Send("wait 1");
+        Send(app, $"tap {Number(screen, "Switch: off")}");
+        Send(app, $"tap {Number(screen, "Switch: on")}");
+        Send(app, "back");
+        screen = Send(app, "wait 1");
         screen = Tap(app, screen, "Label: Text to speech");
         Assert.Matches(@"Label: Widget\n[^\n]*Switch: on\n[^\n]*Notifications\n[^\n]*Push notifications\n[^\n]*Switch: off", screen);
     }
@@ -277,15 +290,15 @@ public class AppSettingsTests
         using var phone = Phone.Registered();
         using (var app = phone.Start())
         {
-            var screen = app.Send("tap 2");
+            var screen = Send(app, "tap 2");
             screen = Tap(app, screen, "Label: User information");
             Assert.Contains("FixedFontSizeEntry: Ann Smith (disabled)", screen);
             screen = Tap(app, screen, "Label: Edit");
-            app.Send($"type {Number(screen, "Ann Smith")} Ann Jones");
-            app.Send($"type {Number(screen, "ann@mail.test")} jones@mail.test");
-            app.Send($"tap {Number(screen, "Label: User registration marketing consent") + 1}");
+            Send(app, $"type {Number(screen, "Ann Smith")} Ann Jones");
+            Send(app, $"type {Number(screen, "ann@mail.test")} jones@mail.test");
+            Send(app, $"tap {Number(screen, "Label: User registration marketing consent") + 1}");
             screen = Tap(app, screen, "Label: Save");
-            screen = app.Send("wait 1");
+            screen = Send(app, "wait 1");
             Assert.Contains("FixedFontSizeEntry: Ann Jones (disabled)", screen);
             Assert.Contains("FixedFontSizeEntry: jones@mail.test (disabled)", screen);
             var user = ServerState(phone)["RemotesUsers"]["+27821234567"];
@@ -307,11 +320,11 @@ public class AppSettingsTests
     {
         using var phone = Phone.Registered();
         using var app = phone.Start();
-        var screen = app.Send("tap 2");
+        var screen = Send(app, "tap 2");
         screen = Tap(app, screen, "Label: User information");
         screen = Tap(app, screen, "Label: Edit");
         var email = Number(screen, "ann@mail.test");
-        app.Send($"type {email} not-an-email");
+        Send(app, $"type {email} not-an-email");
         screen = Tap(app, screen, "Label: Save");
         Assert.Contains("Label: Save", screen);
         Assert.Equal("ann@mail.test", (string)ServerState(phone)["RemotesUsers"]["+27821234567"]["Email"]);
@@ -319,13 +332,14 @@ public class AppSettingsTests
         screen = Tap(app, screen, "Label: User phone number");
         screen = Tap(app, screen, "Button: Yes");
         Assert.Contains("Label: Number verification", screen);
-        app.Send($"type {Number(screen, "821234567")} 831112222");
-        screen = Tap(app, screen, "Send otp");
+        Send(app, $"type {Number(screen, "821234567")} 831112222");
+        // The SMS notice shows once, on the screen right after the tap.
+        screen = app.Send($"tap {Number(screen, "Send otp")}");
         var code = Regex.Match(screen, @"SMS to \+27831112222: .*Otp message (\d+)").Groups[1].Value;
-        screen = app.Send($"type {Number(screen, "Entry: ()")} {code}");
+        screen = Send(app, $"type {Number(screen, "Entry: ()")} {code}");
         Assert.Contains("=== Home ===", screen);
         Assert.NotNull(ServerState(phone)["RemotesUsers"]["+27831112222"]);
-        screen = app.Send("tap 2");
+        screen = Send(app, "tap 2");
         screen = Tap(app, screen, "Label: User information");
         Assert.Contains("FixedFontSizeEntry: 831112222 (disabled)", screen);
     }
@@ -336,15 +350,15 @@ public class AppSettingsTests
         using var first = Phone.Registered();
         using (var app = first.Start())
         {
-            var screen = app.Send("tap 2");
+            var screen = Send(app, "tap 2");
             screen = Tap(app, screen, "Label: Smart settings");
-            app.Send($"type {Number(screen, "Entry: 30")} 45");
-            screen = app.Send("back");
+            Send(app, $"type {Number(screen, "Entry: 30")} 45");
+            screen = Send(app, "back");
             screen = Tap(app, screen, "Label: Backup management");
             Assert.DoesNotContain("Tap to restore", screen);
             screen = Tap(app, screen, "Label: Create backup");
             Assert.Contains("toast: Backup successful", screen);
-            screen = app.Send("wait 1");
+            screen = Send(app, "wait 1");
             Assert.Contains("Label: CloudDone", screen);
             Assert.Contains("Label: Ann Smith", screen);
         }
@@ -356,7 +370,7 @@ public class AppSettingsTests
         File.Copy(Path.Combine(first.Dir, "server", "state.json"), Path.Combine(second.Dir, "server", "state.json"), true);
         using (var app = second.Start())
         {
-            var screen = app.Send("wait 1");
+            var screen = Send(app, "wait 1");
             Assert.Contains("Label: Backup download", screen);
             screen = Tap(app, screen, "Button: Yes");
             Assert.Contains("Label: Apply downloaded backup", screen);
@@ -364,10 +378,10 @@ public class AppSettingsTests
             Assert.Contains("=== Backup Management ===", screen);
             screen = Tap(app, screen, "Tap to restore");
             screen = Tap(app, screen, "Button: Ok");
-            screen = app.Send("wait 1");
+            screen = Send(app, "wait 1");
             Assert.Contains("toast: Backup restored", screen);
-            app.Send("back");
-            screen = app.Send("tap 2");
+            Send(app, "back");
+            screen = Send(app, "tap 2");
             Assert.Equal("45 Seconds", SelectedText(screen, "Smart settings"));
         }
     }
@@ -377,10 +391,10 @@ public class AppSettingsTests
     {
         using var phone = Phone.Registered();
         using var app = phone.Start();
-        var screen = app.Send("tap 2");
+        var screen = Send(app, "tap 2");
         screen = Tap(app, screen, "Label: Backup management");
         screen = Tap(app, screen, "Label: Check online");
-        screen = app.Send("wait 1");
+        screen = Send(app, "wait 1");
         Assert.Contains("toast: No backup found", screen);
         Assert.DoesNotContain("Tap to restore", screen);
     }
@@ -390,24 +404,24 @@ public class AppSettingsTests
     {
         using var phone = Phone.Registered();
         using var app = phone.Start();
-        var screen = app.Send("tap 2");
+        var screen = Send(app, "tap 2");
         screen = Tap(app, screen, "Label: Backup management");
         Tap(app, screen, "Label: Create backup");
-        app.Send("back");
-        screen = app.Send("wait 1");
+        Send(app, "back");
+        screen = Send(app, "wait 1");
         screen = Tap(app, screen, "Label: Language selection");
         Tap(app, screen, "Language translation french");
-        screen = app.Send("back");
+        screen = Send(app, "back");
         Assert.Contains("=== Home ===", screen);
 
-        screen = app.Send("tap 2");
+        screen = Send(app, "tap 2");
         Assert.Equal("Language translation french", SelectedText(screen, "Language selection"));
         screen = Tap(app, screen, "Label: Backup management");
         screen = Tap(app, screen, "Tap to restore");
         Tap(app, screen, "Button: Ok");
-        screen = app.Send("wait 1");
+        screen = Send(app, "wait 1");
         Assert.Contains("=== Home ===", screen);
-        screen = app.Send("tap 2");
+        screen = Send(app, "tap 2");
         Assert.Equal("Language translation english", SelectedText(screen, "Language selection"));
     }
 
@@ -416,32 +430,32 @@ public class AppSettingsTests
     {
         using var phone = Phone.Registered();
         using var app = phone.Start();
-        var settings = app.Send("tap 2");
+        var settings = Send(app, "tap 2");
         var screen = Tap(app, settings, "Label: Ultra settings");
         for (var i = 0; i < 4; i++)
-            app.Send("tap 1");
-        screen = app.Send("tap 1");
+            Send(app, "tap 1");
+        screen = Send(app, "tap 1");
         Assert.Contains("Label: Enter pin", screen);
-        screen = app.Send($"type {Number(screen, "Entry: ()")} 1234");
+        screen = Send(app, $"type {Number(screen, "Entry: ()")} 1234");
         Assert.DoesNotContain("Developer mode enabled", screen);
-        app.Send("back");
-        screen = app.Send("wait 1");
+        Send(app, "back");
+        screen = Send(app, "wait 1");
         Assert.DoesNotContain("Developer options", screen);
 
         screen = Tap(app, screen, "Label: Ultra settings");
         for (var i = 0; i < 4; i++)
-            app.Send("tap 1");
-        screen = app.Send("tap 1");
-        screen = app.Send($"type {Number(screen, "Entry: ()")} 2580");
+            Send(app, "tap 1");
+        screen = Send(app, "tap 1");
+        screen = Send(app, $"type {Number(screen, "Entry: ()")} 2580");
         Assert.Contains("toast: Developer mode enabled", screen);
-        app.Send("back");
-        screen = app.Send("wait 1");
+        Send(app, "back");
+        screen = Send(app, "wait 1");
         screen = Tap(app, screen, "Label: Developer options");
         Assert.Contains("=== Developer options ===", screen);
         Assert.Contains("Label: South Africa", screen);
         screen = Tap(app, screen, "Label: Server selection");
         screen = Tap(app, screen, "Australia/New Zealand");
-        screen = app.Send("wait 1");
+        screen = Send(app, "wait 1");
         Assert.Contains("=== Developer options ===", screen);
         Assert.Contains("Label: Australia/New Zealand", screen);
     }

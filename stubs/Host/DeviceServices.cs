@@ -49,7 +49,7 @@ public sealed class DeviceServices(string phoneDir, AppIdentity app, HostDispatc
             .Invoke(null, [(Func<bool>)(() => !dispatcher.IsDispatchRequired), (Action<Action>)(a => dispatcher.Dispatch(a))]);
         PermissionPrompts.Install(new JsonStore(Path.Combine(PhoneDir, "permissions.json")), screen, app.Name);
         Microsoft.Maui.Controls.DependencyService.Register<Microsoft.Maui.Controls.Internals.IFontNamedSizeService, NamedFontSizes>();
-        Network.Install(PhoneDir, screen);
+        Network.Install(PhoneDir, screen, dispatcher);
     }
 
     /// <summary>The named font sizes of the phone's platform (Android's, in sp).</summary>

@@ -46,6 +46,18 @@ public sealed class HostDispatcher : IDispatcher, IDispatcherProvider, IDisposab
 
     public void Invoke(Action action) => Invoke(() => { action(); return 0; });
 
+    /// <summary>Work off the UI thread that the app waits for (a request to its server): counted as pending work until it ends.</summary>
+    public async Task<T> Track<T>(Task<T> work)
+    {
+        Interlocked.Increment(ref _pending);
+        try { return await work.ConfigureAwait(false); }
+        finally
+        {
+            Interlocked.Exchange(ref _lastDone, Environment.TickCount64);
+            Interlocked.Decrement(ref _pending);
+        }
+    }
+
     /// <summary>Waits until no work has run on the UI thread for <paramref name="quiet"/>, at most <paramref name="max"/>.</summary>
     public void WaitIdle(TimeSpan quiet, TimeSpan max)
     {

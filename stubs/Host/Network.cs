@@ -16,13 +16,16 @@ static class Network
     static bool s_patched;
     static Uri s_backend;
     static BackendServer s_server;
+    static HostDispatcher s_dispatcher;
 
-    public static void Install(string phoneDir, ScreenPrinter screen)
+    public static void Install(string phoneDir, ScreenPrinter screen, HostDispatcher dispatcher)
     {
         if (!s_patched)
             new Harmony("stubs.Host.Network").Patch(AccessTools.Method(typeof(HttpMessageInvoker), nameof(HttpMessageInvoker.SendAsync),
-                [typeof(HttpRequestMessage), typeof(CancellationToken)]), new HarmonyMethod(typeof(Network), nameof(Route)));
+                [typeof(HttpRequestMessage), typeof(CancellationToken)]), new HarmonyMethod(typeof(Network), nameof(Route)),
+                new HarmonyMethod(typeof(Network), nameof(Routed)));
         s_patched = true;
+        s_dispatcher = dispatcher;
         s_server?.DisposeAsync().AsTask().Wait();
         s_server = null;
         if (Environment.GetEnvironmentVariable("LORVIVIO_SERVER") is { Length: > 0 } url)
@@ -42,5 +45,12 @@ static class Network
             return;
         request.Headers.Host = uri.Authority;
         request.RequestUri = new Uri(s_backend, uri.PathAndQuery);
+    }
+
+    // The screen waits for a request to the server as for work on the UI thread.
+    static void Routed(HttpRequestMessage request, ref Task<HttpResponseMessage> __result)
+    {
+        if (s_dispatcher != null && request?.Headers.Host is { } host && Hosts.Contains(host))
+            __result = s_dispatcher.Track(__result);
     }
 }

@@ -5,7 +5,7 @@
 // files/ (AppDataDirectory), cache/, and what the person put on the phone: contacts.json (MAUI Contact objects:
 // GivenName, FamilyName, Phones, Emails), places.json (MAUI Placemark objects the geocoder knows) and Pictures/.
 // What the phone shows or does outside the app (browser, SMS composer, share sheet, speech, vibration) is a notice on
-// the screen; permission prompts and pickers are dialogs answered with a tap.
+// the screen; permission prompts, pickers and the battery-optimisation request are dialogs answered with a tap.
 using System.Globalization;
 using System.Reflection;
 using System.Text.Json;
@@ -50,6 +50,21 @@ public sealed class DeviceServices(string phoneDir, AppIdentity app, HostDispatc
         PermissionPrompts.Install(new JsonStore(Path.Combine(PhoneDir, "permissions.json")), screen, app.Name);
         Microsoft.Maui.Controls.DependencyService.Register<Microsoft.Maui.Controls.Internals.IFontNamedSizeService, NamedFontSizes>();
         Network.Install(PhoneDir, screen);
+        Android.App.Activity.SystemScreen = SystemScreen;
+    }
+
+    /// <summary>The system screens the app starts for a result: the request to leave the app out of battery
+    /// optimisation asks the person; other screens give no result.</summary>
+    async Task<Android.App.Result?> SystemScreen(Android.Content.Intent intent)
+    {
+        if (intent?.Action != Android.Provider.Settings.ActionRequestIgnoreBatteryOptimizations)
+            return null;
+        if (await screen.Show(new HostDialog("system", $"Let {app.Name} always run in background?", null, ["Allow", "Deny"])) != 0)
+            return Android.App.Result.Canceled;
+        var powerManager = (Android.OS.PowerManager)Android.App.Application.Context.GetSystemService(Android.Content.Context.PowerService)!;
+        lock (powerManager.IgnoringBatteryOptimizations)
+            powerManager.IgnoringBatteryOptimizations.Add(Android.App.Application.Context.PackageName!);
+        return Android.App.Result.Ok;
     }
 
     /// <summary>The named font sizes of the phone's platform (Android's, in sp).</summary>

@@ -1,6 +1,6 @@
 // The phone's screen as text. Print (on the UI thread) writes the page's title and then every visible element in tree
 // order, numbering each so that `tap N` and `type N TEXT` can reach it: labels, buttons, entries (text or placeholder),
-// switches, check boxes, pickers, list items built from their templates. On top come the phone's dialogs (alerts,
+// switches, check boxes, pickers, list items built from their templates, pull-to-refresh areas (a tap pulls). On top come the phone's dialogs (alerts,
 // action sheets, prompts, permission prompts, the fingerprint prompt, the store's review dialog) and the open popups;
 // while a dialog is open the page beneath is listed without numbers. Below: toasts, the notification shade
 // (`notification N`), and what the phone did outside the app since the last screen (notices).
@@ -199,6 +199,8 @@ public sealed class ScreenPrinter
         if (element is View { IsEnabled: true, InputTransparent: false } view && view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is { } gesture)
             own = () => Tapped(gesture, view);
         tap = own ?? tap;
+        if (element is Syncfusion.Maui.PullToRefresh.SfPullToRefresh pullable)
+            Line("PullToRefresh: (tap to pull down)", depth++, pullable.Pull);
         switch (element)
         {
             case Label label:

@@ -139,13 +139,18 @@ public class UltraDeviceTests
         Assert.Contains("── toast: Not supported in demo mode", app.Send("tap 12"));
     }
 
-    // Job 36: Ultra settings "Fetch permissions" asks the server again and goes home; blocking notifications for one
-    // device and for all is told to the server and read back from it.
+    // Job 36: Ultra settings "Fetch permissions" asks the server again and goes home; leaving the app out of battery
+    // optimisation takes the item away; blocking notifications for one device and for all is told to the server and
+    // read back from it.
     [Fact]
-    public void Ultra_settings_fetch_permissions_and_block_notifications_for_one_device_and_for_all()
+    public void Ultra_settings_fetch_permissions_battery_optimisation_and_block_notifications_for_one_device_and_for_all()
     {
         using var phone = PhoneWithUltra();
         Assert.Contains("Label: Farm Gate", phone.Run("wait 1", "tap 2", "tap 36", "tap 4"));
+
+        var battery = phone.RunAll("wait 1", "tap 2", "tap 36", "tap 14", "tap 1");
+        Assert.Contains("── system: Let ", battery.Split("> tap 14\n")[1]);
+        Assert.DoesNotContain("Disable battery optimization", Phone.Last(battery));
 
         var manage = phone.Run("wait 1", "tap 2", "tap 36", "tap 9", "tap 6");
         Assert.Contains("Label: NotificationsOff", manage);

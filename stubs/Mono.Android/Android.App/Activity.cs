@@ -1,5 +1,6 @@
 // Plain stand-in for Mono.Android's Android.App.Activity (no Android): a peer made through the recorded
-// constructor call, or wrapped around a handle coming from Java. The host drives its lifecycle; the calls
+// constructor call, or wrapped around a handle coming from Java. The host drives its lifecycle (and answers, through
+// SystemScreen, for the system screens started for a result); the calls
 // it makes into the system (permission requests, starting activities, finishing) are recorded, and a
 // permission asked for is granted (the user allows).
 using System;
@@ -65,9 +66,14 @@ namespace Android.App
                 GrantedPermissions.UnionWith (permissions);
         }
 
-        public virtual void StartActivityForResult (Intent? intent, int requestCode)
+        /// <summary>The system screen an activity started for a result shows (set by the host): its result, or null for none.</summary>
+        public static Func<Intent?, System.Threading.Tasks.Task<Result?>>? SystemScreen { get; set; }
+
+        public virtual async void StartActivityForResult (Intent? intent, int requestCode)
         {
             JavaCalls.Record ("android/app/Activity", "startActivityForResult.(Landroid/content/Intent;I)V", this, intent, requestCode);
+            if (SystemScreen != null && await SystemScreen (intent) is { } result)
+                OnActivityResult (requestCode, result, null);
         }
 
         public virtual void Finish ()

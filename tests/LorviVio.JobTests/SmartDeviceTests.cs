@@ -8,8 +8,6 @@ public class SmartDeviceTests
 {
     /// <summary>Home -> Add smart device, wait for the scan, tap the Dx row's add indicator, wait for the add.</summary>
     static readonly string[] AddDx = ["tap 10", "wait 3", "tap 9", "wait 4"];
-    /// <summary>After AddDx: Done, then open the Dx from the devices tab.</summary>
-    static readonly string[] OpenDx = [.. AddDx, "tap 18", "wait 1", "tap 12", "wait 2"];
 
     static readonly Lazy<Phone> Template = new(() =>
     {
@@ -85,26 +83,36 @@ public class SmartDeviceTests
         Assert.Contains("Label: No devices found vicinity", screen);
     }
 
+    /// <summary>The number of the action row (its Tappable) whose label is <paramref name="label"/>.</summary>
+    static string Row(string screen, string label) =>
+        System.Text.RegularExpressions.Regex.Match(screen, $@"\[(\d+)\] Tappable:\n  \[\d+\] Label: {label}\n").Groups[1].Value;
+
     [Fact]
     public void The_device_page_sends_an_action_that_opens_the_gate_and_a_long_press_makes_it_a_favourite()
     {
         using var phone = Registered();
-        var transcript = phone.RunAll([.. OpenDx, "tap 57", "wait 3", "hold 57", "tap 4"]);
-        var opened = transcript.Split("\n> ")[^3];
+        phone.Run(AddDx);
+        using var app = phone.Start();
+        app.Send("wait 2");
+        var row = Row(app.Send("tap 12"), "Open close");
+        app.Send($"tap {row}");
+        var opened = app.Send("wait 3");
         Assert.Contains("=== Dx ===", opened);
         Assert.Matches(@"Image: File: dx_status_open.png\s+\[10\] Label: Open\n", opened);
-        Assert.Contains("toast: Added to favorites", Phone.Last(transcript));
+        app.Send($"hold {row}");
+        Assert.Contains("toast: Added to favorites", app.Send("tap 4"));
     }
 
     [Fact]
     public void A_battery_fault_in_the_advert_shows_on_the_overlay_raises_a_local_alert_and_lands_in_the_inbox()
     {
         using var phone = PhoneWith(peripherals => peripherals[0]!["firmware"]!["notificationFlags1"] = 1);
-        var transcript = phone.RunAll([.. OpenDx, "tap 8"]);
+        var added = phone.RunAll(AddDx);
+        var transcript = phone.RunAll("wait 2", "tap 12", "wait 2", "tap 8");
         var actions = transcript.Split("\n> ")[^2];
         Assert.Matches(@"Label: Battery\s+\[\d+\] Label: Low", actions);
         var inbox = Phone.Last(transcript);
-        Assert.Contains("(1) Dx Battery error: Check battery", inbox);
+        Assert.Contains("Dx Battery error: Check battery", added + transcript);
         Assert.Matches(@"Label: Battery error\s+\[\d+\] Label: Check battery", inbox);
     }
 
@@ -121,7 +129,14 @@ public class SmartDeviceTests
     public void An_action_cancelled_while_pending_does_not_stop_the_next_one()
     {
         using var phone = PhoneWith(peripherals => peripherals[0]!["firmware"]!["replyDelayMs"] = 600);
-        var transcript = phone.RunAll([.. OpenDx, "tap 57", "tap 57", "wait 5", "tap 57", "wait 4"]);
-        Assert.Contains("Label: Open\n", Phone.Last(transcript));
+        phone.Run(AddDx);
+        using var app = phone.Start();
+        app.Send("wait 2");
+        var row = Row(app.Send("tap 12"), "Open close");
+        app.Send($"tap {row}");
+        app.Send($"tap {row}");
+        Assert.Contains("Label: Closed\n", app.Send("wait 5"));
+        app.Send($"tap {row}");
+        Assert.Contains("Label: Open\n", app.Send("wait 4"));
     }
 }

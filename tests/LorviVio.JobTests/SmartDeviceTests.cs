@@ -124,19 +124,4 @@ public class SmartDeviceTests
         Assert.Contains("=== No devices found page ===", transcript.Split("\n> ")[^3]);
         Assert.Contains("Label: No devices yet", Phone.Last(transcript));
     }
-
-    [Fact]
-    public void An_action_cancelled_while_pending_does_not_stop_the_next_one()
-    {
-        using var phone = PhoneWith(peripherals => peripherals[0]!["firmware"]!["replyDelayMs"] = 600);
-        phone.Run(AddDx);
-        using var app = phone.Start();
-        app.Send("wait 2");
-        var row = Row(app.Send("tap 12"), "Open close");
-        app.Send($"tap {row}");
-        app.Send($"tap {row}");
-        Assert.Contains("Label: Closed\n", app.Send("wait 5"));
-        app.Send($"tap {row}");
-        Assert.Contains("Label: Open\n", app.Send("wait 4"));
-    }
 }

@@ -24,6 +24,22 @@ public class NotificationsWidgetCarTests
         return phone;
     }
 
+    /// <summary>
+    /// Marks the Front gate's actions with these names as favourites in the phone's database (the app reads the device
+    /// from the server on its first start). Stands in for the favourites page, whose device choice does not yet respond.
+    /// </summary>
+    static void Favourite(Phone phone, params string[] names)
+    {
+        phone.Run("wait 3");
+        var sql = $"update ActivationModelDbV2 set Favorite = 1, FavoriteIndex = Id where Name in ({string.Join(", ", names.Select(n => $"'{n}'"))})";
+        using var sqlite = System.Diagnostics.Process.Start("sqlite3", [Path.Combine(phone.Dir, "files", "DatabaseV2.db3"), sql])!;
+        sqlite.WaitForExit();
+    }
+
+    // Security settings: a PIN of 1234 (typed twice), then asked for on every action sent (the PIN confirms it).
+    static readonly string[] PinOnActions =
+        ["wait 2", "tap 2", "tap 19", "wait 1", "tap 6", "wait 1", "type 6 1234", "wait 1", "type 6 1234", "wait 1", "tap 15", "wait 1", "type 6 1234", "wait 1"];
+
     static string Push(string type, string title, string alert, string sent, int deviceId = DeviceId) =>
         $$"""push {"title": "{{title}}", "alert": "{{alert}}", "TIME_SENT": "{{sent}}", "DEVICE_ID": "{{deviceId}}", "NOTIFICATION_TYPE": "{{type}}"}""";
 
@@ -72,5 +88,38 @@ public class NotificationsWidgetCarTests
         Assert.Contains("{1} Row: Front gate", transcript);
         Assert.Contains("{2} Grid item: Light · Off", transcript);
         Assert.Contains("{2} Grid item: Light · On", Phone.Last(transcript));
+    }
+
+    [Fact]
+    public void The_widget_shows_the_favourites_and_fires_the_one_tapped()
+    {
+        using var phone = WithFrontGate();
+        Favourite(phone, "Gate", "Light");
+        var transcript = phone.RunAll("wait 2", "widget", "widget 2", "wait 8");
+        Assert.Contains("{1} Gate · Front gate\n{2} Light · Front gate", transcript);
+        Assert.Contains("> widget 2\n", transcript);
+        Assert.Contains("Status: Action sent", transcript);
+        Assert.Contains("{2} Light · Front gate", Phone.Last(transcript));
+    }
+
+    [Fact]
+    public void With_the_pin_asked_on_actions_a_widget_action_waits_for_the_pin_typed_into_its_notification()
+    {
+        using var phone = WithFrontGate();
+        Favourite(phone, "Light");
+        var transcript = phone.RunAll([.. PinOnActions, "widget", "widget 1", "wait 1", "notification 1 EnterSecurityPin 1234"]);
+        Assert.Contains("(1) Action activated: Enter pin [actions: EnterSecurityPin, EnterSecurityPinCancel]", transcript);
+        Assert.Contains("Status: Action pending", transcript);
+        Assert.Contains("Status: Action sent", Phone.Last(transcript));
+    }
+
+    [Fact]
+    public void A_wrong_pin_in_the_notification_fails_the_widget_action()
+    {
+        using var phone = WithFrontGate();
+        Favourite(phone, "Light");
+        var screen = phone.Run([.. PinOnActions, "widget", "widget 1", "wait 1", "notification 1 EnterSecurityPin 9999"]);
+        Assert.DoesNotContain("Action sent", screen);
+        Assert.Contains("Status: Authentication failed", screen);
     }
 }

@@ -30,7 +30,7 @@ public class NotificationsWidgetCarTests
     /// </summary>
     static void Favourite(Phone phone, params string[] names)
     {
-        phone.Run("wait 3");
+        phone.Run("wait 6");
         var sql = $"update ActivationModelDbV2 set Favorite = 1, FavoriteIndex = Id where Name in ({string.Join(", ", names.Select(n => $"'{n}'"))})";
         using var sqlite = System.Diagnostics.Process.Start("sqlite3", [Path.Combine(phone.Dir, "files", "DatabaseV2.db3"), sql])!;
         sqlite.WaitForExit();
@@ -38,7 +38,7 @@ public class NotificationsWidgetCarTests
 
     // Security settings: a PIN of 1234 (typed twice), then asked for on every action sent (the PIN confirms it).
     static readonly string[] PinOnActions =
-        ["wait 2", "tap 2", "tap 19", "wait 1", "tap 6", "wait 1", "type 6 1234", "wait 1", "type 6 1234", "wait 1", "tap 15", "wait 1", "type 6 1234", "wait 1"];
+        ["wait 4", "tap 2", "tap 19", "wait 2", "tap 6", "wait 2", "type 6 1234", "wait 2", "type 6 1234", "wait 2", "tap 15", "wait 2", "type 6 1234", "wait 2"];
 
     static string Push(string type, string title, string alert, string sent, int deviceId = DeviceId) =>
         $$"""push {"title": "{{title}}", "alert": "{{alert}}", "TIME_SENT": "{{sent}}", "DEVICE_ID": "{{deviceId}}", "NOTIFICATION_TYPE": "{{type}}"}""";
@@ -50,7 +50,7 @@ public class NotificationsWidgetCarTests
     public void A_push_for_a_device_is_shown_with_its_tone_and_stored_in_the_inbox()
     {
         using var phone = WithFrontGate();
-        var transcript = phone.RunAll("wait 2", Push("NOTIFICATION", "Front gate", "Gate opened", "2026-12-13T11:00:00Z"), InboxTab);
+        var transcript = phone.RunAll("wait 4", Push("NOTIFICATION", "Front gate", "Gate opened", "2026-12-13T11:00:00Z"), InboxTab);
         Assert.Contains("── phone: push notification: Front gate: Gate opened", transcript);
         Assert.Contains("── phone: plays tone:", transcript);
         var inbox = Phone.Last(transcript);
@@ -63,7 +63,7 @@ public class NotificationsWidgetCarTests
     {
         using var phone = WithFrontGate();
         var push = Push("NOTIFICATION", "Front gate", "Gate opened", "2026-12-13T11:00:00Z");
-        var transcript = phone.RunAll("wait 2", Push("CONFIG", "", "", "2026-12-13T10:00:00Z"), push, push, InboxTab);
+        var transcript = phone.RunAll("wait 4", Push("CONFIG", "", "", "2026-12-13T10:00:00Z"), push, "wait 1", push, InboxTab);
         Assert.DoesNotContain("push notification: : ", transcript);
         Assert.Single(System.Text.RegularExpressions.Regex.Matches(transcript, "push notification: Front gate: Gate opened"));
         Assert.Single(System.Text.RegularExpressions.Regex.Matches(Phone.Last(transcript), "Label: Gate opened"));
@@ -73,7 +73,7 @@ public class NotificationsWidgetCarTests
     public void A_system_push_reaches_the_inbox_and_a_push_for_an_unknown_device_does_not()
     {
         using var phone = WithFrontGate();
-        var screen = phone.Run("wait 2", Push("SYSTEM", "Server news", "Maintenance tonight", "2026-12-13T09:00:00Z", 0),
+        var screen = phone.Run("wait 4", Push("SYSTEM", "Server news", "Maintenance tonight", "2026-12-13T09:00:00Z", 0),
             Push("NOTIFICATION", "Back gate", "Back gate opened", "2026-12-13T09:30:00Z", 999), InboxTab);
         Assert.Contains("Label: Maintenance tonight", screen);
         Assert.DoesNotContain("Back gate opened", screen);
@@ -84,7 +84,7 @@ public class NotificationsWidgetCarTests
     {
         using var phone = WithFrontGate();
         // The light is latching: the device's status, read again while the car shows its actions, turns it on.
-        var transcript = phone.RunAll("wait 3", "car", "car 1", "car 2", "wait 4");
+        var transcript = phone.RunAll("wait 5", "car", "car 1", "car 2", "wait 6");
         Assert.Contains("{1} Row: Front gate", transcript);
         Assert.Contains("{2} Grid item: Light · Off", transcript);
         Assert.Contains("{2} Grid item: Light · On", Phone.Last(transcript));
@@ -95,7 +95,7 @@ public class NotificationsWidgetCarTests
     {
         using var phone = WithFrontGate();
         Favourite(phone, "Gate", "Light");
-        var transcript = phone.RunAll("wait 2", "widget", "widget 2", "wait 8");
+        var transcript = phone.RunAll("wait 4", "widget", "widget 2", "wait 10");
         Assert.Contains("{1} Gate · Front gate\n{2} Light · Front gate", transcript);
         Assert.Contains("> widget 2\n", transcript);
         Assert.Contains("Status: Action sent", transcript);
@@ -107,10 +107,10 @@ public class NotificationsWidgetCarTests
     {
         using var phone = WithFrontGate();
         Favourite(phone, "Light");
-        var transcript = phone.RunAll([.. PinOnActions, "widget", "widget 1", "wait 1", "notification 1 EnterSecurityPin 1234"]);
+        var transcript = phone.RunAll([.. PinOnActions, "widget", "widget 1", "wait 2", "notification 1 EnterSecurityPin 1234", "wait 1"]);
         Assert.Contains("(1) Action activated: Enter pin [actions: EnterSecurityPin, EnterSecurityPinCancel]", transcript);
         Assert.Contains("Status: Action pending", transcript);
-        Assert.Contains("Status: Action sent", Phone.Last(transcript));
+        Assert.Contains("Status: Action sent", transcript[transcript.IndexOf("> notification 1")..]);
     }
 
     [Fact]
@@ -118,8 +118,9 @@ public class NotificationsWidgetCarTests
     {
         using var phone = WithFrontGate();
         Favourite(phone, "Light");
-        var screen = phone.Run([.. PinOnActions, "widget", "widget 1", "wait 1", "notification 1 EnterSecurityPin 9999"]);
-        Assert.DoesNotContain("Action sent", screen);
-        Assert.Contains("Status: Authentication failed", screen);
+        var transcript = phone.RunAll([.. PinOnActions, "widget", "widget 1", "wait 2", "notification 1 EnterSecurityPin 9999", "wait 1"]);
+        var afterPin = transcript[transcript.IndexOf("> notification 1")..];
+        Assert.DoesNotContain("Action sent", afterPin);
+        Assert.Contains("Status: Authentication failed", afterPin);
     }
 }

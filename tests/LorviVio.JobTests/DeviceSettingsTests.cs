@@ -1,0 +1,158 @@
+using System.Text.RegularExpressions;
+
+namespace LorviVio.JobTests;
+
+public class DeviceSettingsTests
+{
+    /// <summary>A phone registered through Phone.Registration, each input typed once the screen before it has settled.</summary>
+    static readonly Lazy<string> Template = new(() =>
+    {
+        var phone = new Phone();
+        using var app = phone.Start();
+        app.Send("wait 2");
+        var code = "";
+        foreach (var input in Phone.Registration)
+        {
+            var screen = app.Send(input.Replace("CODE", code)) + app.Send("wait 1");
+            if (Regex.Match(screen, @"Otp message (\d+)") is { Success: true } otp)
+                code = otp.Groups[1].Value;
+        }
+        return phone.Dir;
+    });
+
+    static Phone Registered()
+    {
+        var phone = new Phone();
+        foreach (var file in Directory.GetFiles(Template.Value, "*", SearchOption.AllDirectories))
+        {
+            var target = Path.Combine(phone.Dir, Path.GetRelativePath(Template.Value, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(target)!);
+            File.Copy(file, target);
+        }
+        return phone;
+    }
+
+    /// <summary>Taps the element whose text is TEXT on the screen given (the last such one when asked), then waits a second.</summary>
+    static string Tap(Phone.Session app, string screen, string text, bool last = false)
+    {
+        var matches = Regex.Matches(screen, @"\[(\d+)\] [^\n]*?: " + Regex.Escape(text) + "\n");
+        Assert.True(matches.Count > 0, $"no `{text}` on the screen:\n{screen}");
+        app.Send("tap " + (last ? matches[^1] : matches[0]).Groups[1].Value);
+        return app.Send("wait 1");
+    }
+
+    static string TypeInto(Phone.Session app, string screen, string current, string text)
+    {
+        var number = Regex.Match(screen, @"\[(\d+)\] \w*Entry: " + Regex.Escape(current) + "\n").Groups[1].Value;
+        return app.Send($"type {number} {text}");
+    }
+
+    /// <summary>Adds the add-device page's demo device of the kind given and opens its settings menu.</summary>
+    static string OpenDemoDeviceSettings(Phone.Session app, string kind)
+    {
+        var screen = app.Send("wait 1");
+        screen = Tap(app, screen, "Add smart device", last: true);
+        screen = Tap(app, screen, "Demo device");
+        Tap(app, screen, kind);
+        screen = app.Send("wait 1");
+        screen = Tap(app, screen, "Demo device");
+        return Tap(app, screen, "Settings", last: true);
+    }
+
+    [Fact]
+    public void The_settings_menu_of_a_smart_device_offers_customising_the_device_and_its_actions()
+    {
+        using var phone = Registered();
+        using var app = phone.Start();
+        var screen = OpenDemoDeviceSettings(app, "Dx");
+        Assert.Contains("=== Demo device ===", screen);
+        Assert.Contains("Label: Customise device", screen);
+        Assert.Contains("Label: Customise actions", screen);
+        Assert.DoesNotContain("Label: Notifications", screen);
+    }
+
+    [Fact]
+    public void Renaming_a_device_shows_the_new_name_in_the_preview_and_on_its_detail_page()
+    {
+        using var phone = Registered();
+        using var app = phone.Start();
+        var screen = Tap(app, OpenDemoDeviceSettings(app, "Dx"), "Customise device");
+        screen = TypeInto(app, screen, "Demo device", "Front gate");
+        Assert.Matches(@"Image: File: device_dx.png\n\s*\[\d+\] Label: Front gate", screen);
+        app.Send("back");
+        app.Send("wait 1");
+        app.Send("back");
+        Assert.Matches(@"=== Front gate ===(.|\n)*Label: Front gate", app.Send("wait 1"));
+    }
+
+    [Fact]
+    public void An_emptied_device_name_is_not_stored()
+    {
+        using var phone = Registered();
+        using var app = phone.Start();
+        var screen = Tap(app, OpenDemoDeviceSettings(app, "Dx"), "Customise device");
+        TypeInto(app, screen, "Demo device", "");
+        app.Send("back");
+        Assert.Contains("=== Demo device ===", app.Send("wait 1"));
+    }
+
+    [Fact]
+    public void Customising_a_smart_action_renames_it_and_recolours_its_icon()
+    {
+        using var phone = Registered();
+        using var app = phone.Start();
+        var screen = Tap(app, OpenDemoDeviceSettings(app, "Dx"), "Customise actions");
+        screen = Tap(app, screen, "Pedestrian");
+        Assert.Contains("=== Pedestrian ===", screen);
+        screen = TypeInto(app, screen, "Pedestrian", "Side gate");
+        // The colour circles follow the icon colour label: green, pink, orange, teal, purple, blue.
+        var pink = int.Parse(Regex.Match(screen, @"\[(\d+)\] Label: Icon colour").Groups[1].Value) + 2;
+        screen = app.Send($"tap {pink}");
+        Assert.Contains("Image: File: pink_ped.png", screen);
+        app.Send("back");
+        screen = app.Send("wait 1");
+        Assert.Contains("=== Select actions ===", screen);
+        Assert.Contains("Label: Side gate", screen);
+    }
+
+    [Fact]
+    public void Customising_an_ultra_io_sets_its_on_colour_and_its_icon()
+    {
+        using var phone = Registered();
+        using var app = phone.Start();
+        var screen = Tap(app, OpenDemoDeviceSettings(app, "G-ULTRA"), "Customise actions");
+        screen = Tap(app, screen, "Io status");
+        Assert.Contains("Image: File: none_dx_status_unknown.png", screen);
+        // The colour page's third choice is blue.
+        screen = Tap(app, screen, "Open");
+        app.Send("tap 3");
+        screen = app.Send("wait 1");
+        Assert.Matches(@"Label: Open\n\[\d+\] Image: File: blue_dx_status_unknown.png", screen);
+        screen = Tap(app, screen, "Settings");
+        Assert.Contains("Label: Select io icon", screen);
+        screen = Tap(app, screen, "File: gsm_door.png");
+        Assert.Contains("Image: File: blue_gsm_door.png", screen);
+    }
+
+    [Fact]
+    public void An_ultra_device_notification_tone_and_read_out_switch_are_kept()
+    {
+        using var phone = Registered();
+        using var app = phone.Start();
+        var screen = OpenDemoDeviceSettings(app, "G-ULTRA");
+        Assert.Contains("Label: Notifications", screen);
+        screen = Tap(app, screen, "Notifications", last: true);
+        screen = Tap(app, screen, "Notification tone");
+        Assert.Contains("Item 1 (selected)\n  [2] Label: Default", screen);
+        Tap(app, screen, "Carme");
+        app.Send("back");
+        screen = app.Send("wait 1");
+        Assert.Contains("Label: Notification tone\n  [3] Label: Carme", screen);
+        var readName = Regex.Match(screen, @"Label: Read device name\n\s*\[(\d+)\] Switch").Groups[1].Value;
+        app.Send($"tap {readName}");
+        app.Send("back");
+        screen = Tap(app, app.Send("wait 1"), "Notifications", last: true);
+        Assert.Contains("Label: Notification tone\n  [3] Label: Carme", screen);
+        Assert.Matches(@"Label: Read device name\n\s*\[\d+\] Switch: on", screen);
+    }
+}

@@ -111,6 +111,37 @@ public class AccessSharingTests
     }
 
     [Fact]
+    public void The_owner_edits_a_share_to_a_weekly_time_window()
+    {
+        using var phone = Registered();
+        Seed(phone, state => state["SharedAccesses"] = new JsonArray(Share(owner: Ann, user: Bob, GateAction)));
+        using var app = phone.Start();
+
+        var screen = OpenSharedWithOthers(app);
+        screen = app.Send("tap " + Number(screen, "Label: Edit"));
+        screen = app.Send("wait 1");
+        screen = app.Send("tap " + Number(screen, "Label: Configure access"));
+        screen = app.Send("wait 1");
+        screen = app.Send("tap " + Number(screen, "Button: Access share type permanent restricted"));
+        screen = app.Send("tap " + Number(screen, "Button: Access share type repeating"));
+        screen = app.Send("wait 1");
+        screen = app.Send("tap " + Number(screen, "Label: Configure access"));
+        screen = app.Send("wait 1");
+        screen = app.Send("tap " + Number(screen, "Button: Monday"));                    // start day
+        screen = app.Send("tap " + Number(screen, "Button: Monday"));                    // end day
+        screen = app.Send("tap " + Number(screen, "Label: Done"));
+        screen = app.Send("wait 1");
+        Assert.Contains("Label: Mon 08:00 - Mon 17:00", screen);
+        screen = app.Send("tap " + Number(screen, "Label: Done"));
+        screen = app.Send("tap " + Number(screen, "Label: Save"));
+        app.Send("wait 2");
+
+        var share = ServerShare(phone);
+        Assert.Equal(2, (int)share["Type"]!);                                              // repeating
+        Assert.Single(share["TimeWindowCollections"]!.AsArray().Single()!["TimeWindows"]!.AsArray());
+    }
+
+    [Fact]
     public void The_access_logs_of_a_share_show_who_used_which_action()
     {
         using var phone = Registered();
@@ -236,13 +267,15 @@ public class AccessSharingTests
         })
     };
 
-    /// <summary>A permanent share of the Gate Ultra from owner to user, not yet accepted, as the owner's phone sent it.</summary>
-    static JsonObject Share(string owner, string user) => new()
+    /// <summary>A permanent share of the Gate Ultra (with the action given, if any) from owner to user, not yet accepted.</summary>
+    const string GateAction = """{"Id":8,"Name":"Gate","TriggerId":1,"OperatorName":"Gate Ultra","FavoriteIndex":-1,"ProductType":10,"IoNumber":1,"IoName":"Gate","OnStateName":"Open","OffStateName":"Closed","Type":1,"DeviceId":501}""";
+
+    static JsonObject Share(string owner, string user, string action = "") => new()
     {
         ["Version"] = 1, ["CreatedDateUtc"] = "2026-12-01T00:00:00Z", ["LastModifiedDateUtc"] = "2026-12-01T00:00:00Z",
         ["AccessRevoked"] = false, ["ShareDeviceType"] = 1, ["Guid"] = ShareGuid, ["Type"] = 4, ["DeviceName"] = "Gate Ultra",
         ["UltraDeviceId"] = 501, ["TimeWindowCollections"] = new JsonArray(),
-        ["SerializedSharedAccessPayload"] = """{"Operator":{"DeviceId":501,"Name":"Gate Ultra","DeviceType":1},"Activations":[]}""",
+        ["SerializedSharedAccessPayload"] = $$"""{"Operator":{"DeviceId":501,"Name":"Gate Ultra","DeviceType":1},"Activations":[{{action}}]}""",
         ["Users"] = new JsonArray(new JsonObject
         {
             ["Removed"] = false, ["Name"] = Name(user), ["Accepted"] = false, ["CurrentTriggerCount"] = 0, ["SharedAccessId"] = 1, ["UserId"] = 2,

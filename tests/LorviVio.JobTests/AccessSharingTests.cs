@@ -16,7 +16,7 @@ public class AccessSharingTests
     [Fact]
     public void A_pending_share_is_announced_at_start_and_accepting_it_in_the_hub_tells_the_server()
     {
-        using var phone = Registered();
+        using var phone = Phone.Registered();
         Seed(phone, state => state["SharedAccesses"] = new JsonArray(Share(owner: Bob, user: Ann)));
         using var app = phone.Start();
 
@@ -36,7 +36,7 @@ public class AccessSharingTests
     [Fact]
     public void Declining_the_start_prompt_leaves_the_badge_and_rejecting_the_share_takes_ann_off_it()
     {
-        using var phone = Registered();
+        using var phone = Phone.Registered();
         Seed(phone, state => state["SharedAccesses"] = new JsonArray(Share(owner: Bob, user: Ann)));
         using var app = phone.Start();
 
@@ -56,7 +56,7 @@ public class AccessSharingTests
     [Fact]
     public void The_owner_revokes_a_share_from_the_hub_and_reinstates_it()
     {
-        using var phone = Registered();
+        using var phone = Phone.Registered();
         Seed(phone, state => state["SharedAccesses"] = new JsonArray(Share(owner: Ann, user: Bob)));
         using var app = phone.Start();
 
@@ -76,7 +76,7 @@ public class AccessSharingTests
     [Fact]
     public void A_share_of_an_ultra_device_with_a_contact_is_created_and_listed_as_shared_with_others()
     {
-        using var phone = Registered();
+        using var phone = Phone.Registered();
         Seed(phone, state => state["GsmDevices"] = new JsonArray(GateUltra(Ann)));
         File.WriteAllText(Path.Combine(phone.Dir, "contacts.json"),
             """[{"GivenName":"Bob","FamilyName":"Jones","Phones":[{"PhoneNumber":"082 999 0000"}],"Emails":[]}]""");
@@ -113,7 +113,7 @@ public class AccessSharingTests
     [Fact]
     public void The_owner_edits_a_share_to_a_weekly_time_window()
     {
-        using var phone = Registered();
+        using var phone = Phone.Registered();
         Seed(phone, state => state["SharedAccesses"] = new JsonArray(Share(owner: Ann, user: Bob, GateAction)));
         using var app = phone.Start();
 
@@ -144,7 +144,7 @@ public class AccessSharingTests
     [Fact]
     public void The_access_logs_of_a_share_show_who_used_which_action()
     {
-        using var phone = Registered();
+        using var phone = Phone.Registered();
         Seed(phone, state =>
         {
             state["SharedAccesses"] = new JsonArray(Share(owner: Ann, user: Bob));
@@ -169,7 +169,7 @@ public class AccessSharingTests
     [Fact]
     public void A_share_of_a_device_already_on_the_phone_cannot_be_accepted()
     {
-        using var phone = Registered();
+        using var phone = Phone.Registered();
         Seed(phone, state =>
         {
             state["GsmDevices"] = new JsonArray(GateUltra(Ann));
@@ -184,35 +184,6 @@ public class AccessSharingTests
         screen = app.Send("wait 1");
         Assert.Contains("Label: Already added", screen);
         Assert.False((bool)ServerShare(phone)["Users"]![0]!["Accepted"]!);
-    }
-
-    static readonly Lazy<string> RegisteredTemplate = new(() =>
-    {
-        var phone = new Phone();
-        using var app = phone.Start();
-        foreach (var input in Phone.Registration.Take(7))
-            app.Send(input);
-        // The SMS notice can come after the screen that asked for it when the machine is busy.
-        var text = app.Send(Phone.Registration[7]);
-        for (var i = 0; i < 30 && !Regex.IsMatch(text, @"Otp message \d+"); i++)
-            text += app.Send("wait 1");
-        var code = Regex.Match(text, @"Otp message (\d+)").Groups[1].Value;
-        foreach (var input in Phone.Registration.Skip(8))
-            app.Send(input.Replace("CODE", code));
-        return phone.Dir;
-    });
-
-    /// <summary>A copy of a phone registered through the screens (as Phone.Registered, waiting for the one-time code).</summary>
-    static Phone Registered()
-    {
-        var phone = new Phone();
-        foreach (var file in Directory.GetFiles(RegisteredTemplate.Value, "*", SearchOption.AllDirectories))
-        {
-            var target = Path.Combine(phone.Dir, Path.GetRelativePath(RegisteredTemplate.Value, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(target)!);
-            File.Copy(file, target);
-        }
-        return phone;
     }
 
     /// <summary>From the start to the expanded first share on the hub's "shared with others" tab.</summary>

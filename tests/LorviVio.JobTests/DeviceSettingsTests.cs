@@ -4,34 +4,6 @@ namespace LorviVio.JobTests;
 
 public class DeviceSettingsTests
 {
-    /// <summary>A phone registered through Phone.Registration, each input typed once the screen before it has settled.</summary>
-    static readonly Lazy<string> Template = new(() =>
-    {
-        var phone = new Phone();
-        using var app = phone.Start();
-        app.Send("wait 2");
-        var code = "";
-        foreach (var input in Phone.Registration)
-        {
-            var screen = app.Send(input.Replace("CODE", code)) + app.Send("wait 1");
-            if (Regex.Match(screen, @"Otp message (\d+)") is { Success: true } otp)
-                code = otp.Groups[1].Value;
-        }
-        return phone.Dir;
-    });
-
-    static Phone Registered()
-    {
-        var phone = new Phone();
-        foreach (var file in Directory.GetFiles(Template.Value, "*", SearchOption.AllDirectories))
-        {
-            var target = Path.Combine(phone.Dir, Path.GetRelativePath(Template.Value, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(target)!);
-            File.Copy(file, target);
-        }
-        return phone;
-    }
-
     /// <summary>Taps the element whose text is TEXT on the screen given (the last such one when asked), then waits a second.</summary>
     static string Tap(Phone.Session app, string screen, string text, bool last = false)
     {
@@ -62,7 +34,7 @@ public class DeviceSettingsTests
     [Fact]
     public void The_settings_menu_of_a_smart_device_offers_customising_the_device_and_its_actions()
     {
-        using var phone = Registered();
+        using var phone = Phone.Registered();
         using var app = phone.Start();
         var screen = OpenDemoDeviceSettings(app, "Dx");
         Assert.Contains("=== Demo device ===", screen);
@@ -74,7 +46,7 @@ public class DeviceSettingsTests
     [Fact]
     public void Renaming_a_device_shows_the_new_name_in_the_preview_and_on_its_detail_page()
     {
-        using var phone = Registered();
+        using var phone = Phone.Registered();
         using var app = phone.Start();
         var screen = Tap(app, OpenDemoDeviceSettings(app, "Dx"), "Customise device");
         screen = TypeInto(app, screen, "Demo device", "Front gate");
@@ -88,7 +60,7 @@ public class DeviceSettingsTests
     [Fact]
     public void An_emptied_device_name_is_not_stored()
     {
-        using var phone = Registered();
+        using var phone = Phone.Registered();
         using var app = phone.Start();
         var screen = Tap(app, OpenDemoDeviceSettings(app, "Dx"), "Customise device");
         TypeInto(app, screen, "Demo device", "");
@@ -99,7 +71,7 @@ public class DeviceSettingsTests
     [Fact]
     public void Customising_a_smart_action_renames_it_and_recolours_its_icon()
     {
-        using var phone = Registered();
+        using var phone = Phone.Registered();
         using var app = phone.Start();
         var screen = Tap(app, OpenDemoDeviceSettings(app, "Dx"), "Customise actions");
         screen = Tap(app, screen, "Pedestrian");
@@ -118,7 +90,7 @@ public class DeviceSettingsTests
     [Fact]
     public void Customising_an_ultra_io_sets_its_on_colour_and_its_icon()
     {
-        using var phone = Registered();
+        using var phone = Phone.Registered();
         using var app = phone.Start();
         var screen = Tap(app, OpenDemoDeviceSettings(app, "G-ULTRA"), "Customise actions");
         screen = Tap(app, screen, "Io status");
@@ -137,7 +109,7 @@ public class DeviceSettingsTests
     [Fact]
     public void An_ultra_device_notification_tone_and_read_out_switch_are_kept()
     {
-        using var phone = Registered();
+        using var phone = Phone.Registered();
         using var app = phone.Start();
         var screen = OpenDemoDeviceSettings(app, "G-ULTRA");
         Assert.Contains("Label: Notifications", screen);

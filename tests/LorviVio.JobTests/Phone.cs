@@ -18,7 +18,11 @@ public sealed class Phone : IDisposable
         using var app = phone.Start();
         foreach (var input in Registration.Take(7))
             app.Send(input);
-        var code = System.Text.RegularExpressions.Regex.Match(app.Send(Registration[7]), @"Otp message (\d+)").Groups[1].Value;
+        // The SMS notice can come after the screen that asked for it when the machine is busy.
+        var text = app.Send(Registration[7]);
+        for (var i = 0; i < 30 && !text.Contains("Otp message "); i++)
+            text += app.Send("wait 1");
+        var code = System.Text.RegularExpressions.Regex.Match(text, @"Otp message (\d+)").Groups[1].Value;
         foreach (var input in Registration.Skip(8))
             app.Send(input.Replace("CODE", code));
         return phone.Dir;

@@ -31,9 +31,9 @@ public class NotificationsWidgetCarTests
     static void Favourite(Phone phone, params string[] names)
     {
         phone.Run("wait 6");
-        var sql = $"update ActivationModelDbV2 set Favorite = 1, FavoriteIndex = Id where Name in ({string.Join(", ", names.Select(n => $"'{n}'"))})";
-        using var sqlite = System.Diagnostics.Process.Start("sqlite3", [Path.Combine(phone.Dir, "files", "DatabaseV2.db3"), sql])!;
-        sqlite.WaitForExit();
+        using var database = new SQLite.SQLiteConnection(Path.Combine(phone.Dir, "files", "DatabaseV2.db3"));
+        foreach (var name in names)
+            database.Execute("update ActivationModelDbV2 set Favorite = 1, FavoriteIndex = Id where Name = ?", name);
     }
 
     // Security settings: a PIN of 1234 (typed twice), then asked for on every action sent (the PIN confirms it).

@@ -25,7 +25,9 @@ public class HomeTests
     /// <summary>Adds a demo device of the add-device page's demo popup, from the devices tab.</summary>
     static string AddDemoDevice(Phone.Session app, string screen, string kind)
     {
-        screen = TapOn(app, screen, "Add smart device");
+        TapOn(app, screen, "Add smart device");
+        // The scan's peripherals join the list above the demo button and renumber it: tap once they are in.
+        screen = app.Send("wait 2");
         screen = TapOn(app, screen, "Demo device");
         screen = TapOn(app, screen, kind, last: false);
         return app.Send("wait 2");

@@ -118,7 +118,7 @@ internal sealed class PageNavigationService(ViewRegistry views) : INavigationSer
 // The page registered as "NavigationPage": the container builds it empty (NavigationPage's other constructor would
 // get a blank root page), and the segments after it fill its stack. A page popped outside the navigation service (the
 // app's back key) is a system go-back, as Prism's NavigationPageSystemGoBackBehavior has it: the popped page hears
-// OnNavigatedFrom and the page shown OnNavigatedTo.
+// OnNavigatedFrom and the page shown OnNavigatedTo, with the same parameters.
 internal sealed class PrismNavigationPage : NavigationPage
 {
     private Page? _shown;
@@ -131,7 +131,8 @@ internal sealed class PrismNavigationPage : NavigationPage
         _shown = CurrentPage;
         if (PageNavigationService.Popping || from is null || Navigation.NavigationStack.Contains(from))
             return;
-        MvvmHelpers.InvokeViewAndViewModelAction<INavigatedAware>(from, a => a.OnNavigatedFrom(new NavigationParameters()));
-        MvvmHelpers.InvokeViewAndViewModelAction<INavigatedAware>(CurrentPage, a => a.OnNavigatedTo(new NavigationParameters()));
+        var parameters = new NavigationParameters();
+        MvvmHelpers.InvokeViewAndViewModelAction<INavigatedAware>(from, a => a.OnNavigatedFrom(parameters));
+        MvvmHelpers.InvokeViewAndViewModelAction<INavigatedAware>(CurrentPage, a => a.OnNavigatedTo(parameters));
     };
 }

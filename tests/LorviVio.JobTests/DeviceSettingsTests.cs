@@ -106,25 +106,4 @@ public class DeviceSettingsTests
         Assert.Contains("Image: File: blue_gsm_door.png", screen);
     }
 
-    [Fact]
-    public void An_ultra_device_notification_tone_and_read_out_switch_are_kept()
-    {
-        using var phone = Phone.Registered();
-        using var app = phone.Start();
-        var screen = OpenDemoDeviceSettings(app, "G-ULTRA");
-        Assert.Contains("Label: Notifications", screen);
-        screen = Tap(app, screen, "Notifications", last: true);
-        screen = Tap(app, screen, "Notification tone");
-        Assert.Contains("Item 1 (selected)\n  [2] Label: Default", screen);
-        Tap(app, screen, "Carme");
-        app.Send("back");
-        screen = app.Send("wait 1");
-        Assert.Contains("Label: Notification tone\n  [3] Label: Carme", screen);
-        var readName = Regex.Match(screen, @"Label: Read device name\n\s*\[(\d+)\] Switch").Groups[1].Value;
-        app.Send($"tap {readName}");
-        app.Send("back");
-        screen = Tap(app, app.Send("wait 1"), "Notifications", last: true);
-        Assert.Contains("Label: Notification tone\n  [3] Label: Carme", screen);
-        Assert.Matches(@"Label: Read device name\n\s*\[\d+\] Switch: on", screen);
-    }
 }

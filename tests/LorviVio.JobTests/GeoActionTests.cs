@@ -9,7 +9,7 @@ public class GeoActionTests
         """;
 
     /// <summary>Adds the demo Dx ("Demo device") from the add-device page; the home shell's More is then 31.</summary>
-    static readonly string[] AddDemoDevice = ["tap 10", "tap 5", "tap 4", "wait 2"];
+    static readonly string[] AddDemoDevice = ["tap 10", "wait 3", "tap \"Demo device\"", "tap \"Dx\"", "wait 2"];
 
     /// <summary>
     /// From the home shell: More, geo fencing, Add; name "Home gate"; Search on map (allow location), search "Dock Road",
@@ -19,29 +19,56 @@ public class GeoActionTests
     static readonly string[] AddHomeGate =
     [
         "gps -33.95 18.45", "tap 31", "tap 35", "tap 8", "type 2 Home gate", "tap 5", "tap 1", "type 3 Dock Road", "wait 1", "tap 4",
-        "tap 1", "type 10 200", "tap 11", "tap 33", "tap 3", "tap 54", "tap 66", "tap 43", "tap 3", "tap 1", "wait 1",
+        "tap 1", "type 10 200", "tap 11", "tap 33", "tap 3", "tap \"Open close\"", "tap \"Done\" last", "tap 43", "tap 3", "tap 1", "wait 1",
     ];
 
-    /// <summary>Phone.Registration typed with a pause after each input (the one-time code from the SMS notice).</summary>
-    static Phone Registered()
+    /// <summary>
+    /// Types the inputs into one run of the app and returns the transcript; `tap "TEXT"` taps the first element showing
+    /// exactly TEXT on the screen before it (the Tappable holding it, if any; `tap "TEXT" last` the last one), so list
+    /// positions may shift.
+    /// </summary>
+    static string Drive(Phone phone, params string[] inputs)
     {
-        var phone = new Phone();
         using var app = phone.Start();
-        var code = "";
-        foreach (var input in Phone.Registration)
+        var screen = app.Send("wait 0");
+        var transcript = new System.Text.StringBuilder();
+        foreach (var input in inputs)
         {
-            var screen = app.Send(input.Replace("CODE", code)) + app.Send("wait 1");
-            if (System.Text.RegularExpressions.Regex.Match(screen, @"Otp message (\d+)") is { Success: true } sms)
-                code = sms.Groups[1].Value;
+            var line = input;
+            if (System.Text.RegularExpressions.Regex.Match(input, "^tap \"(.+)\"( last)?$") is { Success: true } byText)
+                line = "tap " + Find(screen, byText.Groups[1].Value, byText.Groups[2].Success);
+            screen = app.Send(line);
+            transcript.Append(screen);
         }
-        return phone;
+        return transcript.ToString();
     }
+
+    static int Find(string screen, string text, bool last)
+    {
+        var lines = screen.Split('\n');
+        bool Matches(string l) => l.TrimEnd().EndsWith("] Label: " + text) || l.TrimEnd().EndsWith("] Button: " + text);
+        var at = last ? Array.FindLastIndex(lines, Matches) : Array.FindIndex(lines, Matches);
+        if (at < 0)
+            throw new InvalidOperationException($"no \"{text}\" on the screen:\n{screen}");
+        var indent = lines[at].Length - lines[at].TrimStart().Length;
+        for (var i = at - 1; i >= 0 && indent > 0; i--)
+        {
+            var own = lines[i].Length - lines[i].TrimStart().Length;
+            if (own < indent && lines[i].Contains("] Tappable:"))
+                return Number(lines[i]);
+            if (own < indent && !lines[i].Contains("] Tappable:"))
+                break;
+        }
+        return Number(lines[at]);
+    }
+
+    static int Number(string line) => int.Parse(line.TrimStart()[1..line.TrimStart().IndexOf(']')]);
 
     static readonly Lazy<string> HomeGateTemplate = new(() =>
     {
-        var phone = Registered();
+        var phone = Phone.Registered();
         File.WriteAllText(Path.Combine(phone.Dir, "places.json"), Places);
-        phone.Run([.. AddDemoDevice, .. AddHomeGate]);
+        Drive(phone, [.. AddDemoDevice, .. AddHomeGate]);
         return phone.Dir;
     });
 
@@ -63,9 +90,9 @@ public class GeoActionTests
     [Fact]
     public void A_geo_action_added_with_a_searched_place_and_an_action_is_listed_with_its_address_radius_and_action()
     {
-        using var phone = Registered();
+        using var phone = Phone.Registered();
         File.WriteAllText(Path.Combine(phone.Dir, "places.json"), Places);
-        var transcript = phone.RunAll([.. AddDemoDevice, .. AddHomeGate]);
+        var transcript = Drive(phone, [.. AddDemoDevice, .. AddHomeGate]);
         Assert.Contains("Label: 19 Dock Road, Waterfront, Cape Town, Western Cape, 8001", transcript);
         Assert.Contains("Pin Geo action at -33.910000, 18.420000", transcript);
         var screen = Phone.Last(transcript);

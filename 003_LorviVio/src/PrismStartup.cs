@@ -328,7 +328,7 @@ class PrismStartup
     /// <summary>
     /// Picks the first route from two stored flags. A configured app goes to HomeShell, or to
     /// SettingsLoadingPage while a data remap is still pending. An app that is not configured
-    /// starts the registration journey at DataDeclarationPage.
+    /// starts the registration journey at DataDeclarationPage, behind AppPinPage in an alpha build that requires its PIN.
     /// </summary>
     private static string DetermineStartupPage()
     {
@@ -346,7 +346,8 @@ class PrismStartup
             return $"/{nameof(NavigationPage)}/{nameof(HomeShell)}";
         }
         
-        AppBuildTypeHelper.GetEnum();
+        if (AppBuildTypeHelper.GetEnum() == Enums.AppBuildTypeEnum.Alpha && Constants.InitializationConstants.IsAlphaAppPinRequired)
+            return $"/{nameof(NavigationPage)}/{nameof(AppPinPage)}";
         return $"/{nameof(NavigationPage)}/{nameof(DataDeclarationPage)}";
     }
 

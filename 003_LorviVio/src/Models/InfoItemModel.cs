@@ -1,13 +1,15 @@
+using BoilerplateGenerator;
 using MauiIcons.Material.Outlined;
+using Prism.Mvvm;
 
 namespace LorviVio.Models;
 
 /// <summary>
 /// One row of an info frame: icon, label and value.
 /// </summary>
-public class InfoItemModel
+public partial class InfoItemModel : BindableBase
 {
     public MaterialOutlinedIcons Icon { get; set; }
     public string Description { get; set; }
-    public string Value { get; set; }
+    [PrismProperty] private string _value;
 }

@@ -1,6 +1,7 @@
 // Stands in for Syncfusion.Maui.PullToRefresh.SfPullToRefresh: shows PullableContent under a progress
 // indicator that runs while IsRefreshing. A host's pull calls Pull, which, unless a refresh is running, sets
-// IsRefreshing and runs RefreshCommand; the app sets IsRefreshing back when it is done (a binding to IsRefreshing is one-way, as the app sets its own flag).
+// IsRefreshing and runs RefreshCommand; the app sets IsRefreshing back when it is done (IsRefreshing binds two-way, so a
+// pull's local flag does not cut the app's binding and the app's false reaches the control).
 using System.Windows.Input;
 using Syncfusion.Maui.Core;
 
@@ -12,7 +13,7 @@ public enum PullToRefreshTransitionType { SlideOnTop, Push }
 
 public class SfPullToRefresh : ContentView
 {
-    public static readonly BindableProperty IsRefreshingProperty = Create(nameof(IsRefreshing), typeof(bool), false);
+    public static readonly BindableProperty IsRefreshingProperty = Create(nameof(IsRefreshing), typeof(bool), false, BindingMode.TwoWay);
     public static readonly BindableProperty RefreshCommandProperty = Create(nameof(RefreshCommand), typeof(ICommand));
     public static readonly BindableProperty ProgressColorProperty = Create(nameof(ProgressColor), typeof(Color));
     public static readonly BindableProperty TransitionModeProperty = Create(nameof(TransitionMode), typeof(PullToRefreshTransitionType), PullToRefreshTransitionType.SlideOnTop);

@@ -40,7 +40,7 @@ public class NotificationsWidgetCarTests
     static readonly string[] PinOnActions =
         ["wait 4", "tap 2", "tap 19", "wait 2", "tap 6", "wait 2", "type 6 1234", "wait 2", "type 6 1234", "wait 2", "tap 15", "wait 2", "type 6 1234", "wait 2"];
 
-    static string Push(string type, string title, string alert, string sent, int deviceId = DeviceId) =>
+    internal static string Push(string type, string title, string alert, string sent, int deviceId = DeviceId) =>
         $$"""push {"title": "{{title}}", "alert": "{{alert}}", "TIME_SENT": "{{sent}}", "DEVICE_ID": "{{deviceId}}", "NOTIFICATION_TYPE": "{{type}}"}""";
 
     // The home shell's inbox tab, with the home page's one device listed.

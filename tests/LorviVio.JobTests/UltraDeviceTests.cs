@@ -86,6 +86,18 @@ public class UltraDeviceTests
         Assert.Contains("── phone: SMS composer to +27830000501: REBOOT", Phone.Last(screens));
     }
 
+    // Job 22: a push for the device shows in the detail page's own inbox; an airtime push fills the network balance.
+    [Fact]
+    public void A_push_for_the_device_shows_in_its_inbox_and_an_airtime_push_fills_the_network_balance()
+    {
+        using var phone = PhoneWithUltra();
+        var screens = phone.RunAll("wait 1", "tap 12", NotificationsWidgetCarTests.Push("NOTIFICATION", "Farm Gate", "Gate opened", "2026-12-13T11:00:00Z", 501),
+            "wait 1", "tap 8", "tap 9", NotificationsWidgetCarTests.Push("AIRTIME", "Farm Gate", "Call: 12 SMS: 30", "2026-12-13T11:05:00Z", 501));
+        Assert.Contains("Label: Gate opened", screens.Split("> tap 8\n")[1]);
+        Assert.Equal("12", After(Phone.Last(screens), "Ultra info call tokens remaining"));
+        Assert.Equal("30", After(Phone.Last(screens), "Ultra info sms tokens remaining"));
+    }
+
     // Job 22 rules: only a device administrator gets the Info and SMS tabs; an offline device's states read Unknown
     // and an action on it fails.
     [Fact]

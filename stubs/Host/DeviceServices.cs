@@ -35,8 +35,9 @@ public sealed class DeviceServices(string phoneDir, AppIdentity app, HostDispatc
 
     public void Install()
     {
-        // The app's own files (Environment's LocalApplicationData) live in the phone's files/ as on Android.
+        // The app's own files (Environment's LocalApplicationData and ApplicationData) live in the phone's files/ as on Android.
         Environment.SetEnvironmentVariable("XDG_DATA_HOME", AppDataDirectory);
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", AppDataDirectory);
         var preferences = new PreferenceStore(new JsonStore(Path.Combine(PhoneDir, "preferences.json")));
         Set(typeof(Preferences), preferences);
         Set(typeof(SecureStorage), new SecureStore(new JsonStore(Path.Combine(PhoneDir, "securestorage.json"))));
@@ -48,6 +49,7 @@ public sealed class DeviceServices(string phoneDir, AppIdentity app, HostDispatc
         typeof(MainThread).GetMethod("SetCustomImplementation", BindingFlags.Static | BindingFlags.NonPublic)!
             .Invoke(null, [(Func<bool>)(() => !dispatcher.IsDispatchRequired), (Action<Action>)(a => dispatcher.Dispatch(a))]);
         PermissionPrompts.Install(new JsonStore(Path.Combine(PhoneDir, "permissions.json")), screen, app.Name);
+        PhoneImages.Install();
         Microsoft.Maui.Controls.DependencyService.Register<Microsoft.Maui.Controls.Internals.IFontNamedSizeService, NamedFontSizes>();
         Network.Install(PhoneDir, screen, dispatcher);
         // The Bluetooth devices around this phone, when its folder names its own (else those beside the program).

@@ -58,6 +58,22 @@ public class DeviceSettingsTests
     }
 
     [Fact]
+    public void A_picture_from_the_gallery_becomes_the_device_image_on_the_devices_tab_and_stays_after_a_restart()
+    {
+        using var phone = Phone.Registered();
+        Directory.CreateDirectory(Path.Combine(phone.Dir, "Pictures"));
+        File.WriteAllBytes(Path.Combine(phone.Dir, "Pictures", "gate.png"), Convert.FromBase64String(
+            "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg=="));
+        using (var app = phone.Start())
+        {
+            var screen = Tap(app, OpenDemoDeviceSettings(app, "Dx"), "Customise device");
+            screen = Tap(app, Tap(app, screen, "Select from gallery"), "gate.png");
+            Assert.Matches(@"Image: File: \S*/DeviceImages/\S*\.png\n\s*\[\d+\] Label: Demo device", screen);
+        }
+        Assert.Matches(@"Image: File: \S*/DeviceImages/\S*\.png\n\s*\[\d+\] Label: Demo device", phone.Run("wait 1"));
+    }
+
+    [Fact]
     public void An_emptied_device_name_is_not_stored()
     {
         using var phone = Phone.Registered();

@@ -7,17 +7,19 @@
 //   (uint32) and payload. AuthMobilePhoneUser carries the phone number's digits packed in three uint32 words
 //   (Lower, Mid, Upper as AppPhoneNumberStorageFw packs them) and is answered by one byte, 255 when the number is a
 //   user. A read of BleRemoteUser is answered by that user's record (AppMobileUserRemote, 28 bytes, on an SDO4;
-//   AppPhoneUserRemote, 8 bytes, otherwise); other reads by the device's files, else not at all.
+//   AppPhoneUserRemote, 8 bytes, otherwise); a read of the admin file by its users marked admin (see AdminFile);
+//   other reads by the device's files, else not at all.
 // - Remote service (writes answered on server-to-client): a 4-byte security header (packet identifier at byte 2)
 //   and a body. Authentication request (1: the phone number's words) -> response (2: result 1 OK / 2 failed, a new
 //   session key); activation request (3: configuration version, trigger id, session key) -> response (4: the
 //   configuration version and the ActivationResponseEnum value). An accepted activation moves the gate or door.
 using System.Buffers.Binary;
+using System.IO.Compression;
 using System.Text;
 
 namespace Shiny.BluetoothLE;
 
-public record FirmwareUser(string PhoneNumber, ushort ActivationBitmask, byte Flags = 0, string? Name = null);
+public record FirmwareUser(string PhoneNumber, ushort ActivationBitmask, byte Flags = 0, string? Name = null, bool Admin = false);
 
 public class SimulatedFirmware : IPeripheralResponder
 {
@@ -27,7 +29,8 @@ public class SimulatedFirmware : IPeripheralResponder
     const string RemoteService = "f3641400-00b0-4240-ba50-05ca45bf8abc";
     const uint AuthMobilePhoneUser = 134217742;
     const uint BleRemoteUser = 9444744;
-    const byte Sdo4Smart = 13;
+    const uint AppPhoneAdminFile = 268442892, AppPhoneAdminFileVx = 268442733, AppMobileAdminFile = 268437427;
+    const byte Sdo4Smart = 13, VxCore = 26;
     const byte AuthenticationRequest = 1, ActivationRequest = 3;
     const byte AuthenticationOk = 1, AuthenticationFailed = 2;
     const byte ActivationOk = 1, SessionKeyMismatch = 2, UserNotAuthenticated = 6, ConfigurationMismatch = 7;
@@ -56,6 +59,7 @@ public class SimulatedFirmware : IPeripheralResponder
     public TimeSpan TravelTime { get; set; } = TimeSpan.FromSeconds(2);
 
     bool IsSdo => ProductCode == Sdo4Smart;
+    uint AdminFileAddress => IsSdo ? AppMobileAdminFile : ProductCode == VxCore ? AppPhoneAdminFileVx : AppPhoneAdminFile;
     (byte Open, byte Closed, byte Opening, byte Closing) States => IsSdo ? ((byte)1, (byte)3, (byte)2, (byte)4) : ((byte)0, (byte)1, (byte)4, (byte)5);
 
     public byte[] Advert()
@@ -108,6 +112,8 @@ public class SimulatedFirmware : IPeripheralResponder
         if (sessionUser == null) return null;
         if (address == BleRemoteUser)
             return Frame(address, Fit(UserRecord(sessionUser), length));
+        if (address == AdminFileAddress || (address == AdminFileAddress + 16 && !IsSdo))
+            return Frame(address, Fit(AdminFile(header: address == AdminFileAddress && !IsSdo), length));
         return Files.TryGetValue(address, out var file) ? Frame(address, Fit(file, length)) : null;
     }
 
@@ -176,6 +182,40 @@ public class SimulatedFirmware : IPeripheralResponder
         phoneUser[4] = ConfigurationVersion;
         BinaryPrimitives.WriteUInt16LittleEndian(phoneUser.AsSpan(6), user.Flags);
         return phoneUser;
+    }
+
+    /// <summary>
+    /// The admin file: ten slots holding the users marked admin (flags 1 marks a used slot, then the phone number's
+    /// words, its digits packed to their end as AppPhoneNumberStorageFw packs them). On a Dx or Vx the slots are
+    /// AppPhoneAdmin (520 bytes: flags, padding, number, last connected 18, name 101, ...), deflated and read after a
+    /// 16-byte header whose third word is the deflated size (the header at the file's address, the data 16 further);
+    /// on an SDO4 they are AppMobileAdmin (48 bytes: flags, padding, number, name 32), read as they are.
+    /// </summary>
+    byte[] AdminFile(bool header)
+    {
+        var size = IsSdo ? 48 : 520;
+        var file = new byte[10 * size];
+        var slot = 0;
+        foreach (var admin in Users.Where(u => u.Admin).Take(10))
+        {
+            var entry = file.AsSpan(slot++ * size, size);
+            entry[0] = 1;
+            var digits = Digits(admin.PhoneNumber).PadLeft(24, '0')[^24..];
+            for (var i = 0; i < 24; i++)
+                entry[4 + i / 2] |= (byte)((digits[i] - '0') << (i % 2 * 4));
+            var name = Encoding.ASCII.GetBytes(admin.Name ?? "");
+            name.AsSpan(0, Math.Min(name.Length, IsSdo ? 31 : 100)).CopyTo(entry[(IsSdo ? 16 : 34)..]);
+        }
+        if (IsSdo)
+            return file;
+        var deflated = new MemoryStream();
+        using (var deflate = new DeflateStream(deflated, CompressionLevel.Optimal))
+            deflate.Write(file);
+        if (!header)
+            return deflated.ToArray();
+        var headerInfo = new byte[16];
+        BinaryPrimitives.WriteUInt32LittleEndian(headerInfo.AsSpan(8), (uint)deflated.ToArray().Length);
+        return headerInfo;
     }
 
     FirmwareUser? FindUser(byte[] words)

@@ -85,6 +85,21 @@ public class DeviceSettingsTests
     }
 
     [Fact]
+    public void The_administrators_of_a_scanned_dx_are_read_from_the_device()
+    {
+        using var phone = Phone.Registered();
+        using var app = phone.Start();
+        // Home -> Add smart device, wait for the scan, tap the Dx row's add indicator, back home.
+        foreach (var input in new[] { "tap 10", "wait 3", "tap 9", "wait 4", "back" })
+            app.Send(input);
+        var screen = Tap(app, Tap(app, app.Send("wait 1"), "Dx"), "Settings", last: true);
+        screen = Tap(app, screen, "Devices admins");
+        for (var i = 0; i < 20 && !screen.Contains("Ben Botha"); i++)
+            screen = app.Send("wait 1");
+        Assert.Matches(@"Label: Ben Botha\n\s*\[\d+\] Label: 27831234568\n", screen);
+    }
+
+    [Fact]
     public void Customising_a_smart_action_renames_it_and_recolours_its_icon()
     {
         using var phone = Phone.Registered();

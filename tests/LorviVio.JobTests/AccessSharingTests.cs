@@ -186,6 +186,37 @@ public class AccessSharingTests
         Assert.False((bool)ServerShare(phone)["Users"]![0]!["Accepted"]!);
     }
 
+    [Fact]
+    public void Ann_opens_bobs_dx_through_his_share_as_bob_and_the_server_logs_it()
+    {
+        using var phone = Phone.Registered();
+        Seed(phone, state => state["SharedAccesses"] = new JsonArray(DxShare(owner: Bob, user: Ann)));
+        // The Dx knows Bob, not Ann: the action reaches it only under the owner's number.
+        File.WriteAllText(Path.Combine(phone.Dir, "peripherals.json"),
+            File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "peripherals.json")).Replace(Ann, Bob));
+        using (var app = phone.Start())
+        {
+            var screen = app.Send("wait 3");
+            screen = app.Send("tap " + Number(screen, "Button: Ok"));
+            screen = app.Send("wait 2");
+            app.Send("tap " + Number(screen, "Label: Accept"));
+            app.Send("wait 1");
+        }
+        // The app scans for its smart devices from its next start.
+        using (var app = phone.Start())
+        {
+            var screen = app.Send("wait 2");
+            screen = app.Send("tap " + Number(screen, "Label: Dx"));
+            screen = app.Send("tap " + Number(app.Send("wait 1"), "Label: Open close"));
+            for (var i = 0; i < 15 && !screen.Contains("Label: Open\n"); i++)
+                screen = app.Send("wait 1");
+            Assert.Contains("Label: Open\n", screen);
+        }
+        var log = JsonNode.Parse(File.ReadAllText(StatePath(phone)))!["AccessLogs"]!.AsArray().Single()!;
+        Assert.Equal(Ann, (string)log["RequestingNumber"]!);
+        Assert.Equal(2, (int)log["AccessLogResult"]!);                                    // success, as the phone reported it
+    }
+
     /// <summary>From the start to the expanded first share on the hub's "shared with others" tab.</summary>
     static string OpenSharedWithOthers(Phone.Session app)
     {
@@ -254,6 +285,15 @@ public class AccessSharingTests
         }),
         ["Owner"] = new JsonObject { ["Name"] = Name(owner), ["NotificationsEnabled"] = true, ["UserId"] = 1, ["User"] = ShareUser(owner) }
     };
+
+    /// <summary>The share of the simulated Dx (stubs/Shiny.BluetoothLE/peripherals.json) with its open-close action.</summary>
+    static JsonObject DxShare(string owner, string user)
+    {
+        var share = Share(owner, user);
+        (share["ShareDeviceType"], share["DeviceName"], share["SmartSerialNumber"], share["UltraDeviceId"]) = (2, "Dx", "52011-1", null);
+        share["SerializedSharedAccessPayload"] = """{"Operator":{"Uuid":"3f2b6c1e-8d4a-4e57-9a21-6b0c5d7e9f13","Name":"Dx","ConfigurationVersion":3,"ProductCode":11,"DxType":1,"SerialNumber1":52011,"SerialNumber2":1,"ImageUri":"device_dx.png"},"Activations":[{"Name":"OpenCloseDescription","TriggerId":34,"OperatorGuid":"3f2b6c1e-8d4a-4e57-9a21-6b0c5d7e9f13","IconUri":"blue_trg.png","OperatorName":"Dx","FavoriteIndex":-1,"ProductType":1}]}""";
+        return share;
+    }
 
     static string Name(string number) => number == Ann ? "Ann Smith" : "Bob Jones";
 

@@ -58,6 +58,22 @@ public class DeviceSettingsTests
     }
 
     [Fact]
+    public void A_picture_from_the_gallery_becomes_the_device_image_on_the_devices_tab_and_stays_after_a_restart()
+    {
+        using var phone = Phone.Registered();
+        Directory.CreateDirectory(Path.Combine(phone.Dir, "Pictures"));
+        File.WriteAllBytes(Path.Combine(phone.Dir, "Pictures", "gate.png"), Convert.FromBase64String(
+            "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg=="));
+        using (var app = phone.Start())
+        {
+            var screen = Tap(app, OpenDemoDeviceSettings(app, "Dx"), "Customise device");
+            screen = Tap(app, Tap(app, screen, "Select from gallery"), "gate.png");
+            Assert.Matches(@"Image: File: \S*/DeviceImages/\S*\.png\n\s*\[\d+\] Label: Demo device", screen);
+        }
+        Assert.Matches(@"Image: File: \S*/DeviceImages/\S*\.png\n\s*\[\d+\] Label: Demo device", phone.Run("wait 1"));
+    }
+
+    [Fact]
     public void An_emptied_device_name_is_not_stored()
     {
         using var phone = Phone.Registered();
@@ -66,6 +82,21 @@ public class DeviceSettingsTests
         TypeInto(app, screen, "Demo device", "");
         app.Send("back");
         Assert.Contains("=== Demo device ===", app.Send("wait 1"));
+    }
+
+    [Fact]
+    public void The_administrators_of_a_scanned_dx_are_read_from_the_device()
+    {
+        using var phone = Phone.Registered();
+        using var app = phone.Start();
+        // Home -> Add smart device, wait for the scan, tap the Dx row's add indicator, back home.
+        foreach (var input in new[] { "tap 10", "wait 3", "tap 9", "wait 4", "back" })
+            app.Send(input);
+        var screen = Tap(app, Tap(app, app.Send("wait 1"), "Dx"), "Settings", last: true);
+        screen = Tap(app, screen, "Devices admins");
+        for (var i = 0; i < 20 && !screen.Contains("Ben Botha"); i++)
+            screen = app.Send("wait 1");
+        Assert.Matches(@"Label: Ben Botha\n\s*\[\d+\] Label: 27831234568\n", screen);
     }
 
     [Fact]

@@ -239,7 +239,7 @@ public sealed class ScreenPrinter
                     input.IsEnabled && !input.IsReadOnly ? t => input.Text = t : null);
                 return;
             case Switch toggle:
-                Line($"Switch: {(toggle.IsToggled ? "on" : "off")}{Disabled(toggle)}", depth, toggle.IsEnabled ? () => toggle.IsToggled = !toggle.IsToggled : null);
+                Line($"Switch: {(toggle.IsToggled ? "on" : "off")}{Disabled(toggle)}", depth, Transparent(toggle) ? tap : toggle.IsEnabled ? () => toggle.IsToggled = !toggle.IsToggled : null);
                 return;
             case CheckBox box:
                 Line($"CheckBox: {(box.IsChecked ? "[x]" : "[ ]")}{Disabled(box)}", depth, box.IsEnabled ? () => box.IsChecked = !box.IsChecked : null);
@@ -275,6 +275,10 @@ public sealed class ScreenPrinter
         if (choice >= 0)
             picker.SelectedIndex = choice;
     }
+
+    /// <summary>A touch on an input-transparent element (or inside a layout that cascades it) reaches what lies under it.</summary>
+    static bool Transparent(Element element) =>
+        Ancestors(element).OfType<VisualElement>().Any(v => v.InputTransparent && (v == element || v is not Layout { CascadeInputTransparent: false }));
 
     static string Disabled(VisualElement element) => element.IsEnabled ? "" : " (disabled)";
 

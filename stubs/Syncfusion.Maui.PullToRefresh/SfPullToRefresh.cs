@@ -54,7 +54,8 @@ public class SfPullToRefresh : ContentView
     {
         if (IsRefreshing || RefreshCommand?.CanExecute(null) != true)
             return;
-        IsRefreshing = true;
+        // As the platform control does: the value is set without dropping the app's one-way binding.
+        ((IElementController)this).SetValueFromRenderer(IsRefreshingProperty, true);
         RefreshCommand.Execute(null);
     }
 

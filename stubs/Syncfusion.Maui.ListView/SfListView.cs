@@ -84,8 +84,10 @@ public class SfListView : ContentView
         if (SelectionGesture == TouchGesture.Tap) Select(item);
     }
 
+    /// <summary>The first touch of a double tap is a tap of its own.</summary>
     public void DoubleTapItem(int index)
     {
+        TapItem(index);
         var item = _items[index];
         ItemDoubleTapped?.Invoke(this, new ItemDoubleTappedEventArgs(item));
         if (SelectionGesture == TouchGesture.DoubleTap) Select(item);

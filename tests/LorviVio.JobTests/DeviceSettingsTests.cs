@@ -106,4 +106,27 @@ public class DeviceSettingsTests
         Assert.Contains("Image: File: blue_gsm_door.png", screen);
     }
 
+    [Fact]
+    public void An_ultra_device_notification_tone_and_read_out_switch_are_kept_and_used_by_its_next_push()
+    {
+        using var phone = Phone.Registered();
+        using var app = phone.Start();
+        var screen = OpenDemoDeviceSettings(app, "G-ULTRA");
+        screen = Tap(app, screen, "Notifications", last: true);
+        screen = Tap(app, screen, "Notification tone");
+        Assert.Contains("Item 1 (selected)\n  [2] Label: Default", screen);
+        Tap(app, screen, "Carme");
+        app.Send("back");
+        screen = app.Send("wait 1");
+        Assert.Contains("Label: Notification tone\n  [3] Label: Carme", screen);
+        var readName = Regex.Match(screen, @"Label: Read device name\n\s*\[(\d+)\] Switch").Groups[1].Value;
+        app.Send($"tap {readName}");
+        app.Send("wait 1");
+        int deviceId;
+        using (var database = new SQLite.SQLiteConnection(Path.Combine(phone.Dir, "files", "DatabaseV2.db3")))
+            deviceId = database.ExecuteScalar<int>("select DeviceId from OperatorModelDbV2 where IsDemoOperator = ?", true);
+        screen = app.Send($$"""push {"title": "Demo device", "alert": "Gate opened", "TIME_SENT": "2026-12-13T11:00:00Z", "DEVICE_ID": "{{deviceId}}", "NOTIFICATION_TYPE": "NOTIFICATION"}""") + app.Send("wait 1");
+        Assert.Contains("── phone: plays tone: Carme", screen);
+        Assert.Contains("speaks: Demo device", screen);
+    }
 }

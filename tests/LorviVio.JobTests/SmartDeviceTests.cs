@@ -85,7 +85,28 @@ public class SmartDeviceTests
 
     /// <summary>The number of the action row (its Tappable) whose label is <paramref name="label"/>.</summary>
     static string Row(string screen, string label) =>
-        System.Text.RegularExpressions.Regex.Match(screen, $@"\[(\d+)\] Tappable:\n  \[\d+\] Label: {label}\n").Groups[1].Value;
+        System.Text.RegularExpressions.Regex.Match(screen, $@"\[(\d+)\] Tappable:\n\s*\[\d+\] Label: {label}\n").Groups[1].Value;
+
+    [Fact]
+    public void The_device_page_sends_an_action_that_opens_the_gate_and_a_long_press_makes_it_a_favourite()
+    {
+        using var phone = Registered();
+        phone.Run(AddDx);
+        using var app = phone.Start();
+        app.Send("wait 2");
+        var screen = app.Send("tap 12");
+        for (var i = 0; i < 10 && Row(screen, "Open close") == ""; i++)
+            screen = app.Send("wait 1");
+        var row = Row(screen, "Open close");
+        app.Send($"tap {row}");
+        var opened = app.Send("wait 3");
+        for (var i = 0; i < 5 && !opened.Contains("dx_status_open.png"); i++)
+            opened = app.Send("wait 1");
+        Assert.Contains("=== Dx ===", opened);
+        Assert.Matches(@"Image: File: dx_status_open.png\s+\[10\] Label: Open\n", opened);
+        app.Send($"hold {row}");
+        Assert.Contains("toast: Added to favorites", app.Send("tap 4"));
+    }
 
     [Fact]
     public void A_battery_fault_in_the_advert_shows_on_the_overlay_raises_a_local_alert_and_lands_in_the_inbox()

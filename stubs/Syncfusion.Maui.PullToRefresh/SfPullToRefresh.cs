@@ -55,8 +55,7 @@ public class SfPullToRefresh : ContentView
     {
         if (IsRefreshing || RefreshCommand?.CanExecute(null) != true)
             return;
-        // As the platform control does: the value is set without dropping the app's one-way binding.
-        ((IElementController)this).SetValueFromRenderer(IsRefreshingProperty, true);
+        IsRefreshing = true;
         RefreshCommand.Execute(null);
     }
 

@@ -228,6 +228,8 @@ public class SfListView : ContentView
             template = selector.SelectTemplate(item, this);
         object? content = template?.CreateContent();
 #pragma warning disable CS0618 // the app's item templates wrap their views in ViewCell
+        if (content is ViewCell owned)
+            owned.Parent = this; // the list holds its cells, so a template binding in one finds the templated parent above the list
         var view = content is ViewCell cell ? cell.View : content as View ?? new Label { Text = item?.ToString() };
 #pragma warning restore CS0618
         if (item != null)

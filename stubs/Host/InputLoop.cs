@@ -1,6 +1,7 @@
 // The person's side: each input line is a touch or a device event, and after it the screen is printed once the
-// app has gone quiet. Inputs: `tap N`, `type N TEXT`, `hold N` and `doubletap N` (a list item), `pull N` (the
-// pull-to-refresh holding N), `back`, `wait SECONDS`, `gps LAT LON`,
+// app has gone quiet. Inputs: `tap N`, `type N TEXT`, `hold N` and `doubletap N` (a list item), `drag N M` (holds the
+// list item showing N and drops it on the place of the one showing M), `pull N` (the pull-to-refresh holding N), `back`,
+// `wait SECONDS`, `gps LAT LON`,
 // `notification N [ACTION [TEXT]]` (taps a notification in the shade, or one of its actions with a reply text),
 // `push JSON` (a push arrives: {"title": ..., "alert": ..., and its custom data such as "NOTIFICATION_TYPE"}),
 // `widget [N]`, `car [N|back]` (see HomeScreenAndCar.cs), `quit`; other device events are added to Commands. End of input ends the run.
@@ -81,6 +82,10 @@ public sealed class InputLoop
                     var number = int.Parse(words[1]);
                     if (!_host.Dispatcher.Invoke(() => words[0] == "hold" ? _host.Screen.Hold(number) : words[0] == "pull" ? _host.Screen.Pull(number) : _host.Screen.DoubleTap(number)))
                         _host.Screen.Notice($"nothing to {words[0]} at {words[1]}");
+                    break;
+                case "drag":
+                    if (!_host.Dispatcher.Invoke(() => _host.Screen.Drag(int.Parse(words[1]), int.Parse(words[2]))))
+                        _host.Screen.Notice($"nothing to drag at {words[1]}");
                     break;
                 case "back":
                     _host.Dispatcher.Invoke(_host.Back);

@@ -87,6 +87,12 @@ public sealed class ScreenPrinter
     /// <summary>A long press or double tap on the list item that shows element N; a pull on the pull-to-refresh holding it.</summary>
     public bool Hold(int number) => Run(number, item => ListGesture(item, (list, index) => list.LongPressItem(index)));
     public bool DoubleTap(int number) => Run(number, item => ListGesture(item, (list, index) => list.DoubleTapItem(index)));
+    /// <summary>Holds the list item that shows element N and drops it where the item that shows element M is.</summary>
+    public bool Drag(int number, int onto)
+    {
+        int to = -1;
+        return Run(onto, item => ListGesture(item, (_, index) => to = index)) && Run(number, item => ListGesture(item, (list, from) => list.DragItem(from, to)));
+    }
     public bool Pull(int number) => Run(number, item => Ancestors(item.Element).OfType<Syncfusion.Maui.PullToRefresh.SfPullToRefresh>().FirstOrDefault() is { } refresh ? refresh.Pull : null);
 
     static Action ListGesture(Item item, Action<Syncfusion.Maui.ListView.SfListView, int> gesture) =>

@@ -14,13 +14,7 @@ public class HomeTests
         Assert.Contains("Label: Snackbar access sharing", screen);
     }
 
-    /// <summary>Taps the element that shows <paramref name="text"/> on the screen (the last one when it shows twice, unless <paramref name="last"/> is false).</summary>
-    static string TapOn(Phone.Session app, string screen, string text, bool last = true)
-    {
-        var matches = Regex.Matches(screen, @"\[(\d+)\] [A-Za-z]+: " + Regex.Escape(text) + @"\n");
-        Assert.True(matches.Count > 0, $"`{text}` is not on the screen:\n{screen}");
-        return app.Send("tap " + matches[last ? ^1 : 0].Groups[1].Value);
-    }
+    static string TapOn(Phone.Session app, string screen, string text, bool last = true) => app.TapOn(screen, text, last);
 
     /// <summary>Adds a demo device of the add-device page's demo popup, from the devices tab.</summary>
     static string AddDemoDevice(Phone.Session app, string screen, string kind)

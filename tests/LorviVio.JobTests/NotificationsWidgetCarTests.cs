@@ -7,7 +7,7 @@ public class NotificationsWidgetCarTests
     const int DeviceId = 4711;
 
     /// <summary>A registered phone whose user (+27 82 123 4567) has the Ultra "Front gate" on the server: a gate, its status, a light.</summary>
-    static Phone WithFrontGate()
+    internal static Phone WithFrontGate()
     {
         var phone = Phone.Registered();
         var path = Path.Combine(phone.Dir, "server", "state.json");
@@ -24,16 +24,20 @@ public class NotificationsWidgetCarTests
         return phone;
     }
 
-    /// <summary>
-    /// Marks the Front gate's actions with these names as favourites in the phone's database (the app reads the device
-    /// from the server on its first start). Stands in for the favourites page, whose device choice does not yet respond.
-    /// </summary>
+    /// <summary>Adds the Front gate's actions with these names to the favourites on the favourites tab (the app reads the device from the server on its first start).</summary>
+    internal static string Favourite(Phone.Session app, params string[] names)
+    {
+        var screen = app.TapOn(app.WaitFor(app.Send("wait 2"), "Front gate"), "Favorites");
+        screen = app.TapOn(app.TapOn(screen, "Add favorite"), "Front gate", last: false);
+        foreach (var name in names)
+            screen = app.TapOn(screen, name);
+        return app.WaitFor(app.TapOn(screen, "Done"), "MoreVert");
+    }
+
     static void Favourite(Phone phone, params string[] names)
     {
-        phone.Run("wait 6");
-        using var database = new SQLite.SQLiteConnection(Path.Combine(phone.Dir, "files", "DatabaseV2.db3"));
-        foreach (var name in names)
-            database.Execute("update ActivationModelDbV2 set Favorite = 1, FavoriteIndex = Id where Name = ?", name);
+        using var app = phone.Start();
+        Favourite(app, names);
     }
 
     // Security settings: a PIN of 1234 (typed twice), then asked for on every action sent (the PIN confirms it).
@@ -80,6 +84,28 @@ public class NotificationsWidgetCarTests
     }
 
     [Fact]
+    public void The_inbox_loads_more_filters_by_device_deletes_the_selected_and_is_read_once_left()
+    {
+        using var phone = WithFrontGate();
+        phone.RunAll([.. Enumerable.Range(10, 17).Select(minute => Push("NOTIFICATION", "Front gate", $"Gate opened {minute}", $"2026-12-13T11:{minute}:00Z")),
+            Push("SYSTEM", "Server news", "Maintenance tonight", "2026-12-13T09:00:00Z", 0)]);
+        using var app = phone.Start();
+        var screen = app.TapOn(app.Send("wait 2"), "Inbox");
+        Assert.Matches(@"Label: Inbox\s+\[\d+\] Label: 18\n", screen);
+        Assert.DoesNotContain("Maintenance tonight", screen);
+        screen = app.TapOn(screen, "Load More");
+        Assert.Contains("Label: Maintenance tonight", screen);
+        screen = app.TapOn(app.WaitFor(app.TapOn(screen, "FilterList"), "Filter by device"), "Front gate");
+        Assert.DoesNotContain("Maintenance tonight", screen);
+        // A long press selects a message; the selection bar's bin (icon 529) deletes it.
+        screen = app.TapOn(app.TapOn(app.Send("hold " + Phone.Number(screen, "Gate opened 26")), "529"), "Favorites");
+        screen = app.TapOn(screen, "Inbox");
+        Assert.Contains("Label: Gate opened 25", screen);
+        Assert.DoesNotContain("Gate opened 26", screen);
+        Assert.DoesNotMatch(@"Label: Inbox\s+\[\d+\] Label: \d+\n", screen);
+    }
+
+    [Fact]
     public void The_car_lists_the_devices_and_fires_a_device_action()
     {
         using var phone = WithFrontGate();
@@ -95,11 +121,11 @@ public class NotificationsWidgetCarTests
     {
         using var phone = WithFrontGate();
         Favourite(phone, "Gate", "Light");
-        var transcript = phone.RunAll("wait 4", "widget", "widget 2", "wait 10");
-        Assert.Contains("{1} Gate · Front gate\n{2} Light · Front gate", transcript);
-        Assert.Contains("> widget 2\n", transcript);
+        var transcript = phone.RunAll("wait 4", "widget", "widget 1", "wait 10");
+        Assert.Contains("{1} Light · Front gate\n{2} Gate · Front gate", transcript);
+        Assert.Contains("> widget 1\n", transcript);
         Assert.Contains("Status: Action sent", transcript);
-        Assert.Contains("{2} Light · Front gate", Phone.Last(transcript));
+        Assert.Contains("{1} Light · Front gate", Phone.Last(transcript));
     }
 
     [Fact]

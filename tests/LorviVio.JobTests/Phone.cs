@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using System.Reflection;
+using System.Text.RegularExpressions;
 
 namespace LorviVio.JobTests;
 
@@ -79,6 +80,16 @@ public sealed class Phone : IDisposable
 
     public void Dispose() => Directory.Delete(Dir, true);
 
+    static string Shows(string text) => @"\[(\d+)\] [A-Za-z]+: " + Regex.Escape(text) + @"\n";
+
+    /// <summary>The number of the element that shows <paramref name="text"/> (the last one when it shows twice, unless <paramref name="last"/> is false).</summary>
+    public static string Number(string screen, string text, bool last = true)
+    {
+        var matches = Regex.Matches(screen, Shows(text));
+        Assert.True(matches.Count > 0, $"`{text}` is not on the screen:\n{screen}");
+        return matches[last ? ^1 : 0].Groups[1].Value;
+    }
+
     public sealed class Session : IDisposable
     {
         readonly Process _process;
@@ -115,6 +126,17 @@ public sealed class Phone : IDisposable
             }
             throw new TimeoutException($"no screen after `{line}`");
         }
+
+        /// <summary>The screen once an element shows <paramref name="text"/> (waiting up to 15 seconds for it).</summary>
+        public string WaitFor(string screen, string text)
+        {
+            for (var i = 0; i < 15 && !Regex.IsMatch(screen, Shows(text)); i++)
+                screen = Send("wait 1");
+            return screen;
+        }
+
+        /// <summary>Taps the element that shows <paramref name="text"/> once it shows (see <see cref="Number"/>).</summary>
+        public string TapOn(string screen, string text, bool last = true) => Send("tap " + Number(WaitFor(screen, text), text, last));
 
         public void Dispose()
         {

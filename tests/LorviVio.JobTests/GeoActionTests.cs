@@ -140,7 +140,7 @@ public class GeoActionTests
     public void Editing_a_geo_action_keeps_its_actions_and_a_prompt_on_exit_then_fires_on_leaving()
     {
         using var phone = WithHomeGate();
-        var screen = phone.Run([.. OpenList, "tap 14", "type 2 Office gate", "tap 31", "tap 43", "tap 3", "wait 1",
+        var screen = phone.Run([.. OpenList, "tap 14", "type 2 Office gate", "tap 31", "tap 43", "tap 3", "wait 3",
             "gps -33.9105 18.4205", "gps -33.95 18.45"]);
         Assert.Contains("Label: Office gate", screen);
         Assert.Contains("Label: Demo device - Open close", screen);

@@ -54,7 +54,7 @@ public class AccessSharingTests
     }
 
     [Fact]
-    public void The_owner_revokes_a_share_from_the_hub_and_reinstates_it()
+    public void The_owner_revokes_a_share_from_the_hub_reinstates_it_and_deletes_it()
     {
         using var phone = Phone.Registered();
         Seed(phone, state => state["SharedAccesses"] = new JsonArray(Share(owner: Ann, user: Bob)));
@@ -71,6 +71,13 @@ public class AccessSharingTests
         screen = app.Send("wait 1");
         Assert.DoesNotContain("Label: Access revoked", screen);
         Assert.False((bool)ServerShare(phone)["AccessRevoked"]!);
+
+        // Delete is offered on a revoked share.
+        screen = app.Send("tap " + Number(screen, "Label: Revoke"));
+        screen = app.Send("tap " + Number(app.Send("wait 1"), "Label: Delete"));
+        screen = app.Send("wait 1");
+        Assert.Contains("Label: Access sharing no devices shared with others", screen);
+        Assert.Empty(JsonNode.Parse(File.ReadAllText(StatePath(phone)))!["SharedAccesses"]!.AsArray());
     }
 
     [Fact]
@@ -142,6 +149,26 @@ public class AccessSharingTests
     }
 
     [Fact]
+    public void A_share_without_an_action_or_without_a_user_is_not_saved()
+    {
+        using var phone = Phone.Registered();
+        Seed(phone, state => state["SharedAccesses"] = new JsonArray(Share(owner: Ann, user: Bob)));
+        using var app = phone.Start();
+
+        var screen = OpenSharedWithOthers(app);
+        screen = app.Send("tap " + Number(screen, "Label: Edit"));
+        screen = app.Send("tap " + Number(app.Send("wait 1"), "Label: Save"));
+        Assert.Contains("toast: No actions selected", screen);
+        screen = app.Send("tap " + Number(screen, "Label: Manage users"));
+        screen = app.Send("tap " + Number(app.Send("wait 1"), "Label: Delete"));
+        screen = app.Send("tap " + Number(screen, "Button: Ok"));
+        screen = app.Send("tap " + Number(app.Send("wait 1"), "Label: Done"));
+        screen = app.Send("tap " + Number(app.Send("wait 1"), "Label: Save"));
+        Assert.Contains("toast: No users", screen);
+        Assert.Single(ServerShare(phone)["Users"]!.AsArray());
+    }
+
+    [Fact]
     public void The_access_logs_of_a_share_show_who_used_which_action()
     {
         using var phone = Phone.Registered();
@@ -187,10 +214,12 @@ public class AccessSharingTests
     }
 
     [Fact]
-    public void Ann_opens_bobs_dx_through_his_share_as_bob_and_the_server_logs_it()
+    public void Ann_opens_bobs_dx_once_through_his_one_action_share_as_bob_and_the_server_logs_both_taps()
     {
         using var phone = Phone.Registered();
-        Seed(phone, state => state["SharedAccesses"] = new JsonArray(DxShare(owner: Bob, user: Ann)));
+        var share = DxShare(owner: Bob, user: Ann);
+        (share["Type"], share["MaximumTriggerCount"]) = (1, 1);                           // a trigger count of one
+        Seed(phone, state => state["SharedAccesses"] = new JsonArray(share));
         // The Dx knows Bob, not Ann: the action reaches it only under the owner's number.
         File.WriteAllText(Path.Combine(phone.Dir, "peripherals.json"),
             File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "peripherals.json")).Replace(Ann, Bob));
@@ -211,10 +240,15 @@ public class AccessSharingTests
             for (var i = 0; i < 15 && !screen.Contains("Label: Open\n"); i++)
                 screen = app.Send("wait 1");
             Assert.Contains("Label: Open\n", screen);
+
+            screen = app.Send("tap " + Number(screen, "Label: Open close"));
+            for (var i = 0; i < 15 && !screen.Contains("Label: Access sharing expired"); i++)
+                screen = app.Send("wait 1");
+            Assert.Contains("Label: Access sharing expired", screen);
         }
-        var log = JsonNode.Parse(File.ReadAllText(StatePath(phone)))!["AccessLogs"]!.AsArray().Single()!;
-        Assert.Equal(Ann, (string)log["RequestingNumber"]!);
-        Assert.Equal(2, (int)log["AccessLogResult"]!);                                    // success, as the phone reported it
+        var logs = JsonNode.Parse(File.ReadAllText(StatePath(phone)))!["AccessLogs"]!.AsArray();
+        Assert.All(logs, log => Assert.Equal(Ann, (string)log!["RequestingNumber"]!));
+        Assert.Equal([2, 1], logs.Select(log => (int)log!["AccessLogResult"]!));           // success as the phone reported it, then depleted
     }
 
     /// <summary>From the start to the expanded first share on the hub's "shared with others" tab.</summary>

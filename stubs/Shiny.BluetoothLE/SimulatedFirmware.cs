@@ -12,7 +12,8 @@
 // - Remote service (writes answered on server-to-client): a 4-byte security header (packet identifier at byte 2)
 //   and a body. Authentication request (1: the phone number's words) -> response (2: result 1 OK / 2 failed, a new
 //   session key); activation request (3: configuration version, trigger id, session key) -> response (4: the
-//   configuration version and the ActivationResponseEnum value). An accepted activation moves the gate or door.
+//   configuration version and the ActivationResponseEnum value). A trigger whose bit the user's activation bitmask
+//   lacks is refused (trigger not existent); an accepted activation moves the gate or door.
 using System.Buffers.Binary;
 using System.IO.Compression;
 using System.Text;
@@ -33,7 +34,10 @@ public class SimulatedFirmware : IPeripheralResponder
     const byte Sdo4Smart = 13, VxCore = 26;
     const byte AuthenticationRequest = 1, ActivationRequest = 3;
     const byte AuthenticationOk = 1, AuthenticationFailed = 2;
-    const byte ActivationOk = 1, SessionKeyMismatch = 2, UserNotAuthenticated = 6, ConfigurationMismatch = 7;
+    const byte ActivationOk = 1, SessionKeyMismatch = 2, UserNotAuthenticated = 6, ConfigurationMismatch = 7, TriggerNotExistent = 14;
+    /// <summary>The trigger ids by their bit in a user's activation bitmask on a Dx and on a Vx (on an SDO4 bit i is trigger i).</summary>
+    static readonly short[] DxTriggers = [70, 1, 4, 16, 17, 25, 26, 27, 31, 32, 33, 34, 35, 37, 38, 39];
+    static readonly short[] VxTriggers = [70, 1, 4, 16, 17, 31, 32, 33, 34, 35, 37, 38, 39];
 
     readonly object gate = new();
     readonly Random random = new();
@@ -136,6 +140,7 @@ public class SimulatedFirmware : IPeripheralResponder
                 var response = remoteUser == null ? UserNotAuthenticated
                     : key != sessionKey ? SessionKeyMismatch
                     : configurationVersion != ConfigurationVersion ? ConfigurationMismatch
+                    : !Allowed(remoteUser, BinaryPrimitives.ReadInt16LittleEndian(body[2..])) ? TriggerNotExistent
                     : ActivationOk;
                 if (response == ActivationOk)
                     Move(peripheral);
@@ -143,6 +148,12 @@ public class SimulatedFirmware : IPeripheralResponder
             default:
                 return Packet(0, []);
         }
+    }
+
+    bool Allowed(FirmwareUser user, short trigger)
+    {
+        var bit = IsSdo ? trigger : Array.IndexOf(ProductCode == VxCore ? VxTriggers : DxTriggers, trigger);
+        return bit is >= 0 and < 16 && (user.ActivationBitmask & (1 << bit)) != 0;
     }
 
     /// <summary>A closed (or closing) gate opens, any other closes; the advert shows the movement, then the end state.</summary>

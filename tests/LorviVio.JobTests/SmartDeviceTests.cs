@@ -41,10 +41,10 @@ public class SmartDeviceTests
         return phone;
     }
 
-    /// <summary>A registered phone whose Bluetooth devices are the default ones changed by <paramref name="edit"/>.</summary>
-    static Phone PhoneWith(Action<JsonArray> edit)
+    /// <summary>A registered phone (or <paramref name="phone"/>) whose Bluetooth devices are the default ones changed by <paramref name="edit"/>.</summary>
+    static Phone PhoneWith(Action<JsonArray> edit, Phone? phone = null)
     {
-        var phone = Registered();
+        phone ??= Registered();
         var dir = AppContext.BaseDirectory;
         while (!Directory.Exists(Path.Combine(dir, "stubs")))
             dir = Path.GetDirectoryName(dir)!;
@@ -106,6 +106,25 @@ public class SmartDeviceTests
         Assert.Matches(@"Image: File: dx_status_open.png\s+\[10\] Label: Open\n", opened);
         app.Send($"hold {row}");
         Assert.Contains("toast: Added to favorites", app.Send("tap 4"));
+    }
+
+    [Fact]
+    public void A_trigger_the_device_no_longer_allows_the_user_is_refused_and_the_action_shows_the_failure()
+    {
+        using var phone = Registered();
+        phone.Run(AddDx);
+        // After the add the device's admin takes Open close (bit 11 of a Dx user's activation bitmask) off Ann.
+        PhoneWith(peripherals => peripherals[0]!["firmware"]!["users"]![0]!["activationBitmask"] = 32767 & ~(1 << 11), phone);
+        using var app = phone.Start();
+        app.Send("wait 2");
+        var screen = app.WaitFor(app.Send("tap 12"), "Open close");
+        screen = app.Send($"tap {Row(screen, "Open close")}");
+        // The refused action's frame shows the failure (a cross) for two seconds; the gate stays closed.
+        const string failed = @"Label: Open close\n\s*\[\d+\] Label: Close\n";
+        for (var i = 0; i < 10 && !System.Text.RegularExpressions.Regex.IsMatch(screen, failed); i++)
+            screen = app.Send("wait 0.2");
+        Assert.Matches(failed, screen);
+        Assert.Contains("Image: File: dx_status_closed.png", screen);
     }
 
     [Fact]

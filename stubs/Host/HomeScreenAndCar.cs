@@ -1,7 +1,8 @@
 // What the phone shows beside the app: its home screen with the app's widget, and a car display (Android Auto)
 // connected to the app's car app service. Inputs: `widget` places the app's widget on the home screen (a tall one,
 // room for eight favourites) and `widget N` taps its element N; `car` connects a car (the car app service makes a
-// session, whose first screen the display shows), `car N` taps the car screen's element N, `car back` goes back.
+// session, whose first screen the display shows), `car N` taps the car screen's element N (`car doubletap N` twice
+// in a row), `car back` goes back.
 // Both are printed below the page once there; car toasts are notices.
 using System.Text;
 using Android.Appwidget;
@@ -39,6 +40,9 @@ public sealed class HomeScreenAndCar
                 ConnectCar();
             else if (args[0] == "back")
                 _carRoot?.ScreenManager.Pop();
+            else if (args[0] == "doubletap")
+                for (var i = 0; i < 2; i++)
+                    Tap(_carTaps, args[1], "car");
             else
                 Tap(_carTaps, args[0], "car");
         });

@@ -4,7 +4,7 @@
 // `wait SECONDS`, `gps LAT LON`,
 // `notification N [ACTION [TEXT]]` (taps a notification in the shade, or one of its actions with a reply text),
 // `push JSON` (a push arrives: {"title": ..., "alert": ..., and its custom data such as "NOTIFICATION_TYPE"}),
-// `widget [N]`, `car [N|back]` (see HomeScreenAndCar.cs), `quit`; other device events are added to Commands. End of input ends the run.
+// `widget [N]`, `car [N|doubletap N|back]` (see HomeScreenAndCar.cs), `quit`; other device events are added to Commands. End of input ends the run.
 using System.Globalization;
 using Shiny.Locations;
 using Shiny.Notifications;

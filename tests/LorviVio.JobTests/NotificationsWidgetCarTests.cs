@@ -109,10 +109,32 @@ public class NotificationsWidgetCarTests
     public void The_car_lists_the_devices_and_fires_a_device_action()
     {
         using var phone = WithFrontGate();
+        Favourite(phone, "Light");
+        // The devices screen's action strip opens the favourites and the inbox.
         // The light is latching: the device's status, read again while the car shows its actions, turns it on.
-        var transcript = phone.RunAll("wait 5", "car", "car 1", "car 2", "wait 6");
+        var transcript = phone.RunAll("wait 5", "car", "car 2", "car back", "car 3", "car back", "car 1", "car 2", "wait 6");
         Assert.Contains("{1} Row: Front gate", transcript);
+        Assert.Contains("Title: Favorites\n{1} Grid item: Front gate · Off", transcript);
+        Assert.Contains("Title: Inbox\nNo messages", transcript);
         Assert.Contains("{2} Grid item: Light · Off", transcript);
+        Assert.Contains("{2} Grid item: Light · On", Phone.Last(transcript));
+    }
+
+    [Fact]
+    public void With_double_tap_required_in_the_car_one_tap_only_arms_the_action_and_a_double_tap_fires_it()
+    {
+        using var phone = WithFrontGate();
+        using (var app = phone.Start())
+        {
+            app.Send("wait 4");
+            var screen = app.TapOn(app.Send("tap 2"), "Double tap");
+            app.Send("tap " + (int.Parse(Phone.Number(screen, "Android auto")) + 1));
+            app.Send("back");
+        }
+        var transcript = phone.RunAll("wait 5", "car", "car 1", "car 2", "wait 3");
+        Assert.Contains("── phone: car toast: Double tap to send activation", transcript);
+        Assert.Contains("{2} Grid item: Light · Off", Phone.Last(transcript));
+        transcript = phone.RunAll("wait 5", "car", "car 1", "car doubletap 2", "wait 6");
         Assert.Contains("{2} Grid item: Light · On", Phone.Last(transcript));
     }
 

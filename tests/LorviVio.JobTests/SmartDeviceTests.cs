@@ -109,6 +109,22 @@ public class SmartDeviceTests
     }
 
     [Fact]
+    public void A_second_touch_on_an_action_still_waiting_for_a_slow_device_cancels_it()
+    {
+        using var phone = Registered();
+        phone.Run(AddDx);
+        PhoneWith(peripherals => peripherals[0]!["firmware"]!["replyDelayMs"] = 450, phone);
+        using var app = phone.Start();
+        app.Send("wait 2");
+        var screen = app.WaitFor(app.Send("tap 12"), "Open close");
+        // A double tap's first touch sends the action; its second finds it pending and cancels it.
+        app.Send($"doubletap {Row(screen, "Open close")}");
+        screen = app.Send("wait 3");
+        Assert.Contains("Image: File: dx_status_closed.png", screen);
+        Assert.DoesNotContain("dx_status_open.png", screen);
+    }
+
+    [Fact]
     public void A_trigger_the_device_no_longer_allows_the_user_is_refused_and_the_action_shows_the_failure()
     {
         using var phone = Registered();

@@ -42,7 +42,7 @@ public class SmartDeviceTests
     }
 
     /// <summary>A registered phone (or <paramref name="phone"/>) whose Bluetooth devices are the default ones changed by <paramref name="edit"/>.</summary>
-    static Phone PhoneWith(Action<JsonArray> edit, Phone? phone = null)
+    static Phone PhoneWith(Action<JsonArray> edit, Phone phone = null)
     {
         phone ??= Registered();
         var dir = AppContext.BaseDirectory;

@@ -73,17 +73,7 @@ public class GeoActionTests
     });
 
     /// <summary>A registered phone with the demo device and the saved geo-action "Home gate" (Dock Road, 200 m, on entry).</summary>
-    static Phone WithHomeGate()
-    {
-        var phone = new Phone();
-        foreach (var file in Directory.GetFiles(HomeGateTemplate.Value, "*", SearchOption.AllDirectories))
-        {
-            var target = Path.Combine(phone.Dir, Path.GetRelativePath(HomeGateTemplate.Value, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(target)!);
-            File.Copy(file, target);
-        }
-        return phone;
-    }
+    static Phone WithHomeGate() => Phone.CopyOf(HomeGateTemplate.Value);
 
     static readonly string[] OpenList = ["tap 31", "tap 35", "tap 5"];
 

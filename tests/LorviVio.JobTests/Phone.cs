@@ -34,12 +34,15 @@ public sealed class Phone : IDisposable
         ["tap 1", "tap 10", "tap 12", "type 5 Ann Smith", "type 7 ann@mail.test", "tap 13", "type 9 821234567", "tap 15", "type 9 CODE", "tap 10", "tap 3", "tap 5"];
 
     /// <summary>A phone on which the app has been registered (a copy of one registered through the app's screens).</summary>
-    public static Phone Registered()
+    public static Phone Registered() => CopyOf(RegisteredTemplate.Value);
+
+    /// <summary>A phone holding a copy of the phone folder <paramref name="dir"/>.</summary>
+    public static Phone CopyOf(string dir)
     {
         var phone = new Phone();
-        foreach (var file in Directory.GetFiles(RegisteredTemplate.Value, "*", SearchOption.AllDirectories))
+        foreach (var file in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
         {
-            var target = Path.Combine(phone.Dir, Path.GetRelativePath(RegisteredTemplate.Value, file));
+            var target = Path.Combine(phone.Dir, Path.GetRelativePath(dir, file));
             Directory.CreateDirectory(Path.GetDirectoryName(target)!);
             File.Copy(file, target);
         }

@@ -9,42 +9,10 @@ public class SmartDeviceTests
     /// <summary>Home -> Add smart device, wait for the scan, tap the Dx row's add indicator, wait for the add.</summary>
     static readonly string[] AddDx = ["tap 10", "wait 3", "tap 9", "wait 4"];
 
-    static readonly Lazy<Phone> Template = new(() =>
-    {
-        // Phone.Registered's journey, waiting for the one-time code's SMS (it can come a screen late on a busy machine).
-        var phone = new Phone();
-        using var app = phone.Start();
-        app.Send("wait 1");
-        var code = "";
-        for (var i = 0; i < Phone.Registration.Length; i++)
-        {
-            var screen = app.Send(Phone.Registration[i].Replace("CODE", code));
-            for (var tries = 0; i == 7 && !screen.Contains("Otp message") && tries < 10; tries++)
-                screen = app.Send("wait 1");
-            if (i == 7)
-                code = System.Text.RegularExpressions.Regex.Match(screen, @"Otp message (\d+)").Groups[1].Value;
-            app.Send("wait 0.5");
-        }
-        return phone;
-    });
-
-    /// <summary>A registered phone (a copy of one registered through the app's screens).</summary>
-    static Phone Registered()
-    {
-        var phone = new Phone();
-        foreach (var file in Directory.GetFiles(Template.Value.Dir, "*", SearchOption.AllDirectories))
-        {
-            var target = Path.Combine(phone.Dir, Path.GetRelativePath(Template.Value.Dir, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(target)!);
-            File.Copy(file, target, true);
-        }
-        return phone;
-    }
-
     /// <summary>A registered phone (or <paramref name="phone"/>) whose Bluetooth devices are the default ones changed by <paramref name="edit"/>.</summary>
     static Phone PhoneWith(Action<JsonArray> edit, Phone phone = null)
     {
-        phone ??= Registered();
+        phone ??= Phone.Registered();
         var dir = AppContext.BaseDirectory;
         while (!Directory.Exists(Path.Combine(dir, "stubs")))
             dir = Path.GetDirectoryName(dir)!;
@@ -58,7 +26,7 @@ public class SmartDeviceTests
     [Fact]
     public void A_scan_lists_the_devices_around_flags_the_closest_and_adds_the_tapped_one()
     {
-        using var phone = Registered();
+        using var phone = Phone.Registered();
         var screen = phone.Run(AddDx);
         Assert.Contains("Label: Device added", screen);
         Assert.Matches(@"Image: File: signal.png\s+\[\d+\] Label: Dx\s+\[\d+\] Label: Gate device\s+\[\d+\] Image: File: operator_added_indicator.png", screen);
@@ -68,7 +36,7 @@ public class SmartDeviceTests
     [Fact]
     public void A_demo_device_is_added_from_the_demo_popup_and_shows_on_the_home_list()
     {
-        using var phone = Registered();
+        using var phone = Phone.Registered();
         var screen = phone.Run("tap 10", "wait 2", "tap 16", "tap 4", "wait 2");
         Assert.Contains("=== Home ===", screen);
         Assert.Matches(@"Image: File: device_dx.png\s+\[\d+\] Label: Demo device\s+\[\d+\] Label: Gate device", screen);
@@ -90,7 +58,7 @@ public class SmartDeviceTests
     [Fact]
     public void The_device_page_sends_an_action_that_opens_the_gate_and_a_long_press_makes_it_a_favourite()
     {
-        using var phone = Registered();
+        using var phone = Phone.Registered();
         phone.Run(AddDx);
         using var app = phone.Start();
         app.Send("wait 2");
@@ -111,7 +79,7 @@ public class SmartDeviceTests
     [Fact]
     public void A_second_touch_on_an_action_still_waiting_for_a_slow_device_cancels_it()
     {
-        using var phone = Registered();
+        using var phone = Phone.Registered();
         phone.Run(AddDx);
         PhoneWith(peripherals => peripherals[0]!["firmware"]!["replyDelayMs"] = 450, phone);
         using var app = phone.Start();
@@ -127,7 +95,7 @@ public class SmartDeviceTests
     [Fact]
     public void A_trigger_the_device_no_longer_allows_the_user_is_refused_and_the_action_shows_the_failure()
     {
-        using var phone = Registered();
+        using var phone = Phone.Registered();
         phone.Run(AddDx);
         // After the add the device's admin takes Open close (bit 11 of a Dx user's activation bitmask) off Ann.
         PhoneWith(peripherals => peripherals[0]!["firmware"]!["users"]![0]!["activationBitmask"] = 32767 & ~(1 << 11), phone);

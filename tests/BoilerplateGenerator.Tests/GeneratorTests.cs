@@ -15,7 +15,7 @@ using Xunit;
 namespace BoilerplateGenerator.Tests;
 
 /// <summary>
-/// Runs the generator over app-shaped classes (with tiny Prism stand-ins and the app's TapLock),
+/// Runs the generator over app-shaped classes (with stubs/Prism.Core and the app's TapLock),
 /// emits the result, loads it and uses the generated members.
 /// </summary>
 public class GeneratorTests
@@ -28,27 +28,6 @@ public class GeneratorTests
         using Microsoft.Maui.Controls;
         using Prism.Commands;
         using Prism.Mvvm;
-
-        namespace Prism.Mvvm
-        {
-            public abstract class BindableBase : System.ComponentModel.INotifyPropertyChanged
-            {
-                public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
-                protected bool SetProperty<T>(ref T storage, T value, [System.Runtime.CompilerServices.CallerMemberName] string name = null)
-                {
-                    if (EqualityComparer<T>.Default.Equals(storage, value)) return false;
-                    storage = value;
-                    PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(name));
-                    return true;
-                }
-            }
-        }
-
-        namespace Prism.Commands
-        {
-            public class DelegateCommand { readonly System.Action _a; public DelegateCommand(System.Action a) => _a = a; public void Execute() => _a(); }
-            public class DelegateCommand<T> { readonly System.Action<T> _a; public DelegateCommand(System.Action<T> a) => _a = a; public void Execute(T p) => _a(p); }
-        }
 
         namespace LorviVio.ViewModels
         {
@@ -144,7 +123,7 @@ public class GeneratorTests
 
     static void Set(object target, string property, object value) => target.GetType().GetProperty(property).SetValue(target, value);
 
-    static void Execute(object command, params object[] parameter) => command.GetType().GetMethod("Execute").Invoke(command, parameter);
+    static void Execute(object command, object parameter = null) => command.GetType().GetMethod("Execute").Invoke(command, [parameter]);
 
     [Fact]
     public void PrismPropertyRaisesPropertyChanged()

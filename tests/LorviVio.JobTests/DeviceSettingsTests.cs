@@ -15,8 +15,9 @@ public class DeviceSettingsTests
 
     static string TypeInto(Phone.Session app, string screen, string current, string text)
     {
-        var number = Regex.Match(screen, @"\[(\d+)\] \w*Entry: " + Regex.Escape(current) + "\n").Groups[1].Value;
-        return app.Send($"type {number} {text}");
+        var match = Regex.Match(screen, @"\[(\d+)\] \w*Entry: " + Regex.Escape(current) + "\n");
+        Assert.True(match.Success, $"no entry showing `{current}`:\n{screen}");
+        return app.Send($"type {match.Groups[1].Value} {text}");
     }
 
     /// <summary>Adds the add-device page's demo device of the kind given and opens its settings menu.</summary>
@@ -79,7 +80,8 @@ public class DeviceSettingsTests
         using var phone = Phone.Registered();
         using var app = phone.Start();
         var screen = Tap(app, OpenDemoDeviceSettings(app, "Dx"), "Customise device");
-        TypeInto(app, screen, "Demo device", "");
+        Assert.Contains("=== Customise device ===", screen);
+        Assert.Contains("Entry: (", TypeInto(app, screen, "Demo device", ""));
         app.Send("back");
         Assert.Contains("=== Demo device ===", app.Send("wait 1"));
     }

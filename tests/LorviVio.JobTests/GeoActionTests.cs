@@ -24,8 +24,7 @@ public class GeoActionTests
 
     /// <summary>
     /// Types the inputs into one run of the app and returns the transcript; `tap "TEXT"` taps the first element showing
-    /// exactly TEXT on the screen before it (the Tappable holding it, if any; `tap "TEXT" last` the last one), so list
-    /// positions may shift.
+    /// exactly TEXT once it shows (`tap "TEXT" last` the last one), so list positions may shift.
     /// </summary>
     static string Drive(Phone phone, params string[] inputs)
     {
@@ -34,35 +33,12 @@ public class GeoActionTests
         var transcript = new System.Text.StringBuilder();
         foreach (var input in inputs)
         {
-            var line = input;
-            if (System.Text.RegularExpressions.Regex.Match(input, "^tap \"(.+)\"( last)?$") is { Success: true } byText)
-                line = "tap " + Find(screen, byText.Groups[1].Value, byText.Groups[2].Success);
-            screen = app.Send(line);
+            screen = System.Text.RegularExpressions.Regex.Match(input, "^tap \"(.+)\"( last)?$") is { Success: true } byText
+                ? app.TapOn(screen, byText.Groups[1].Value, last: byText.Groups[2].Success) : app.Send(input);
             transcript.Append(screen);
         }
         return transcript.ToString();
     }
-
-    static int Find(string screen, string text, bool last)
-    {
-        var lines = screen.Split('\n');
-        bool Matches(string l) => l.TrimEnd().EndsWith("] Label: " + text) || l.TrimEnd().EndsWith("] Button: " + text);
-        var at = last ? Array.FindLastIndex(lines, Matches) : Array.FindIndex(lines, Matches);
-        if (at < 0)
-            throw new InvalidOperationException($"no \"{text}\" on the screen:\n{screen}");
-        var indent = lines[at].Length - lines[at].TrimStart().Length;
-        for (var i = at - 1; i >= 0 && indent > 0; i--)
-        {
-            var own = lines[i].Length - lines[i].TrimStart().Length;
-            if (own < indent && lines[i].Contains("] Tappable:"))
-                return Number(lines[i]);
-            if (own < indent && !lines[i].Contains("] Tappable:"))
-                break;
-        }
-        return Number(lines[at]);
-    }
-
-    static int Number(string line) => int.Parse(line.TrimStart()[1..line.TrimStart().IndexOf(']')]);
 
     static readonly Lazy<string> HomeGateTemplate = new(() =>
     {
@@ -122,7 +98,7 @@ public class GeoActionTests
         // 275 m north: inside the 350 m entry helper, outside the 200 m fence; then inside; then far away again.
         var transcript = phone.RunAll("gps -33.95 18.45", "gps -33.90753 18.42", "wait 0", "gps -33.9105 18.4205", "gps -33.95 18.45");
         var screens = transcript.Split("\n> ");
-        Assert.DoesNotContain(screens.Single(s => s.StartsWith("wait 0")), "notifications");
+        Assert.DoesNotContain("notifications", screens.Single(s => s.StartsWith("wait 0")));
         Assert.Single(screens[^1].Split('\n'), line => line.StartsWith("("));
     }
 

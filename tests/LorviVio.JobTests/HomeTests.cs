@@ -14,16 +14,14 @@ public class HomeTests
         Assert.Contains("Label: Snackbar access sharing", screen);
     }
 
-    static string TapOn(Phone.Session app, string screen, string text, bool last = true) => app.TapOn(screen, text, last);
-
     /// <summary>Adds a demo device of the add-device page's demo popup, from the devices tab.</summary>
     static string AddDemoDevice(Phone.Session app, string screen, string kind)
     {
-        TapOn(app, screen, "Add smart device");
+        app.TapOn(screen, "Add smart device");
         // The scan's peripherals join the list above the demo button and renumber it: tap once they are in.
         screen = app.Send("wait 2");
-        screen = TapOn(app, screen, "Demo device");
-        screen = TapOn(app, screen, kind, last: false);
+        screen = app.TapOn(screen, "Demo device");
+        screen = app.TapOn(screen, kind, last: false);
         return app.Send("wait 2");
     }
 
@@ -42,19 +40,19 @@ public class HomeTests
         Assert.Contains("Image: File: device_dx.png", screen);
         Assert.Contains("Image: File: device_sdo4.png", screen);
 
-        screen = TapOn(app, screen, "FilterList");
+        screen = app.TapOn(screen, "FilterList");
         Assert.Contains("Label: Filter by device type", screen);
-        screen = TapOn(app, screen, "Gate device");
+        screen = app.TapOn(screen, "Gate device");
         Assert.DoesNotContain("device_sdo4.png", screen);
         Assert.Contains("Image: File: device_dx.png", screen);
 
-        screen = TapOn(app, screen, "SearchInsights");
+        screen = app.TapOn(screen, "SearchInsights");
         var search = Regex.Match(screen, @"\[(\d+)\] ThemedSearchBar").Groups[1].Value;
         screen = app.Send($"type {search} garage");
         Assert.Contains("Image: File: device_sdo4.png", screen);
         Assert.DoesNotContain("device_dx.png", screen);
 
-        screen = TapOn(app, screen, "Garage device");
+        screen = app.TapOn(screen, "Garage device");
         Assert.Contains("=== Demo device ===", screen);
         Assert.Contains("Image: File: device_sdo4.png", screen);
     }
@@ -66,9 +64,9 @@ public class HomeTests
         using var app = phone.Start();
         var screen = AddDemoDevice(app, app.Send("wait 2"), "Dx");
         screen = AddDemoDevice(app, screen, "SDO4 SMART");
-        screen = TapOn(app, screen, "RowingLtr");
+        screen = app.TapOn(screen, "RowingLtr");
         Assert.True(screen.IndexOf("device_sdo4.png") < screen.IndexOf("device_dx.png"), screen);
-        screen = TapOn(app, screen, "RowingLtr");
+        screen = app.TapOn(screen, "RowingLtr");
         Assert.True(screen.IndexOf("device_dx.png") < screen.IndexOf("device_sdo4.png"), screen);
     }
 
@@ -77,12 +75,12 @@ public class HomeTests
     {
         using var phone = Phone.Registered();
         using var app = phone.Start();
-        var screen = TapOn(app, app.Send("wait 2"), "Support");
-        screen = TapOn(app, screen, "Whats app");
+        var screen = app.TapOn(app.Send("wait 2"), "Support");
+        screen = app.TapOn(screen, "Whats app");
         Assert.Contains("Label: Privacy notice", screen);
-        screen = TapOn(app, screen, "Start chat");
+        screen = app.TapOn(screen, "Start chat");
         Assert.Contains("── phone: opens: https://wa.me/27000000001?text=Name: Ann Smith,", screen);
-        screen = TapOn(app, screen, "Live chat");
+        screen = app.TapOn(screen, "Live chat");
         Assert.Contains("── phone: browser: https://livechat.example/Pages/LiveChat?name=&mobile=%2b27821234567", screen);
     }
 
@@ -93,14 +91,14 @@ public class HomeTests
         var preferences = Path.Combine(phone.Dir, "preferences.json");
         File.WriteAllText(preferences, File.ReadAllText(preferences).Replace("\"AppIsConfigured\":\"True\"", "\"AppIsConfigured\":\"True\",\"IsAustralasianUser\":\"True\""));
         using var app = phone.Start();
-        var screen = TapOn(app, app.Send("wait 2"), "Support");
+        var screen = app.TapOn(app.Send("wait 2"), "Support");
         Assert.Contains("Label: Support need help with something", screen);
-        screen = TapOn(app, screen, "Submit");
+        screen = app.TapOn(screen, "Submit");
         Assert.Contains("Label: Support feedback empty", screen);
-        screen = TapOn(app, screen, "Ok");
+        screen = app.TapOn(screen, "Ok");
         var editor = Regex.Match(screen, @"\[(\d+)\] FixedFontSizeEditor").Groups[1].Value;
         app.Send($"type {editor} The gate motor hums");
-        screen = TapOn(app, app.Send("wait 0.1"), "Submit");
+        screen = app.TapOn(app.Send("wait 0.1"), "Submit");
         Assert.Contains("Label: Success", screen);
         var mail = File.ReadAllText(Directory.GetFiles(Path.Combine(phone.Dir, "server", "outbox")).Single());
         Assert.Contains("Issue Details: The gate motor hums", mail);

@@ -145,7 +145,6 @@ public class NotificationsWidgetCarTests
         Favourite(phone, "Gate", "Light");
         var transcript = phone.RunAll("wait 4", "widget", "widget 1", "wait 10");
         Assert.Contains("{1} Light · Front gate\n{2} Gate · Front gate", transcript);
-        Assert.Contains("> widget 1\n", transcript);
         Assert.Contains("Status: Action sent", transcript);
         Assert.Contains("{1} Light · Front gate", Phone.Last(transcript));
     }

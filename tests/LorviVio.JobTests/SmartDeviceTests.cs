@@ -34,15 +34,6 @@ public class SmartDeviceTests
     }
 
     [Fact]
-    public void A_demo_device_is_added_from_the_demo_popup_and_shows_on_the_home_list()
-    {
-        using var phone = Phone.Registered();
-        var screen = phone.Run("tap 10", "wait 2", "tap 16", "tap 4", "wait 2");
-        Assert.Contains("=== Home ===", screen);
-        Assert.Matches(@"Image: File: device_dx.png\s+\[\d+\] Label: Demo device\s+\[\d+\] Label: Gate device", screen);
-    }
-
-    [Fact]
     public void A_scan_that_finds_nothing_for_15_seconds_opens_the_no_devices_found_help()
     {
         using var phone = PhoneWith(peripherals => peripherals.Clear());

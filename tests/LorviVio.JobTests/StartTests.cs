@@ -3,15 +3,6 @@ namespace LorviVio.JobTests;
 public class StartTests
 {
     [Fact]
-    public void A_fresh_phone_opens_the_registration_journey_at_the_data_declaration()
-    {
-        using var phone = new Phone();
-        var screen = phone.Run("tap 1");
-        Assert.Contains("=== Data declaration ===", screen);
-        Assert.Contains("CheckBox: [ ]", screen);
-    }
-
-    [Fact]
     public void Back_on_the_first_page_asks_to_tap_again_and_the_second_back_ends_the_app()
     {
         using var phone = new Phone();

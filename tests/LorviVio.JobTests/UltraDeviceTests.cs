@@ -105,15 +105,22 @@ public class UltraDeviceTests
     {
         using (var user = PhoneWithUltra(admin: false))
         {
-            var info = user.Run("wait 1", "tap 12", "tap 9");
-            Assert.DoesNotContain("Ultra info voltage", info);
-            Assert.DoesNotContain("Reboot device", user.Run("wait 1", "tap 12", "tap 10"));
+            // The Info and SMS headers switch the tab (the actions go) to an empty page.
+            using var userApp = user.Start();
+            var userDetail = userApp.TapOn(userApp.Send("wait 0"), "Farm Gate");
+            foreach (var tab in new[] { "Info", "SMS" })
+            {
+                var screen = userApp.TapOn(userDetail, tab);
+                Assert.Contains("=== Farm Gate ===", screen);
+                Assert.DoesNotContain("Label: Gate status", screen);
+                Assert.DoesNotContain("Label: Device status", screen);
+                Assert.DoesNotContain("Reboot device", screen);
+            }
         }
 
         using var phone = PhoneWithUltra(online: false);
         using var app = phone.Start();
-        app.Send("wait 1");
-        var detail = app.Send("tap 12");
+        var detail = app.TapOn(app.Send("wait 0"), "Farm Gate");
         Assert.Equal("Unknown", After(detail, "Yard light"));
         Assert.Equal("Close", After(app.Send("tap 19"), "Gate"));
     }

@@ -192,7 +192,6 @@ public class BleManagerService : IBleManagerService
     public async Task<BleManagerConnectionResultType> ConnectToOperatorAsRemoteAsync(Guid operatorGuid)
     {
         _cancellationRequested = false;
-        Preferences.Set("CancellationRequestedKey", false);
         if (_connectedPeripheral == null || _connectedPeripheral.Uuid != operatorGuid.ToString())
         {
             // Unlike the user path, this match is case-sensitive.

@@ -3,6 +3,7 @@ using CommunityToolkit.Maui.Core.Platform;
 
 namespace LorviVio.Controls.FormControls;
 
+[BoilerplateGenerator.BoilerplateGenerator]
 public partial class NumberEntry : BaseEntry
 {
     public NumberEntry()

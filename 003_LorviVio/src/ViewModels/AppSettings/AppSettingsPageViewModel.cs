@@ -24,6 +24,7 @@ using Plugin.Fingerprint;
 
 namespace LorviVio.ViewModels.AppSettings
 {
+    [BoilerplateGenerator(GenerateNativeClass = true, GenerateINavigationAware = true, IncludeLogging = false)]
     partial class AppSettingsPageViewModel : BindableBase, IInitialize, INavigationAware, INavigatedAware
     {
         [PrismProperty] internal bool _isInitializing = true;

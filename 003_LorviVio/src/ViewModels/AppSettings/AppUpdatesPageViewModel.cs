@@ -275,7 +275,7 @@ namespace LorviVio.ViewModels.AppSettings
             {
                 _taskManager.InvokeOnMainThread(() =>
                 {
-                    // Reached when the online lookup or the cache write fails. Only a previously
+                    // Reached when the online lookup, the cache write or showing the versions fails. Only a previously
                     // cached required version can force an update offline; without one the page
                     // falls back to "Done" and never offers a download it cannot justify.
                     if (_updateService.IsCachedRequiredUpdateAvailable())

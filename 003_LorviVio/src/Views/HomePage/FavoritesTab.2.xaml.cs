@@ -2,6 +2,7 @@ using LorviVio.ViewModels.HomePage.Favorites;
 using LorviVio.Helpers;
 using LorviVio.Resources.LanguageResources;
 using Syncfusion.Maui.ListView;
+using Syncfusion.Maui.ListView.Helpers;
 using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Layouts;
 using LorviVio.Controls.FixedFontSizeLabel;
@@ -27,6 +28,10 @@ public partial class FavoritesTab : ContentView
 	public FavoritesTab()
 	{
 		InitializeComponent();
+        
+        // Clear swipe positions from any previous session (this can happen after logout/login)
+        // This ensures a fresh start and prevents stale swipe positions from affecting the new session
+        SfListViewSwipeHelper.ClearAllItems();
 	}
 
     /// <summary>

@@ -192,13 +192,13 @@ public class AppSettingsTests
         {
             var screen = Send(app, "tap 2");
             screen = Tap(app, screen, "Label: Language selection");
-            screen = Tap(app, screen, "Language translation spanish mexico");
-            Assert.Matches(@"spanish mexico\n[^\n]*Label: CheckCircle", screen);
+            screen = app.TapOn(screen, "Language translation french");
+            Assert.Matches(@"french\n[^\n]*Label: CheckCircle", screen);
             screen = Send(app, "back");
-            Assert.Contains("=== Home ===", screen);
+            Assert.Contains("=== Accueil ===", screen);
         }
         using var restarted = phone.Start();
-        Assert.Equal("Language translation spanish mexico", SelectedText(Send(restarted, "tap 2"), "Language selection"));
+        Assert.Equal("Français", SelectedText(Send(restarted, "tap 2"), "Choix de la langue"));
     }
 
     [Fact]
@@ -412,13 +412,13 @@ public class AppSettingsTests
         screen = Tap(app, screen, "Label: Language selection");
         Tap(app, screen, "Language translation french");
         screen = Send(app, "back");
-        Assert.Contains("=== Home ===", screen);
+        Assert.Contains("=== Accueil ===", screen);
 
         screen = Send(app, "tap 2");
-        Assert.Equal("Language translation french", SelectedText(screen, "Language selection"));
-        screen = Tap(app, screen, "Label: Backup management");
+        Assert.Equal("Français", SelectedText(screen, "Choix de la langue"));
+        screen = Tap(app, screen, "Label: Gestion des sauvegardes");
         screen = Tap(app, screen, "Tap to restore");
-        Tap(app, screen, "Button: Ok");
+        Tap(app, screen, "Button: OK");
         screen = Send(app, "wait 1");
         Assert.Contains("=== Home ===", screen);
         screen = Send(app, "tap 2");

@@ -117,10 +117,14 @@ public class GeoActionTests
     public void The_tips_page_opens_from_the_list_and_the_smart_action_timeout_set_from_the_form_shows_there()
     {
         using var phone = WithHomeGate();
-        var screen = phone.Run("tap 31", "tap 35", "tap 2");
+        using var app = phone.Start();
+        var list = app.TapOn(app.TapOn(app.Send("wait 0"), "More"), "Snackbar geo fencing");
+        var screen = app.TapOn(list, "Tips");
         Assert.Contains("=== Geo action tips ===", screen);
         Assert.Contains("Label: Accept always location", screen);
-        screen = phone.Run("tap 31", "tap 35", "tap 14", "tap 21", "type 5 45", "back", "wait 1");
+        screen = app.TapOn(app.TapOn(app.Send("back"), "Add geo action"), "Edit smart action timeout");
+        app.Send("type 5 45");
+        screen = app.WaitFor(app.Send("back"), "45 Seconds");
         Assert.Contains("=== Create geo action ===", screen);
         Assert.Contains("Label: 45 Seconds", screen);
     }

@@ -29,7 +29,7 @@ public class GsmService(
     ILoggerService loggerService) : IGsmService
 {
     private const string GsmController = "Gsm";
-    private CancellationTokenSource _ioStatusPoll;
+    private readonly System.Collections.Concurrent.ConcurrentDictionary<int, CancellationTokenSource> _ioStatusPolls = new();
 
     private class DeviceConfiguration
     {
@@ -215,15 +215,15 @@ public class GsmService(
 
     /// <summary>
     /// Reads the device's IO states every refreshPermission seconds (at least once) until stopped or
-    /// another device is polled.
+    /// the device is polled anew; each device has its own poll.
     /// </summary>
     public async Task StartIoStatusPoll(int deviceId, int currentRefreshPermission)
     {
-        StopIoStatusPoll();
+        var poll = new CancellationTokenSource();
+        _ioStatusPolls.AddOrUpdate(deviceId, poll, (_, previous) => { previous.Cancel(); return poll; });
         if ((await database.GetOperatorByIdAsync(deviceId))?.IsDemoOperator != false)
             return;
 
-        var poll = _ioStatusPoll = new CancellationTokenSource();
         _ = Task.Run(async () =>
         {
             do
@@ -250,7 +250,11 @@ public class GsmService(
         });
     }
 
-    public void StopIoStatusPoll() => _ioStatusPoll?.Cancel();
+    public void StopIoStatusPoll()
+    {
+        foreach (var poll in _ioStatusPolls.Values)
+            poll.Cancel();
+    }
 
     public async Task<bool> RemoveUser(int deviceId) => await Post("RemoveUser", deviceId) != null;
 

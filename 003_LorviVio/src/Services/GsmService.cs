@@ -121,6 +121,7 @@ public class GsmService(
                 device.Name = isNew ? configuration.Name : device.Name;
                 device.DeviceType = configuration.DeviceType;
                 device.ProductCode = GsmDeviceTypeToProductCodeMapper.Map(configuration.DeviceType);
+                device.Description = device.GetDescription();
                 device.Imei = configuration.Imei;
                 device.RefreshPermission = configuration.RefreshPermission;
                 device.DeviceAdmin = configuration.DeviceAdmin;
@@ -310,6 +311,7 @@ public class GsmService(
             DeviceAdmin = 1,
             IoCount = 3
         };
+        device.Description = device.GetDescription();
         await database.AddOperatorAsync(device);
 
         IoConfiguration[] ios =

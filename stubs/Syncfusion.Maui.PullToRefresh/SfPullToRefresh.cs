@@ -1,7 +1,7 @@
 // Stands in for Syncfusion.Maui.PullToRefresh.SfPullToRefresh: shows PullableContent under a progress
-// indicator that runs while IsRefreshing. A host's pull calls Pull, which, unless a refresh is running, sets
-// IsRefreshing and runs RefreshCommand; the app sets IsRefreshing back when it is done (IsRefreshing binds two-way, so a
-// pull's local flag does not cut the app's binding and the app's false reaches the control).
+// indicator that runs while IsRefreshing. A host's pull calls Pull, which, unless a refresh is running, runs
+// RefreshCommand; the app sets its own refreshing flag and sets it back when it is done (IsRefreshing binds two-way,
+// so the app's flag reaches the control; a pull sets none first, which the app's "already refreshing" check would refuse).
 using System.Windows.Input;
 using Syncfusion.Maui.Core;
 
@@ -55,7 +55,6 @@ public class SfPullToRefresh : ContentView
     {
         if (IsRefreshing || RefreshCommand?.CanExecute(null) != true)
             return;
-        IsRefreshing = true;
         RefreshCommand.Execute(null);
     }
 

@@ -3,10 +3,12 @@ using LorviVio.Constants;
 using LorviVio.Database;
 using LorviVio.Enums.AccessSharing;
 using LorviVio.Enums.Activations;
+using LorviVio.Events;
 using LorviVio.Firmware.Structures;
 using LorviVio.Infrastructure.TransferProtocolTypes;
 using LorviVio.Interfaces;
 using LorviVio.Models;
+using Prism.Events;
 
 namespace LorviVio.Services;
 
@@ -24,7 +26,8 @@ public class ActivationService(
     IDatabaseService database,
     IUserRegistrationService userRegistrationService,
     IAccessSharingService accessSharingService,
-    ILoggerService loggerService) : IActivationService
+    ILoggerService loggerService,
+    IEventAggregator eventAggregator) : IActivationService
 {
     public async Task<ActivationResponseEnum> SendActivation(OperatorModel operatorModel, int triggerId)
     {
@@ -137,6 +140,7 @@ public class ActivationService(
             activation.FavoriteIndex = nextIndex++;
             await database.UpdateActivationAsync(activation);
         }
+        eventAggregator.GetEvent<FavoritesUpdatedEvent>().Publish();
         return true;
     }
 
@@ -148,6 +152,7 @@ public class ActivationService(
             activation.FavoriteIndex = -1;
             await database.UpdateActivationAsync(activation);
         }
+        eventAggregator.GetEvent<FavoritesUpdatedEvent>().Publish();
         return true;
     }
 }

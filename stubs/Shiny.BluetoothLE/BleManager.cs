@@ -12,7 +12,8 @@ namespace Shiny.BluetoothLE
 
         public bool IsScanning => Volatile.Read(ref scans) > 0;
 
-        /// <summary>While subscribed, every peripheral in range that matches the filter advertises once per interval.</summary>
+        /// <summary>While subscribed, every peripheral in range that matches the filter advertises once per interval, each on its
+        /// own timer: their first adverts are spread over the first interval, in the order of the data file.</summary>
         public IObservable<ScanResult> Scan(ScanConfig? config = null) => Observable.Create<ScanResult>(observer =>
         {
             if (Interlocked.Increment(ref scans) > 1)
@@ -20,11 +21,12 @@ namespace Shiny.BluetoothLE
                 Interlocked.Decrement(ref scans);
                 throw new InvalidOperationException("A scan is already running");
             }
-            var subscription = Observable.Timer(TimeSpan.Zero, SimulatedBle.AdvertisementInterval)
-                .SelectMany(_ => SimulatedBle.Peripherals
-                    .Where(p => p.InRange && Matches(p.Advertisement, config))
-                    .Select(p => new ScanResult(p, p.Rssi, p.Advertisement))
-                    .ToList())
+            var (peripherals, interval) = (SimulatedBle.Peripherals, SimulatedBle.AdvertisementInterval);
+            var subscription = peripherals
+                .Select((p, i) => Observable.Timer(interval * i / peripherals.Count, interval)
+                    .Where(_ => p.InRange && Matches(p.Advertisement, config))
+                    .Select(_ => new ScanResult(p, p.Rssi, p.Advertisement)))
+                .Merge()
                 .Subscribe(observer);
             return () =>
             {

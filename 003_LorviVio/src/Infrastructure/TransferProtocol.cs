@@ -43,6 +43,10 @@ public class TransferProtocol
     /// </summary>
     private const int LinkSettleMs = 100;
     private const int AdvertLength = 20;
+    /// <summary>
+    /// IBleManagerService hands on the adverts of each second together.
+    /// </summary>
+    private const int AdvertBatchMs = 1000;
 
     public event EventHandler<CommandExecutedEventArgs> CommandExecuted;
     public event EventHandler<ConnectionEventArgs> ConnectAndAuthenticateEvent;
@@ -228,7 +232,11 @@ public class TransferProtocol
         _pendingReply?.TrySetResult(frame.AsSpan(8, length).ToArray());
     }
 
-    private void BleManagerService_AdvertisementDiscovered(object sender, List<ScanResult> scanResults)
+    /// <summary>
+    /// A batch's adverts are handed on one at a time, spread over a second as they came in, so the app has
+    /// taken each in before the next one arrives.
+    /// </summary>
+    private async void BleManagerService_AdvertisementDiscovered(object sender, List<ScanResult> scanResults)
     {
         foreach (var scanResult in scanResults)
         {
@@ -253,6 +261,7 @@ public class TransferProtocol
 
             if (payload != null)
                 RemoteAdvertisingPacket?.Invoke(this, new RemoteAdvertisingPacket { OperatorUuid = operatorGuid, Packet = payload });
+            await Task.Delay(AdvertBatchMs / scanResults.Count);
         }
     }
 

@@ -8,9 +8,20 @@ public class FavoritesTests
     public void The_favourites_tab_shows_the_favourite_statuses_and_actions_and_fires_the_one_tapped()
     {
         using var phone = WithFrontGate();
+        // A second Ultra device, the Back gate, whose gate is open.
+        var path = Path.Combine(phone.Dir, "server", "state.json");
+        var state = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(path))!;
+        var backGate = state["GsmDevices"]![0]!.DeepClone();
+        (backGate["DeviceId"], backGate["Name"], backGate["Ios"]![1]!["State"]) = (4712, "Back gate", 1);
+        state["GsmDevices"]!.AsArray().Add(backGate);
+        File.WriteAllText(path, state.ToJsonString());
         using var app = phone.Start();
-        var screen = app.WaitFor(app.WaitFor(Favourite(app, "Gate status", "Light"), "Closed"), "Off");
-        Assert.Matches(@"Label: Gate status\s+\[\d+\] Image: File: dx_status_closed.png\s+\[\d+\] Label: Closed", screen);
+        var screen = Favourite(app, "Gate status", "Light");
+        // Each device's statuses are polled on their own: the Front gate's still show once the Back gate's are added.
+        screen = app.TapOn(app.TapOn(app.TapOn(screen, "Add favorite"), "Back gate", last: false), "Gate status");
+        screen = app.WaitFor(app.WaitFor(app.WaitFor(app.TapOn(screen, "Done"), "Open"), "Closed"), "Off");
+        Assert.Matches(@"Label: Front gate\s+\[\d+\] Label: Gate status\s+\[\d+\] Image: File: dx_status_closed.png\s+\[\d+\] Label: Closed", screen);
+        Assert.Matches(@"Label: Back gate\s+\[\d+\] Label: Gate status\s+\[\d+\] Image: File: dx_status_open.png\s+\[\d+\] Label: Open", screen);
         Assert.Matches(@"Label: Light\s+\[\d+\] Image: [^\n]*\s+\[\d+\] Label: Off", screen);
         // The light is latching: sent from its favourite (its frame shows Done a moment), the device's status turns it on.
         screen = app.WaitFor(app.TapOn(screen, "Light"), "On");

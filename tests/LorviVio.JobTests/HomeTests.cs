@@ -38,15 +38,18 @@ public class HomeTests
         Assert.Contains("Label: No devices yet", screen);
         screen = AddDemoDevice(app, screen, "Dx");
         screen = AddDemoDevice(app, screen, "SDO4 SMART");
+        screen = AddDemoDevice(app, screen, "G-ULTRA");
         Assert.Contains("Label: My devices", screen);
         Assert.Contains("Image: File: device_dx.png", screen);
         Assert.Contains("Image: File: device_sdo4.png", screen);
+        Assert.Matches(@"Image: File: device_gultra.png\s+\[\d+\] Label: Demo device\s+\[\d+\] Label: Gsm device\n", screen);
 
         screen = TapOn(app, screen, "FilterList");
         Assert.Contains("Label: Filter by device type", screen);
-        screen = TapOn(app, screen, "Gate device");
+        screen = TapOn(app, screen, "Gsm device");
         Assert.DoesNotContain("device_sdo4.png", screen);
-        Assert.Contains("Image: File: device_dx.png", screen);
+        Assert.DoesNotContain("device_dx.png", screen);
+        Assert.Contains("Image: File: device_gultra.png", screen);
 
         screen = TapOn(app, screen, "SearchInsights");
         var search = Regex.Match(screen, @"\[(\d+)\] ThemedSearchBar").Groups[1].Value;

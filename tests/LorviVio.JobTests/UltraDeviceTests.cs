@@ -58,7 +58,7 @@ public class UltraDeviceTests
     {
         using var phone = PhoneWithUltra();
         var home = phone.Run("wait 1");
-        Assert.Contains("Label: Farm Gate", home);
+        Assert.Matches(@"Label: Farm Gate\s+\[\d+\] Label: Gsm device\n", home);
 
         using var app = phone.Start();
         app.Send("wait 1");

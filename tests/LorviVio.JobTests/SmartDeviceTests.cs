@@ -61,8 +61,9 @@ public class SmartDeviceTests
         using var phone = Phone.Registered();
         phone.Run(AddDx);
         using var app = phone.Start();
-        app.Send("wait 2");
-        var screen = app.Send("tap 12");
+        // The favourites tab is opened (and so listening) before the favourite is added.
+        var screen = app.TapOn(app.TapOn(app.Send("wait 2"), "Favorites"), "Home");
+        screen = app.TapOn(screen, "Dx");
         for (var i = 0; i < 10 && Row(screen, "Open close") == ""; i++)
             screen = app.Send("wait 1");
         var row = Row(screen, "Open close");
@@ -74,6 +75,8 @@ public class SmartDeviceTests
         Assert.Matches(@"Image: File: dx_status_open.png\s+\[10\] Label: Open\n", opened);
         app.Send($"hold {row}");
         Assert.Contains("toast: Added to favorites", app.Send("tap 4"));
+        app.Send("back");
+        Assert.Contains("Label: Open close\n", app.TapOn(app.Send("wait 1"), "Favorites"));
     }
 
     [Fact]

@@ -112,6 +112,12 @@ public class SmartDeviceTests
             screen = app.Send("wait 0.2");
         Assert.Matches(failed, screen);
         Assert.Contains("Image: File: dx_status_closed.png", screen);
+        // A pull reads the device's configuration again: the action is gone and the refresh ends.
+        screen = app.Send("pull " + Phone.Number(app.Send("wait 2"), "(tap to pull down)"));
+        for (var i = 0; i < 10 && screen.Contains("ActivityIndicator: busy"); i++)
+            screen = app.Send("wait 1");
+        Assert.DoesNotContain("ActivityIndicator: busy", screen);
+        Assert.DoesNotContain("Label: Open close", screen);
     }
 
     [Fact]

@@ -123,13 +123,16 @@ public class SmartDeviceTests
     [Fact]
     public void A_battery_fault_in_the_advert_shows_on_the_overlay_raises_a_local_alert_and_lands_in_the_inbox()
     {
-        using var phone = PhoneWith(peripherals => peripherals[0]!["firmware"]!["notificationFlags1"] = 1);
-        var added = phone.RunAll(AddDx);
-        var transcript = phone.RunAll("wait 2", "tap 12", "wait 2", "tap 8");
+        // Both devices are added and in range, each with a fault: the Dx its battery, the SDO4 SMART a collision.
+        using var phone = PhoneWith(peripherals => { foreach (var peripheral in peripherals) peripheral!["firmware"]!["notificationFlags1"] = 1; });
+        var added = phone.RunAll([.. AddDx, "tap 14", "wait 4"]);
+        var transcript = phone.RunAll("wait 2", "tap 17", "wait 2", "back", "tap 12", "wait 2", "tap 8");
+        Assert.Matches(@"Image: File: sdo_status_closed.png\s+\[\d+\] Label: Closed", transcript.Split("\n> ")[^5]);
         var actions = transcript.Split("\n> ")[^2];
         Assert.Matches(@"Label: Battery\s+\[\d+\] Label: Low", actions);
         var inbox = Phone.Last(transcript);
         Assert.Contains("Dx Battery error: Check battery", added + transcript);
+        Assert.Contains("SDO4 SMART Collision: Collision detected", added + transcript);
         Assert.Matches(@"Label: Battery error\s+\[\d+\] Label: Check battery", inbox);
     }
 

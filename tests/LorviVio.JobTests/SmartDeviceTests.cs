@@ -52,8 +52,9 @@ public class SmartDeviceTests
         using var phone = Phone.Registered();
         phone.Run(AddDx);
         using var app = phone.Start();
-        app.Send("wait 2");
-        var screen = app.Send("tap 12");
+        // The favourites tab is opened (and so listening) before the favourite is added.
+        var screen = app.TapOn(app.TapOn(app.Send("wait 2"), "Favorites"), "Home");
+        screen = app.TapOn(screen, "Dx");
         for (var i = 0; i < 10 && Row(screen, "Open close") == ""; i++)
             screen = app.Send("wait 1");
         var row = Row(screen, "Open close");
@@ -65,6 +66,8 @@ public class SmartDeviceTests
         Assert.Matches(@"Image: File: dx_status_open.png\s+\[10\] Label: Open\n", opened);
         app.Send($"hold {row}");
         Assert.Contains("toast: Added to favorites", app.Send("tap 4"));
+        app.Send("back");
+        Assert.Contains("Label: Open close\n", app.TapOn(app.Send("wait 1"), "Favorites"));
     }
 
     [Fact]
@@ -100,18 +103,27 @@ public class SmartDeviceTests
             screen = app.Send("wait 0.2");
         Assert.Matches(failed, screen);
         Assert.Contains("Image: File: dx_status_closed.png", screen);
+        // A pull reads the device's configuration again: the action is gone and the refresh ends.
+        screen = app.Send("pull " + Phone.Number(app.Send("wait 2"), "(tap to pull down)"));
+        for (var i = 0; i < 10 && screen.Contains("ActivityIndicator: busy"); i++)
+            screen = app.Send("wait 1");
+        Assert.DoesNotContain("ActivityIndicator: busy", screen);
+        Assert.DoesNotContain("Label: Open close", screen);
     }
 
     [Fact]
     public void A_battery_fault_in_the_advert_shows_on_the_overlay_raises_a_local_alert_and_lands_in_the_inbox()
     {
-        using var phone = PhoneWith(peripherals => peripherals[0]!["firmware"]!["notificationFlags1"] = 1);
-        var added = phone.RunAll(AddDx);
-        var transcript = phone.RunAll("wait 2", "tap 12", "wait 2", "tap 8");
+        // Both devices are added and in range, each with a fault: the Dx its battery, the SDO4 SMART a collision.
+        using var phone = PhoneWith(peripherals => { foreach (var peripheral in peripherals) peripheral!["firmware"]!["notificationFlags1"] = 1; });
+        var added = phone.RunAll([.. AddDx, "tap 14", "wait 4"]);
+        var transcript = phone.RunAll("wait 2", "tap 17", "wait 2", "back", "tap 12", "wait 2", "tap 8");
+        Assert.Matches(@"Image: File: sdo_status_closed.png\s+\[\d+\] Label: Closed", transcript.Split("\n> ")[^5]);
         var actions = transcript.Split("\n> ")[^2];
         Assert.Matches(@"Label: Battery\s+\[\d+\] Label: Low", actions);
         var inbox = Phone.Last(transcript);
         Assert.Contains("Dx Battery error: Check battery", added + transcript);
+        Assert.Contains("SDO4 SMART Collision: Collision detected", added + transcript);
         Assert.Matches(@"Label: Battery error\s+\[\d+\] Label: Check battery", inbox);
     }
 

@@ -29,7 +29,7 @@ public class GsmService(
     ILoggerService loggerService) : IGsmService
 {
     private const string GsmController = "Gsm";
-    private CancellationTokenSource _ioStatusPoll;
+    private readonly System.Collections.Concurrent.ConcurrentDictionary<int, CancellationTokenSource> _ioStatusPolls = new();
 
     private class DeviceConfiguration
     {
@@ -121,6 +121,7 @@ public class GsmService(
                 device.Name = isNew ? configuration.Name : device.Name;
                 device.DeviceType = configuration.DeviceType;
                 device.ProductCode = GsmDeviceTypeToProductCodeMapper.Map(configuration.DeviceType);
+                device.Description = device.GetDescription();
                 device.Imei = configuration.Imei;
                 device.RefreshPermission = configuration.RefreshPermission;
                 device.DeviceAdmin = configuration.DeviceAdmin;
@@ -215,15 +216,15 @@ public class GsmService(
 
     /// <summary>
     /// Reads the device's IO states every refreshPermission seconds (at least once) until stopped or
-    /// another device is polled.
+    /// the device is polled anew; each device has its own poll.
     /// </summary>
     public async Task StartIoStatusPoll(int deviceId, int currentRefreshPermission)
     {
-        StopIoStatusPoll();
+        var poll = new CancellationTokenSource();
+        _ioStatusPolls.AddOrUpdate(deviceId, poll, (_, previous) => { previous.Cancel(); return poll; });
         if ((await database.GetOperatorByIdAsync(deviceId))?.IsDemoOperator != false)
             return;
 
-        var poll = _ioStatusPoll = new CancellationTokenSource();
         _ = Task.Run(async () =>
         {
             do
@@ -250,7 +251,11 @@ public class GsmService(
         });
     }
 
-    public void StopIoStatusPoll() => _ioStatusPoll?.Cancel();
+    public void StopIoStatusPoll()
+    {
+        foreach (var poll in _ioStatusPolls.Values)
+            poll.Cancel();
+    }
 
     public async Task<bool> RemoveUser(int deviceId) => await Post("RemoveUser", deviceId) != null;
 
@@ -306,6 +311,7 @@ public class GsmService(
             DeviceAdmin = 1,
             IoCount = 3
         };
+        device.Description = device.GetDescription();
         await database.AddOperatorAsync(device);
 
         IoConfiguration[] ios =

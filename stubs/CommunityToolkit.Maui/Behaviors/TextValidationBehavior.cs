@@ -92,6 +92,8 @@ public class TextValidationBehavior : BaseBehavior<InputView>
             return;
 
         IsValid = IsTextValid(View.Text ?? string.Empty);
+        // Handed to IsValid's binding also when unchanged: the bound value may have been set since by another binding.
+        ApplyBindings();
         View.Style = IsValid ? validStyle : InvalidStyle ?? validStyle;
     }
 }

@@ -2,7 +2,7 @@
 // order, numbering each so that `tap N` and `type N TEXT` can reach it: labels, buttons, entries (text or placeholder),
 // switches, check boxes, pickers, list items built from their templates, pull-to-refresh areas (a tap pulls). On top come the phone's dialogs (alerts,
 // action sheets, prompts, permission prompts, the fingerprint prompt, the store's review dialog) and the open popups;
-// while a dialog is open the page beneath is listed without numbers. Below: toasts, the notification shade
+// while a dialog or popup is open the page beneath is listed without numbers. Below: toasts, the notification shade
 // (`notification N`), and what the phone did outside the app since the last screen (notices).
 using System.Runtime.CompilerServices;
 using System.Text;
@@ -161,6 +161,7 @@ public sealed class ScreenPrinter
             Walk(popup.PopupView, 1, null);
             Line("(outside the popup)", 0, popup.Dismiss);
         }
+        _blocked = _items.Count > 0;
         if (page != null)
         {
             Section("page");

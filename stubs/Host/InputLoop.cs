@@ -4,6 +4,7 @@
 // `wait SECONDS`, `gps LAT LON`,
 // `notification N [ACTION [TEXT]]` (taps a notification in the shade, or one of its actions with a reply text),
 // `push JSON` (a push arrives: {"title": ..., "alert": ..., and its custom data such as "NOTIFICATION_TYPE"}),
+// `volume N` (the notification volume, 0 mutes), `dnd FILTER` (do not disturb: All, Priority, None or Alarms),
 // `widget [N]`, `car [N|doubletap N|back]` (see HomeScreenAndCar.cs), `quit`; other device events are added to Commands. End of input ends the run.
 using System.Globalization;
 using Shiny.Locations;
@@ -35,6 +36,14 @@ public sealed class InputLoop
             if (OneSignalSDK.DotNet.OneSignal.Deliver(title, alert, data))
                 _host.Screen.Notice($"push notification: {title}: {alert}");
         };
+        // The phone's sound settings.
+        Commands["volume"] = args =>
+        {
+            var audio = (Android.Media.AudioManager)Android.App.Application.Context.GetSystemService(Android.Content.Context.AudioService);
+            lock (audio.Volumes) audio.Volumes[Android.Media.Stream.Notification] = int.Parse(args[0], CI);
+        };
+        Commands["dnd"] = args => ((Android.App.NotificationManager)Android.App.Application.Context.GetSystemService(Android.Content.Context.NotificationService))
+            .CurrentInterruptionFilter = Enum.Parse<Android.App.InterruptionFilter>(args[0], true);
         _ = new HomeScreenAndCar(host, Commands);
     }
 

@@ -301,6 +301,8 @@ public sealed class DeviceServices(string phoneDir, AppIdentity app, HostDispatc
     /// <summary>
     /// Permissions.CheckStatusAsync/RequestAsync call the permission class itself, whose net10.0 body throws; its
     /// platform methods are patched to the phone's answers: a request not yet granted shows the permission prompt.
+    /// Android's own requests (an activity's, the car's) show one prompt for the permissions not yet granted; its
+    /// POST_NOTIFICATIONS is the permission MAUI's PostNotifications stands for.
     /// </summary>
     static class PermissionPrompts
     {
@@ -318,6 +320,20 @@ public sealed class DeviceServices(string phoneDir, AppIdentity app, HostDispatc
                 harmony.Patch(type.GetMethod(nameof(Permissions.BasePermission.RequestAsync)), new HarmonyMethod(typeof(PermissionPrompts), nameof(Request)));
             }
             (s_store, s_screen, s_appName) = (store, screen, appName);
+            Android.Content.Context.PermissionGranted = permission => s_store.Get(null, Key(permission)) == nameof(PermissionStatus.Granted);
+            Android.Content.Context.PermissionPrompt = AskAndroid;
+        }
+
+        static string Key(string permission) => permission == Android.Manifest.Permission.PostNotifications ? nameof(Permissions.PostNotifications) : permission;
+
+        static async Task AskAndroid(IList<string> permissions)
+        {
+            var asked = permissions.Where(p => !Android.Content.Context.PermissionGranted(p)).ToList();
+            if (asked.Count == 0)
+                return;
+            var answer = await s_screen.Show(new HostDialog("permission", $"Allow {s_appName} to use {string.Join(", ", asked.Select(p => p.Split('.')[^1]))}?", null, ["Allow", "Don't allow"]));
+            foreach (var permission in asked)
+                s_store.Set(null, Key(permission), (answer == 0 ? PermissionStatus.Granted : PermissionStatus.Denied).ToString());
         }
 
         static PermissionStatus Status(object permission) =>

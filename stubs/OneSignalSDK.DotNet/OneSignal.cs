@@ -37,6 +37,9 @@ namespace OneSignalSDK.DotNet
         /// </summary>
         public static bool Deliver(string title, string body, IDictionary<string, object> additionalData = null)
         {
+            // A device without the notification permission gets no pushes.
+            if (!Notifications.Permission)
+                return false;
             var id = Guid.NewGuid().ToString();
             var data = additionalData ?? new Dictionary<string, object>();
             var raw = JsonSerializer.Serialize(new Dictionary<string, object>
@@ -72,14 +75,13 @@ namespace OneSignalSDK.DotNet.Core.Notifications
 {
     public sealed class NotificationsManager
     {
-        public bool Permission { get; private set; }
+        public bool Permission => Permissions.CheckStatusAsync<Permissions.PostNotifications>().GetAwaiter().GetResult() == PermissionStatus.Granted;
 
         public event EventHandler<NotificationWillDisplayEventArgs> ForegroundWillDisplay;
 
         public async Task<bool> RequestPermissionAsync(bool fallbackToSettings)
         {
-            Permission = await Permissions.RequestAsync<Permissions.PostNotifications>() == PermissionStatus.Granted;
-            return Permission;
+            return await Permissions.RequestAsync<Permissions.PostNotifications>() == PermissionStatus.Granted;
         }
 
         internal void Raise(NotificationWillDisplayEventArgs args) => ForegroundWillDisplay?.Invoke(this, args);

@@ -1,5 +1,7 @@
 // Stands in for Shiny.Notifications on the device side: the phone's notification shade. The host shows
 // Shown and calls Tap, which reaches the app's INotificationDelegate as Android delivers a tap or an action.
+using Microsoft.Maui.ApplicationModel;
+
 namespace Shiny.Notifications;
 
 public record ShownNotification(Notification Notification, Channel Channel, NotificationManager Manager);
@@ -8,8 +10,9 @@ public static class SimulatedNotifications
 {
     static readonly List<ShownNotification> shown = new();
 
-    /// <summary>What the user answers to the notification permission prompt.</summary>
-    public static AccessState Access { get; set; } = AccessState.Available;
+    /// <summary>What the user answered to the notification permission prompt (the phone's PostNotifications).</summary>
+    public static AccessState Access =>
+        Permissions.CheckStatusAsync<Permissions.PostNotifications>().GetAwaiter().GetResult() == PermissionStatus.Granted ? AccessState.Available : AccessState.Denied;
 
     /// <summary>Raised when a notification is shown or removed.</summary>
     public static event Action? Changed;

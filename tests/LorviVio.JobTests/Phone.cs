@@ -17,21 +17,21 @@ public sealed class Phone : IDisposable
     {
         var phone = new Phone();
         using var app = phone.Start();
-        foreach (var input in Registration.Take(7))
+        foreach (var input in Registration.Take(8))
             app.Send(input);
         // The SMS notice can come after the screen that asked for it when the machine is busy.
-        var text = app.Send(Registration[7]);
+        var text = app.Send(Registration[8]);
         for (var i = 0; i < 30 && !text.Contains("Otp message "); i++)
             text += app.Send("wait 1");
         var code = System.Text.RegularExpressions.Regex.Match(text, @"Otp message (\d+)").Groups[1].Value;
-        foreach (var input in Registration.Skip(8))
+        foreach (var input in Registration.Skip(9))
             app.Send(input.Replace("CODE", code));
         return phone.Dir;
     });
 
     /// <summary>The registration journey of Ann Smith, +27 82 123 4567 (CODE is the one-time code the SMS shows).</summary>
     public static readonly string[] Registration =
-        ["tap 1", "tap 10", "tap 12", "type 5 Ann Smith", "type 7 ann@mail.test", "tap 13", "type 9 821234567", "tap 15", "type 9 CODE", "tap 10", "tap 3", "tap 5"];
+        ["tap 1", "tap 1", "tap 10", "tap 12", "type 5 Ann Smith", "type 7 ann@mail.test", "tap 13", "type 9 821234567", "tap 15", "type 9 CODE", "tap 10", "tap 3", "tap 5"];
 
     /// <summary>A phone on which the app has been registered (a copy of one registered through the app's screens).</summary>
     public static Phone Registered() => CopyOf(RegisteredTemplate.Value);

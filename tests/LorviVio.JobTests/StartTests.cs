@@ -6,7 +6,7 @@ public class StartTests
     public void A_fresh_phone_opens_the_registration_journey_at_the_data_declaration()
     {
         using var phone = new Phone();
-        var screen = phone.Run("tap 1");
+        var screen = phone.Run("tap 1", "tap 1");
         Assert.Contains("=== Data declaration ===", screen);
         Assert.Contains("CheckBox: [ ]", screen);
     }
@@ -15,7 +15,7 @@ public class StartTests
     public void Back_on_the_first_page_asks_to_tap_again_and_the_second_back_ends_the_app()
     {
         using var phone = new Phone();
-        var transcript = phone.RunAll("tap 1", "back", "back", "tap 10");
+        var transcript = phone.RunAll("tap 1", "tap 1", "back", "back", "tap 10");
         Assert.Contains("toast: Tap again to exit", Phone.Last(transcript[..transcript.LastIndexOf("\n> back", StringComparison.Ordinal)]));
         Assert.EndsWith("(the app's process ended)\n", transcript);
     }

@@ -2,7 +2,7 @@
 // constructor call, or wrapped around a handle coming from Java. The host drives its lifecycle (and answers, through
 // SystemScreen, for the system screens started for a result); the calls
 // it makes into the system (permission requests, starting activities, finishing) are recorded, and a
-// permission asked for is granted (the user allows).
+// permission request is put to the person and answered through OnRequestPermissionsResult.
 using System;
 using Android.Content;
 using Android.OS;
@@ -59,11 +59,17 @@ namespace Android.App
             Finish ();
         }
 
-        public void RequestPermissions (string [] permissions, int requestCode)
+        public async void RequestPermissions (string [] permissions, int requestCode)
         {
             JavaCalls.Record ("android/app/Activity", "requestPermissions.([Ljava/lang/String;I)V", this, string.Join (",", permissions), requestCode);
-            lock (GrantedPermissions)
-                GrantedPermissions.UnionWith (permissions);
+            if (PermissionPrompt != null)
+                await PermissionPrompt (permissions);
+            OnRequestPermissionsResult (requestCode, permissions, Array.ConvertAll (permissions, CheckSelfPermission));
+        }
+
+        public virtual void OnRequestPermissionsResult (int requestCode, string [] permissions, [GeneratedEnum] Android.Content.PM.Permission [] grantResults)
+        {
+            JavaCalls.Record ("android/app/Activity", "onRequestPermissionsResult.(I[Ljava/lang/String;[I)V", this, requestCode, string.Join (",", permissions), string.Join (",", grantResults));
         }
 
         /// <summary>The system screen an activity started for a result shows (set by the host): its result, or null for none.</summary>

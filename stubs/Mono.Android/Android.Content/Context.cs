@@ -1,6 +1,6 @@
 // Plain stand-in for Mono.Android's Android.Content.Context (no Android): the app's context on a plain
-// host. System services are process-wide managers; permissions are granted once they were asked for (the
-// user allows); starting an activity, a service or a broadcast is recorded, and a service or receiver of
+// host. System services are process-wide managers; permissions are the person's answers, which the host keeps
+// and asks for; starting an activity, a service or a broadcast is recorded, and a service or receiver of
 // this app is created and run the way Android would run it.
 using System;
 using System.Collections.Generic;
@@ -28,7 +28,11 @@ namespace Android.Content
         };
         static readonly Dictionary<string, Java.Lang.Object> services = new ();
         static readonly Dictionary<string, ISharedPreferences> preferences = new ();
-        internal static readonly HashSet<string> GrantedPermissions = new ();
+
+        /// <summary>The phone's permissions (set by the host, which keeps the person's answers): whether one is granted,
+        /// and the prompt that asks the person for those of a request not granted yet.</summary>
+        public static Func<string, bool>? PermissionGranted { get; set; }
+        public static Func<IList<string>, System.Threading.Tasks.Task>? PermissionPrompt { get; set; }
 
         protected Context ()
         {
@@ -53,11 +57,8 @@ namespace Android.Content
             }
         }
 
-        public virtual Permission CheckSelfPermission (string permission)
-        {
-            lock (GrantedPermissions)
-                return GrantedPermissions.Contains (permission) ? Permission.Granted : Permission.Denied;
-        }
+        public virtual Permission CheckSelfPermission (string permission) =>
+            PermissionGranted?.Invoke (permission) == true ? Permission.Granted : Permission.Denied;
 
         public virtual ISharedPreferences? GetSharedPreferences (string? name, FileCreationMode mode)
         {

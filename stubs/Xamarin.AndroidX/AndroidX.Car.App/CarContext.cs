@@ -1,6 +1,6 @@
 // Plain stand-in for Xamarin.AndroidX.Car.App.App's AndroidX.Car.App.CarContext (no Android): the context
-// of a car session, with its screen stack; a permission request from the car is recorded and granted (the
-// user allows on the phone), then the listener is told.
+// of a car session, with its screen stack; a permission request from the car is recorded and put to the
+// person on the phone, then the listener is told the granted and the rejected ones.
 using System.Collections.Generic;
 using System.Linq;
 using Android.Content;
@@ -20,12 +20,13 @@ namespace AndroidX.Car.App
 
         internal ScreenManager ScreenManager { get; }
 
-        public void RequestPermissions (IList<string> permissions, IOnRequestPermissionsListener callback)
+        public async void RequestPermissions (IList<string> permissions, IOnRequestPermissionsListener callback)
         {
             JavaCalls.Record ("androidx/car/app/CarContext", "requestPermissions.(Ljava/util/List;Landroidx/car/app/OnRequestPermissionsListener;)V", this, string.Join (",", permissions), callback);
-            lock (GrantedPermissions)
-                GrantedPermissions.UnionWith (permissions);
-            callback.OnRequestPermissionsResult (permissions.Where (p => CheckSelfPermission (p) == Permission.Granted).ToList ()!, new List<string?> ());
+            if (PermissionPrompt != null)
+                await PermissionPrompt (permissions);
+            callback.OnRequestPermissionsResult (permissions.Where (p => CheckSelfPermission (p) == Permission.Granted).ToList ()!,
+                permissions.Where (p => CheckSelfPermission (p) != Permission.Granted).ToList ()!);
         }
     }
 

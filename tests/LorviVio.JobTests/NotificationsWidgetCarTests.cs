@@ -63,6 +63,28 @@ public class NotificationsWidgetCarTests
     }
 
     [Fact]
+    public void A_push_to_a_muted_phone_is_shown_and_stored_without_its_tone()
+    {
+        using var phone = WithFrontGate();
+        var transcript = phone.RunAll("wait 4", "volume 0", Push("NOTIFICATION", "Front gate", "Gate opened", "2026-12-13T11:00:00Z"), InboxTab);
+        Assert.Contains("── phone: push notification: Front gate: Gate opened", transcript);
+        Assert.DoesNotContain("plays tone:", transcript);
+        Assert.Contains("Label: Gate opened", Phone.Last(transcript));
+    }
+
+    [Fact]
+    public void With_the_notification_permission_refused_a_push_stays_out_of_the_shade()
+    {
+        using var phone = WithFrontGate();
+        var path = Path.Combine(phone.Dir, "permissions.json");
+        File.WriteAllText(path, File.ReadAllText(path).Replace("\"PostNotifications\":\"Granted\"", "\"PostNotifications\":\"Denied\""));
+        using var app = phone.Start();
+        // Not granted, it is asked for again at start (OneSignal's prompt, then the activity's): refused both times.
+        app.TapOn(app.TapOn(app.Send("wait 0"), "Don't allow", last: false), "Don't allow");
+        Assert.DoesNotContain("push notification", app.Send(Push("NOTIFICATION", "Front gate", "Gate opened", "2026-12-13T11:00:00Z")));
+    }
+
+    [Fact]
     public void A_configuration_push_and_a_repeated_push_are_not_shown_and_not_stored_twice()
     {
         using var phone = WithFrontGate();
@@ -118,6 +140,21 @@ public class NotificationsWidgetCarTests
         Assert.Contains("Title: Inbox\nNo messages", transcript);
         Assert.Contains("{2} Grid item: Light · Off", transcript);
         Assert.Contains("{2} Grid item: Light · On", Phone.Last(transcript));
+    }
+
+    [Fact]
+    public void With_location_refused_the_car_shows_its_permissions_screen_until_the_person_allows_it()
+    {
+        using var phone = Phone.Registered();
+        phone.Run(SmartDeviceTests.AddDx);
+        var path = Path.Combine(phone.Dir, "permissions.json");
+        File.WriteAllText(path, File.ReadAllText(path).Replace("ACCESS_FINE_LOCATION\":\"Granted", "ACCESS_FINE_LOCATION\":\"Denied"));
+        using var app = phone.Start();
+        // The activity asks again at start and is refused; so is the car's request, and the car stays on its Permissions screen.
+        app.TapOn(app.Send("wait 0"), "Don't allow");
+        Assert.Contains("Title: Permissions", app.Send("car"));
+        Assert.Contains("Title: Permissions", app.TapOn(app.Send("car 1"), "Don't allow"));
+        Assert.Contains("{1} Row: Dx · Gate device", app.TapOn(app.Send("car 1"), "Allow"));
     }
 
     [Fact]

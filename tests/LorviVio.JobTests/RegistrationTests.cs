@@ -2,8 +2,8 @@ namespace LorviVio.JobTests;
 
 public class RegistrationTests
 {
-    // The notification permission prompt comes first on a fresh phone; "tap 1" allows it.
-    static readonly string[] AcceptDataDeclaration = ["tap 1", "tap 10", "tap 12"];
+    // The notification permission prompt and the activity's permission prompt come first on a fresh phone; "tap 1" allows each.
+    static readonly string[] AcceptDataDeclaration = ["tap 1", "tap 1", "tap 10", "tap 12"];
 
     [Fact]
     public void Accepting_the_data_declaration_opens_the_user_registration()
@@ -18,7 +18,7 @@ public class RegistrationTests
     public void Continue_stays_off_until_the_data_declaration_is_accepted()
     {
         using var phone = new Phone();
-        var screen = phone.Run("tap 1", "tap 12");
+        var screen = phone.Run("tap 1", "tap 1", "tap 12");
         Assert.Contains("=== Data declaration ===", screen);
     }
 
@@ -29,6 +29,15 @@ public class RegistrationTests
         var screen = phone.Run([.. AcceptDataDeclaration, "type 5 Ann Smith", "type 7 ann@mail.test", "tap 13"]);
         Assert.Contains("Label: Number verification", screen);
         Assert.Contains("RadioButton: (•) Whats app", screen);
+    }
+
+    [Fact]
+    public void An_invalid_first_number_is_refused()
+    {
+        using var phone = new Phone();
+        var screen = phone.Run([.. AcceptDataDeclaration, "type 5 Ann Smith", "type 7 ann@mail.test", "tap 13", "type 9 82 555 0199", "tap 15"]);
+        Assert.Contains("FixedFontSizeEntry: 82 555 0199", screen);
+        Assert.DoesNotContain("SMS to", screen);
     }
 
     [Fact]

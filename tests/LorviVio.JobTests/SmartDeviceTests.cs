@@ -7,7 +7,7 @@ namespace LorviVio.JobTests;
 public class SmartDeviceTests
 {
     /// <summary>Home -> Add smart device, wait for the scan, tap the Dx row's add indicator, wait for the add.</summary>
-    static readonly string[] AddDx = ["tap 10", "wait 3", "tap 9", "wait 4"];
+    internal static readonly string[] AddDx = ["tap 10", "wait 3", "tap 9", "wait 4"];
 
     /// <summary>A registered phone (or <paramref name="phone"/>) whose Bluetooth devices are the default ones changed by <paramref name="edit"/>.</summary>
     static Phone PhoneWith(Action<JsonArray> edit, Phone phone = null)

@@ -2,6 +2,7 @@
 // implementations behind Preferences, SecureStorage, VersionTracking, Connectivity, DeviceInfo, AppInfo, MainThread,
 // Permissions, TextToSpeech, Browser, Launcher, Sms, Share, Contacts, Vibration, HapticFeedback, Geocoding, MediaPicker
 // and FileSystem. The phone's data lives in one folder: preferences.json, securestorage.json, permissions.json,
+// keystore.json (the Android key store's keys, as an earlier version of the app left them),
 // files/ (AppDataDirectory), cache/, and what the person put on the phone: contacts.json (MAUI Contact objects:
 // GivenName, FamilyName, Phones, Emails), places.json (MAUI Placemark objects the geocoder knows) and Pictures/.
 // What the phone shows or does outside the app (browser, SMS composer, share sheet, speech, vibration) is a notice on
@@ -55,6 +56,7 @@ public sealed class DeviceServices(string phoneDir, AppIdentity app, HostDispatc
         // The Bluetooth devices around this phone, when its folder names its own (else those beside the program).
         if (File.Exists(Path.Combine(PhoneDir, "peripherals.json")))
             Shiny.BluetoothLE.SimulatedBle.DataFile = Path.Combine(PhoneDir, "peripherals.json");
+        Java.Security.KeyStore.DataFile = Path.Combine(PhoneDir, "keystore.json");
         Android.App.Activity.SystemScreen = SystemScreen;
     }
 

@@ -1,3 +1,5 @@
+using System.Security.Cryptography;
+using System.Text;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using LorviVio.Database.Models.V1;
@@ -209,6 +211,16 @@ public class AppSettingsTests
         var preferences = Path.Combine(phone.Dir, "preferences.json");
         var prefs = JsonNode.Parse(File.ReadAllText(preferences));
         prefs[""].AsObject().Remove("DataRemapRequired");
+        // The V1 app's secure storage: AES-GCM under the Android key store's key for its alias, the IV before the cipher text and tag.
+        const string alias = "com.velnevel.dranonoremote.xamarinessentials";
+        var key = RandomNumberGenerator.GetBytes(32);
+        File.WriteAllText(Path.Combine(phone.Dir, "keystore.json"), new JsonObject { ["AndroidKeyStore"] = new JsonObject { [alias] = Convert.ToBase64String(key) } }.ToJsonString());
+        var plain = Encoding.UTF8.GetBytes("""{"Pin":"1234","PinEnabled":true,"RequestAuthOnAppStartup":true}""");
+        var sealedValue = new byte[12 + plain.Length + 16];
+        RandomNumberGenerator.Fill(sealedValue.AsSpan(0, 12));
+        using (var aes = new AesGcm(key, 16))
+            aes.Encrypt(sealedValue[..12], plain, sealedValue.AsSpan(12, plain.Length), sealedValue.AsSpan(12 + plain.Length));
+        prefs[alias] = new JsonObject { ["UserAuthenticationConfig"] = Convert.ToBase64String(sealedValue) };
         File.WriteAllText(preferences, prefs.ToJsonString());
         var v1Path = Path.Combine(phone.Dir, "files", ".local", "share", "BleRemote.db3");
         Directory.CreateDirectory(Path.GetDirectoryName(v1Path));
@@ -220,18 +232,22 @@ public class AppSettingsTests
             v1.CreateTable<NotificationModelDb>();
             v1.CreateTable<RegisteredUserModelDb>();
             v1.CreateTable<SettingsModelDb>();
-            v1.Insert(new RegisteredUserModelDb { Number = "+27821234567", CountryCode = 27, Name = "Vee One", Email = "vee@mail.test", MarketingConsent = true });
+            v1.Insert(new RegisteredUserModelDb { Number = "+27821234567", CountryCode = 247, Name = "Vee One", Email = "vee@mail.test", MarketingConsent = true });
             v1.Insert(new SettingsModelDb { ConnectionTimeoutS = 50, DefaultHomeView = LorviVio.Enums.DefaultHomeViewEnum.Home });
         }
 
         using var app = phone.Start();
-        var screen = Send(app, "wait 1");
+        // The V1 user's PIN lock came over: the home asks for the PIN.
+        var screen = app.WaitFor(Send(app, "wait 1"), "Enter pin");
         Assert.Contains("=== Home ===", screen);
         Assert.False(File.Exists(v1Path));
+        screen = Send(app, $"type {Phone.Number(screen, "()")} 1234");
+        Assert.DoesNotContain("Enter pin", screen);
         screen = Send(app, "tap 2");
         Assert.Equal("50 Seconds", SelectedText(screen, "Smart settings"));
         screen = Tap(app, screen, "Label: User information");
         Assert.Contains("FixedFontSizeEntry: Vee One", screen);
+        Assert.Contains("Label: ZA", screen);
         Assert.Contains("FixedFontSizeEntry: vee@mail.test", screen);
     }
 

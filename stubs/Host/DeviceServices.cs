@@ -30,7 +30,6 @@ public sealed class DeviceServices(string phoneDir, AppIdentity app, HostDispatc
       IHapticFeedback, IContacts, IGeocoding, IMediaPicker, IClipboard
 {
     static readonly CultureInfo CI = CultureInfo.InvariantCulture;
-    NetworkAccess _networkAccess = NetworkAccess.Internet;
 
     public string PhoneDir { get; } = Directory.CreateDirectory(phoneDir).FullName;
 
@@ -108,19 +107,11 @@ public sealed class DeviceServices(string phoneDir, AppIdentity app, HostDispatc
         return Task.CompletedTask;
     }
 
-    /// <summary>The phone's network: the app hears changes through Connectivity.ConnectivityChanged.</summary>
-    public NetworkAccess NetworkAccess
-    {
-        get => _networkAccess;
-        set
-        {
-            _networkAccess = value;
-            ConnectivityChanged?.Invoke(this, new ConnectivityChangedEventArgs(value, ConnectionProfiles));
-        }
-    }
+    /// <summary>The phone's network: Wi-Fi with Internet access, which does not change.</summary>
+    public NetworkAccess NetworkAccess => NetworkAccess.Internet;
 
-    public IEnumerable<ConnectionProfile> ConnectionProfiles => _networkAccess == NetworkAccess.None ? [] : [ConnectionProfile.WiFi];
-    public event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged;
+    public IEnumerable<ConnectionProfile> ConnectionProfiles => [ConnectionProfile.WiFi];
+    public event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged { add { } remove { } }
 
     // DeviceInfo: an Android 14 phone.
     public string Model => "Host phone";

@@ -1,7 +1,6 @@
 // The phone: its UI thread, its Essentials, its screen. Start boots the app (the app's entry gives the booting, see
-// AppEntry.cs) on the UI thread and then, unless the activity has done so, creates the app's window as MAUI's Android
-// activity does: through IApplication.CreateWindow with an activation state whose MauiContext carries the activity's
-// services, then Created and Activated. The activity's services add what the Android platform gives MAUI's
+// AppEntry.cs) on the UI thread, whose activity opens the app's window as MAUI's Android activity does, then takes
+// the window over (Created and Activated). The activity's services add what the Android platform gives MAUI's
 // AlertManager: the DisplayAlert, DisplayActionSheet and DisplayPrompt delegates, here showing the phone's dialogs.
 using System.Reflection;
 using Microsoft.Extensions.DependencyInjection;
@@ -57,9 +56,8 @@ public sealed class PhoneHost : IDisposable
         Dispatcher.Invoke(() =>
         {
             boot();
-            // The activity may have opened the window already (the Android stand-in's MauiAppCompatActivity does).
-            var application = Services.GetRequiredService<IApplication>();
-            var window = ((Application)application).Windows.FirstOrDefault() ?? (Window)application.CreateWindow(new ActivationState(_context));
+            // The activity opened the window (the Android stand-in's MauiAppCompatActivity does).
+            var window = ((Application)Services.GetRequiredService<IApplication>()).Windows[0];
             Window = Screen.Window = window;
             // Pages get no handler here, so the host marks them platform-enabled, which lets their alerts through. The
             // window drops its alert subscription when its page is replaced, before it adds the new page.

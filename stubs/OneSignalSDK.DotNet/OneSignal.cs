@@ -17,11 +17,9 @@ namespace OneSignalSDK.DotNet
 
         public static NotificationsManager Notifications { get; } = new();
         public static UserManager User { get; } = new();
-        public static string AppId { get; private set; }
 
         public static void Initialize(string appId)
         {
-            AppId = appId;
             if (string.IsNullOrEmpty(appId))
                 return;
             var id = Preferences.Default.Get<string>(SubscriptionIdKey, null);

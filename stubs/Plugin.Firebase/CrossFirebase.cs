@@ -1,5 +1,5 @@
 // Stands in for Plugin.Firebase.Core (package Plugin.Firebase): CrossFirebase.Initialize, called from the
-// activity's OnCreate. There is no Firebase project here: it records the activity that started Firebase.
+// activity's OnCreate. There is no Firebase project here: it does nothing.
 using Android.App;
 using Plugin.Firebase.Core;
 
@@ -14,11 +14,8 @@ namespace Plugin.Firebase.Core.Platforms.Android
 {
     public static class CrossFirebase
     {
-        public static Activity Activity { get; private set; }
-
         public static void Initialize(Activity activity, Func<Activity> activityLocator = null, CrossFirebaseSettings settings = null)
         {
-            Activity = activity;
         }
     }
 }

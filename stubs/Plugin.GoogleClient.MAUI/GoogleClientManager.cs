@@ -15,22 +15,16 @@ public static class CrossGoogleClient
 
 public class GoogleClientManager : IGoogleClientManager
 {
-    public static Activity CurrentActivity { get; private set; }
-    public static int AuthActivityId { get; private set; } = 9637;
-
     public static void Initialize(Activity activity, string serverClientId = null, string clientId = null, string[] scopes = null,
         int requestCode = 9637)
     {
-        CurrentActivity = activity;
-        AuthActivityId = requestCode;
     }
 
     /// <summary>
     /// The sign-in activity's result. This stand-in starts no activity (LoginAsync answers from the host setting),
-    /// so no result is awaited here. resultCode is Android.App.Result and data Android.Content.Intent in the real
-    /// plugin; typed object until the Android stand-in has those types.
+    /// so no result is awaited here.
     /// </summary>
-    public static void OnAuthCompleted(int requestCode, object resultCode, object data)
+    public static void OnAuthCompleted(int requestCode, Result resultCode, Android.Content.Intent data)
     {
     }
 

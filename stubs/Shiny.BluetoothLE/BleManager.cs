@@ -12,7 +12,7 @@ namespace Shiny.BluetoothLE
 
         public bool IsScanning => Volatile.Read(ref scans) > 0;
 
-        /// <summary>While subscribed, every peripheral in range that matches the filter advertises once per interval.</summary>
+        /// <summary>While subscribed, every peripheral that matches the filter advertises once per interval.</summary>
         public IObservable<ScanResult> Scan(ScanConfig? config = null) => Observable.Create<ScanResult>(observer =>
         {
             if (Interlocked.Increment(ref scans) > 1)
@@ -22,7 +22,7 @@ namespace Shiny.BluetoothLE
             }
             var subscription = Observable.Timer(TimeSpan.Zero, SimulatedBle.AdvertisementInterval)
                 .SelectMany(_ => SimulatedBle.Peripherals
-                    .Where(p => p.InRange && Matches(p.Advertisement, config))
+                    .Where(p => Matches(p.Advertisement, config))
                     .Select(p => new ScanResult(p, p.Rssi, p.Advertisement))
                     .ToList())
                 .Subscribe(observer);

@@ -12,7 +12,7 @@ public static class SimulatedBle
         ? path : Path.Combine(AppContext.BaseDirectory, "peripherals.json");
     static List<SimulatedPeripheral>? peripherals;
 
-    public static TimeSpan AdvertisementInterval { get; set; } = TimeSpan.FromSeconds(1);
+    public static TimeSpan AdvertisementInterval { get; } = TimeSpan.FromSeconds(1);
 
     /// <summary>Setting it reloads the peripherals on next use.</summary>
     public static string DataFile
@@ -41,10 +41,10 @@ public static class SimulatedBle
             var advertisement = new AdvertisementData(
                 ad?.LocalName ?? e.Name,
                 ad?.ServiceUuids ?? [],
-                ad?.ManufacturerData is { } m ? new ManufacturerData(m.CompanyId, Convert.FromHexString(m.Data ?? "")) : null,
+                ManufacturerData: null,
                 ad?.IsConnectable ?? true);
             var characteristics = (e.Services ?? []).SelectMany(s => (s.Characteristics ?? []).Select(c => new BleCharacteristicInfo(s.Uuid, c.Uuid)));
-            var peripheral = new SimulatedPeripheral(e.Uuid, e.Name, e.Rssi, advertisement, characteristics) { InRange = e.InRange ?? true };
+            var peripheral = new SimulatedPeripheral(e.Uuid, e.Name, e.Rssi, advertisement, characteristics);
             if (e.Firmware is { } f)
             {
                 var firmware = new SimulatedFirmware
@@ -52,25 +52,19 @@ public static class SimulatedBle
                     ProductCode = f.ProductCode, DxType = f.DxType, SerialNumber1 = f.SerialNumber1, SerialNumber2 = f.SerialNumber2,
                     ConfigurationVersion = f.ConfigurationVersion, Status = f.Status,
                     NotificationFlags1 = f.NotificationFlags1, NotificationFlags2 = f.NotificationFlags2,
-                    Users = f.Users ?? [], ReplyDelay = TimeSpan.FromMilliseconds(f.ReplyDelayMs ?? 0),
-                    Files = (f.Files ?? []).ToDictionary(x => uint.Parse(x.Key), x => Convert.FromHexString(x.Value))
+                    Users = f.Users ?? [], ReplyDelay = TimeSpan.FromMilliseconds(f.ReplyDelayMs ?? 0)
                 };
                 firmware.Advertise(peripheral);
                 peripheral.Responder = firmware;
             }
-            foreach (var s in e.Services ?? [])
-                foreach (var c in s.Characteristics ?? [])
-                    if (!string.IsNullOrEmpty(c.Value))
-                        peripheral.Notify(new BleCharacteristicInfo(s.Uuid, c.Uuid), Convert.FromHexString(c.Value));
             return peripheral;
         }).ToList();
     }
 
-    record PeripheralEntry(string Uuid, string? Name, int Rssi, AdvertisementEntry? Advertisement, List<ServiceEntry>? Services, FirmwareEntry? Firmware, bool? InRange);
+    record PeripheralEntry(string Uuid, string? Name, int Rssi, AdvertisementEntry? Advertisement, List<ServiceEntry>? Services, FirmwareEntry? Firmware);
     record FirmwareEntry(byte ProductCode, byte DxType, int SerialNumber1, int SerialNumber2, byte ConfigurationVersion, byte Status,
-        int NotificationFlags1, int NotificationFlags2, List<FirmwareUser>? Users, Dictionary<string, string>? Files, int? ReplyDelayMs);
-    record AdvertisementEntry(string? LocalName, string[]? ServiceUuids, ManufacturerEntry? ManufacturerData, bool? IsConnectable);
-    record ManufacturerEntry(ushort CompanyId, string? Data);
+        int NotificationFlags1, int NotificationFlags2, List<FirmwareUser>? Users, int? ReplyDelayMs);
+    record AdvertisementEntry(string? LocalName, string[]? ServiceUuids, bool? IsConnectable);
     record ServiceEntry(string Uuid, List<CharacteristicEntry>? Characteristics);
-    record CharacteristicEntry(string Uuid, string? Value);
+    record CharacteristicEntry(string Uuid);
 }

@@ -8,7 +8,7 @@
 //   (Lower, Mid, Upper as AppPhoneNumberStorageFw packs them) and is answered by one byte, 255 when the number is a
 //   user. A read of BleRemoteUser is answered by that user's record (AppMobileUserRemote, 28 bytes, on an SDO4;
 //   AppPhoneUserRemote, 8 bytes, otherwise); a read of the admin file by its users marked admin (see AdminFile);
-//   other reads by the device's files, else not at all.
+//   other reads not at all.
 // - Remote service (writes answered on server-to-client): a 4-byte security header (packet identifier at byte 2)
 //   and a body. Authentication request (1: the phone number's words) -> response (2: result 1 OK / 2 failed, a new
 //   session key); activation request (3: configuration version, trigger id, session key) -> response (4: the
@@ -55,12 +55,10 @@ public class SimulatedFirmware : IPeripheralResponder
     public int NotificationFlags1 { get; set; }
     public int NotificationFlags2 { get; set; }
     public List<FirmwareUser> Users { get; init; } = [];
-    /// <summary>Files and RAM objects by logical address.</summary>
-    public Dictionary<uint, byte[]> Files { get; init; } = [];
     /// <summary>How long the device takes to answer a write.</summary>
     public TimeSpan ReplyDelay { get; set; }
     /// <summary>How long the gate or door takes to open or close.</summary>
-    public TimeSpan TravelTime { get; set; } = TimeSpan.FromSeconds(2);
+    public TimeSpan TravelTime { get; } = TimeSpan.FromSeconds(2);
 
     bool IsSdo => ProductCode == Sdo4Smart;
     uint AdminFileAddress => IsSdo ? AppMobileAdminFile : ProductCode == VxCore ? AppPhoneAdminFileVx : AppPhoneAdminFile;
@@ -118,7 +116,7 @@ public class SimulatedFirmware : IPeripheralResponder
             return Frame(address, Fit(UserRecord(sessionUser), length));
         if (address == AdminFileAddress || (address == AdminFileAddress + 16 && !IsSdo))
             return Frame(address, Fit(AdminFile(header: address == AdminFileAddress && !IsSdo), length));
-        return Files.TryGetValue(address, out var file) ? Frame(address, Fit(file, length)) : null;
+        return null;
     }
 
     byte[]? OnRemotePacket(SimulatedPeripheral peripheral, byte[] packet)

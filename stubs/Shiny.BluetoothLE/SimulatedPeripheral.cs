@@ -22,15 +22,13 @@ public class SimulatedPeripheral(string uuid, string? name, int rssi, Advertisem
     public int Rssi { get; set; } = rssi;
     /// <summary>What the next scans see; a responder may change it (for example the manufacturer data).</summary>
     public AdvertisementData Advertisement { get; set; } = advertisement;
-    /// <summary>Out of range: not seen by scans, and connecting fails.</summary>
-    public bool InRange { get; set; } = true;
     public bool IsConnected { get; private set; }
     public IPeripheralResponder? Responder { get; set; }
 
     public Task ConnectAsync(CancellationToken cancelToken = default)
     {
         cancelToken.ThrowIfCancellationRequested();
-        if (!InRange || !Advertisement.IsConnectable)
+        if (!Advertisement.IsConnectable)
             throw new TimeoutException($"Peripheral {Uuid} did not answer the connection");
         IsConnected = true;
         return Task.CompletedTask;

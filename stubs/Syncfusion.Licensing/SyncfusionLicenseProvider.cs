@@ -5,13 +5,10 @@ namespace Syncfusion.Licensing;
 
 public static class SyncfusionLicenseProvider
 {
-    static string? _licenseKey;
-
-    /// <summary>Keeps the key the app registers (null when its settings have none).</summary>
-    public static void RegisterLicense(string? licenseKey) => _licenseKey = licenseKey;
-
-    /// <summary>The key last registered, as given.</summary>
-    public static string? RegisteredKey => _licenseKey;
+    /// <summary>Takes the key the app registers (null when its settings have none); the stand-in cannot check it.</summary>
+    public static void RegisterLicense(string? licenseKey)
+    {
+    }
 
     /// <summary>Always false: no key, registered or not, passes the stand-in's validation.</summary>
     public static bool ValidateLicense() => false;

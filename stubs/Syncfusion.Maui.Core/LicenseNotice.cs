@@ -1,5 +1,5 @@
 // Stands in for Syncfusion.Maui.Core's licence validation: every control checks the licence when it is
-// created; the check always refuses (Syncfusion.Licensing), so the notice is raised once and stays on
+// created; the check always refuses (Syncfusion.Licensing), so the notice is set once (IsShown) and stays on
 // the screen (a host shows Text on top), while the controls go on working.
 using Syncfusion.Licensing;
 
@@ -15,14 +15,11 @@ public static class LicenseNotice
     /// <summary>True once a control found no valid licence; the notice then stays shown.</summary>
     public static bool IsShown { get; private set; }
 
-    public static event EventHandler? Shown;
-
     /// <summary>Called by each control when it is created.</summary>
     public static void Validate()
     {
         if (IsShown || SyncfusionLicenseProvider.ValidateLicense())
             return;
         IsShown = true;
-        Shown?.Invoke(null, EventArgs.Empty);
     }
 }

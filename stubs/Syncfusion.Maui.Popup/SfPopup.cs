@@ -40,8 +40,6 @@ public class SfPopup : ContentView
     /// <summary>The open popups, oldest first; a host shows each one's PopupView on top of the screen.</summary>
     public static IReadOnlyList<SfPopup> OpenPopups => s_openPopups;
 
-    public static event EventHandler? OpenPopupsChanged;
-
     public SfPopup()
     {
         LicenseNotice.Validate();
@@ -118,7 +116,6 @@ public class SfPopup : ContentView
             PopupView = null;
             s_openPopups.Remove(this);
         }
-        OpenPopupsChanged?.Invoke(this, EventArgs.Empty);
     }
 
     protected override void OnBindingContextChanged()

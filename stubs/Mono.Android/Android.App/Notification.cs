@@ -1,5 +1,5 @@
 // Plain stand-in for Mono.Android's Android.App.Notification and its Builder and Action (no Android): the
-// notification the app builds, kept as its fields for NotificationManager to post.
+// notification the app builds, kept as the fields the phone reads (channel, title, text, actions) for NotificationManager to post.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -13,9 +13,6 @@ namespace Android.App
         public string? ChannelId { get; private set; }
         public string? Title { get; private set; }
         public string? Text { get; private set; }
-        public int SmallIcon { get; private set; }
-        public PendingIntent? ContentIntent { get; private set; }
-        public bool Ongoing { get; private set; }
         public IList<Action> Actions { get; } = new List<Action> ();
 
         public override string ToString () => $"Notification {{ channel={ChannelId} title={Title} text={Text} }}";
@@ -48,9 +45,9 @@ namespace Android.App
             public Builder SetContentTitle (string? title) { notification.Title = title; return this; }
             public Builder SetChannelId (string channelId) { notification.ChannelId = channelId; return this; }
             public Builder SetContentText (string? text) { notification.Text = text; return this; }
-            public Builder SetSmallIcon (int icon) { notification.SmallIcon = icon; return this; }
-            public Builder SetContentIntent (PendingIntent? intent) { notification.ContentIntent = intent; return this; }
-            public Builder SetOngoing (bool ongoing) { notification.Ongoing = ongoing; return this; }
+            public Builder SetSmallIcon (int icon) => this;
+            public Builder SetContentIntent (PendingIntent? intent) => this;
+            public Builder SetOngoing (bool ongoing) => this;
             public Builder AddAction (Action? action) { if (action != null) notification.Actions.Add (action); return this; }
             public Notification Build () => notification;
         }

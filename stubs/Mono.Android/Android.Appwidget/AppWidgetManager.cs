@@ -14,13 +14,10 @@ namespace Android.Appwidget
     public class AppWidgetManager : Java.Lang.Object
     {
         public const string ActionAppwidgetUpdate = "android.appwidget.action.APPWIDGET_UPDATE";
-        public const string ActionAppwidgetOptionsChanged = "android.appwidget.action.APPWIDGET_UPDATE_OPTIONS";
         public const string ActionAppwidgetDeleted = "android.appwidget.action.APPWIDGET_DELETED";
         public const string ActionAppwidgetDisabled = "android.appwidget.action.APPWIDGET_DISABLED";
         public const string ActionAppwidgetEnabled = "android.appwidget.action.APPWIDGET_ENABLED";
-        public const string ExtraAppwidgetId = "appWidgetId";
         public const string ExtraAppwidgetIds = "appWidgetIds";
-        public const string ExtraAppwidgetOptions = "appWidgetOptions";
 
         static readonly AppWidgetManager instance = new ();
 

@@ -1,6 +1,5 @@
 // Plain stand-in for Mono.Android's Android.Appwidget.AppWidgetProvider (no Android): a receiver that turns
-// the home screen's broadcasts into calls: an update with widget ids into OnUpdate, an options change into
-// OnAppWidgetOptionsChanged.
+// the home screen's broadcasts into calls: an update with widget ids into OnUpdate.
 using System;
 using Android.Content;
 using Android.OS;
@@ -25,8 +24,6 @@ namespace Android.Appwidget
             var manager = AppWidgetManager.GetInstance (context);
             if (intent?.Action == AppWidgetManager.ActionAppwidgetUpdate && extras?.GetIntArray (AppWidgetManager.ExtraAppwidgetIds) is int [] ids)
                 OnUpdate (context, manager, ids);
-            else if (intent?.Action == AppWidgetManager.ActionAppwidgetOptionsChanged && extras?.ContainsKey (AppWidgetManager.ExtraAppwidgetId) == true)
-                OnAppWidgetOptionsChanged (context, manager, extras.GetInt (AppWidgetManager.ExtraAppwidgetId), extras.GetBundle (AppWidgetManager.ExtraAppwidgetOptions));
         }
 
         public virtual void OnUpdate (Context? context, AppWidgetManager? appWidgetManager, int []? appWidgetIds)

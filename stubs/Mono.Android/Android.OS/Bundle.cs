@@ -27,12 +27,10 @@ namespace Android.OS
         public int GetInt (string? key) => Get<int> (key);
         public int []? GetIntArray (string? key) => Get<int []> (key);
         public string? GetString (string? key) => Get<string> (key);
-        public Bundle? GetBundle (string? key) => Get<Bundle> (key);
 
         public void PutInt (string? key, int value) => Put (key, value);
         public void PutIntArray (string? key, int []? value) => Put (key, value);
         public void PutString (string? key, string? value) => Put (key, value);
-        public void PutBundle (string? key, Bundle? value) => Put (key, value);
 
         public void PutAll (Bundle bundle)
         {

@@ -1,7 +1,9 @@
 // Stands in for the access-sharing API (AccessSharingService posts to https://sharing-{za|au}.example:4446/api/...):
-// shares of a device from its owner to users named by phone number, their acceptance, revocation and trigger counts,
-// the check of each activation against the share (count, validity period, weekly time windows) and the access log.
+// shares of a device from its owner to users named by phone number (a user is given only their own entry of a
+// share), their acceptance, revocation and trigger counts, the check of each activation against the share (count,
+// validity period, weekly time windows) and the access log.
 // A client whose copy of the share or of its own entry is older than the server's is told RefreshRequired.
+using System.Text.Json;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Routing;
 
@@ -32,6 +34,7 @@ sealed class SharingApi(Store store)
         api.Post<NumberRequest>("/AccessSharing/GetAccessesByUserNumber", request => store.Read(state => Api.Snapshot(new
         {
             SharedAccesses = state.SharedAccesses.Where(s => s.Owner?.User?.Number == request.Number || s.UserOf(request.Number) is { Removed: not true })
+                .Select(s => SeenBy(s, request.Number))
         })));
         api.Post<AcceptRequest>("/AccessSharing/AcceptAccessShare", request => Update(request.Guid, share =>
         {
@@ -86,6 +89,16 @@ sealed class SharingApi(Store store)
             SetResult(share, log, request.Result);
             return Results.Ok();
         }));
+    }
+
+    /// <summary>The share as the number sees it: its owner with every user, a user with only their own entry.</summary>
+    static object SeenBy(SharedAccess share, string number)
+    {
+        if (share.Owner?.User?.Number == number)
+            return share;
+        var seen = JsonSerializer.SerializeToNode(share, Api.Wire);
+        seen["Users"] = JsonSerializer.SerializeToNode(new[] { share.UserOf(number) }, Api.Wire);
+        return seen;
     }
 
     /// <summary>Runs a change on a stored share: 404 without the share, 400 when the change does not apply.</summary>

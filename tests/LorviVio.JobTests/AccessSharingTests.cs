@@ -34,6 +34,25 @@ public class AccessSharingTests
     }
 
     [Fact]
+    public void Ann_who_accepted_a_share_is_not_asked_again_while_another_user_of_it_is_pending()
+    {
+        using var phone = Phone.Registered();
+        var share = Share(owner: Bob, user: Ann);
+        var users = share["Users"]!.AsArray();
+        users[0]!["Accepted"] = true;
+        var other = users[0]!.DeepClone();
+        (other["Accepted"], other["UserId"], other["User"]!["Number"]) = (false, 3, "+27825550000");
+        users.Add(other);
+        Seed(phone, state => state["SharedAccesses"] = new JsonArray(share));
+        using var app = phone.Start();
+
+        var screen = app.Send("wait 3");
+        Assert.Contains("=== Home ===", screen);
+        Assert.DoesNotContain("Access share granted", screen);
+        Assert.DoesNotContain("Label: !", screen);
+    }
+
+    [Fact]
     public void Declining_the_start_prompt_leaves_the_badge_and_rejecting_the_share_takes_ann_off_it()
     {
         using var phone = Phone.Registered();

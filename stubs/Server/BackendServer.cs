@@ -2,7 +2,7 @@
 // api-au.example: OTP, users, backups, app versions, the GSM server's /api/Gsm/*), the registration API
 // (za.api.example, au.api.example: /api/MCROTPNumb), the access-sharing API (sharing-za.example:4446,
 // sharing-au.example:4446) and SendGrid's mail API (api.sendgrid.com/v3/mail/send). One Kestrel server on
-// 127.0.0.1 with a free port; each API answers only for its own hosts, told by the request's Host header (a client
+// 127.0.0.1 with a free port (or the one given); each API answers only for its own hosts, told by the request's Host header (a client
 // sends to Address with Host set to the host it meant). The regions share one state.
 // Data folder: state.json (the State records; edit it while the server is stopped, e.g. to add simulated GSM devices
 // or to publish app versions) and outbox/ (one JSON file per mail accepted). A one-time code is "sent" through SmsSent.
@@ -29,12 +29,12 @@ public sealed class BackendServer : IAsyncDisposable
     /// <summary>A text message the server sent: the number and the text.</summary>
     public event Action<string, string> SmsSent;
 
-    public static async Task<BackendServer> StartAsync(string dataDir)
+    public static async Task<BackendServer> StartAsync(string dataDir, int port = 0)
     {
         dataDir = Directory.CreateDirectory(dataDir).FullName;
         var builder = WebApplication.CreateSlimBuilder(new WebApplicationOptions { ContentRootPath = dataDir });
         builder.Logging.ClearProviders();
-        builder.WebHost.ConfigureKestrel(kestrel => kestrel.Listen(IPAddress.Loopback, 0));
+        builder.WebHost.ConfigureKestrel(kestrel => kestrel.Listen(IPAddress.Loopback, port));
         var app = builder.Build();
         var server = new BackendServer(app);
         var store = new Store(Path.Combine(dataDir, "state.json"));

@@ -2,6 +2,7 @@
 // implementations behind Preferences, SecureStorage, VersionTracking, Connectivity, DeviceInfo, AppInfo, MainThread,
 // Permissions, TextToSpeech, Browser, Launcher, Sms, Share, Contacts, Vibration, HapticFeedback, Geocoding, MediaPicker
 // and FileSystem. The phone's data lives in one folder: preferences.json, securestorage.json, permissions.json,
+// keystore.json (the Android key store's keys, as an earlier version of the app left them),
 // files/ (AppDataDirectory), cache/, and what the person put on the phone: contacts.json (MAUI Contact objects:
 // GivenName, FamilyName, Phones, Emails), places.json (MAUI Placemark objects the geocoder knows) and Pictures/.
 // What the phone shows or does outside the app (browser, SMS composer, share sheet, speech, vibration) is a notice on
@@ -29,7 +30,6 @@ public sealed class DeviceServices(string phoneDir, AppIdentity app, HostDispatc
       IHapticFeedback, IContacts, IGeocoding, IMediaPicker, IClipboard
 {
     static readonly CultureInfo CI = CultureInfo.InvariantCulture;
-    NetworkAccess _networkAccess = NetworkAccess.Internet;
 
     public string PhoneDir { get; } = Directory.CreateDirectory(phoneDir).FullName;
 
@@ -55,6 +55,7 @@ public sealed class DeviceServices(string phoneDir, AppIdentity app, HostDispatc
         // The Bluetooth devices around this phone, when its folder names its own (else those beside the program).
         if (File.Exists(Path.Combine(PhoneDir, "peripherals.json")))
             Shiny.BluetoothLE.SimulatedBle.DataFile = Path.Combine(PhoneDir, "peripherals.json");
+        Java.Security.KeyStore.DataFile = Path.Combine(PhoneDir, "keystore.json");
         Android.App.Activity.SystemScreen = SystemScreen;
     }
 
@@ -106,19 +107,11 @@ public sealed class DeviceServices(string phoneDir, AppIdentity app, HostDispatc
         return Task.CompletedTask;
     }
 
-    /// <summary>The phone's network: the app hears changes through Connectivity.ConnectivityChanged.</summary>
-    public NetworkAccess NetworkAccess
-    {
-        get => _networkAccess;
-        set
-        {
-            _networkAccess = value;
-            ConnectivityChanged?.Invoke(this, new ConnectivityChangedEventArgs(value, ConnectionProfiles));
-        }
-    }
+    /// <summary>The phone's network: Wi-Fi with Internet access, which does not change.</summary>
+    public NetworkAccess NetworkAccess => NetworkAccess.Internet;
 
-    public IEnumerable<ConnectionProfile> ConnectionProfiles => _networkAccess == NetworkAccess.None ? [] : [ConnectionProfile.WiFi];
-    public event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged;
+    public IEnumerable<ConnectionProfile> ConnectionProfiles => [ConnectionProfile.WiFi];
+    public event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged { add { } remove { } }
 
     // DeviceInfo: an Android 14 phone.
     public string Model => "Host phone";

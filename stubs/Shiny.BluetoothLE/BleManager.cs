@@ -12,7 +12,7 @@ namespace Shiny.BluetoothLE
 
         public bool IsScanning => Volatile.Read(ref scans) > 0;
 
-        /// <summary>While subscribed, every peripheral in range that matches the filter advertises once per interval, each on its
+        /// <summary>While subscribed, every peripheral that matches the filter advertises once per interval, each on its
         /// own timer: their first adverts are spread over the first interval, in the order of the data file.</summary>
         public IObservable<ScanResult> Scan(ScanConfig? config = null) => Observable.Create<ScanResult>(observer =>
         {
@@ -24,7 +24,7 @@ namespace Shiny.BluetoothLE
             var (peripherals, interval) = (SimulatedBle.Peripherals, SimulatedBle.AdvertisementInterval);
             var subscription = peripherals
                 .Select((p, i) => Observable.Timer(interval * i / peripherals.Count, interval)
-                    .Where(_ => p.InRange && Matches(p.Advertisement, config))
+                    .Where(_ => Matches(p.Advertisement, config))
                     .Select(_ => new ScanResult(p, p.Rssi, p.Advertisement)))
                 .Merge()
                 .Subscribe(observer);

@@ -209,6 +209,13 @@ internal partial class ActionStatusSelectionPageViewModel(IDatabaseService datab
 
         taskManager.InvokeOnMainThread(() =>
         {
+            // In single-select mode only the item just tapped is selected and passed on.
+            if (IsSingleSelect)
+            {
+                _deviceActions.ForEach(x => x.State = ActionFrameState.Idle);
+                SelectedActionCount = 0;
+            }
+
             // Tapping toggles between Idle and Success; any other state is left alone and the
             // count stays unchanged.
             switch (action.State)
@@ -228,8 +235,7 @@ internal partial class ActionStatusSelectionPageViewModel(IDatabaseService datab
             // search result does not count as select-all.
             IsAllSelected = _selectedActionCount == _deviceActions.Count;
 
-            // In single-select mode the first tap that selects or deselects an item finishes the
-            // page straight away.
+            // In single-select mode the tap finishes the page straight away.
             if (IsSingleSelect)
                 DoneTappedCommandHandler();
         });

@@ -1,3 +1,4 @@
+using LorviVio.Enums;
 using LorviVio.Models;
 
 namespace LorviVio.Mappers;
@@ -5,14 +6,14 @@ namespace LorviVio.Mappers;
 public static class IoStateIdToColorMapper
 {
     /// <summary>
-    /// The custom colour the user chose for the state the IO is in (its description is the on-state
-    /// name when on), in the high-contrast shade when that mode is on.
+    /// The colour the user chose for the state the IO is in (its description is the on-state name
+    /// when on); the state colours have no high-contrast shade.
     /// </summary>
     public static Color MapWithCustom(ActivationModel activation, bool highContrastMode)
     {
-        var customColor = activation.IoStateDescription == activation.OnStateName
-            ? activation.OnStateColorCustom
-            : activation.OffStateColorCustom;
-        return CustomIconColorToColorMapper.Map((CustomIconColor)customColor, highContrastMode);
+        var stateColor = activation.IoStateDescription == activation.OnStateName
+            ? activation.OnStateColor
+            : activation.OffStateColor;
+        return GsmStateColorToColorMapper.Map((GsmStateColorsEnum)stateColor);
     }
 }

@@ -146,22 +146,22 @@ namespace LorviVio.Mappers
                 }
             }
 
-            else if (icon.Contains("KeepOpen"))
+            else if (icon.Contains("keep_open"))
             {
                 switch (color)
                 {
                     case CustomIconColor.Green:
-                        return "GreenKeepOpen.png";
+                        return "green_keep_open.png";
                     case CustomIconColor.Pink:
-                        return "PinkKeepOpen.png";
+                        return "pink_keep_open.png";
                     case CustomIconColor.Orange:
-                        return "OrangeKeepOpen.png";
+                        return "orange_keep_open.png";
                     case CustomIconColor.Teal:
-                        return "TealKeepOpen.png";
+                        return "teal_keep_open.png";
                     case CustomIconColor.Purple:
-                        return "PurpleKeepOpen.png";
+                        return "purple_keep_open.png";
                     case CustomIconColor.Blue:
-                        return "BlueKeepOpen.png";
+                        return "blue_keep_open.png";
                 }
             }
 

@@ -6,6 +6,7 @@ using LorviVio.Database;
 using LorviVio.Events;
 using LorviVio.Interfaces;
 using LorviVio.Models;
+using LorviVio.Utilities;
 using LorviVio.Utilities.Extensions;
 using Microsoft.Maui.Storage;
 using Prism.AppModel;
@@ -156,10 +157,8 @@ internal partial class CustomizeDevicePageViewModel : BindableBase, IInitialize,
         var device = Device;
         _storedName = device.Name;
 
-        Task.Run(async () =>
-        {
-            await _databaseService.UpdateOperatorNameAsync(device.Uuid, device.Name);
-            _eventAggregator.GetEvent<DevicesUpdatedEvent>().Publish();
-        });
+        // The name is written before the page goes, so the settings menu it returns to reloads it.
+        AsyncHelper.RunSync(() => _databaseService.UpdateOperatorNameAsync(device.Uuid, device.Name));
+        Task.Run(() => _eventAggregator.GetEvent<DevicesUpdatedEvent>().Publish());
     }
 }

@@ -429,7 +429,7 @@ internal partial class ManageSharedUsersPageViewModel : BindableBase, IInitializ
             },
             Name = contact.DisplayName,
             Accepted = false,
-            CurrentTriggerCount = _selectedTriggerCounts
+            CurrentTriggerCount = 0
         });
         updatedList.AddRange(additionalUsers);
         return updatedList;

@@ -100,8 +100,8 @@ public class GsmService(
 
     /// <summary>
     /// Stores each device and its IOs as the server describes them. The device keeps its id in the app,
-    /// and the IOs keep their favourites; with all devices requested, devices the server no longer
-    /// lists are removed.
+    /// and the IOs keep their favourites; with all devices requested, own devices the server no longer
+    /// lists are removed (shared ones stay).
     /// </summary>
     public async Task RequestConfigurationsFromServer(int requestedDeviceId = -1)
     {
@@ -139,7 +139,7 @@ public class GsmService(
 
             if (requestedDeviceId == -1)
             {
-                foreach (var removedDevice in devices.Where(x => configurations.All(c => c.DeviceId != x.DeviceId)))
+                foreach (var removedDevice in devices.Where(x => !x.IsSharedDevice && configurations.All(c => c.DeviceId != x.DeviceId)))
                 {
                     await database.DeleteOperatorActivationsAsync(removedDevice.Uuid);
                     await database.DeleteOperatorAsync(removedDevice.Uuid);

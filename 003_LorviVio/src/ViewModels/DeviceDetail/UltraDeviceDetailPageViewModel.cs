@@ -491,6 +491,7 @@ internal partial class UltraDeviceDetailPageViewModel : BindableBase, IInitializ
                 ActivationResponseEnum.ACTIVATION_OK => ActionFrameState.Success,
                 ActivationResponseEnum.ACTIVATION_TIMEOUT or ActivationResponseEnum.ACTIVATION_FAILED
                     or ActivationResponseEnum.ACTIVATION_TIME_BARRED or ActivationResponseEnum.ACTIVATION_DEVICE_OFFLINE
+                    or ActivationResponseEnum.ACTIVATION_COUNTER_EXCEEDED or ActivationResponseEnum.ACCCESS_SHARE_EXPIRED
                     => ActionFrameState.Failed,
                 _ => ActionFrameState.Idle
             };

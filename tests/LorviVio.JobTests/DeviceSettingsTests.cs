@@ -52,7 +52,7 @@ public class DeviceSettingsTests
         screen = TypeInto(app, screen, "Demo device", "Front gate");
         Assert.Matches(@"Image: File: device_dx.png\n\s*\[\d+\] Label: Front gate", screen);
         app.Send("back");
-        app.Send("wait 1");
+        Assert.Contains("=== Front gate ===", app.Send("wait 1"));                     // the settings menu's title
         app.Send("back");
         Assert.Matches(@"=== Front gate ===(.|\n)*Label: Front gate", app.Send("wait 1"));
     }
@@ -116,6 +116,17 @@ public class DeviceSettingsTests
         screen = app.Send("wait 1");
         Assert.Contains("=== Select actions ===", screen);
         Assert.Contains("Label: Side gate", screen);
+
+        // A second action opens as itself and takes its own colour; the device page shows both.
+        screen = app.TapOn(screen, "Keep open");
+        Assert.Contains("=== Keep open ===", screen);
+        var purple = int.Parse(Regex.Match(screen, @"\[(\d+)\] Label: Icon colour").Groups[1].Value) + 5;
+        Assert.Contains("Image: File: purple_keep_open.png", app.Send($"tap {purple}"));
+        foreach (var page in new[] { "Select actions", "Demo device", "Demo device" })
+            Assert.Contains($"=== {page} ===", app.Send("back"));
+        screen = app.Send("wait 1");
+        Assert.Matches(@"Label: Keep open\n\s*\[\d+\] Image: File: purple_keep_open.png", screen);
+        Assert.Matches(@"Label: Side gate\n\s*\[\d+\] Image: File: pink_ped.png", screen);
     }
 
     [Fact]
@@ -135,6 +146,17 @@ public class DeviceSettingsTests
         Assert.Contains("Label: Select io icon", screen);
         screen = Tap(app, screen, "File: gsm_door.png");
         Assert.Contains("Image: File: blue_gsm_door.png", screen);
+
+        // A second IO opens as itself; its new name and icon show on the device page.
+        app.Send("back");
+        screen = app.TapOn(app.Send("wait 1"), "Pedestrian");
+        Assert.Contains("Image: File: none_gsm_gate_pedestrian.png", screen);
+        var name = Regex.Match(screen, @"\[(\d+)\] FixedFontSizeEntry").Groups[1].Value;
+        screen = app.TapOn(app.Send($"type {name} Side gate"), "Settings");
+        app.TapOn(screen, "File: gsm_door.png");
+        foreach (var page in new[] { "Select actions", "Demo device", "Demo device" })
+            Assert.Contains($"=== {page} ===", app.Send("back"));
+        Assert.Matches(@"Label: Side gate\n\s*\[\d+\] Image: File: gray_gsm_door.png", app.Send("wait 1"));
     }
 
     [Fact]

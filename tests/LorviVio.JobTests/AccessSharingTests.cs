@@ -115,6 +115,35 @@ public class AccessSharingTests
         Assert.Equal(Bob, (string)share["Users"]![0]!["User"]!["Number"]);
         Assert.Equal(Ann, (string)share["Owner"]!["User"]!["Number"]);
         Assert.Equal(501, (int)share["UltraDeviceId"]!);
+        Assert.Equal(2, (int)share["MaximumTriggerCount"]!);                              // a share for two activations
+        Assert.Equal(0, (int)share["Users"]![0]!["CurrentTriggerCount"]!);                 // of which Bob has used none
+    }
+
+    [Fact]
+    public void Ann_activates_bobs_ultra_twice_through_his_two_action_share_and_the_third_is_refused_and_it_stays_after_a_restart()
+    {
+        using var phone = Phone.Registered();
+        var share = Share(owner: Bob, user: Ann);
+        (share["Type"], share["MaximumTriggerCount"]) = (1, 2);                           // two activations
+        // The payload as the owner's app writes it: a G-ULTRA (product code 28) with its Gate IO.
+        share["SerializedSharedAccessPayload"] = """{"Operator":{"Uuid":"5e1c2d3a-0000-4000-8000-000000000501","Name":"Gate Ultra","ProductCode":28,"DeviceId":501,"DeviceType":1,"ImageUri":"device_gultra.png"},"Activations":[{"Name":"Gate","TriggerId":1,"OperatorGuid":"5e1c2d3a-0000-4000-8000-000000000501","OperatorName":"Gate Ultra","FavoriteIndex":-1,"ProductType":10,"IoNumber":1,"Type":1,"DeviceId":501}]}""";
+        Seed(phone, state => (state["GsmDevices"], state["SharedAccesses"]) = (new JsonArray(GateUltra(Bob)), new JsonArray(share)));
+        using (var app = phone.Start())
+        {
+            app.TapOn(app.TapOn(app.Send("wait 3"), "Ok"), "Accept");
+            app.Send("wait 1");
+        }
+        // At the next start the configuration refresh lists only Ann's own devices; the shared one stays.
+        using (var app = phone.Start())
+        {
+            var screen = app.TapOn(app.Send("wait 2"), "Gate Ultra");
+            foreach (var result in new[] { "Done", "Done", "Close" })
+            {
+                screen = app.TapOn(screen, "Gate");
+                Assert.Matches(@"Label: Gate\n\s*\[\d+\] Label: " + result, screen);
+                screen = app.Send("wait 2");
+            }
+        }
     }
 
     [Fact]

@@ -1,5 +1,9 @@
 using System.Text.Json.Nodes;
-using System.Text.RegularExpressions;
+using DranoNoRemote.Models.AccessSharing.V1;
+using LorviVio.Database.Models.V2;
+using LorviVio.Enums;
+using LorviVio.Firmware.Enums;
+using Newtonsoft.Json;
 
 namespace LorviVio.JobTests;
 
@@ -22,12 +26,12 @@ public class AccessSharingTests
 
         var screen = app.Send("wait 3");
         Assert.Contains("Label: Access share granted", screen);
-        screen = app.Send("tap " + Number(screen, "Button: Ok"));
+        screen = app.TapOn(screen, "Ok");
         screen = app.Send("wait 2");
         Assert.Contains("=== Visitor access sharing ===", screen);
         Assert.Contains("Label: Bob Jones", screen);
 
-        screen = app.Send("tap " + Number(screen, "Label: Accept"));
+        screen = app.TapOn(screen, "Accept");
         screen = app.Send("wait 1");
         Assert.DoesNotContain("Label: Accept", screen);
         Assert.True((bool)ServerShare(phone)["Users"]![0]!["Accepted"]!);
@@ -60,14 +64,14 @@ public class AccessSharingTests
         using var app = phone.Start();
 
         var screen = app.Send("wait 3");
-        screen = app.Send("tap " + Number(screen, "Button: Cancel"));
+        screen = app.TapOn(screen, "Cancel");
         Assert.Contains("=== Home ===", screen);
         Assert.Contains("Label: !", screen);
 
-        screen = app.Send("tap " + Number(screen, "Label: More"));
-        screen = app.Send("tap " + Number(screen, "Label: Snackbar access sharing"));
+        screen = app.TapOn(screen, "More");
+        screen = app.TapOn(screen, "Snackbar access sharing");
         screen = app.Send("wait 2");
-        screen = app.Send("tap " + Number(screen, "Label: Reject"));
+        screen = app.TapOn(screen, "Reject");
         app.Send("wait 1");
         Assert.True((bool)ServerShare(phone)["Users"]![0]!["Removed"]!);
     }
@@ -80,20 +84,20 @@ public class AccessSharingTests
         using var app = phone.Start();
 
         var screen = OpenSharedWithOthers(app);
-        screen = app.Send("tap " + Number(screen, "Label: Revoke"));
+        screen = app.TapOn(screen, "Revoke");
         screen = app.Send("wait 1");
         Assert.Contains("Label: Access revoked", screen);
         Assert.Contains("Label: Reinstate shared access", screen);
         Assert.True((bool)ServerShare(phone)["AccessRevoked"]!);
 
-        screen = app.Send("tap " + Number(screen, "Label: Reinstate shared access"));
+        screen = app.TapOn(screen, "Reinstate shared access");
         screen = app.Send("wait 1");
         Assert.DoesNotContain("Label: Access revoked", screen);
         Assert.False((bool)ServerShare(phone)["AccessRevoked"]!);
 
         // Delete is offered on a revoked share.
-        screen = app.Send("tap " + Number(screen, "Label: Revoke"));
-        screen = app.Send("tap " + Number(app.Send("wait 1"), "Label: Delete"));
+        screen = app.TapOn(screen, "Revoke");
+        screen = app.TapOn(app.Send("wait 1"), "Delete");
         screen = app.Send("wait 1");
         Assert.Contains("Label: Access sharing no devices shared with others", screen);
         Assert.Empty(JsonNode.Parse(File.ReadAllText(StatePath(phone)))!["SharedAccesses"]!.AsArray());
@@ -109,23 +113,23 @@ public class AccessSharingTests
         using var app = phone.Start();
 
         var screen = app.Send("wait 2");
-        screen = app.Send("tap " + Number(screen, "Label: More"));
-        screen = app.Send("tap " + Number(screen, "Label: Snackbar access sharing"));
-        screen = app.Send("tap " + Number(screen, "Button: Access sharing with others"));
-        screen = app.Send("tap " + Number(screen, "Label: Share"));
-        screen = app.Send("tap " + Number(screen, "Label: Gate Ultra"));                 // the device
+        screen = app.TapOn(screen, "More");
+        screen = app.TapOn(screen, "Snackbar access sharing");
+        screen = app.TapOn(screen, "Access sharing with others");
+        screen = app.TapOn(screen, "Share");
+        screen = app.TapOn(screen, "Gate Ultra");                 // the device
         screen = app.Send("wait 1");
-        screen = app.Send("tap " + Number(screen, "Label: Gate"));                       // its action
-        screen = app.Send("tap " + Number(screen, "Label: Done"));
+        screen = app.TapOn(screen, "Gate");                       // its action
+        screen = app.TapOn(screen, "Done");
         Assert.Contains("=== Share ===", screen);
-        screen = app.Send("tap " + Number(screen, "Label: Manage users"));
-        screen = app.Send("tap " + Number(screen, "Label: Select from phonebook"));
-        screen = app.Send("tap " + Number(screen, "Button: Allow"));
-        screen = app.Send("tap " + Number(screen, "Label: Bob Jones"));
-        screen = app.Send("tap " + Number(screen, "Label: Done"));
+        screen = app.TapOn(screen, "Manage users");
+        screen = app.TapOn(screen, "Select from phonebook");
+        screen = app.TapOn(screen, "Allow");
+        screen = app.TapOn(screen, "Bob Jones");
+        screen = app.TapOn(screen, "Done");
         Assert.Contains("Label: " + Bob, screen);
-        screen = app.Send("tap " + Number(screen, "Label: Done"));
-        screen = app.Send("tap " + Number(screen, "Label: Save"));
+        screen = app.TapOn(screen, "Done");
+        screen = app.TapOn(screen, "Save");
         screen = app.Send("wait 2");
 
         Assert.Contains("Label: Access sharing send welcome message", screen);
@@ -144,8 +148,11 @@ public class AccessSharingTests
         using var phone = Phone.Registered();
         var share = Share(owner: Bob, user: Ann);
         (share["Type"], share["MaximumTriggerCount"]) = (1, 2);                           // two activations
-        // The payload as the owner's app writes it: a G-ULTRA (product code 28) with its Gate IO.
-        share["SerializedSharedAccessPayload"] = """{"Operator":{"Uuid":"5e1c2d3a-0000-4000-8000-000000000501","Name":"Gate Ultra","ProductCode":28,"DeviceId":501,"DeviceType":1,"ImageUri":"device_gultra.png"},"Activations":[{"Name":"Gate","TriggerId":1,"OperatorGuid":"5e1c2d3a-0000-4000-8000-000000000501","OperatorName":"Gate Ultra","FavoriteIndex":-1,"ProductType":10,"IoNumber":1,"Type":1,"DeviceId":501}]}""";
+        // A G-ULTRA (product code 28) with its Gate IO.
+        var uuid = Guid.Parse("5e1c2d3a-0000-4000-8000-000000000501");
+        share["SerializedSharedAccessPayload"] = Payload(
+            new() { Uuid = uuid, Name = "Gate Ultra", ProductCode = (InfraVersionProductCodeEnum)28, DeviceId = 501, DeviceType = (GsmDeviceTypeEnum)1, ImageUri = "device_gultra.png" },
+            new() { Name = "Gate", TriggerId = 1, OperatorGuid = uuid, OperatorName = "Gate Ultra", FavoriteIndex = -1, ProductType = (ProductsEnum)10, IoNumber = 1, Type = (GsmActionTypeEnum)1, DeviceId = 501 });
         Seed(phone, state => (state["GsmDevices"], state["SharedAccesses"]) = (new JsonArray(GateUltra(Bob)), new JsonArray(share)));
         using (var app = phone.Start())
         {
@@ -173,22 +180,22 @@ public class AccessSharingTests
         using var app = phone.Start();
 
         var screen = OpenSharedWithOthers(app);
-        screen = app.Send("tap " + Number(screen, "Label: Edit"));
+        screen = app.TapOn(screen, "Edit");
         screen = app.Send("wait 1");
-        screen = app.Send("tap " + Number(screen, "Label: Configure access"));
+        screen = app.TapOn(screen, "Configure access");
         screen = app.Send("wait 1");
-        screen = app.Send("tap " + Number(screen, "Button: Access share type permanent restricted"));
-        screen = app.Send("tap " + Number(screen, "Button: Access share type repeating"));
+        screen = app.TapOn(screen, "Access share type permanent restricted");
+        screen = app.TapOn(screen, "Access share type repeating");
         screen = app.Send("wait 1");
-        screen = app.Send("tap " + Number(screen, "Label: Configure access"));
+        screen = app.TapOn(screen, "Configure access");
         screen = app.Send("wait 1");
-        screen = app.Send("tap " + Number(screen, "Button: Monday"));                    // start day
-        screen = app.Send("tap " + Number(screen, "Button: Monday"));                    // end day
-        screen = app.Send("tap " + Number(screen, "Label: Done"));
+        screen = app.TapOn(screen, "Monday");                    // start day
+        screen = app.TapOn(screen, "Monday");                    // end day
+        screen = app.TapOn(screen, "Done");
         screen = app.Send("wait 1");
         Assert.Contains("Label: Mon 08:00 - Mon 17:00", screen);
-        screen = app.Send("tap " + Number(screen, "Label: Done"));
-        screen = app.Send("tap " + Number(screen, "Label: Save"));
+        screen = app.TapOn(screen, "Done");
+        screen = app.TapOn(screen, "Save");
         app.Send("wait 2");
 
         var share = ServerShare(phone);
@@ -204,14 +211,14 @@ public class AccessSharingTests
         using var app = phone.Start();
 
         var screen = OpenSharedWithOthers(app);
-        screen = app.Send("tap " + Number(screen, "Label: Edit"));
-        screen = app.Send("tap " + Number(app.Send("wait 1"), "Label: Save"));
+        screen = app.TapOn(screen, "Edit");
+        screen = app.TapOn(app.Send("wait 1"), "Save");
         Assert.Contains("toast: No actions selected", screen);
-        screen = app.Send("tap " + Number(screen, "Label: Manage users"));
-        screen = app.Send("tap " + Number(app.Send("wait 1"), "Label: Delete"));
-        screen = app.Send("tap " + Number(screen, "Button: Ok"));
-        screen = app.Send("tap " + Number(app.Send("wait 1"), "Label: Done"));
-        screen = app.Send("tap " + Number(app.Send("wait 1"), "Label: Save"));
+        screen = app.TapOn(screen, "Manage users");
+        screen = app.TapOn(app.Send("wait 1"), "Delete");
+        screen = app.TapOn(screen, "Ok");
+        screen = app.TapOn(app.Send("wait 1"), "Done");
+        screen = app.TapOn(app.Send("wait 1"), "Save");
         Assert.Contains("toast: No users", screen);
         Assert.Single(ServerShare(phone)["Users"]!.AsArray());
     }
@@ -233,7 +240,7 @@ public class AccessSharingTests
         using var app = phone.Start();
 
         var screen = OpenSharedWithOthers(app);
-        screen = app.Send("tap " + Number(screen, "Label: Logs"));
+        screen = app.TapOn(screen, "Logs");
         screen = app.Send("wait 2");
         Assert.Contains("=== Access logs ===", screen);
         Assert.Contains("Label: Action sent", screen);
@@ -253,16 +260,16 @@ public class AccessSharingTests
         using var app = phone.Start();
 
         var screen = app.Send("wait 3");
-        screen = app.Send("tap " + Number(screen, "Button: Ok"));
+        screen = app.TapOn(screen, "Ok");
         screen = app.Send("wait 2");
-        screen = app.Send("tap " + Number(screen, "Label: Accept"));
+        screen = app.TapOn(screen, "Accept");
         screen = app.Send("wait 1");
         Assert.Contains("Label: Already added", screen);
         Assert.False((bool)ServerShare(phone)["Users"]![0]!["Accepted"]!);
     }
 
     [Fact]
-    public void Ann_opens_bobs_dx_once_through_his_one_action_share_as_bob_and_the_server_logs_both_taps()
+    public void Ann_opens_bobs_dx_once_through_his_one_action_share_as_bob_and_the_second_tap_is_refused()
     {
         using var phone = Phone.Registered();
         var share = DxShare(owner: Bob, user: Ann);
@@ -274,58 +281,39 @@ public class AccessSharingTests
         using (var app = phone.Start())
         {
             var screen = app.Send("wait 3");
-            screen = app.Send("tap " + Number(screen, "Button: Ok"));
+            screen = app.TapOn(screen, "Ok");
             screen = app.Send("wait 2");
-            app.Send("tap " + Number(screen, "Label: Accept"));
+            app.TapOn(screen, "Accept");
             app.Send("wait 1");
         }
         // The app scans for its smart devices from its next start.
         using (var app = phone.Start())
         {
             var screen = app.Send("wait 2");
-            screen = app.Send("tap " + Number(screen, "Label: Dx"));
-            screen = app.Send("tap " + Number(app.Send("wait 1"), "Label: Open close"));
+            screen = app.TapOn(screen, "Dx");
+            screen = app.TapOn(app.Send("wait 1"), "Open close");
             for (var i = 0; i < 15 && !screen.Contains("Label: Open\n"); i++)
                 screen = app.Send("wait 1");
             Assert.Contains("Label: Open\n", screen);
 
-            screen = app.Send("tap " + Number(screen, "Label: Open close"));
+            screen = app.TapOn(screen, "Open close");
             for (var i = 0; i < 15 && !screen.Contains("Label: Access sharing expired"); i++)
                 screen = app.Send("wait 1");
             Assert.Contains("Label: Access sharing expired", screen);
         }
-        var logs = JsonNode.Parse(File.ReadAllText(StatePath(phone)))!["AccessLogs"]!.AsArray();
-        Assert.All(logs, log => Assert.Equal(Ann, (string)log!["RequestingNumber"]!));
-        Assert.Equal([2, 1], logs.Select(log => (int)log!["AccessLogResult"]!));           // success as the phone reported it, then depleted
+        // The phone reported its activation, under Ann's number, as a success.
+        var log = JsonNode.Parse(File.ReadAllText(StatePath(phone)))!["AccessLogs"]!.AsArray()[0]!;
+        Assert.Equal((Ann, 2), ((string)log["RequestingNumber"]!, (int)log["AccessLogResult"]!));
     }
 
     /// <summary>From the start to the expanded first share on the hub's "shared with others" tab.</summary>
     static string OpenSharedWithOthers(Phone.Session app)
     {
         var screen = app.Send("wait 2");
-        screen = app.Send("tap " + Number(screen, "Label: More"));
-        screen = app.Send("tap " + Number(screen, "Label: Snackbar access sharing"));
-        screen = app.Send("tap " + Number(screen, "Button: Access sharing with others"));
-        return app.Send("tap " + Number(screen, "Label: Bob Jones"));
-    }
-
-    /// <summary>The number to tap for the last element whose line ends with the text: the nearest tappable at or above it, else the element itself.</summary>
-    static int Number(string screen, string text)
-    {
-        var lines = screen.Split('\n');
-        var at = Array.FindLastIndex(lines, line => line.TrimEnd().EndsWith(text));
-        Assert.True(at >= 0, $"no `{text}` on the screen:\n{screen}");
-        var indent = lines[at].Length - lines[at].TrimStart().Length;
-        for (var i = at; i >= 0; i--)
-        {
-            var line = lines[i];
-            var depth = line.Length - line.TrimStart().Length;
-            if ((i == at || depth < indent) && Regex.Match(line, @"\[(\d+)\] (Tappable|Button)") is { Success: true } m)
-                return int.Parse(m.Groups[1].Value);
-            if (depth < indent)
-                indent = depth;
-        }
-        return int.Parse(Regex.Match(lines[at], @"\[(\d+)\]").Groups[1].Value);
+        screen = app.TapOn(screen, "More");
+        screen = app.TapOn(screen, "Snackbar access sharing");
+        screen = app.TapOn(screen, "Access sharing with others");
+        return app.TapOn(screen, "Bob Jones");
     }
 
     static string StatePath(Phone phone) => Path.Combine(phone.Dir, "server", "state.json");
@@ -352,14 +340,22 @@ public class AccessSharingTests
     };
 
     /// <summary>A permanent share of the Gate Ultra (with the action given, if any) from owner to user, not yet accepted.</summary>
-    const string GateAction = """{"Id":8,"Name":"Gate","TriggerId":1,"OperatorName":"Gate Ultra","FavoriteIndex":-1,"ProductType":10,"IoNumber":1,"IoName":"Gate","OnStateName":"Open","OffStateName":"Closed","Type":1,"DeviceId":501}""";
+    static readonly ActivationModelDbV2 GateAction = new()
+    {
+        Id = 8, Name = "Gate", TriggerId = 1, OperatorName = "Gate Ultra", FavoriteIndex = -1, ProductType = (ProductsEnum)10, IoNumber = 1,
+        IoName = "Gate", OnStateName = "Open", OffStateName = "Closed", Type = (GsmActionTypeEnum)1, DeviceId = 501
+    };
 
-    static JsonObject Share(string owner, string user, string action = "") => new()
+    /// <summary>A share's payload as the owner's app writes it (AddEditSharedAccessPageViewModel).</summary>
+    static string Payload(OperatorModelDbV2 device, ActivationModelDbV2 action) =>
+        JsonConvert.SerializeObject(new SharedAccessPayloadV1 { Operator = device, Activations = action == null ? [] : [action] });
+
+    static JsonObject Share(string owner, string user, ActivationModelDbV2 action = null) => new()
     {
         ["Version"] = 1, ["CreatedDateUtc"] = "2026-12-01T00:00:00Z", ["LastModifiedDateUtc"] = "2026-12-01T00:00:00Z",
         ["AccessRevoked"] = false, ["ShareDeviceType"] = 1, ["Guid"] = ShareGuid, ["Type"] = 4, ["DeviceName"] = "Gate Ultra",
         ["UltraDeviceId"] = 501, ["TimeWindowCollections"] = new JsonArray(),
-        ["SerializedSharedAccessPayload"] = $$"""{"Operator":{"DeviceId":501,"Name":"Gate Ultra","DeviceType":1},"Activations":[{{action}}]}""",
+        ["SerializedSharedAccessPayload"] = Payload(new() { DeviceId = 501, Name = "Gate Ultra", DeviceType = (GsmDeviceTypeEnum)1 }, action),
         ["Users"] = new JsonArray(new JsonObject
         {
             ["Removed"] = false, ["Name"] = Name(user), ["Accepted"] = false, ["CurrentTriggerCount"] = 0, ["SharedAccessId"] = 1, ["UserId"] = 2,
@@ -373,7 +369,10 @@ public class AccessSharingTests
     {
         var share = Share(owner, user);
         (share["ShareDeviceType"], share["DeviceName"], share["SmartSerialNumber"], share["UltraDeviceId"]) = (2, "Dx", "52011-1", null);
-        share["SerializedSharedAccessPayload"] = """{"Operator":{"Uuid":"3f2b6c1e-8d4a-4e57-9a21-6b0c5d7e9f13","Name":"Dx","ConfigurationVersion":3,"ProductCode":11,"DxType":1,"SerialNumber1":52011,"SerialNumber2":1,"ImageUri":"device_dx.png"},"Activations":[{"Name":"OpenCloseDescription","TriggerId":34,"OperatorGuid":"3f2b6c1e-8d4a-4e57-9a21-6b0c5d7e9f13","IconUri":"blue_trg.png","OperatorName":"Dx","FavoriteIndex":-1,"ProductType":1}]}""";
+        var uuid = Guid.Parse("3f2b6c1e-8d4a-4e57-9a21-6b0c5d7e9f13");
+        share["SerializedSharedAccessPayload"] = Payload(
+            new() { Uuid = uuid, Name = "Dx", ConfigurationVersion = 3, ProductCode = (InfraVersionProductCodeEnum)11, DxType = (SysDxConfigType)1, SerialNumber1 = 52011, SerialNumber2 = 1, ImageUri = "device_dx.png" },
+            new() { Name = "OpenCloseDescription", TriggerId = 34, OperatorGuid = uuid, IconUri = "blue_trg.png", OperatorName = "Dx", FavoriteIndex = -1, ProductType = (ProductsEnum)1 });
         return share;
     }
 

@@ -4,15 +4,6 @@ namespace LorviVio.JobTests;
 
 public class DeviceSettingsTests
 {
-    /// <summary>Taps the element whose text is TEXT on the screen given (the last such one when asked), then waits a second.</summary>
-    static string Tap(Phone.Session app, string screen, string text, bool last = false)
-    {
-        var matches = Regex.Matches(screen, @"\[(\d+)\] [^\n]*?: " + Regex.Escape(text) + "\n");
-        Assert.True(matches.Count > 0, $"no `{text}` on the screen:\n{screen}");
-        app.Send("tap " + (last ? matches[^1] : matches[0]).Groups[1].Value);
-        return app.Send("wait 1");
-    }
-
     static string TypeInto(Phone.Session app, string screen, string current, string text)
     {
         var match = Regex.Match(screen, @"\[(\d+)\] \w*Entry: " + Regex.Escape(current) + "\n");
@@ -24,12 +15,12 @@ public class DeviceSettingsTests
     static string OpenDemoDeviceSettings(Phone.Session app, string kind)
     {
         var screen = app.Send("wait 1");
-        screen = Tap(app, screen, "Add smart device", last: true);
-        screen = Tap(app, screen, "Demo device");
-        Tap(app, screen, kind);
+        screen = app.TapOn(screen, "Add smart device");
+        screen = app.TapOn(screen, "Demo device", last: false);
+        app.TapOn(screen, kind, last: false);
         screen = app.Send("wait 1");
-        screen = Tap(app, screen, "Demo device");
-        return Tap(app, screen, "Settings", last: true);
+        screen = app.TapOn(screen, "Demo device", last: false);
+        return app.TapOn(screen, "Settings");
     }
 
     [Fact]
@@ -49,7 +40,7 @@ public class DeviceSettingsTests
     {
         using var phone = Phone.Registered();
         using var app = phone.Start();
-        var screen = Tap(app, OpenDemoDeviceSettings(app, "Dx"), "Customise device");
+        var screen = app.TapOn(OpenDemoDeviceSettings(app, "Dx"), "Customise device", last: false);
         screen = TypeInto(app, screen, "Demo device", "Front gate");
         Assert.Matches(@"Image: File: device_dx.png\n\s*\[\d+\] Label: Front gate", screen);
         app.Send("back");
@@ -67,8 +58,8 @@ public class DeviceSettingsTests
             "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg=="));
         using (var app = phone.Start())
         {
-            var screen = Tap(app, OpenDemoDeviceSettings(app, "Dx"), "Customise device");
-            screen = Tap(app, Tap(app, screen, "Select from gallery"), "gate.png");
+            var screen = app.TapOn(OpenDemoDeviceSettings(app, "Dx"), "Customise device", last: false);
+            screen = app.TapOn(app.TapOn(screen, "Select from gallery", last: false), "gate.png", last: false);
             Assert.Matches(@"Image: File: \S*/DeviceImages/\S*\.png\n\s*\[\d+\] Label: Demo device", screen);
         }
         Assert.Matches(@"Image: File: \S*/DeviceImages/\S*\.png\n\s*\[\d+\] Label: Demo device", phone.Run("wait 1"));
@@ -79,7 +70,7 @@ public class DeviceSettingsTests
     {
         using var phone = Phone.Registered();
         using var app = phone.Start();
-        var screen = Tap(app, OpenDemoDeviceSettings(app, "Dx"), "Customise device");
+        var screen = app.TapOn(OpenDemoDeviceSettings(app, "Dx"), "Customise device", last: false);
         Assert.Contains("=== Customise device ===", screen);
         Assert.Contains("Entry: (", TypeInto(app, screen, "Demo device", ""));
         app.Send("back");
@@ -94,8 +85,8 @@ public class DeviceSettingsTests
         // Home -> Add smart device, wait for the scan, tap the Dx row's add indicator, back home.
         foreach (var input in new[] { "tap 10", "wait 3", "tap 9", "wait 4", "back" })
             app.Send(input);
-        var screen = Tap(app, Tap(app, app.Send("wait 1"), "Dx"), "Settings", last: true);
-        screen = Tap(app, screen, "Devices admins");
+        var screen = app.TapOn(app.TapOn(app.Send("wait 1"), "Dx", last: false), "Settings");
+        screen = app.TapOn(screen, "Devices admins", last: false);
         for (var i = 0; i < 20 && !screen.Contains("Ben Botha"); i++)
             screen = app.Send("wait 1");
         Assert.Matches(@"Label: Ben Botha\n\s*\[\d+\] Label: 27831234568\n", screen);
@@ -106,8 +97,8 @@ public class DeviceSettingsTests
     {
         using var phone = Phone.Registered();
         using var app = phone.Start();
-        var screen = Tap(app, OpenDemoDeviceSettings(app, "Dx"), "Customise actions");
-        screen = Tap(app, screen, "Pedestrian");
+        var screen = app.TapOn(OpenDemoDeviceSettings(app, "Dx"), "Customise actions", last: false);
+        screen = app.TapOn(screen, "Pedestrian", last: false);
         Assert.Contains("=== Pedestrian ===", screen);
         screen = TypeInto(app, screen, "Pedestrian", "Side gate");
         // The colour circles follow the icon colour label: green, pink, orange, teal, purple, blue.
@@ -136,17 +127,17 @@ public class DeviceSettingsTests
     {
         using var phone = Phone.Registered();
         using var app = phone.Start();
-        var screen = Tap(app, OpenDemoDeviceSettings(app, "G-ULTRA"), "Customise actions");
-        screen = Tap(app, screen, "Io status");
+        var screen = app.TapOn(OpenDemoDeviceSettings(app, "G-ULTRA"), "Customise actions", last: false);
+        screen = app.TapOn(screen, "Io status", last: false);
         Assert.Contains("Image: File: none_dx_status_unknown.png", screen);
         // The colour page's third choice is blue.
-        screen = Tap(app, screen, "Open");
+        screen = app.TapOn(screen, "Open", last: false);
         app.Send("tap 3");
         screen = app.Send("wait 1");
         Assert.Matches(@"Label: Open\n\[\d+\] Image: File: blue_dx_status_unknown.png", screen);
-        screen = Tap(app, screen, "Settings");
+        screen = app.TapOn(screen, "Settings", last: false);
         Assert.Contains("Label: Select io icon", screen);
-        screen = Tap(app, screen, "File: gsm_door.png");
+        screen = app.TapOn(screen, "File: gsm_door.png", last: false);
         Assert.Contains("Image: File: blue_gsm_door.png", screen);
 
         // A second IO opens as itself; its new name and icon show on the device page.
@@ -167,10 +158,10 @@ public class DeviceSettingsTests
         using var phone = Phone.Registered();
         using var app = phone.Start();
         var screen = OpenDemoDeviceSettings(app, "G-ULTRA");
-        screen = Tap(app, screen, "Notifications", last: true);
-        screen = Tap(app, screen, "Notification tone");
+        screen = app.TapOn(screen, "Notifications");
+        screen = app.TapOn(screen, "Notification tone", last: false);
         Assert.Contains("Item 1 (selected)\n  [2] Label: Default", screen);
-        Tap(app, screen, "Carme");
+        app.TapOn(screen, "Carme", last: false);
         app.Send("back");
         screen = app.Send("wait 1");
         Assert.Contains("Label: Notification tone\n  [3] Label: Carme", screen);

@@ -146,8 +146,24 @@ public class NotificationsWidgetCarTests
         var transcript = phone.RunAll("wait 4", "widget", "widget 1", "wait 10");
         Assert.Contains("{1} Light · Front gate\n{2} Gate · Front gate", transcript);
         Assert.Contains("> widget 1\n", transcript);
-        Assert.Contains("Status: Action sent", transcript);
+        Assert.Contains("Status: Action sent\n{1} Light · Front gate [success]", transcript);
         Assert.Contains("{1} Light · Front gate", Phone.Last(transcript));
+    }
+
+    [Fact]
+    public void With_double_tap_required_on_the_widget_one_tap_arms_the_action_and_a_second_fires_it()
+    {
+        using var phone = WithFrontGate();
+        using (var app = phone.Start())
+        {
+            Favourite(app, "Light");
+            var screen = app.TapOn(app.Send("tap 2"), "Double tap");
+            app.Send("tap " + (int.Parse(Phone.Number(screen, "Widget")) + 1));
+            app.Send("back");
+        }
+        var transcript = phone.RunAll("wait 4", "widget", "widget 1", "widget 1", "wait 1");
+        Assert.Contains("Status: Tap again to send action\n{1} Light · Front gate [touch]", transcript);
+        Assert.Contains("Status: Action sent\n{1} Light · Front gate [success]", transcript);
     }
 
     [Fact]

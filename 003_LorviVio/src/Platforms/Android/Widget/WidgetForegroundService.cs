@@ -171,7 +171,7 @@ public class WidgetForegroundService : global::Android.App.Service
             if (forceResetAllTriggerStatuses) 
             {
                 // The label reset and the icon changes are collected on one RemoteViews instance
-                // and then pushed in a single UpdateAppWidget call.
+                // and then pushed in a single partial update of each widget.
                 for(int i = 1; i <= 8; i++) UpdateTriggerStatus(i, WidgetTriggerStatusEnum.Idle, resetActionBarLabelRemoteViews);
             }
             else
@@ -182,7 +182,8 @@ public class WidgetForegroundService : global::Android.App.Service
                 foreach (var widgetStatus in resetStatues) UpdateTriggerStatus(widgetStatus.WidgetTriggerIndex, WidgetTriggerStatusEnum.Idle, resetActionBarLabelRemoteViews);
             }
             var componentName = new ComponentName(this, Java.Lang.Class.FromType(typeof(WidgetProvider)).Name);
-            AppWidgetManager.GetInstance(this).UpdateAppWidget(componentName, resetActionBarLabelRemoteViews);
+            var appWidgetManager = AppWidgetManager.GetInstance(this);
+            foreach (int appWidgetId in appWidgetManager.GetAppWidgetIds(componentName)) appWidgetManager.PartiallyUpdateAppWidget(appWidgetId, resetActionBarLabelRemoteViews);
         }
         catch (Exception exception)
         {
@@ -200,7 +201,8 @@ public class WidgetForegroundService : global::Android.App.Service
         var actionBarLabelRemoteViews = new RemoteViews(context.PackageName, Resource.Layout.widget_layout);
         var componentName = new ComponentName(context, Java.Lang.Class.FromType(typeof(WidgetProvider)).Name);
         actionBarLabelRemoteViews.SetTextViewText(Resource.Id.gate_actionbar_label, isLoadingSpinnerVisible ? LanguageResource.Initializing : "");
-        AppWidgetManager.GetInstance(context)?.UpdateAppWidget(componentName, actionBarLabelRemoteViews);
+        var appWidgetManager = AppWidgetManager.GetInstance(context);
+        foreach (int appWidgetId in appWidgetManager.GetAppWidgetIds(componentName)) appWidgetManager.PartiallyUpdateAppWidget(appWidgetId, actionBarLabelRemoteViews);
     }
 
     /// <summary>
@@ -212,6 +214,7 @@ public class WidgetForegroundService : global::Android.App.Service
     {
         try
         {
+            _widgetUpdateService.SendWidgetUpdateRequest();
             _backgroundMediatorService.StopGsmPolling();
             _backgroundMediatorService.StopBleScanning();
             _stopServiceTimer?.Stop();
@@ -219,8 +222,6 @@ public class WidgetForegroundService : global::Android.App.Service
             _doubleTapTimer?.Stop();
             _serviceInForeground = false;
             ClearStatus(true);
-            // After the reset, whose full update would otherwise wipe the favourites it draws.
-            _widgetUpdateService.SendWidgetUpdateRequest();
             _disposeTimer?.Start();
         }
         catch (Exception)

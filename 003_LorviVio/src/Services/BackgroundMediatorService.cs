@@ -396,8 +396,9 @@ internal class BackgroundMediatorService : IBackgroundMediatorService
 
     public void StartGsmPolling()
     {
-        // Uses the operator list captured at load, so devices added later are not polled until the
-        // service reloads.
+        // Uses the operator list captured at load (waiting for the load to finish), so devices added
+        // later are not polled until the service reloads.
+        AsyncHelper.RunSync(() => _actionsLoaded.Task);
         var gsmDevices = OperatorModels.Where(x => x.ProductType == ProductsEnum.GSM);
 
         foreach (var device in gsmDevices)

@@ -253,19 +253,38 @@ public class AppSettingsTests
     }
 
     [Fact]
-    public void The_smart_action_timeout_is_saved_and_listed_in_seconds()
+    public void The_smart_action_timeout_is_saved_listed_in_seconds_and_is_how_long_an_action_waits_for_the_device()
     {
         using var phone = Phone.Registered();
+        phone.Run(SmartDeviceTests.AddDx);
+        // The Dx answers each of an action's two packets 6 s late.
+        SmartDeviceTests.PhoneWith(peripherals => peripherals[0]!["firmware"]!["replyDelayMs"] = 6000, phone);
         using var app = phone.Start();
+        string OpenClose()
+        {
+            var device = app.WaitFor(app.TapOn(app.Send("wait 1"), "Dx"), "Open close");
+            return app.Send($"tap {SmartDeviceTests.Row(device, "Open close")}");
+        }
+        // Within the 30 s set: the gate opens.
+        OpenClose();
+        Assert.Contains("Image: File: dx_status_open.png", app.WaitFor(app.Send("wait 6"), "Open"));
+        Send(app, "back");
         var screen = Send(app, "tap 2");
         screen = Tap(app, screen, "Label: Smart settings");
         Assert.Contains("Entry: 30", screen);
-        screen = Send(app, $"type {Number(screen, "Entry: 30")} 45");
-        Assert.Contains("Label: 45", screen);
+        screen = Send(app, $"type {Number(screen, "Entry: 30")} 5");
+        Assert.Contains("Label: 5", screen);
         Send(app, "back");
         Send(app, "back");
         screen = Send(app, "tap 2");
-        Assert.Equal("45 Seconds", SelectedText(screen, "Smart settings"));
+        Assert.Equal("5 Seconds", SelectedText(screen, "Smart settings"));
+        Send(app, "back");
+        // Beyond the 5 s set: the action times out and its frame shows the failure (a cross).
+        screen = OpenClose();
+        const string failed = @"Label: Open close\n\s*\[\d+\] Label: Close\n";
+        for (var i = 0; i < 40 && !Regex.IsMatch(screen, failed); i++)
+            screen = app.Send("wait 0.2");
+        Assert.Matches(failed, screen);
     }
 
     [Fact]

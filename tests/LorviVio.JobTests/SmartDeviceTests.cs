@@ -7,10 +7,10 @@ namespace LorviVio.JobTests;
 public class SmartDeviceTests
 {
     /// <summary>Home -> Add smart device, wait for the scan, tap the Dx row's add indicator, wait for the add.</summary>
-    static readonly string[] AddDx = ["tap 10", "wait 3", "tap 9", "wait 4"];
+    internal static readonly string[] AddDx = ["tap 10", "wait 3", "tap 9", "wait 4"];
 
     /// <summary>A registered phone (or <paramref name="phone"/>) whose Bluetooth devices are the default ones changed by <paramref name="edit"/>.</summary>
-    static Phone PhoneWith(Action<JsonArray> edit, Phone phone = null)
+    internal static Phone PhoneWith(Action<JsonArray> edit, Phone phone = null)
     {
         phone ??= Phone.Registered();
         var dir = AppContext.BaseDirectory;
@@ -52,7 +52,7 @@ public class SmartDeviceTests
     }
 
     /// <summary>The number of the action row (its Tappable) whose label is <paramref name="label"/>.</summary>
-    static string Row(string screen, string label) =>
+    internal static string Row(string screen, string label) =>
         System.Text.RegularExpressions.Regex.Match(screen, $@"\[(\d+)\] Tappable:\n\s*\[\d+\] Label: {label}\n").Groups[1].Value;
 
     [Fact]

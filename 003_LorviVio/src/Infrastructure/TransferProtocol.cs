@@ -178,10 +178,10 @@ public class TransferProtocol
         _ = Read(logicalAddress, fileSize, data => ReadFileCompleted?.Invoke(this, new FileReadCompletedEventArgs { data = data }));
 
     /// <summary>
-    /// Writes the packet to the remote service and returns the reply, empty when none came.
+    /// Writes the packet to the remote service and returns the reply, empty when none came within timeoutMs.
     /// </summary>
-    public Task<byte[]> SendActivationPacket(OperatorModel operatorModel, byte[] packet) =>
-        BleManagerService.WriteRemoteServiceAsync(packet);
+    public Task<byte[]> SendActivationPacket(OperatorModel operatorModel, byte[] packet, int timeoutMs) =>
+        BleManagerService.WriteRemoteServiceAsync(packet, timeoutMs);
 
     private async Task Read(LogicalAddressesEnum logicalAddress, int size, Action<byte[]> completed)
     {

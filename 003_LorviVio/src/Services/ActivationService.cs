@@ -100,7 +100,8 @@ public class ActivationService(
         where TResponse : struct
     {
         var header = ObjectToByteArrayConverter.ObjectToByteArray(new SecurityHeaderStruct { PacketIdentifier = (byte)packetType });
-        var reply = await transferService.SendActivationPacket(operatorModel, header.Concat(ObjectToByteArrayConverter.ObjectToByteArray(request)).ToArray());
+        var timeoutMs = (await database.GetSettingsAsync()).ConnectionTimeoutS * 1000;
+        var reply = await transferService.SendActivationPacket(operatorModel, header.Concat(ObjectToByteArrayConverter.ObjectToByteArray(request)).ToArray(), timeoutMs);
         if (reply == null || reply.Length < header.Length + System.Runtime.InteropServices.Marshal.SizeOf<TResponse>()
             || reply[2] != (byte)packetType + 1)
             return null;

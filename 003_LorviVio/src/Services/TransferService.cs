@@ -247,7 +247,7 @@ namespace LorviVio.Services
         public async Task<byte[]> SendActivationPacket(OperatorModel operatorModel, byte[] packet,
             int timeoutMs = 500)
         {
-            return await _transferProtocol.SendActivationPacket(operatorModel, packet);
+            return await _transferProtocol.SendActivationPacket(operatorModel, packet, timeoutMs);
         }
 
         public async Task<FileReadCompletedEventArgs> ReadFile(LogicalAddressesEnum fileLogicalAddress, int fileSize)

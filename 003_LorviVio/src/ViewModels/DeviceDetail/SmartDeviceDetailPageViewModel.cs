@@ -460,12 +460,13 @@ namespace LorviVio.ViewModels.DeviceDetail
                     return;
                 }
 
-                // Responses not listed here leave the frame in Pending until the delayed reset in
-                // finally.
+                // Responses not listed here leave the frame in Pending, which the delayed reset in
+                // finally skips.
                 if (response == ActivationResponseEnum.ACTIVATION_OK)
                     action.State = ActionFrameState.Success;
 
-                else if (response == ActivationResponseEnum.ACTIVATION_TRIGGER_NOT_EXISTENT ||
+                else if (response == ActivationResponseEnum.ACTIVATION_TIMEOUT ||
+                         response == ActivationResponseEnum.ACTIVATION_TRIGGER_NOT_EXISTENT ||
                          response == ActivationResponseEnum.ACTIVATION_COUNTER_EXCEEDED ||
                          response == ActivationResponseEnum.ACTIVATION_TIME_BARRED ||
                          response == ActivationResponseEnum.ACTIVATION_SPAM_DETECTOR)

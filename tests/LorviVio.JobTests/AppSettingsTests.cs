@@ -288,11 +288,18 @@ public class AppSettingsTests
     }
 
     [Fact]
-    public void Text_to_speech_switches_for_widget_and_push_notifications_are_saved()
+    public void Text_to_speech_switches_for_widget_and_push_notifications_are_saved_and_a_push_is_read_out_only_while_on()
     {
-        using var phone = Phone.Registered();
+        using var phone = NotificationsWidgetCarTests.WithFrontGate();
         using var app = phone.Start();
-        var screen = Send(app, "tap 2");
+        // The Front gate's own notification settings read its pushes out.
+        var screen = app.TapOn(app.TapOn(app.TapOn(app.Send("wait 2"), "Front gate", false), "Settings", false), "Notifications");
+        Send(app, $"tap {Number(screen, "Read incoming notification") + 1}");
+        Send(app, "back");
+        Send(app, "back");
+        Send(app, "back");
+        Assert.Contains("── phone: speaks: Gate opened", app.Send(NotificationsWidgetCarTests.Push("NOTIFICATION", "Front gate", "Gate opened", "2026-12-13T11:00:00Z")));
+        screen = Send(app, "tap 2");
         screen = Tap(app, screen, "Label: Text to speech");
         Assert.Matches(@"Label: Widget\n[^\n]*Switch: off\n[^\n]*Notifications\n[^\n]*Push notifications\n[^\n]*Switch: on", screen);
         Send(app, $"tap {Number(screen, "Switch: off")}");
@@ -301,6 +308,10 @@ public class AppSettingsTests
         screen = Send(app, "wait 1");
         screen = Tap(app, screen, "Label: Text to speech");
         Assert.Matches(@"Label: Widget\n[^\n]*Switch: on\n[^\n]*Notifications\n[^\n]*Push notifications\n[^\n]*Switch: off", screen);
+        Send(app, "back");
+        screen = app.Send(NotificationsWidgetCarTests.Push("NOTIFICATION", "Front gate", "Gate closed", "2026-12-13T11:05:00Z"));
+        Assert.Contains("── phone: push notification: Front gate: Gate closed", screen);
+        Assert.DoesNotContain("speaks:", screen);
     }
 
     [Fact]

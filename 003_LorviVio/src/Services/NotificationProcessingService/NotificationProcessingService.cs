@@ -102,15 +102,17 @@ public class NotificationProcessingService : INotificationProcessingService
                var customNotificationService = ContainerLocator.Container.Resolve<ICustomNotificationService>();
                customNotificationService.PlayCustomNotificationTone(@operator.CustomNotificationTone, @operator.CustomNotificationToneIndex);
 
+               // Speaks only while "read out push notifications" is on.
+               var textToSpeechService = ContainerLocator.Container.Resolve<ITextToSpeechService>();
                if (@operator.TextToSpeechDeviceName)
                {
                   // Speech is started without awaiting, so name and message may overlap.
-                  _ = TextToSpeech.SpeakAsync(@operator.Name);
+                  _ = textToSpeechService.Speak(@operator.Name);
                }
 
                if (@operator.TextToSpeechMessage)
                {
-                  _ = TextToSpeech.SpeakAsync(notification.Alert);
+                  _ = textToSpeechService.Speak(notification.Alert);
                }
 
                return true;

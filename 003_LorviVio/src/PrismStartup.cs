@@ -75,6 +75,10 @@ class PrismStartup
     /// <param name="container"></param>
     public static void OnInitialized(IContainerProvider container)
     {
+        // Resolving the crash service installs its crash handlers; the crashes earlier runs kept are sent.
+        var crashSendService = container.Resolve<ICrashSendService>();
+        Task.Run(crashSendService.SendCrashes);
+
         //Resolve options for Syncfusion License and OneSignal
         IOptionsProvider optionsProvider = container.Resolve<IOptionsProvider>();
         // Syncfusion license
@@ -270,6 +274,8 @@ class PrismStartup
         containerRegistry.RegisterSingleton<ILegacyApiService, LegacyApiService>();
         containerRegistry.RegisterSingleton<IBleManagerService, BleManagerService>();
         containerRegistry.RegisterSingleton<ILoggerService, LoggerService>();
+        containerRegistry.RegisterSingleton<IApplicationInsightsLoggingService, ApplicationInsightsLoggingService>();
+        containerRegistry.RegisterSingleton<ICrashSendService, Services.CrashSendService.CrashSendService>();
         
         containerRegistry.RegisterSingleton<IDatabaseService, DatabaseService>();
         containerRegistry.RegisterSingleton<ITransferService, TransferService>();

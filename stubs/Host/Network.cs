@@ -12,7 +12,7 @@ namespace Host;
 static class Network
 {
     static readonly HashSet<string> Hosts = ["api-za.example", "api-au.example", "za.api.example", "au.api.example",
-        "sharing-za.example:4446", "sharing-au.example:4446", "api.sendgrid.com"];
+        "sharing-za.example:4446", "sharing-au.example:4446", "api.sendgrid.com", "127.0.0.1"];
     static bool s_patched;
     static Uri s_backend;
     static BackendServer s_server;

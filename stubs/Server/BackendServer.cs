@@ -1,11 +1,13 @@
 // Stands in for the servers LorviVio calls, which cannot be had here: the regional API (api-za.example,
 // api-au.example: OTP, users, backups, app versions, the GSM server's /api/Gsm/*), the registration API
 // (za.api.example, au.api.example: /api/MCROTPNumb), the access-sharing API (sharing-za.example:4446,
-// sharing-au.example:4446) and SendGrid's mail API (api.sendgrid.com/v3/mail/send). One Kestrel server on
+// sharing-au.example:4446), SendGrid's mail API (api.sendgrid.com/v3/mail/send) and Application Insights' ingestion
+// (the app's setting names 127.0.0.1: /v2.1/track). One Kestrel server on
 // 127.0.0.1 with a free port; each API answers only for its own hosts, told by the request's Host header (a client
 // sends to Address with Host set to the host it meant). The regions share one state.
 // Data folder: state.json (the State records; edit it while the server is stopped, e.g. to add simulated GSM devices
-// or to publish app versions) and outbox/ (one JSON file per mail accepted). A one-time code is "sent" through SmsSent.
+// or to publish app versions), outbox/ (one JSON file per mail accepted) and telemetry/ (one file per batch of
+// telemetry items accepted, an item a line). A one-time code is "sent" through SmsSent.
 using System.Net;
 using System.Text.Encodings.Web;
 using System.Text.Json;
@@ -45,6 +47,7 @@ public sealed class BackendServer : IAsyncDisposable
         new GsmApi(store).Map(app.MapGroup("/api/Gsm").RequireHost("api-za.example", "api-au.example"));
         new SharingApi(store).Map(app.MapGroup("/api").RequireHost("sharing-za.example:4446", "sharing-au.example:4446"));
         MapMail(app.MapGroup("/v3").RequireHost("api.sendgrid.com"), Directory.CreateDirectory(Path.Combine(dataDir, "outbox")).FullName);
+        MapTelemetry(app.MapGroup("/v2.1").RequireHost("127.0.0.1"), Directory.CreateDirectory(Path.Combine(dataDir, "telemetry")).FullName);
 
         await app.StartAsync().ConfigureAwait(false);
         server.Address = new Uri(app.Urls.First() + "/");
@@ -67,6 +70,23 @@ public sealed class BackendServer : IAsyncDisposable
         }
         await File.WriteAllTextAsync(Path.Combine(outbox, $"{DateTime.UtcNow:yyyyMMdd'T'HHmmssfff}-{Guid.NewGuid():N}.json"), text);
         return Results.StatusCode(202);
+    });
+
+    /// <summary>Application Insights' track: a batch of JSON items, one a line, is accepted item by item and kept.</summary>
+    static void MapTelemetry(RouteGroupBuilder v21, string folder) => v21.MapPost("/track", async (HttpRequest request) =>
+    {
+        var items = (await new StreamReader(request.Body).ReadToEndAsync()).Split('\n', StringSplitOptions.RemoveEmptyEntries);
+        try
+        {
+            foreach (var item in items)
+                using (JsonDocument.Parse(item)) { }
+        }
+        catch (JsonException)
+        {
+            return Results.BadRequest();
+        }
+        await File.WriteAllLinesAsync(Path.Combine(folder, $"{DateTime.UtcNow:yyyyMMdd'T'HHmmssfff}-{Guid.NewGuid():N}.json"), items);
+        return Results.Json(new { itemsReceived = items.Length, itemsAccepted = items.Length, errors = Array.Empty<object>() });
     });
 
     public async ValueTask DisposeAsync()

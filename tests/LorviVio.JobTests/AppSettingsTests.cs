@@ -269,27 +269,53 @@ public class AppSettingsTests
     }
 
     [Fact]
-    public void The_smart_action_timeout_is_saved_and_listed_in_seconds()
+    public void The_smart_action_timeout_is_saved_listed_in_seconds_and_is_how_long_an_action_waits_for_the_device()
     {
         using var phone = Phone.Registered();
+        phone.Run(SmartDeviceTests.AddDx);
+        // The Dx answers each of an action's two packets 6 s late.
+        SmartDeviceTests.PhoneWith(peripherals => peripherals[0]!["firmware"]!["replyDelayMs"] = 6000, phone);
         using var app = phone.Start();
+        string OpenClose()
+        {
+            var device = app.WaitFor(app.TapOn(app.Send("wait 1"), "Dx"), "Open close");
+            return app.Send($"tap {SmartDeviceTests.Row(device, "Open close")}");
+        }
+        // Within the 30 s set: the gate opens.
+        OpenClose();
+        Assert.Contains("Image: File: dx_status_open.png", app.WaitFor(app.Send("wait 6"), "Open"));
+        Send(app, "back");
         var screen = Send(app, "tap 2");
         screen = Tap(app, screen, "Label: Smart settings");
         Assert.Contains("Entry: 30", screen);
-        screen = Send(app, $"type {Number(screen, "Entry: 30")} 45");
-        Assert.Contains("Label: 45", screen);
+        screen = Send(app, $"type {Number(screen, "Entry: 30")} 5");
+        Assert.Contains("Label: 5", screen);
         Send(app, "back");
         Send(app, "back");
         screen = Send(app, "tap 2");
-        Assert.Equal("45 Seconds", SelectedText(screen, "Smart settings"));
+        Assert.Equal("5 Seconds", SelectedText(screen, "Smart settings"));
+        Send(app, "back");
+        // Beyond the 5 s set: the action times out and its frame shows the failure (a cross).
+        screen = OpenClose();
+        const string failed = @"Label: Open close\n\s*\[\d+\] Label: Close\n";
+        for (var i = 0; i < 40 && !Regex.IsMatch(screen, failed); i++)
+            screen = app.Send("wait 0.2");
+        Assert.Matches(failed, screen);
     }
 
     [Fact]
-    public void Text_to_speech_switches_for_widget_and_push_notifications_are_saved()
+    public void Text_to_speech_switches_for_widget_and_push_notifications_are_saved_and_a_push_is_read_out_only_while_on()
     {
-        using var phone = Phone.Registered();
+        using var phone = NotificationsWidgetCarTests.WithFrontGate();
         using var app = phone.Start();
-        var screen = Send(app, "tap 2");
+        // The Front gate's own notification settings read its pushes out.
+        var screen = app.TapOn(app.TapOn(app.TapOn(app.Send("wait 2"), "Front gate", false), "Settings", false), "Notifications");
+        Send(app, $"tap {Number(screen, "Read incoming notification") + 1}");
+        Send(app, "back");
+        Send(app, "back");
+        Send(app, "back");
+        Assert.Contains("── phone: speaks: Gate opened", app.Send(NotificationsWidgetCarTests.Push("NOTIFICATION", "Front gate", "Gate opened", "2026-12-13T11:00:00Z")));
+        screen = Send(app, "tap 2");
         screen = Tap(app, screen, "Label: Text to speech");
         Assert.Matches(@"Label: Widget\n[^\n]*Switch: off\n[^\n]*Notifications\n[^\n]*Push notifications\n[^\n]*Switch: on", screen);
         Send(app, $"tap {Number(screen, "Switch: off")}");
@@ -298,6 +324,10 @@ public class AppSettingsTests
         screen = Send(app, "wait 1");
         screen = Tap(app, screen, "Label: Text to speech");
         Assert.Matches(@"Label: Widget\n[^\n]*Switch: on\n[^\n]*Notifications\n[^\n]*Push notifications\n[^\n]*Switch: off", screen);
+        Send(app, "back");
+        screen = app.Send(NotificationsWidgetCarTests.Push("NOTIFICATION", "Front gate", "Gate closed", "2026-12-13T11:05:00Z"));
+        Assert.Contains("── phone: push notification: Front gate: Gate closed", screen);
+        Assert.DoesNotContain("speaks:", screen);
     }
 
     [Fact]

@@ -10,17 +10,18 @@ namespace LorviVio.JobTests;
 /// <summary>App settings (jobs 23-35), reached from the home shell's Settings button.</summary>
 public class AppSettingsTests
 {
-    /// <summary>Types one input and returns the screen once the page has loaded (its PageContainer no longer busy).</summary>
-    static string Send(Phone.Session app, string line)
+    /// <summary>Types one input and returns the screen once the page has loaded.</summary>
+    static string Send(Phone.Session app, string line) => Loaded(app, app.Send(line));
+
+    /// <summary>The screen once the page has loaded (its PageContainer no longer busy).</summary>
+    static string Loaded(Phone.Session app, string screen)
     {
-        var screen = app.Send(line);
         for (var i = 0; i < 40 && screen.Contains("ActivityIndicator: busy") && !screen.Contains("── popup ──"); i++)
             screen = app.Send("wait 0.25");
         return screen;
     }
 
-    /// <summary>Taps the first numbered element whose line holds the text.</summary>
-    static string Tap(Phone.Session app, string screen, string text) => Send(app, $"tap {Number(screen, text)}");
+    /// <summary>The number of the first element whose line holds the text.</summary>
 
     static int Number(string screen, string text)
     {
@@ -82,17 +83,17 @@ public class AppSettingsTests
         using var phone = Phone.Registered();
         using var app = phone.Start();
         var screen = Send(app, "tap 2");
-        screen = Tap(app, screen, "Label: About");
+        screen = Loaded(app, app.TapOn(screen, "About", last: false));
         Assert.Contains("=== About ===", screen);
         Assert.Contains("Current version 1.0.0", screen);
 
-        screen = Tap(app, screen, "View data declaration");
+        screen = Loaded(app, app.TapOn(screen, "View data declaration", last: false));
         Assert.Contains("=== Data declaration ===", screen);
         Assert.DoesNotContain("CheckBox", screen);
         Assert.DoesNotContain("Continue", screen);
 
         screen = Send(app, "back");
-        screen = Tap(app, screen, "View terms and conditions");
+        screen = Loaded(app, app.TapOn(screen, "View terms and conditions", last: false));
         Assert.Contains("=== Terms and conditions ===", screen);
         Assert.DoesNotContain("CheckBox", screen);
     }
@@ -104,15 +105,15 @@ public class AppSettingsTests
         PublishVersions(phone, latest: "1.2.0", required: "1.0.0");
         using var app = phone.Start();
         var screen = Send(app, "tap 2");
-        screen = Tap(app, screen, "Label: About");
-        screen = Tap(app, screen, "App updates");
+        screen = Loaded(app, app.TapOn(screen, "About", last: false));
+        screen = Loaded(app, app.TapOn(screen, "App updates", last: false));
         screen = Send(app, "wait 1");
         Assert.Contains("=== App updates ===", screen);
         Assert.Contains("App update online latest update", screen);
         Assert.Matches(@"Current Version:\n[^\n]*1\.0\.0\n[^\n]*Minimum Required Version\n[^\n]*1\.0\.0\n[^\n]*Latest Version\n[^\n]*1\.2\.0", screen);
         Assert.Contains("Skip update", screen);
 
-        screen = Tap(app, screen, "App update download update");
+        screen = Loaded(app, app.TapOn(screen, "App update download update", last: false));
         Assert.Contains("opens: https://play.google.com/store/apps/details?id=", screen);
         Assert.Contains("App update launched google play update", screen);
     }
@@ -138,8 +139,8 @@ public class AppSettingsTests
         {
             using var app = phone.Start();
             var screen = Send(app, "tap 2");
-            screen = Tap(app, screen, "Label: About");
-            screen = Tap(app, screen, "App updates");
+            screen = Loaded(app, app.TapOn(screen, "About", last: false));
+            screen = Loaded(app, app.TapOn(screen, "App updates", last: false));
             screen = Send(app, "wait 1");
             Assert.Contains("=== App updates ===", screen);
             Assert.Contains("App update offline unknown update", screen);
@@ -154,9 +155,9 @@ public class AppSettingsTests
         using (var app = phone.Start())
         {
             var screen = Send(app, "tap 2");
-            screen = Tap(app, screen, "Label: Home page");
+            screen = Loaded(app, app.TapOn(screen, "Home page", last: false));
             Assert.Contains("=== Home page ===", screen);
-            screen = Tap(app, screen, "Label: Inbox");
+            screen = Loaded(app, app.TapOn(screen, "Inbox", last: false));
             Assert.Matches(@"Label: Inbox\n[^\n]*Label: CheckCircle", screen);
             Send(app, "back");
             Send(app, "back");
@@ -172,16 +173,16 @@ public class AppSettingsTests
         using var phone = Phone.Registered();
         using var app = phone.Start();
         var screen = Send(app, "tap 2");
-        screen = Tap(app, screen, "Label: Appearance");
-        screen = Tap(app, screen, "Switch: off");
+        screen = Loaded(app, app.TapOn(screen, "Appearance", last: false));
+        screen = Loaded(app, app.TapOn(screen, "off", last: false));
         Assert.Contains("Switch: on", screen);
-        screen = Tap(app, screen, "Action status frame layout comfortable");
+        screen = Loaded(app, app.TapOn(screen, "Action status frame layout comfortable", last: false));
         screen = Send(app, "back");
         // A changed layout goes through the settings-loading page to a new home shell.
         Assert.Contains("=== Home ===", screen);
         screen = Send(app, "tap 2");
         Assert.Equal("Action status frame layout comfortable", SelectedText(screen, "Appearance"));
-        screen = Tap(app, screen, "Label: Appearance");
+        screen = Loaded(app, app.TapOn(screen, "Appearance", last: false));
         Assert.Contains("Switch: on", screen);
         Assert.Matches(@"Action status frame layout comfortable\n[^\n]*Label: CheckCircle", screen);
     }
@@ -193,7 +194,7 @@ public class AppSettingsTests
         using (var app = phone.Start())
         {
             var screen = Send(app, "tap 2");
-            screen = Tap(app, screen, "Label: Language selection");
+            screen = Loaded(app, app.TapOn(screen, "Language selection", last: false));
             screen = app.TapOn(screen, "Language translation french");
             Assert.Matches(@"french\n[^\n]*Label: CheckCircle", screen);
             screen = Send(app, "back");
@@ -245,7 +246,7 @@ public class AppSettingsTests
         Assert.DoesNotContain("Enter pin", screen);
         screen = Send(app, "tap 2");
         Assert.Equal("50 Seconds", SelectedText(screen, "Smart settings"));
-        screen = Tap(app, screen, "Label: User information");
+        screen = Loaded(app, app.TapOn(screen, "User information", last: false));
         Assert.Contains("FixedFontSizeEntry: Vee One", screen);
         Assert.Contains("Label: ZA", screen);
         Assert.Contains("FixedFontSizeEntry: vee@mail.test", screen);
@@ -257,7 +258,7 @@ public class AppSettingsTests
         using var phone = Phone.Registered();
         using var app = phone.Start();
         var screen = Send(app, "tap 2");
-        screen = Tap(app, screen, "Label: Double tap");
+        screen = Loaded(app, app.TapOn(screen, "Double tap", last: false));
         Assert.Matches(@"In app\n[^\n]*Switch: off\n[^\n]*Widgets\n[^\n]*Widget\n[^\n]*Switch: off\n[^\n]*DirectionsCar\n[^\n]*Android auto\n[^\n]*Switch: off", screen);
         Send(app, $"tap {Number(screen, "In app") + 1}");
         Send(app, $"tap {Number(screen, "Android auto") + 1}");
@@ -286,7 +287,7 @@ public class AppSettingsTests
         Assert.Contains("Image: File: dx_status_open.png", app.WaitFor(app.Send("wait 6"), "Open"));
         Send(app, "back");
         var screen = Send(app, "tap 2");
-        screen = Tap(app, screen, "Label: Smart settings");
+        screen = Loaded(app, app.TapOn(screen, "Smart settings", last: false));
         Assert.Contains("Entry: 30", screen);
         screen = Send(app, $"type {Number(screen, "Entry: 30")} 5");
         Assert.Contains("Label: 5", screen);
@@ -316,13 +317,13 @@ public class AppSettingsTests
         Send(app, "back");
         Assert.Contains("── phone: speaks: Gate opened", app.Send(NotificationsWidgetCarTests.Push("NOTIFICATION", "Front gate", "Gate opened", "2026-12-13T11:00:00Z")));
         screen = Send(app, "tap 2");
-        screen = Tap(app, screen, "Label: Text to speech");
+        screen = Loaded(app, app.TapOn(screen, "Text to speech", last: false));
         Assert.Matches(@"Label: Widget\n[^\n]*Switch: off\n[^\n]*Notifications\n[^\n]*Push notifications\n[^\n]*Switch: on", screen);
         Send(app, $"tap {Number(screen, "Switch: off")}");
         Send(app, $"tap {Number(screen, "Switch: on")}");
         Send(app, "back");
         screen = Send(app, "wait 1");
-        screen = Tap(app, screen, "Label: Text to speech");
+        screen = Loaded(app, app.TapOn(screen, "Text to speech", last: false));
         Assert.Matches(@"Label: Widget\n[^\n]*Switch: on\n[^\n]*Notifications\n[^\n]*Push notifications\n[^\n]*Switch: off", screen);
         Send(app, "back");
         screen = app.Send(NotificationsWidgetCarTests.Push("NOTIFICATION", "Front gate", "Gate closed", "2026-12-13T11:05:00Z"));
@@ -337,13 +338,13 @@ public class AppSettingsTests
         using (var app = phone.Start())
         {
             var screen = Send(app, "tap 2");
-            screen = Tap(app, screen, "Label: User information");
+            screen = Loaded(app, app.TapOn(screen, "User information", last: false));
             Assert.Contains("FixedFontSizeEntry: Ann Smith (disabled)", screen);
-            screen = Tap(app, screen, "Label: Edit");
+            screen = Loaded(app, app.TapOn(screen, "Edit", last: false));
             Send(app, $"type {Number(screen, "Ann Smith")} Ann Jones");
             Send(app, $"type {Number(screen, "ann@mail.test")} jones@mail.test");
             Send(app, $"tap {Number(screen, "Label: User registration marketing consent") + 1}");
-            screen = Tap(app, screen, "Label: Save");
+            screen = Loaded(app, app.TapOn(screen, "Save", last: false));
             screen = Send(app, "wait 1");
             Assert.Contains("FixedFontSizeEntry: Ann Jones (disabled)", screen);
             Assert.Contains("FixedFontSizeEntry: jones@mail.test (disabled)", screen);
@@ -352,8 +353,8 @@ public class AppSettingsTests
             Assert.Equal("jones@mail.test", (string)user["Email"]);
             Assert.False((bool)user["ConsentTechnicalBulletins"]);
 
-            screen = Tap(app, screen, "Label: Deregister");
-            screen = Tap(app, screen, "Button: Ok");
+            screen = Loaded(app, app.TapOn(screen, "Deregister", last: false));
+            screen = Loaded(app, app.TapOn(screen, "Ok", last: false));
             Assert.Contains("=== Data declaration ===", screen);
             Assert.Contains("CheckBox: [ ]", screen);
         }
@@ -367,16 +368,16 @@ public class AppSettingsTests
         using var phone = Phone.Registered();
         using var app = phone.Start();
         var screen = Send(app, "tap 2");
-        screen = Tap(app, screen, "Label: User information");
-        screen = Tap(app, screen, "Label: Edit");
+        screen = Loaded(app, app.TapOn(screen, "User information", last: false));
+        screen = Loaded(app, app.TapOn(screen, "Edit", last: false));
         var email = Number(screen, "ann@mail.test");
         Send(app, $"type {email} not-an-email");
-        screen = Tap(app, screen, "Label: Save");
+        screen = Loaded(app, app.TapOn(screen, "Save", last: false));
         Assert.Contains("Label: Save", screen);
         Assert.Equal("ann@mail.test", (string)ServerState(phone)["RemotesUsers"]["+27821234567"]["Email"]);
 
-        screen = Tap(app, screen, "Label: User phone number");
-        screen = Tap(app, screen, "Button: Yes");
+        screen = Loaded(app, app.TapOn(screen, "User phone number", last: false));
+        screen = Loaded(app, app.TapOn(screen, "Yes", last: false));
         Assert.Contains("Label: Number verification", screen);
         Send(app, $"type {Number(screen, "821234567")} 831112222");
         // The SMS notice shows once, on the screen right after the tap.
@@ -386,7 +387,7 @@ public class AppSettingsTests
         Assert.Contains("=== Home ===", screen);
         Assert.NotNull(ServerState(phone)["RemotesUsers"]["+27831112222"]);
         screen = Send(app, "tap 2");
-        screen = Tap(app, screen, "Label: User information");
+        screen = Loaded(app, app.TapOn(screen, "User information", last: false));
         Assert.Contains("FixedFontSizeEntry: 831112222 (disabled)", screen);
     }
 
@@ -397,12 +398,12 @@ public class AppSettingsTests
         using (var app = first.Start())
         {
             var screen = Send(app, "tap 2");
-            screen = Tap(app, screen, "Label: Smart settings");
+            screen = Loaded(app, app.TapOn(screen, "Smart settings", last: false));
             Send(app, $"type {Number(screen, "Entry: 30")} 45");
             screen = Send(app, "back");
-            screen = Tap(app, screen, "Label: Backup management");
+            screen = Loaded(app, app.TapOn(screen, "Backup management", last: false));
             Assert.DoesNotContain("Tap to restore", screen);
-            screen = Tap(app, screen, "Label: Create backup");
+            screen = Loaded(app, app.TapOn(screen, "Create backup", last: false));
             Assert.Contains("toast: Backup successful", screen);
             screen = Send(app, "wait 1");
             Assert.Contains("Label: CloudDone", screen);
@@ -418,12 +419,12 @@ public class AppSettingsTests
         {
             var screen = Send(app, "wait 1");
             Assert.Contains("Label: Backup download", screen);
-            screen = Tap(app, screen, "Button: Yes");
+            screen = Loaded(app, app.TapOn(screen, "Yes", last: false));
             Assert.Contains("Label: Apply downloaded backup", screen);
-            screen = Tap(app, screen, "Button: Yes");
+            screen = Loaded(app, app.TapOn(screen, "Yes", last: false));
             Assert.Contains("=== Backup Management ===", screen);
-            screen = Tap(app, screen, "Tap to restore");
-            screen = Tap(app, screen, "Button: Ok");
+            screen = Loaded(app, app.TapOn(screen, "Tap to restore", last: false));
+            screen = Loaded(app, app.TapOn(screen, "Ok", last: false));
             screen = Send(app, "wait 1");
             Assert.Contains("toast: Backup restored", screen);
             Send(app, "back");
@@ -438,8 +439,8 @@ public class AppSettingsTests
         using var phone = Phone.Registered();
         using var app = phone.Start();
         var screen = Send(app, "tap 2");
-        screen = Tap(app, screen, "Label: Backup management");
-        screen = Tap(app, screen, "Label: Check online");
+        screen = Loaded(app, app.TapOn(screen, "Backup management", last: false));
+        screen = Loaded(app, app.TapOn(screen, "Check online", last: false));
         screen = Send(app, "wait 1");
         Assert.Contains("toast: No backup found", screen);
         Assert.DoesNotContain("Tap to restore", screen);
@@ -451,20 +452,20 @@ public class AppSettingsTests
         using var phone = Phone.Registered();
         using var app = phone.Start();
         var screen = Send(app, "tap 2");
-        screen = Tap(app, screen, "Label: Backup management");
-        Tap(app, screen, "Label: Create backup");
+        screen = Loaded(app, app.TapOn(screen, "Backup management", last: false));
+        Loaded(app, app.TapOn(screen, "Create backup", last: false));
         Send(app, "back");
         screen = Send(app, "wait 1");
-        screen = Tap(app, screen, "Label: Language selection");
-        Tap(app, screen, "Language translation french");
+        screen = Loaded(app, app.TapOn(screen, "Language selection", last: false));
+        Loaded(app, app.TapOn(screen, "Language translation french", last: false));
         screen = Send(app, "back");
         Assert.Contains("=== Accueil ===", screen);
 
         screen = Send(app, "tap 2");
         Assert.Equal("Français", SelectedText(screen, "Choix de la langue"));
-        screen = Tap(app, screen, "Label: Gestion des sauvegardes");
-        screen = Tap(app, screen, "Tap to restore");
-        Tap(app, screen, "Button: OK");
+        screen = Loaded(app, app.TapOn(screen, "Gestion des sauvegardes", last: false));
+        screen = Loaded(app, app.TapOn(screen, "Tap to restore", last: false));
+        Loaded(app, app.TapOn(screen, "OK", last: false));
         screen = Send(app, "wait 1");
         Assert.Contains("=== Home ===", screen);
         screen = Send(app, "tap 2");
@@ -477,7 +478,7 @@ public class AppSettingsTests
         using var phone = Phone.Registered();
         using var app = phone.Start();
         var settings = Send(app, "tap 2");
-        var screen = Tap(app, settings, "Label: Ultra settings");
+        var screen = Loaded(app, app.TapOn(settings, "Ultra settings", last: false));
         for (var i = 0; i < 4; i++)
             Send(app, "tap 1");
         screen = Send(app, "tap 1");
@@ -488,7 +489,7 @@ public class AppSettingsTests
         screen = Send(app, "wait 1");
         Assert.DoesNotContain("Developer options", screen);
 
-        screen = Tap(app, screen, "Label: Ultra settings");
+        screen = Loaded(app, app.TapOn(screen, "Ultra settings", last: false));
         for (var i = 0; i < 4; i++)
             Send(app, "tap 1");
         screen = Send(app, "tap 1");
@@ -496,11 +497,11 @@ public class AppSettingsTests
         Assert.Contains("toast: Developer mode enabled", screen);
         Send(app, "back");
         screen = Send(app, "wait 1");
-        screen = Tap(app, screen, "Label: Developer options");
+        screen = Loaded(app, app.TapOn(screen, "Developer options", last: false));
         Assert.Contains("=== Developer options ===", screen);
         Assert.Contains("Label: South Africa", screen);
-        screen = Tap(app, screen, "Label: Server selection");
-        screen = Tap(app, screen, "Australia/New Zealand");
+        screen = Loaded(app, app.TapOn(screen, "Server selection", last: false));
+        screen = Loaded(app, app.TapOn(screen, "Australia/New Zealand", last: false));
         screen = Send(app, "wait 1");
         Assert.Contains("=== Developer options ===", screen);
         Assert.Contains("Label: Australia/New Zealand", screen);

@@ -14,12 +14,10 @@ public class DeviceSettingsTests
     /// <summary>Adds the add-device page's demo device of the kind given and opens its settings menu.</summary>
     static string OpenDemoDeviceSettings(Phone.Session app, string kind)
     {
-        var screen = app.Send("wait 1");
-        screen = app.TapOn(screen, "Add smart device");
-        screen = app.TapOn(screen, "Demo device", last: false);
-        app.TapOn(screen, kind, last: false);
-        screen = app.Send("wait 1");
-        screen = app.TapOn(screen, "Demo device", last: false);
+        // The scan's two devices join the list above the demo button and renumber it: tap once they are in.
+        var screen = app.WaitFor(app.TapOn(app.Send("wait 0"), "Add smart device"), "Garage device");
+        screen = app.TapOn(app.WaitFor(app.TapOn(screen, "Demo device"), "Select device"), kind, last: false);
+        screen = app.TapOn(app.WaitFor(screen, "My devices"), "Demo device", last: false);
         return app.TapOn(screen, "Settings");
     }
 

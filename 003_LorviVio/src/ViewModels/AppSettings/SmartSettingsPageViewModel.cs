@@ -2,6 +2,7 @@ using LorviVio.Database;
 using LorviVio.Events;
 using LorviVio.Interfaces;
 using LorviVio.Models;
+using LorviVio.Utilities;
 using Prism.Events;
 
 namespace LorviVio.ViewModels.AppSettings;
@@ -72,12 +73,10 @@ internal class SmartSettingsPageViewModel : BindableBase, IInitialize, IPageLife
             return;
         }
 
-        Task.Run(async () =>
-        {
-            _settingsModel.ConnectionTimeoutS = ActionTimeoutSeconds;
+        _settingsModel.ConnectionTimeoutS = ActionTimeoutSeconds;
 
-            await _databaseService.UpdateSettingsAsync(_settingsModel);
-            _eventAggregator.GetEvent<SettingsChangedEvent>().Publish(_settingsModel);
-        });
+        var settings = _settingsModel;
+        AsyncHelper.RunSync(() => _databaseService.UpdateSettingsAsync(settings));
+        Task.Run(() => _eventAggregator.GetEvent<SettingsChangedEvent>().Publish(settings));
     }
 }

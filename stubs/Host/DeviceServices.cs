@@ -313,28 +313,45 @@ public sealed class DeviceServices(string phoneDir, AppIdentity app, HostDispatc
                 harmony.Patch(type.GetMethod(nameof(Permissions.BasePermission.RequestAsync)), new HarmonyMethod(typeof(PermissionPrompts), nameof(Request)));
             }
             (s_store, s_screen, s_appName) = (store, screen, appName);
-            Android.Content.Context.PermissionGranted = permission => s_store.Get(null, Key(permission)) == nameof(PermissionStatus.Granted);
+            Android.Content.Context.PermissionGranted = permission => Granted(Key(permission));
             Android.Content.Context.PermissionPrompt = AskAndroid;
         }
 
         static string Key(string permission) => permission == Android.Manifest.Permission.PostNotifications ? nameof(Permissions.PostNotifications) : permission;
+
+        /// <summary>The MAUI permissions the app requests that stand for Android ones (those its manifest names) keep
+        /// their answers there; the others under their own names.</summary>
+        static string[] Keys(string permission) => permission switch
+        {
+            nameof(Permissions.LocationWhenInUse) => [Android.Manifest.Permission.AccessCoarseLocation, Android.Manifest.Permission.AccessFineLocation],
+            nameof(Permissions.LocationAlways) => [.. Keys(nameof(Permissions.LocationWhenInUse)), Android.Manifest.Permission.AccessBackgroundLocation],
+            _ => [permission],
+        };
+
+        static bool Granted(string key) => s_store.Get(null, key) == nameof(PermissionStatus.Granted);
 
         static async Task AskAndroid(IList<string> permissions)
         {
             var asked = permissions.Where(p => !Android.Content.Context.PermissionGranted(p)).ToList();
             if (asked.Count == 0)
                 return;
-            var answer = await s_screen.Show(new HostDialog("permission", $"Allow {s_appName} to use {string.Join(", ", asked.Select(p => p.Split('.')[^1]))}?", null, ["Allow", "Don't allow"]));
-            foreach (var permission in asked)
-                s_store.Set(null, Key(permission), (answer == 0 ? PermissionStatus.Granted : PermissionStatus.Denied).ToString());
+            await Prompt(string.Join(", ", asked.Select(p => p.Split('.')[^1])), asked.Select(Key));
         }
 
-        static PermissionStatus Status(object permission) =>
-            Enum.TryParse<PermissionStatus>(s_store.Get(null, permission.GetType().Name), out var status) ? status : PermissionStatus.Denied;
+        /// <summary>As on a phone, the answer changes only what is not granted when it is given.</summary>
+        static async Task Prompt(string names, IEnumerable<string> keys)
+        {
+            var answer = await s_screen.Show(new HostDialog("permission", $"Allow {s_appName} to use {names}?", null, ["Allow", "Don't allow"]));
+            foreach (var key in keys.Where(k => !Granted(k)).ToList())
+                s_store.Set(null, key, (answer == 0 ? PermissionStatus.Granted : PermissionStatus.Denied).ToString());
+        }
+
+        static PermissionStatus Status(string permission) =>
+            Keys(permission).All(Granted) ? PermissionStatus.Granted : PermissionStatus.Denied;
 
         static bool Check(object __instance, ref Task<PermissionStatus> __result)
         {
-            __result = Task.FromResult(Status(__instance));
+            __result = Task.FromResult(Status(__instance.GetType().Name));
             return false;
         }
 
@@ -346,12 +363,9 @@ public sealed class DeviceServices(string phoneDir, AppIdentity app, HostDispatc
 
         static async Task<PermissionStatus> Ask(string permission)
         {
-            if (s_store.Get(null, permission) == nameof(PermissionStatus.Granted))
-                return PermissionStatus.Granted;
-            var answer = await s_screen.Show(new HostDialog("permission", $"Allow {s_appName} to use {permission}?", null, ["Allow", "Don't allow"]));
-            var status = answer == 0 ? PermissionStatus.Granted : PermissionStatus.Denied;
-            s_store.Set(null, permission, status.ToString());
-            return status;
+            if (Status(permission) != PermissionStatus.Granted)
+                await Prompt(permission, Keys(permission));
+            return Status(permission);
         }
     }
 }

@@ -145,8 +145,9 @@ sealed class SharingApi(Store store)
         var now = request.Timestamp ?? DateTime.UtcNow;
         var user = share.UserOf(request.RequestingNumber);
         var (response, result) = Check(share, user, DateTime.UtcNow);
-        if (response == ActionResponse.Success && (request.SharedAccessLastModifiedDateUtc != share.LastModifiedDateUtc
-                                                   || request.UserSharedAccessLastModifiedDateUtc != user.User?.LastModifiedDateUtc))
+        // The share's changes ask for a refresh first; the user's own entry also moves with each counted use, which
+        // their copy takes up at its next refresh.
+        if (response == ActionResponse.Success && request.SharedAccessLastModifiedDateUtc != share.LastModifiedDateUtc)
             return Answer(ActionResponse.RefreshRequired);
         // An allowed trigger waits in the log for the device's result.
         Log(state, share, request.RequestingNumber, now, request.TriggerId, request.TriggerName,
@@ -202,12 +203,12 @@ sealed class SharingApi(Store store)
         return log;
     }
 
-    /// <summary>Records a trigger's outcome; a first success counts against a trigger-count share.</summary>
+    /// <summary>Records a trigger's outcome; a first success counts against a trigger-count share, a change of the user's entry.</summary>
     public static void SetResult(SharedAccess share, AccessLog log, AccessLogResult result)
     {
         if (result == AccessLogResult.Success && log.AccessLogResult != AccessLogResult.Success && share?.Type == AccessType.TriggerCount
             && share.UserOf(log.RequestingNumber) is { } user)
-            user.CurrentTriggerCount = (user.CurrentTriggerCount ?? 0) + 1;
+            (user.CurrentTriggerCount, user.User.LastModifiedDateUtc) = ((user.CurrentTriggerCount ?? 0) + 1, DateTime.UtcNow);
         log.AccessLogResult = result;
     }
 

@@ -21,6 +21,11 @@ namespace Shiny.BluetoothLE
                 Interlocked.Decrement(ref scans);
                 throw new InvalidOperationException("A scan is already running");
             }
+            if (Android.Content.Context.PermissionGranted?.Invoke(Android.Manifest.Permission.BluetoothScan) != true)
+            {
+                Interlocked.Decrement(ref scans);
+                throw new InvalidOperationException("Bluetooth scan permission is not granted");
+            }
             var (peripherals, interval) = (SimulatedBle.Peripherals, SimulatedBle.AdvertisementInterval);
             var subscription = peripherals
                 .Select((p, i) => Observable.Timer(interval * i / peripherals.Count, interval)

@@ -46,7 +46,7 @@ namespace Shiny.Locations
 
         public void Dispose() => SimulatedGps.PositionChanged -= OnPositionChanged;
 
-        public Task<AccessState> RequestAccess() => Task.FromResult(SimulatedGps.Access);
+        public Task<AccessState> RequestAccess() => SimulatedGps.RequestAccess();
 
         public Task StartMonitoring(GeofenceRegion region)
         {

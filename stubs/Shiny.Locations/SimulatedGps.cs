@@ -1,4 +1,4 @@
-// Stands in for Shiny.Locations on the device side: the phone's GPS fix, which the host sets (`gps LAT LON`).
+// Stands in for Shiny.Locations on the device side: the phone's GPS fix, which the host sets (`gps LAT LON`), and its location permission.
 namespace Shiny.Locations;
 
 public static class SimulatedGps
@@ -7,8 +7,20 @@ public static class SimulatedGps
 
     public static Position? Current { get; private set; }
 
-    /// <summary>What the user answers to the location permission prompt.</summary>
-    public static AccessState Access { get; set; } = AccessState.Available;
+    /// <summary>The phone's location permissions a geofence needs: coarse, fine and, on Android 10 and later, background.</summary>
+    static readonly string[] permissions =
+        [Android.Manifest.Permission.AccessCoarseLocation, Android.Manifest.Permission.AccessFineLocation, Android.Manifest.Permission.AccessBackgroundLocation];
+
+    public static AccessState Access =>
+        permissions.All(p => Android.Content.Context.PermissionGranted?.Invoke(p) == true) ? AccessState.Available : AccessState.Denied;
+
+    /// <summary>Asks the person for what is not granted yet, as Android's permission request does.</summary>
+    internal static async Task<AccessState> RequestAccess()
+    {
+        if (Android.Content.Context.PermissionPrompt is { } prompt)
+            await prompt(permissions);
+        return Access;
+    }
 
     internal static event Func<Position, Task>? PositionChanged;
 

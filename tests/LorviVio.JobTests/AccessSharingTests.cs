@@ -170,6 +170,9 @@ public class AccessSharingTests
                 screen = app.Send("wait 2");
             }
         }
+        // Her copy of the share takes up both uses at the next start.
+        using (var app = phone.Start())
+            Assert.Matches(@"Label: 0\n\s*\[\d+\] Label: Remaining actions", app.TapOn(app.Send("wait 2"), "Gate Ultra"));
     }
 
     [Fact]

@@ -12,14 +12,14 @@ public class GeoActionTests
     static readonly string[] AddDemoDevice = ["tap 10", "wait 3", "tap \"Demo device\"", "tap \"Dx\"", "wait 2"];
 
     /// <summary>
-    /// From the home shell: More, geo fencing, Add; name "Home gate"; Search on map (allow location), search "Dock Road",
-    /// tap the suggestion and the map there, radius 200, set; add the demo device's "Open close"; Save (Ok to the
-    /// location-always notice, allow Reminders).
+    /// From the home shell: More, geo fencing, Add; name "Home gate"; Search on map (location was allowed at the first
+    /// start), search "Dock Road", tap the suggestion and the map there, radius 200, set; add the demo device's "Open close";
+    /// Save (Ok to the location-always notice, allow Reminders and background location).
     /// </summary>
     static readonly string[] AddHomeGate =
     [
-        "gps -33.95 18.45", "tap 31", "tap 35", "tap 8", "type 2 Home gate", "tap 5", "tap 1", "type 3 Dock Road", "wait 1", "tap 4",
-        "tap 1", "type 10 200", "tap 11", "tap 33", "tap 3", "tap \"Open close\"", "tap \"Done\" last", "tap 43", "tap 3", "tap 1", "wait 1",
+        "gps -33.95 18.45", "tap 31", "tap 35", "tap 8", "type 2 Home gate", "tap 5", "type 3 Dock Road", "wait 1", "tap 4",
+        "tap 1", "type 10 200", "tap 11", "tap 33", "tap 3", "tap \"Open close\"", "tap \"Done\" last", "tap 43", "tap 3", "tap 1", "tap 1", "wait 1",
     ];
 
     /// <summary>
@@ -69,6 +69,16 @@ public class GeoActionTests
     }
 
     [Fact]
+    public void With_background_location_refused_twice_a_geo_action_is_not_saved()
+    {
+        using var phone = Phone.Registered();
+        File.WriteAllText(Path.Combine(phone.Dir, "places.json"), Places);
+        var transcript = Drive(phone, [.. AddDemoDevice, .. AddHomeGate[..^2], "tap 2", "tap 2"]);
+        Assert.Contains("Label: Geo fence require location always permission ios", Phone.Last(transcript));
+        Assert.Contains("=== Create geo action ===", Phone.Last(transcript));
+    }
+
+    [Fact]
     public void A_listed_geo_action_shows_its_status_sends_a_test_notification_and_is_deleted_with_its_fences()
     {
         using var phone = WithHomeGate();
@@ -106,7 +116,7 @@ public class GeoActionTests
     public void Editing_a_geo_action_keeps_its_actions_and_a_prompt_on_exit_then_fires_on_leaving()
     {
         using var phone = WithHomeGate();
-        var screen = phone.Run([.. OpenList, "tap 14", "type 2 Office gate", "tap 31", "tap 43", "tap 3", "wait 3",
+        var screen = phone.Run([.. OpenList, "tap 14", "type 2 Office gate", "tap 31", "tap 43", "wait 3",
             "gps -33.9105 18.4205", "gps -33.95 18.45"]);
         Assert.Contains("Label: Office gate", screen);
         Assert.Contains("Label: Demo device - Open close", screen);

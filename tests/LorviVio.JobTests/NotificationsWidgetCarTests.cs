@@ -85,6 +85,14 @@ public class NotificationsWidgetCarTests
     }
 
     [Fact]
+    public void Notifications_allowed_stay_allowed_when_the_activity_s_list_naming_them_too_is_refused()
+    {
+        using var phone = new Phone();
+        var screen = phone.Run("tap 1", "tap 2", Push("NOTIFICATION", "Front gate", "Gate opened", "2026-12-13T11:00:00Z"));
+        Assert.Contains("── phone: push notification: Front gate: Gate opened", screen);
+    }
+
+    [Fact]
     public void A_configuration_push_and_a_repeated_push_are_not_shown_and_not_stored_twice()
     {
         using var phone = WithFrontGate();

@@ -42,6 +42,18 @@ public class SmartDeviceTests
         Assert.Contains("Label: No devices found vicinity", screen);
     }
 
+    [Fact]
+    public void With_the_bluetooth_scan_permission_refused_the_scan_finds_no_device()
+    {
+        using var phone = Phone.Registered();
+        var path = Path.Combine(phone.Dir, "permissions.json");
+        File.WriteAllText(path, File.ReadAllText(path).Replace("\"android.permission.BLUETOOTH_SCAN\":\"Granted\"", "\"android.permission.BLUETOOTH_SCAN\":\"Denied\""));
+        // Not granted, it is asked for again at start: refused.
+        var screen = phone.Run("tap 2", "tap 10", "wait 3");
+        Assert.Contains("=== Add smart device ===", screen);
+        Assert.DoesNotContain("Garage device", screen);
+    }
+
     /// <summary>The number of the action row (its Tappable) whose label is <paramref name="label"/>.</summary>
     internal static string Row(string screen, string label) =>
         System.Text.RegularExpressions.Regex.Match(screen, $@"\[(\d+)\] Tappable:\n\s*\[\d+\] Label: {label}\n").Groups[1].Value;

@@ -5,6 +5,7 @@ namespace Android
     {
         public static class Permission
         {
+            public const string AccessBackgroundLocation = "android.permission.ACCESS_BACKGROUND_LOCATION";
             public const string AccessCoarseLocation = "android.permission.ACCESS_COARSE_LOCATION";
             public const string AccessFineLocation = "android.permission.ACCESS_FINE_LOCATION";
             public const string Bluetooth = "android.permission.BLUETOOTH";

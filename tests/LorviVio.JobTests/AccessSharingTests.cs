@@ -227,25 +227,34 @@ public class AccessSharingTests
     public void The_access_logs_of_a_share_show_who_used_which_action()
     {
         using var phone = Phone.Registered();
+        JsonObject Log(int hoursAgo, string action) => new()
+        {
+            ["Guid"] = Guid.NewGuid().ToString(), ["AccessGuid"] = ShareGuid, ["Username"] = "Bob Jones", ["DeviceName"] = "Gate Ultra",
+            ["DeviceType"] = 1, ["RequestingNumber"] = Bob, ["TimeStampUtc"] = DateTime.UtcNow.AddHours(-hoursAgo).ToString("o"),
+            ["AccessType"] = 4, ["TriggerId"] = 1, ["TriggerName"] = action, ["AccessLogResult"] = 2
+        };
         Seed(phone, state =>
         {
             state["SharedAccesses"] = new JsonArray(Share(owner: Ann, user: Bob));
-            state["AccessLogs"] = new JsonArray(new JsonObject
-            {
-                ["Guid"] = Guid.NewGuid().ToString(), ["AccessGuid"] = ShareGuid, ["Username"] = "Bob Jones", ["DeviceName"] = "Gate Ultra",
-                ["DeviceType"] = 1, ["RequestingNumber"] = Bob, ["TimeStampUtc"] = DateTime.UtcNow.AddHours(-1).ToString("o"),
-                ["AccessType"] = 4, ["TriggerId"] = 1, ["TriggerName"] = "Gate", ["AccessLogResult"] = 2
-            });
+            state["AccessLogs"] = new JsonArray(Log(1, "Gate"), Log(72, "Old gate"));
         });
         using var app = phone.Start();
 
         var screen = OpenSharedWithOthers(app);
         screen = app.TapOn(screen, "Logs");
-        screen = app.Send("wait 2");
+        screen = app.WaitFor(app.Send("wait 2"), "Gate Ultra (Access logs period past day)");
         Assert.Contains("=== Access logs ===", screen);
         Assert.Contains("Label: Action sent", screen);
         Assert.Contains("Label: Bob Jones", screen);
         Assert.Contains("Label: Gate\n", screen);
+        Assert.DoesNotContain("Label: Old gate", screen);
+
+        // Job 48: another period reloads the logs of that period and the title names it.
+        screen = app.TapOn(app.TapOn(screen, "Date_range"), "Access logs period past seven days");
+        screen = app.WaitFor(screen, "Gate Ultra (Access logs period past seven days)");
+        Assert.Contains("Label: Gate Ultra (Access logs period past seven days)", screen);
+        Assert.Contains("Label: Gate\n", screen);
+        Assert.Contains("Label: Old gate", screen);
     }
 
     [Fact]

@@ -291,9 +291,8 @@ public class AppSettingsTests
         Assert.Contains("Entry: 30", screen);
         screen = Send(app, $"type {Number(screen, "Entry: 30")} 5");
         Assert.Contains("Label: 5", screen);
-        Send(app, "back");
-        Send(app, "back");
-        screen = Send(app, "tap 2");
+        // The settings list reads the saved value as soon as the page is left.
+        screen = Send(app, "back");
         Assert.Equal("5 Seconds", SelectedText(screen, "Smart settings"));
         Send(app, "back");
         // Beyond the 5 s set: the action times out and its frame shows the failure (a cross).

@@ -173,6 +173,8 @@ public class UltraDeviceTests
 
         var manage = phone.Run("wait 1", "tap 2", "tap 36", "tap 9", "tap 6");
         Assert.Contains("Label: NotificationsOff", manage);
+        Assert.Contains("Label: Gsm device\n", manage);
+        Assert.DoesNotContain("GsmDeviceDescription", manage);
         Assert.True((bool)Server(phone)["GsmDevices"]![0]!["Users"]![0]!["Muted"]!);
 
         phone.Run("wait 1", "tap 2", "tap 36", "tap 9", "tap 6", "tap 1", "back", "wait 1");

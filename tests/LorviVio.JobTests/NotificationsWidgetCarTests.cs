@@ -118,9 +118,9 @@ public class NotificationsWidgetCarTests
     {
         using var phone = WithFrontGate();
         phone.RunAll([.. Enumerable.Range(10, 17).Select(minute => Push("NOTIFICATION", "Front gate", $"Gate opened {minute}", $"2026-12-13T11:{minute}:00Z")),
-            Push("SYSTEM", "Server news", "Maintenance tonight", "2026-12-13T09:00:00Z", 0)]);
+            Push("SYSTEM", "Server news", "Maintenance tonight", "2026-12-13T09:00:00Z", 0), "wait 1"]);
         using var app = phone.Start();
-        var screen = app.TapOn(app.Send("wait 2"), "Inbox");
+        var screen = app.WaitFor(app.TapOn(app.Send("wait 2"), "Inbox"), "18");
         Assert.Matches(@"Label: Inbox\s+\[\d+\] Label: 18\n", screen);
         Assert.DoesNotContain("Maintenance tonight", screen);
         screen = app.TapOn(screen, "Load More");

@@ -295,12 +295,12 @@ public class AppSettingsTests
         screen = Send(app, "back");
         Assert.Equal("5 Seconds", SelectedText(screen, "Smart settings"));
         Send(app, "back");
-        // Beyond the 5 s set: the action times out and its frame shows the failure (a cross).
+        // Beyond the 5 s set: the action times out and its frame shows the failure (a cross) for two seconds after the
+        // answer's long vibration.
         screen = OpenClose();
-        const string failed = @"Label: Open close\n\s*\[\d+\] Label: Close\n";
-        for (var i = 0; i < 40 && !Regex.IsMatch(screen, failed); i++)
-            screen = app.Send("wait 0.2");
-        Assert.Matches(failed, screen);
+        for (var i = 0; i < 40 && !screen.Contains("vibrates 500 ms"); i++)
+            screen = app.Send("wait 0.5");
+        Assert.Matches(@"Label: Open close\n\s*\[\d+\] Label: Close\n", screen);
     }
 
     [Fact]

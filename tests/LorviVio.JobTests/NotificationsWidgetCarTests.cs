@@ -117,11 +117,21 @@ public class NotificationsWidgetCarTests
     public void The_inbox_loads_more_filters_by_device_deletes_the_selected_and_is_read_once_left()
     {
         using var phone = WithFrontGate();
-        phone.RunAll([.. Enumerable.Range(10, 17).Select(minute => Push("NOTIFICATION", "Front gate", $"Gate opened {minute}", $"2026-12-13T11:{minute}:00Z")),
-            Push("SYSTEM", "Server news", "Maintenance tonight", "2026-12-13T09:00:00Z", 0), "wait 1"]);
+        // The pushes come once the device is listed (a push for a device the phone does not hold yet is not stored).
+        using (var first = phone.Start())
+        {
+            first.WaitFor(first.Send("wait 1"), "Front gate");
+            foreach (var push in Enumerable.Range(10, 17).Select(minute => Push("NOTIFICATION", "Front gate", $"Gate opened {minute}", $"2026-12-13T11:{minute}:00Z"))
+                         .Append(Push("SYSTEM", "Server news", "Maintenance tonight", "2026-12-13T09:00:00Z", 0)))
+                first.Send(push);
+            first.Send("wait 1");
+        }
         using var app = phone.Start();
-        var screen = app.WaitFor(app.TapOn(app.Send("wait 2"), "Inbox"), "18");
-        Assert.Matches(@"Label: Inbox\s+\[\d+\] Label: 18\n", screen);
+        const string unread = @"Label: Inbox\s+\[\d+\] Label: 18\n";
+        var screen = app.TapOn(app.Send("wait 2"), "Inbox");
+        for (var i = 0; i < 10 && !System.Text.RegularExpressions.Regex.IsMatch(screen, unread); i++)
+            screen = app.Send("wait 1");
+        Assert.Matches(unread, screen);
         Assert.DoesNotContain("Maintenance tonight", screen);
         screen = app.TapOn(screen, "Load More");
         Assert.Contains("Label: Maintenance tonight", screen);

@@ -109,11 +109,11 @@ public class SmartDeviceTests
         app.Send("wait 2");
         var screen = app.WaitFor(app.Send("tap 12"), "Open close");
         screen = app.Send($"tap {Row(screen, "Open close")}");
-        // The refused action's frame shows the failure (a cross) for two seconds; the gate stays closed.
-        const string failed = @"Label: Open close\n\s*\[\d+\] Label: Close\n";
-        for (var i = 0; i < 10 && !System.Text.RegularExpressions.Regex.IsMatch(screen, failed); i++)
-            screen = app.Send("wait 0.2");
-        Assert.Matches(failed, screen);
+        // The refused action's frame shows the failure (a cross) for two seconds after the answer's long vibration; the
+        // gate stays closed.
+        for (var i = 0; i < 20 && !screen.Contains("vibrates 500 ms"); i++)
+            screen = app.Send("wait 0.5");
+        Assert.Matches(@"Label: Open close\n\s*\[\d+\] Label: Close\n", screen);
         Assert.Contains("Image: File: dx_status_closed.png", screen);
         // A pull reads the device's configuration again: the action is gone and the refresh ends.
         screen = app.Send("pull " + Phone.Number(app.Send("wait 2"), "(tap to pull down)"));

@@ -280,7 +280,7 @@ public class AppSettingsTests
         string OpenClose()
         {
             var device = app.WaitFor(app.TapOn(app.Send("wait 1"), "Dx"), "Open close");
-            return app.Send($"tap {SmartDeviceTests.Row(device, "Open close")}");
+            return app.SendUntil($"tap {SmartDeviceTests.Row(device, "Open close")}", "vibrates 500 ms", 40);
         }
         // Within the 30 s set: the gate opens.
         OpenClose();
@@ -298,8 +298,6 @@ public class AppSettingsTests
         // Beyond the 5 s set: the action times out and its frame shows the failure (a cross) for two seconds after the
         // answer's long vibration.
         screen = OpenClose();
-        for (var i = 0; i < 40 && !screen.Contains("vibrates 500 ms"); i++)
-            screen = app.Send("wait 0.5");
         Assert.Matches(@"Label: Open close\n\s*\[\d+\] Label: Close\n", screen);
     }
 

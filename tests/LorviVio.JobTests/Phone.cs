@@ -130,6 +130,23 @@ public sealed class Phone : IDisposable
             throw new TimeoutException($"no screen after `{line}`");
         }
 
+        /// <summary>
+        /// Types one input, then `wait 0.5` up to <paramref name="tries"/> times, until a screen printed since then tells
+        /// <paramref name="notice"/>, and returns that screen (also when it only marked an input's end: a notice is
+        /// printed once).
+        /// </summary>
+        public string SendUntil(string line, string notice, int tries)
+        {
+            int from;
+            lock (_output) from = _output.Length;
+            var screen = Send(line);
+            for (var i = 0; i <= tries; i++, Send("wait 0.5"))
+                lock (_output)
+                    if (_output.ToString(from, _output.Length - from).Split("\n> ").FirstOrDefault(s => s.Contains(notice)) is { } found)
+                        return found;
+            return screen;
+        }
+
         /// <summary>The screen once an element shows <paramref name="text"/> (waiting up to 15 seconds for it).</summary>
         public string WaitFor(string screen, string text)
         {

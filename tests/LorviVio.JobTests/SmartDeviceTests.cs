@@ -108,11 +108,9 @@ public class SmartDeviceTests
         using var app = phone.Start();
         app.Send("wait 2");
         var screen = app.WaitFor(app.Send("tap 12"), "Open close");
-        screen = app.Send($"tap {Row(screen, "Open close")}");
         // The refused action's frame shows the failure (a cross) for two seconds after the answer's long vibration; the
         // gate stays closed.
-        for (var i = 0; i < 20 && !screen.Contains("vibrates 500 ms"); i++)
-            screen = app.Send("wait 0.5");
+        screen = app.SendUntil($"tap {Row(screen, "Open close")}", "vibrates 500 ms", 20);
         Assert.Matches(@"Label: Open close\n\s*\[\d+\] Label: Close\n", screen);
         Assert.Contains("Image: File: dx_status_closed.png", screen);
         // A pull reads the device's configuration again: the action is gone and the refresh ends.

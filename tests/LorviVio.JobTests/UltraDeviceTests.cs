@@ -147,7 +147,9 @@ public class UltraDeviceTests
     public void A_demo_g_ultra_is_added_runs_an_action_and_refuses_sms_commands()
     {
         using var phone = Phone.Registered();
-        Assert.Contains("Label: Demo device", phone.Run("tap 10", "tap 5", "tap 19"));
+        // The scan's two devices join the list above the demo button and renumber it: tap once they are in.
+        using (var add = phone.Start())
+            Assert.Contains("Label: Demo device", add.TapOn(add.TapOn(add.WaitFor(add.Send("tap 10"), "Garage device"), "Demo device"), "G-ULTRA"));
 
         using var app = phone.Start();
         app.Send("wait 1");

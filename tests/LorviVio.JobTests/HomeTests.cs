@@ -19,7 +19,7 @@ public class HomeTests
     {
         app.TapOn(screen, "Add smart device");
         // The scan's peripherals join the list above the demo button and renumber it: tap once they are in.
-        screen = app.Send("wait 2");
+        screen = app.WaitFor(app.Send("wait 2"), "Garage device");
         screen = app.TapOn(screen, "Demo device");
         screen = app.TapOn(screen, kind, last: false);
         return app.Send("wait 2");

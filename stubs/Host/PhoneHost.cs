@@ -26,13 +26,16 @@ public sealed class PhoneHost : IDisposable
         };
         DispatcherProvider.SetCurrent(Dispatcher);
         Device.Install();
-        // What the Android stand-in is asked to do on the phone: show a toast, play a tone, end the app's process.
+        // What the Android stand-in is asked to do on the phone: show a toast, play a tone, open a system screen (named by
+        // its action), end the app's process.
         Java.Interop.JavaCalls.Called += call =>
         {
             if (call.Type == "android/widget/Toast" && call.Name == "show")
                 Screen.Notice($"toast: {call.Arguments[0]}");
             else if (call.Type == "android/media/Ringtone" && call.Name.StartsWith("play"))
                 Screen.Notice($"plays tone: {call.Arguments[0]}");
+            else if (call.Type == "android/content/Context" && call.Name == "startActivity" && call.Arguments[0] is Android.Content.Intent { Action: { } action })
+                Screen.Notice($"opens {action}");
             else if (call.Type == "android/os/Process" && call.Name == "killProcess")
                 Closed = true;
         };

@@ -74,6 +74,7 @@ public class GeoActionTests
         using var phone = Phone.Registered();
         File.WriteAllText(Path.Combine(phone.Dir, "places.json"), Places);
         var transcript = Drive(phone, [.. AddDemoDevice, .. AddHomeGate[..^2], "tap 2", "tap 2"]);
+        Assert.Contains("── phone: opens android.settings.LOCATION_SOURCE_SETTINGS", transcript);
         Assert.Contains("Label: Geo fence require location always permission ios", Phone.Last(transcript));
         Assert.Contains("=== Create geo action ===", Phone.Last(transcript));
     }
@@ -131,7 +132,9 @@ public class GeoActionTests
         var list = app.TapOn(app.TapOn(app.Send("wait 0"), "More"), "Snackbar geo fencing");
         var screen = app.TapOn(list, "Tips");
         Assert.Contains("=== Geo action tips ===", screen);
-        Assert.Contains("Label: Accept always location", screen);
+        // Its two buttons open the phone's Wi-Fi panel and location settings.
+        Assert.Contains("── phone: opens android.settings.panel.action.WIFI", app.TapOn(screen, "Enable wifi"));
+        Assert.Contains("── phone: opens android.settings.LOCATION_SOURCE_SETTINGS", app.TapOn(screen, "Accept always location"));
         screen = app.TapOn(app.TapOn(app.Send("back"), "Add geo action"), "Edit smart action timeout");
         app.Send("type 5 45");
         screen = app.WaitFor(app.Send("back"), "45 Seconds");

@@ -122,6 +122,20 @@ public class SmartDeviceTests
     }
 
     [Fact]
+    public void An_action_sent_to_a_device_no_longer_in_range_shows_the_failure_then_its_icon_again()
+    {
+        using var phone = Phone.Registered();
+        phone.Run(AddDx);
+        PhoneWith(peripherals => peripherals.Clear(), phone);
+        using var app = phone.Start();
+        app.Send("wait 2");
+        var screen = app.WaitFor(app.Send("tap 12"), "Open close");
+        screen = app.SendUntil($"tap {Row(screen, "Open close")}", "vibrates 500 ms", 20);
+        Assert.Matches(@"Label: Open close\n\s*\[\d+\] Label: Close\n", screen);
+        Assert.Matches(@"Label: Open close\n\s*\[\d+\] Image: File: blue_trg.png\n", app.Send("wait 3"));
+    }
+
+    [Fact]
     public void A_battery_fault_in_the_advert_shows_on_the_overlay_raises_a_local_alert_and_lands_in_the_inbox()
     {
         // Both devices are added and in range, each with a fault: the Dx its battery, the SDO4 SMART a collision.

@@ -465,7 +465,8 @@ namespace LorviVio.ViewModels.DeviceDetail
                 if (response == ActivationResponseEnum.ACTIVATION_OK)
                     action.State = ActionFrameState.Success;
 
-                else if (response == ActivationResponseEnum.ACTIVATION_TIMEOUT ||
+                else if (response == ActivationResponseEnum.ACTIVATION_FAILED ||
+                         response == ActivationResponseEnum.ACTIVATION_TIMEOUT ||
                          response == ActivationResponseEnum.ACTIVATION_TRIGGER_NOT_EXISTENT ||
                          response == ActivationResponseEnum.ACTIVATION_COUNTER_EXCEEDED ||
                          response == ActivationResponseEnum.ACTIVATION_TIME_BARRED ||

@@ -41,10 +41,10 @@ public partial class BindableAnimationControl : ContentView
             }
 
             // Fade
-            await control.FadeTo(fadeInOut ? 1 : 0);
+            bool cancelled = await control.FadeTo(fadeInOut ? 1 : 0);
 
             // Mostrar el control = false
-            if (!fadeInOut)
+            if (!fadeInOut && !cancelled)
             {
                 // Hidden only after the fade-out finishes, otherwise it would vanish abruptly.
                 control.IsVisible = false;

@@ -12,7 +12,7 @@ namespace LorviVio.Controls.FixedFontSizeEditor;
 /// </summary>
 public class FixedFontSizeEditorHandler : EditorHandler
 {
-    public FixedFontSizeEditorHandler()
+    static FixedFontSizeEditorHandler()
     {
         Mapper.AppendToMapping("FontSize", MapTextSize);
     }

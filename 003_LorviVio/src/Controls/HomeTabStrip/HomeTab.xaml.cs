@@ -23,7 +23,7 @@ public partial class HomeTab : ContentView
         CreateBindableProperty<string>(nameof(Title), "");
     [BindableObjectProperty(typeof(int))]
     public static readonly BindableProperty IndexProperty =
-        CreateBindableProperty<int>(nameof(Index), 0);
+        CreateBindableProperty<int>(nameof(Index), 0, propertyChanged: IndexChanged);
     [BindableObjectProperty(typeof(int))]
     public static readonly BindableProperty SelectedIndexProperty =
         CreateBindableProperty<int>(nameof(SelectedIndex), 0, propertyChanged: SelectedIndexChanged);
@@ -58,7 +58,17 @@ public partial class HomeTab : ContentView
         set => SetValue(SelectedIndexProperty, value);
     }
 
-    public HomeTab() => InitializeComponent();
+    public HomeTab()
+    {
+        InitializeComponent();
+        IsSelected = Index == SelectedIndex;
+    }
+
+    private static void IndexChanged(BindableObject bindable, Object oldValue, Object newValue)
+    {
+        HomeTab homeTab = (HomeTab)bindable;
+        homeTab.IsSelected = homeTab.Index == homeTab.SelectedIndex;
+    }
 
     /// <summary>
     /// Properties default to TwoWay binding unless a caller passes another mode.
@@ -70,8 +80,7 @@ public partial class HomeTab : ContentView
             propertyChanged: propertyChanged);
 
     /// <summary>
-    /// Recomputes IsSelected only when SelectedIndex changes, so a tab whose Index is set after
-    /// SelectedIndex keeps its old IsSelected until the next change.
+    /// Recomputes IsSelected when SelectedIndex changes; Index changes recompute it as well.
     /// </summary>
     private static void SelectedIndexChanged(BindableObject bindable, Object oldValue, Object newValue)
     {

@@ -5,14 +5,14 @@ using Microsoft.Maui.Platform;
 namespace LorviVio.Controls.SearchBarFrame;
 public class ThemedSearchBarHandler : SearchBarHandler
 {
-    public ThemedSearchBarHandler()
+    static ThemedSearchBarHandler()
     {
         // Runs in addition to the stock search bar mappings, so setting IconColor reapplies the
         // tint on top of the default styling.
         Mapper.AppendToMapping("IconColor", MapIconColor);
     }
 
-    void MapIconColor(ISearchBarHandler handler, ISearchBar view)
+    static void MapIconColor(ISearchBarHandler handler, ISearchBar view)
     {
         try
         {
@@ -28,7 +28,7 @@ public class ThemedSearchBarHandler : SearchBarHandler
 
             // The icon is looked up by resource id inside the native view; if it is absent the
             // cast yields null and no tint is applied.
-            var sides = ((global::Android.Views.View)PlatformView).FindViewById(Resource.Id.searchback_icon) as ImageView;
+            var sides = ((global::Android.Views.View)binder.PlatformView).FindViewById(Resource.Id.searchback_icon) as ImageView;
             sides?.SetColorFilter(themedSearchBar.IconColor.ToPlatform());
         }
         catch (Exception e)

@@ -65,8 +65,11 @@ public partial class Snackbar : ContentView
         // The fade is not awaited, so it runs alongside the 350 ms slide, and the await below ends
         // when the slide does.
         _ = this.FadeTo(0, AnimationDuration, Easing.Linear);
-        await this.TranslateTo(0, 150, AnimationDuration, Easing.CubicInOut);
-        // This runs only after the slide finishes, so the view stays visible during the animation.
+        if (await this.TranslateTo(0, 150, AnimationDuration, Easing.CubicInOut))
+        {
+            return;
+        }
+        // This runs only after the slide finishes without being cancelled, so the view stays visible during the animation.
         // Writing false to IsOpen here keeps it in step with direct Close calls.
         IsOpen = IsVisible = false;
     }

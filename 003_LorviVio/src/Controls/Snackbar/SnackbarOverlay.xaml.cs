@@ -81,7 +81,9 @@ public partial class SnackbarOverlay : ContentView
 	/// </summary>
 	public async void Close()
 	{
-		await this.FadeTo(0, AnimationDuration, Easing.Linear);
+		// FadeTo yields true when a later fade (such as Open) took over this one.
+		if (await this.FadeTo(0, AnimationDuration, Easing.Linear))
+			return;
 
 		// IsOpen becomes false here, which calls IsOpenChanged again only if it was true.
 		IsOpen = IsVisible = false;

@@ -9,13 +9,15 @@ namespace LorviVio.Converters.ActionStatusFrame
     public class ActionFrameStateToIconConverter : IValueConverter
     {
         /// <summary>
-        /// Starts as Idling and is not changed within this class.
+        /// Starts as Idling and holds the last state passed to Convert.
         /// </summary>
         private ActionFrameStateEnum _actionFrameState = ActionFrameStateEnum.Idling;
         public object Convert(object? value, Type targetType, object? parameter, System.Globalization.CultureInfo culture)
         {
             // Non-enum input returns the UnexpectedStatus resource instead of an icon.
             if (value is not ActionFrameStateEnum actionFrameStateEnum) return Application.Current?.Resources["UnexpectedStatus"];
+            var previousState = _actionFrameState;
+            _actionFrameState = actionFrameStateEnum;
             switch (actionFrameStateEnum)
             {
                 case ActionFrameStateEnum.Idling:
@@ -33,7 +35,7 @@ namespace LorviVio.Converters.ActionStatusFrame
                 case ActionFrameStateEnum.ActionResult:
                     // Chooses between a check mark and a plain circle depending on the stored
                     // previous state.
-                    if (_actionFrameState == ActionFrameStateEnum.ActionPending)
+                    if (previousState == ActionFrameStateEnum.ActionPending)
                     {
                         
                         return MaterialOutlinedIcons.CheckCircle;

@@ -42,10 +42,9 @@ public class DatabaseService : IDatabaseService
         _loggerService = DependencyService.Resolve<ILoggerService>();
         _database = new SQLiteAsyncConnection(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "DatabaseV2.db3"), Flags);
         _tableCreationTaskCompletionSource = new TaskCompletionSource();
-        // Not awaited, so the constructor returns before the tables exist;
-        // RestoreRemappedDataV1ToV2Async waits on the completion source below, but the other
-        // methods do not.
-        CreateTablesAsync();
+        // Run on the thread pool and waited on, so the tables exist before the constructor
+        // returns and any creation failure surfaces here.
+        Task.Run(CreateTablesAsync).GetAwaiter().GetResult();
     }
 
     public const SQLiteOpenFlags Flags =
@@ -246,13 +245,13 @@ public class DatabaseService : IDatabaseService
             returnValue += await UpdateActivationAsync(activation);
         }
 
-        // Notifications are matched on OperatorGuid and Timestamp, and neither changes here, so
-        // UpdateNotificationAsync finds each row and rewrites its guid.
-        var notifications = await GetNotificationsByDeviceGuidAsync(previousUuid);
+        // Notification rows are loaded by the old guid and rewritten directly, so each row is
+        // found before its guid changes.
+        var notifications = await _database.Table<NotificationModelDbV2>().Where(x => x.OperatorGuid == previousUuid).ToListAsync();
         foreach (var notification in notifications)
         {
             notification.OperatorGuid = operatorModel.Uuid;
-            returnValue += await UpdateNotificationAsync(notification);
+            returnValue += await _database.UpdateAsync(notification);
         }
 
         return returnValue;
@@ -789,9 +788,8 @@ public class DatabaseService : IDatabaseService
     {
         try
         {
-            // The constructor does not wait for table creation, so this restore waits up to 5
-            // seconds for it to finish before dropping tables. On timeout it logs and carries on
-            // anyway.
+            // This restore waits up to 5 seconds for table creation to finish before dropping
+            // tables. On timeout it logs and carries on anyway.
             await _tableCreationTaskCompletionSource.Task.WaitAsync(TimeSpan.FromSeconds(5));
         }
         catch (Exception e)

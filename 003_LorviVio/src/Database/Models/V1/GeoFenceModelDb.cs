@@ -46,8 +46,10 @@ public class GeoFenceModelDb
         destination.NotifyOnExit = source.NotifyOnExit;
         // Adapt builds a new list of new trigger objects rather than sharing source's list. The
         // copies keep source's Id and GeoFenceId values.
+        var triggerCopyConfig = new TypeAdapterConfig();
+        triggerCopyConfig.Default.PreserveReference(true);
         destination.GeoFenceTriggers =
-            source.GeoFenceTriggers.Adapt<List<GeoFenceTriggerModelDb>>();
+            source.GeoFenceTriggers.Adapt<List<GeoFenceTriggerModelDb>>(triggerCopyConfig);
         // A null address is stored as an empty string.
         destination.GeoFenceAddress = source.GeoFenceAddress ?? "";
         destination.IsSystemGeoFence = source.IsSystemGeoFence;

@@ -17,7 +17,7 @@ public static class ObjectToByteArrayConverter
 
         try
         {
-            Marshal.StructureToPtr(obj, ptr, true);
+            Marshal.StructureToPtr(obj, ptr, false);
             Marshal.Copy(ptr, arrBytes, 0, nSize);
         }
         finally

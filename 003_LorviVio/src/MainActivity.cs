@@ -67,7 +67,10 @@ namespace LorviVio
             var navigationService = Microsoft.Maui.Controls.Application.Current?.MainPage?.Navigation;
             if (navigationService == null || navigationService.NavigationStack.Count > 1 || navigationService.ModalStack.Count > 0)
             {
-                navigationService?.PopAsync();
+                if (navigationService != null && navigationService.ModalStack.Count > 0)
+                    navigationService.PopModalAsync();
+                else
+                    navigationService?.PopAsync();
             }
             else
             {

@@ -40,9 +40,9 @@ namespace LorviVio.Models.AccessSharing
             set
             {
                 SetProperty(ref _timeWindowCollections, value);
-                // The ObservableCollection constructor throws on a null list, so this property
-                // must never be assigned null.
-                TimeWindowObservableCollections = new ObservableCollection<TimeWindowCollection>(_timeWindowCollections);
+                // The ObservableCollection constructor throws on a null list, so a null value
+                // is bound as an empty collection.
+                TimeWindowObservableCollections = new ObservableCollection<TimeWindowCollection>(_timeWindowCollections ?? new List<TimeWindowCollection>());
             }
         }
 

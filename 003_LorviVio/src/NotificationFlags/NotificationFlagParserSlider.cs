@@ -788,7 +788,8 @@ public class NotificationFlagParserSlider : NotificationFlagParserBase
                      currentTwelveVoltRailState &&
                      currentFuseState &&
                      currentPhotonIrboLowBatteryState &&
-                     currentOriginMagnetErrorState;
+                     currentOriginMagnetErrorState &&
+                     currentOriginSensorState;
 
         #endregion
         

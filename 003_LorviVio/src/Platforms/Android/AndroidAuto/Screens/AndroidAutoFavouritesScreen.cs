@@ -64,14 +64,33 @@ namespace LorviVio.Platforms.Android.AndroidAuto.Screens
             // because car templates are built and invalidated there.
             Task.Run(async () =>
             {
-                _favourites = await _backgroundMediatorService.GetFavoritesWithStatusesAsync();
-                _settings = await _database.GetSettingsAsync();
-                _taskManager.InvokeOnMainThread(() =>
+                try
                 {
-                    // Passing null means no tile is shown as triggering on first display.
-                    GenerateFavoritesTemplate(null);
-                    Invalidate();
-                });
+                    _favourites = await _backgroundMediatorService.GetFavoritesWithStatusesAsync();
+                    _settings = await _database.GetSettingsAsync();
+                    _taskManager.InvokeOnMainThread(() =>
+                    {
+                        // Passing null means no tile is shown as triggering on first display.
+                        GenerateFavoritesTemplate(null);
+                        Invalidate();
+                    });
+                }
+                catch (Exception ex)
+                {
+                    _loggerService?.LogException("Favourites Screen Load:", ex);
+
+                    _taskManager.InvokeOnMainThread(() =>
+                    {
+                        var appIcon = new CarIcon.Builder(IconCompat.CreateWithResource(_carContext, 2131230962)).Build();
+
+                        _favouritesTemplate = new MessageTemplate.Builder(Resources.LanguageResources.LanguageResource.CarExceptionMessage)
+                            .SetHeaderAction(Action.AppIcon)
+                            .SetTitle(Resources.LanguageResources.LanguageResource.CarExceptionTitle)
+                            .SetIcon(appIcon)
+                            .Build();
+                        Invalidate();
+                    });
+                }
             });
         }
 

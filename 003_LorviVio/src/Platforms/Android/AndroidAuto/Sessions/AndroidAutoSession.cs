@@ -84,7 +84,7 @@ namespace LorviVio.Platforms.Android.AndroidAuto.Sessions
                     }
 
                     //Start BLE scanning exception handler
-                    _bluetoothManager = CarContext.GetSystemService("BLUETOOTH_SERVICE") as BluetoothManager;
+                    _bluetoothManager = CarContext.GetSystemService(Context.BluetoothService) as BluetoothManager;
                     // The adapter is cycled before scanning starts.
                     RestartBleAdapter();
 
@@ -153,7 +153,7 @@ namespace LorviVio.Platforms.Android.AndroidAuto.Sessions
             // allows.
             if ( _bluetoothManager == null && currentPermissionLevel == Permission.Granted )
             {
-                _bluetoothManager = CarContext.GetSystemService("BLUETOOTH_SERVICE") as BluetoothManager;
+                _bluetoothManager = CarContext.GetSystemService(Context.BluetoothService) as BluetoothManager;
             }
 
             _loggerService?.LogEvent("AndroidAutoSession.BleExceptionScanningEventHandler", "Android Auto BLE exception, restarting adapter.");

@@ -288,6 +288,7 @@ public class WidgetForegroundService : global::Android.App.Service
         // Background processing off of the main thread
         Task.Run(async () =>
         {
+            var otherActionRunning = false;
             try
             {
                 // The extra carries a JSON-serialized WidgetFavoriteTrigger. If the JSON is the
@@ -342,6 +343,7 @@ public class WidgetForegroundService : global::Android.App.Service
                     {
                         // Only the text is updated, with index 0, so no trigger icon changes while
                         // another action runs.
+                        otherActionRunning = true;
                         SetGateStatus(LanguageResource.ActionInProgress);
                     }
                     else
@@ -425,8 +427,8 @@ public class WidgetForegroundService : global::Android.App.Service
             finally
             {
                 // This runs in finally, so every processed tap ends with a fresh 5-second idle
-                // countdown.
-                _stopServiceTimer.Start();
+                // countdown, except a tap made while another action runs; that action restarts it.
+                if (!otherActionRunning) _stopServiceTimer.Start();
             }
         });
         return StartCommandResult.Sticky;

@@ -113,7 +113,8 @@ class PrismStartup
             // The database service is resolved only on a first launch, when the tables are rebuilt
             // from scratch.
             IDatabaseService databaseService = container.Resolve<IDatabaseService>();
-            databaseService?.DropAndCreateTablesAsync();
+            if (databaseService != null)
+                Task.Run(() => databaseService.DropAndCreateTablesAsync()).GetAwaiter().GetResult();
         }
 
         // Data Remap Service

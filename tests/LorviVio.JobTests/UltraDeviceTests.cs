@@ -76,14 +76,17 @@ public class UltraDeviceTests
     public void The_info_tab_shows_the_device_status_and_an_sms_command_goes_to_the_devices_number()
     {
         using var phone = PhoneWithUltra();
-        var screens = phone.RunAll("wait 1", "tap 12", "tap 9", "tap 10", "tap 12");
+        // Run ussd twice: *100#, then OK on an empty entry, which sends nothing.
+        var screens = phone.RunAll("wait 1", "tap 12", "tap 9", "tap 10", "tap 12", "tap 42", "type 3 *100#", "tap 5", "tap 42", "tap 5", "wait 1");
         var info = screens.Split("> tap 9\n")[1];
         Assert.Contains("Label: G-ULTRA 4G", info);
         Assert.Contains("Label: 12.6 V", info);
         Assert.Contains("Label: 4.2.1", info);
         Assert.Contains("Label: Online", info);
         Assert.Contains("Label: +27830000501", info);
-        Assert.Contains("── phone: SMS composer to +27830000501: REBOOT", Phone.Last(screens));
+        Assert.Contains("── phone: SMS composer to +27830000501: REBOOT", screens.Split("> tap 42\n")[0]);
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(screens, "SMS composer to \\+27830000501: RUNUSSD"));
+        Assert.Contains("RUNUSSD.*100#", screens.Split("> tap 42\n")[1]);
     }
 
     // Job 22: a push for the device shows in the detail page's own inbox; an airtime push fills the network balance.

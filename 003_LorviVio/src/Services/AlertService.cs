@@ -28,8 +28,8 @@ namespace LorviVio.Services
         TaskCompletionSource<string>? _displayAlertWithTextInputTaskCompletionSource;
         TaskCompletionSource<string>? _displayAlertWithOtpStepperTaskCompletionSource;
         /// <summary>
-        /// Last text typed into the input popup's Editor; it is not reset between dialogs, so
-        /// accepting without typing returns the previous dialog's text.
+        /// Last text typed into the input popup's Editor; it is reset when each dialog opens, so
+        /// accepting without typing returns an empty string.
         /// </summary>
         string? _currentUserInput;
 
@@ -320,6 +320,7 @@ namespace LorviVio.Services
             popupLayout.HeaderTemplate = headerTemplate;
             popupLayout.ContentTemplate = contentTemplate;
 
+            _currentUserInput = "";
             _displayAlertWithTextInputTaskCompletionSource = new TaskCompletionSource<string>();
             Application.Current.Dispatcher.Dispatch(() => popupLayout.Show(false));
             return await _displayAlertWithTextInputTaskCompletionSource.Task;

@@ -328,6 +328,7 @@ namespace LorviVio.Services
                         await DownloadUpdate();
                         return true;
                     }
+                    return true;
                 }
 
             }
@@ -339,9 +340,8 @@ namespace LorviVio.Services
                 return false;
             }
 
-            // Reached when no update was found, and also when the optional reminder alert is
-            // declined, so callers get true in both cases.
-            return true;
+            // Reached only when no update was found, so callers get false.
+            return false;
         }
     }
 }

@@ -155,8 +155,7 @@ internal class BackgroundMediatorService : IBackgroundMediatorService
 
         _timerWithCancellation.Start();
         // Completes when the authentication result event arrives, when the timeout handler sets
-        // false, or never if StopAuthenticationTask swaps in a new source first, since the source
-        // awaited here is the one captured before the swap.
+        // false, or when StopAuthenticationTask completes the source before swapping in a new one.
         var result = await _authenticationResult.Task;
         _timerWithCancellation.Stop();
 
@@ -180,6 +179,7 @@ internal class BackgroundMediatorService : IBackgroundMediatorService
         // Set before replacing the source so the timeout handler no longer writes a failure into
         // the new request.
         _securityVerificationCancelled = true; 
+        _authenticationResult.TrySetResult(false);
         _authenticationResult = new TaskCompletionSource<bool>();
     }
 
@@ -247,6 +247,7 @@ internal class BackgroundMediatorService : IBackgroundMediatorService
 
     public async Task<List<NotificationModel>> GetNotificationsAsync()
     {
+        await _actionsLoaded.Task;
         List<NotificationModel> notifcations = (await _database.GetNotificationsAsync())
             .Where(notification => OperatorModels.Any(device => notification.OperatorGuid == device.Uuid))
             .OrderByDescending(x => x.Timestamp)

@@ -183,8 +183,9 @@ public class BleManagerService : IBleManagerService
             }
         }
 
-        // Each successful call adds a new notification subscription and overwrites the handle of
-        // the previous one without disposing it.
+        // Each successful call disposes the previous notification subscription before adding a
+        // new one.
+        _notifyDisposable?.Dispose();
         _notifyDisposable = _connectedPeripheral.NotifyCharacteristic(_serverToClientCharacteristicInfo).Subscribe(result => RaiseServerToClientPacketReceived(result.Data));
         return BleManagerConnectionResultType.Success;
     }
@@ -194,8 +195,8 @@ public class BleManagerService : IBleManagerService
         _cancellationRequested = false;
         if (_connectedPeripheral == null || _connectedPeripheral.Uuid != operatorGuid.ToString())
         {
-            // Unlike the user path, this match is case-sensitive.
-            IPeripheral? peripheral = _peripherals.SingleOrDefault(x => x.Uuid.Equals(operatorGuid.ToString()));
+            // As in the user path, this match ignores case.
+            IPeripheral? peripheral = _peripherals.SingleOrDefault(x => x.Uuid.Equals(operatorGuid.ToString(), StringComparison.OrdinalIgnoreCase));
             if (peripheral is null) return BleManagerConnectionResultType.DeviceNotFound;
             try
             {
@@ -212,6 +213,7 @@ public class BleManagerService : IBleManagerService
             }
         }
 
+        _notifyDisposable?.Dispose();
         _notifyDisposable = _connectedPeripheral.NotifyCharacteristic(_serverToClientCharacteristicInfo).Subscribe(result => RaiseRemotePacketReceived(result.Data));
         return BleManagerConnectionResultType.Success;
     }

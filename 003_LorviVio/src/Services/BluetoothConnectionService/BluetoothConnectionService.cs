@@ -42,9 +42,11 @@ public class BluetoothConnectionService : IBluetoothConnectionService
       var res = ContextCompat.CheckSelfPermission(Application.Context, Android.Manifest.Permission.Bluetooth);
       var res2 = ContextCompat.CheckSelfPermission(Application.Context, Android.Manifest.Permission.BluetoothScan);
 
-      // All three permissions must be granted; any denial shows a toast instead of the enable
+      // The permissions required by the running Android version must be granted; any denial shows a toast instead of the enable
       // prompt.
-      if (residT == Android.Content.PM.Permission.Denied || res == Android.Content.PM.Permission.Denied || res2 == Android.Content.PM.Permission.Denied)
+      if (Build.VERSION.SdkInt >= BuildVersionCodes.S
+         ? (residT == Android.Content.PM.Permission.Denied || res2 == Android.Content.PM.Permission.Denied)
+         : res == Android.Content.PM.Permission.Denied)
       {
          ContainerLocator.Container.Resolve<ICustomToastService>()?.Long(LanguageResource.AcceptPermissions);
 

@@ -28,14 +28,14 @@ public class DeviceNetworkInfo : IDeviceNetworkInfo
          if (Connectivity.ConnectionProfiles.Contains(ConnectionProfile.Ethernet))
             return NetworkSpeed.Fast;
 
-         // Unknown is checked before Cellular, so a profile list with both reports Unavailable.
+         // Unknown is checked before WiFi, so a profile list with both reports Unavailable.
          if (Connectivity.ConnectionProfiles.Contains(ConnectionProfile.Unknown))
             return NetworkSpeed.Unavailable;
 
-         if (Connectivity.ConnectionProfiles.Contains(ConnectionProfile.Cellular))
+         if (Connectivity.ConnectionProfiles.Contains(ConnectionProfile.WiFi))
             return NetworkSpeed.Fast;
 
-         // Any other profile, such as WiFi or Bluetooth, is rated Slow.
+         // Any other profile, such as Cellular or Bluetooth, is rated Slow.
          return NetworkSpeed.Slow;
       }
       catch (Exception ex)

@@ -22,9 +22,9 @@ namespace Java.IO
 
         public long Length () => System.IO.File.Exists (Path) ? new System.IO.FileInfo (Path).Length : 0;
 
-        public bool Mkdir ()
+        public bool Mkdirs ()
         {
-            if (Exists () || !System.IO.Directory.Exists (System.IO.Path.GetDirectoryName (Path)))
+            if (Exists ())
                 return false;
             System.IO.Directory.CreateDirectory (Path);
             return true;

@@ -36,9 +36,8 @@ public class FileStorageService : IFileStorageService
          }
 
          var root = new Java.IO.File(_rootPath + relativePath);
-         // Mkdir creates only the last level, so nested relative paths need their parents to
-         // exist.
-         root.Mkdir();
+         // Mkdirs creates every missing level, so nested relative paths work on first write.
+         root.Mkdirs();
          var file = new Java.IO.File(root, fileName);
 
          // Existing files are replaced, not appended to.

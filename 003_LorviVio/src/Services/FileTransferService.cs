@@ -150,30 +150,35 @@ internal class FileTransferService(
             var result = await transferService.Connect(deviceAdditionalNameToCompareOnSdoProducts, operatorModel);
             if (result.ConnectionEvent != CONNECTION_EVENT.CONNECT_SUCCESS)
             {
-                // Scanning is restarted on this early exit. If a later step throws, scanning is
-                // not restarted and the link is not disconnected.
+                // Scanning is restarted on this early exit. Later steps disconnect and restart
+                // scanning in the finally block, even when they throw.
                 transferService.StartScanningForOperators();
                 return null;
             }
 
-            // Read header
-            var headerInfo = ByteArrayToObjectConverter.ByteArrayToObject<SYSFILE_HEADER_INFO>(
-                (await transferService.ReadFile(
-                    fileLogicalAddress,
-                    16)).data);
+            try
+            {
+                // Read header
+                var headerInfo = ByteArrayToObjectConverter.ByteArrayToObject<SYSFILE_HEADER_INFO>(
+                    (await transferService.ReadFile(
+                        fileLogicalAddress,
+                        16)).data);
 
-            // Read data
-            var file = await transferService.ReadFile(
-                (LogicalAddressesEnum)((int)fileLogicalAddress + 16),
-                (int)headerInfo.fileSize);
+                // Read data
+                var file = await transferService.ReadFile(
+                    (LogicalAddressesEnum)((int)fileLogicalAddress + 16),
+                    (int)headerInfo.fileSize);
 
-            // Returns null when the decompressed length does not match expectedFileSize.
-            var fileData = DecompressFile(file.data, expectedFileSize);
+                // Returns null when the decompressed length does not match expectedFileSize.
+                var fileData = DecompressFile(file.data, expectedFileSize);
+                return fileData;
+            }
+            finally
+            {
+                transferService.Disconnect();
 
-            transferService.Disconnect();
-
-            transferService.StartScanningForOperators();
-            return fileData;
+                transferService.StartScanningForOperators();
+            }
         }
         catch (Exception e)
         {
@@ -184,8 +189,8 @@ internal class FileTransferService(
 
     private async Task<byte[]?> ReadFileSdo(OperatorModel operatorModel, LogicalAddressesEnum fileLogicalAddress, int expectedFileSize)
     {
-        // Same connect sequence as ReadFileDx, but without the try/catch. An exception here skips
-        // Disconnect and the scan restart, and goes straight up to GetAdmins.
+        // Same connect sequence as ReadFileDx, but without the try/catch. An exception is not
+        // logged here and goes straight up to GetAdmins.
         transferService.StopScanningForOperators();
         await Task.Delay(1000);
         var currentUser = await userRegistrationService.GetUserAsync();
@@ -198,15 +203,20 @@ internal class FileTransferService(
             return null;
         }
 
-        // Read data
-        var file = await transferService.ReadFile(
-            fileLogicalAddress,
-            expectedFileSize);
+        try
+        {
+            // Read data
+            var file = await transferService.ReadFile(
+                fileLogicalAddress,
+                expectedFileSize);
+            return file.data;
+        }
+        finally
+        {
+            transferService.Disconnect();
 
-        transferService.Disconnect();
-
-        transferService.StartScanningForOperators();
-        return file.data;
+            transferService.StartScanningForOperators();
+        }
     }
 
     /// <summary>

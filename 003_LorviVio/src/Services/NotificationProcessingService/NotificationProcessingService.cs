@@ -15,7 +15,7 @@ namespace LorviVio.Services.NotificationProcessingService;
 
 public class NotificationProcessingService : INotificationProcessingService
 {
-   private bool _dbThreadMutex;
+   private readonly SemaphoreSlim _dbWriteLock = new SemaphoreSlim(1, 1);
    private IDatabaseService _databaseService { get; set; }
    public NotificationProcessingService(IDatabaseService databaseService) : base()
    {
@@ -180,16 +180,17 @@ public class NotificationProcessingService : INotificationProcessingService
 
       Task.Run(async () =>
       {
-         // Writes are skipped, not queued, while another write is in progress; the flag is not
-         // atomic across threads.
-         if (_dbThreadMutex)
-            return;
+         // Writes are queued and run one at a time.
+         await _dbWriteLock.WaitAsync();
 
-         _dbThreadMutex = true;
-
-         await _databaseService.AddNotificationAsync(notification);
-
-         _dbThreadMutex = false;
+         try
+         {
+            await _databaseService.AddNotificationAsync(notification);
+         }
+         finally
+         {
+            _dbWriteLock.Release();
+         }
 
          return;
       });

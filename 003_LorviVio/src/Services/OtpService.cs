@@ -139,10 +139,11 @@ class OtpService : IOtpService
         int currentOtpCooldownSecondsTemp = Microsoft.Maui.Storage.Preferences.Get("OtpCooldownKey", 0);
         if (currentOtpCooldownSecondsTemp <= 0) return currentOtpCooldownSecondsTemp;
         
+        _currentOtpCooldownSeconds = currentOtpCooldownSecondsTemp;
         _otpCooldownTimer = new TimerWithCancellation(TimeSpan.FromSeconds(1), OtpCooldownTimerHandler, false);
         _otpCooldownTimer.Start();
         
-        return currentOtpCooldownSecondsTemp;
+        return OtpCooldownSeconds - currentOtpCooldownSecondsTemp;
     }
 
     public void ClearCooldown()

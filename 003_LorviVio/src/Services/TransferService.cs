@@ -85,6 +85,7 @@ namespace LorviVio.Services
             if (!_inRangeOperatorsMutex.WaitOne(1500))
                 return;
 
+            bool mutexReleased = false;
             try
             {
                 // Works on a copy and swaps the reference at the end, so code holding the old list
@@ -108,6 +109,7 @@ namespace LorviVio.Services
                 // Released before publishing, so subscribers run without holding the lock. A Mutex
                 // must be released by the thread that acquired it, and this is still that thread.
                 _inRangeOperatorsMutex.ReleaseMutex();
+                mutexReleased = true;
 
                 // Publishes one timeout event per dropped operator, in the order they were found.
                 foreach (Guid timedOutOperator in timedOutOperators)
@@ -119,7 +121,8 @@ namespace LorviVio.Services
             catch (Exception ex)
             {
                 _loggerService.LogException("TransferService.InRangeTimeoutHandler", ex);
-                _inRangeOperatorsMutex.ReleaseMutex();
+                if (!mutexReleased)
+                    _inRangeOperatorsMutex.ReleaseMutex();
             }
         }
 
@@ -265,7 +268,7 @@ namespace LorviVio.Services
         {
             // Only the pending RAM request is canceled here. File reads and connections are not
             // touched.
-            _taskCompletionSource?.SetCanceled();
+            _taskCompletionSource?.TrySetCanceled();
         }
 
         private void _transferProtocol_ScanTimeOut(object sender, EventArgs e)

@@ -231,6 +231,11 @@ class UserAuthenticationService : IUserAuthenticationService
             }
         }
 
+        if (string.IsNullOrEmpty(userAuthenticationModelString) && Preferences.ContainsKey("UserAuthenticationConfig"))
+        {
+            userAuthenticationModelString = Preferences.Get("UserAuthenticationConfig", string.Empty);
+        }
+
         // Empty or missing config is treated as first run: defaults with everything off are
         // written back, so later reads find a stored value.
         if (string.IsNullOrEmpty(userAuthenticationModelString)) 
@@ -353,10 +358,10 @@ class UserAuthenticationService : IUserAuthenticationService
         //Change any values submitted in the authentication model 
         currentAuthenticationModel.FingerprintEnabled = authenticationModel.FingerprintEnabled ?? currentAuthenticationModel.FingerprintEnabled;
         // Null request fields keep the stored values, so callers can send a partial model, as
-        // ChangePin does with only Pin set. An empty string is not null, so it replaces the stored
+        // ChangePin does with only Pin set. An empty PIN also keeps the stored
         // PIN.
         currentAuthenticationModel.PinEnabled = authenticationModel.PinEnabled ?? currentAuthenticationModel.PinEnabled;
-        currentAuthenticationModel.Pin = authenticationModel.Pin ?? currentAuthenticationModel.Pin;
+        currentAuthenticationModel.Pin = String.IsNullOrEmpty(authenticationModel.Pin) ? currentAuthenticationModel.Pin : authenticationModel.Pin;
         currentAuthenticationModel.RequestAuthOnAppStartup = authenticationModel.RequestAuthOnAppStartup ?? currentAuthenticationModel.RequestAuthOnAppStartup;
         currentAuthenticationModel.RequestAuthOnActivationSent = authenticationModel.RequestAuthOnActivationSent ?? currentAuthenticationModel.RequestAuthOnActivationSent;
 

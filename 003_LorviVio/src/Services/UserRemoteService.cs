@@ -89,8 +89,7 @@ namespace LorviVio.Services
 
         /// <summary>
         /// Reconnects to the operator, reads the phone user record from its RAM and stores it.
-        /// Scanning is restarted on success and on every connect failure, but not when the RAM read
-        /// fails.
+        /// Scanning is restarted on success and on every connect or RAM read failure.
         /// </summary>
         public async Task<CONNECTION_EVENT> AddUserRemoteTemplate(OperatorModel operatorModel)
         {
@@ -171,9 +170,10 @@ namespace LorviVio.Services
                     }
                     else
                     {
-                        // A missing or wrong-address reply still returns the earlier connect
-                        // event, CONNECT_SUCCESS, and scanning is not restarted.
-                        return operatorConnected.ConnectionEvent;
+                        // A missing or wrong-address reply is reported as a failed connect and
+                        // scanning is restarted.
+                        _transferService.StartScanningForOperators();
+                        return CONNECTION_EVENT.CONNECT_FAIL;
                     }
 
                     break;
@@ -198,7 +198,8 @@ namespace LorviVio.Services
                     }
                     else
                     {
-                        return operatorConnected.ConnectionEvent;
+                        _transferService.StartScanningForOperators();
+                        return CONNECTION_EVENT.CONNECT_FAIL;
                     }
 
                     break;
@@ -221,7 +222,8 @@ namespace LorviVio.Services
                     }
                     else
                     {
-                        return operatorConnected.ConnectionEvent;
+                        _transferService.StartScanningForOperators();
+                        return CONNECTION_EVENT.CONNECT_FAIL;
                     }
 
                     break;

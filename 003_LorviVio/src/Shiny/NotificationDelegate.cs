@@ -23,10 +23,11 @@ internal class NotificationDelegate : INotificationDelegate
     IEventAggregator _eventAggregator;
     readonly IUserAuthenticationService _userAuthenticationService;
     /// <summary>
-    /// These fields carry data from OnEntry into the job it starts. A later response overwrites
-    /// them before or while a job reads them.
+    /// These fields carry data from OnEntry into the job it starts. A later PIN response
+    /// overwrites the PIN before or while a job reads it.
     /// </summary>
     private GeoFenceModel? _geoFenceModel;
+    private readonly object _geoFenceLock = new();
     private string _enteredPin;
 
     public NotificationDelegate(INotificationManager notificationManager, IJobManager jobManager, IEventAggregator eventAggregator, IUserAuthenticationService userAuthenticationService)
@@ -61,8 +62,8 @@ internal class NotificationDelegate : INotificationDelegate
 
                                 // A payload without the GeoFencePayload key throws
                                 // KeyNotFoundException.
-                                _geoFenceModel = JsonConvert.DeserializeObject<GeoFenceModel>(response.Notification.Payload["GeoFencePayload"]);
-                                this.jobManager.RunTask("com.velnevel.dranonoremote.geofencetriggerjob", GeoFenceTriggerTask);
+                                var geoFenceModel = JsonConvert.DeserializeObject<GeoFenceModel>(response.Notification.Payload["GeoFencePayload"]);
+                                this.jobManager.RunTask("com.velnevel.dranonoremote.geofencetriggerjob", ct => RunGeoFenceTriggerTask(geoFenceModel, ct));
                                 break;
                             }
                     }
@@ -84,8 +85,8 @@ internal class NotificationDelegate : INotificationDelegate
                         return;
                     }
 
-                    _geoFenceModel = JsonConvert.DeserializeObject<GeoFenceModel>(response.Notification.Payload["GeoFencePayload"]);
-                    this.jobManager.RunTask("com.velnevel.dranonoremote.geofencetriggerjob", GeoFenceTriggerTask);
+                    var iosGeoFenceModel = JsonConvert.DeserializeObject<GeoFenceModel>(response.Notification.Payload["GeoFencePayload"]);
+                    this.jobManager.RunTask("com.velnevel.dranonoremote.geofencetriggerjob", ct => RunGeoFenceTriggerTask(iosGeoFenceModel, ct));
                     break;
                 }
         }
@@ -109,6 +110,16 @@ internal class NotificationDelegate : INotificationDelegate
 
         // The value is cleared so a later job does not compare a stale PIN.
         _enteredPin = "";
+    }
+
+    private Task RunGeoFenceTriggerTask(GeoFenceModel? geoFenceModel, CancellationToken cancellationToken)
+    {
+        // GeoFenceTriggerTask reads the field before its first await, so it is read under the lock.
+        lock (_geoFenceLock)
+        {
+            _geoFenceModel = geoFenceModel;
+            return GeoFenceTriggerTask(cancellationToken);
+        }
     }
 
     /// <summary>

@@ -352,7 +352,7 @@ internal partial class AccessDurationPageViewModel : BindableBase, IInitialize, 
 				{
 					AccessTypeModel = new()
 					{
-						AccessType = (AccessTypeEnum?)_selectedAccessType.Value ?? AccessTypeEnum.TriggerCount,
+						AccessType = (AccessTypeEnum?)_selectedAccessType?.Value ?? AccessTypeEnum.TriggerCount,
 						ActionCount = _actionCount,
 						StartTimeUtc = _selectedStartTime.ToUniversalTime(),
 						EndTimeUtc = _selectedEndTime.ToUniversalTime(),

@@ -257,7 +257,7 @@ internal partial class ManageSharedUsersPageViewModel : BindableBase, IInitializ
         List<SelectionItemModel> countryCodeSelectableItems = _availableCountries.Select(country => new SelectionItemModel
         {
             Id = (int)country.CountryCode,
-            Selected = country.CountryCode == SelectedCountry.CountryCode,
+            Selected = country.CountryCode == SelectedCountry?.CountryCode,
             Name = country.CountryName,
             Description = string.Empty
         }).ToList();
@@ -270,7 +270,7 @@ internal partial class ManageSharedUsersPageViewModel : BindableBase, IInitializ
                 {
                     Title = LanguageResource.CountrySelectionTitle,
                     SelectableItems = countryCodeSelectableItems,
-                    SelectedItem = new SelectionItemModel
+                    SelectedItem = SelectedCountry == null ? null : new SelectionItemModel
                     {
                         Id = (int)SelectedCountry.CountryCode,
                         Selected = false,

@@ -349,6 +349,11 @@ public class AppSettingsTests
             Assert.Equal("Ann Jones", (string)user["Name"]);
             Assert.Equal("jones@mail.test", (string)user["Email"]);
             Assert.False((bool)user["ConsentTechnicalBulletins"]);
+            // An edit cancelled after the save goes back to the saved name, not the one first loaded.
+            screen = Loaded(app, app.TapOn(screen, "Edit", last: false));
+            Send(app, $"type {Number(screen, "Ann Jones")} Ann Brown");
+            screen = Loaded(app, app.TapOn(screen, "Cancel", last: false));
+            Assert.Contains("FixedFontSizeEntry: Ann Jones (disabled)", screen);
 
             screen = Loaded(app, app.TapOn(screen, "Deregister", last: false));
             screen = Loaded(app, app.TapOn(screen, "Ok", last: false));

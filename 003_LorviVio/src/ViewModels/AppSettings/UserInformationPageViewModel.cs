@@ -275,8 +275,9 @@ namespace LorviVio.ViewModels.AppSettings
             // Number and country code come from the loaded baseline, since a number change goes
             // through verification instead of this save.
             await _userRegistrationService.UpdateRegisteredUser(_initialUserValues.Number, _initialUserValues.CountryCode, UserName, UserEmail, MarketingConsent, TechnicalBulletinConsent);
-            // The baseline is not replaced here, so a later cancel restores the values as they
-            // were first loaded, not the saved ones.
+            // The baseline is reloaded from storage here, so a later cancel restores the saved
+            // values.
+            _initialUserValues = await _userRegistrationService.GetUserAsync() ?? _initialUserValues;
             IsEditing = false;
         }
         #endregion TapLock Commands

@@ -500,6 +500,7 @@ internal partial class UltraDeviceDetailPageViewModel : BindableBase, IInitializ
         catch (Exception ex)
         {
             Console.WriteLine(ex);
+            action.State = ActionFrameState.Failed;
         }
         finally
         {

@@ -224,7 +224,7 @@ internal partial class DevicesAdminsPageViewModel : BindableBase, IInitialize
             var deviceAdmins = await _fileTransferService.GetAdmins(_operatorModel);
 
             // An empty result keeps the previous list and shows the retry button instead; a null
-            // result throws here and is logged by the catch, which leaves the retry button hidden.
+            // result throws here and is logged by the catch, which shows the retry button.
             if (deviceAdmins.Count > 0)
             {
                 // The collection is replaced rather than filled so bindings receive one property
@@ -247,6 +247,8 @@ internal partial class DevicesAdminsPageViewModel : BindableBase, IInitialize
         catch (Exception ex)
         {
             _loggerService.LogException(ex.Message, ex);
+
+            ShowGetAdminButton = true;
 
             Loading = false;
 

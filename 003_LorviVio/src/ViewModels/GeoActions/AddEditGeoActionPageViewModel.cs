@@ -371,28 +371,37 @@ internal partial class AddEditGeoActionPageViewModel : BindableBase, IInitialize
         PromptOnEntry = _geoActionModel.NotifyOnEntry;
         PromptOnExit = _geoActionModel.NotifyOnExit;
 
-        foreach (var geoActionTrigger in _geoActionModel.GeoFenceTriggers)
+        var geoActionModel = _geoActionModel;
+        Task.Run(async () =>
         {
-            if (geoActionTrigger.IconUri.Contains("gsm"))
+            _highContrastModeActivated = (await _databaseService.GetSettingsAsync()).HighContrastModeActivated;
+
+            foreach (var geoActionTrigger in geoActionModel.GeoFenceTriggers)
             {
-                // GSM icons get a "gray" prefix, plus "_highcont" in high contrast mode, ahead of
-                // the stored name; e.g. "gsm_x" becomes "gray_highcont_gsm_x".
-                geoActionTrigger.MappedIconUri = ("gray" + ($"{(_highContrastModeActivated ? "_highcont" : "")}") + "_" + $"{geoActionTrigger.IconUri}").ToLower();
-                continue;
+                if (geoActionTrigger.IconUri.Contains("gsm"))
+                {
+                    // GSM icons get a "gray" prefix, plus "_highcont" in high contrast mode, ahead of
+                    // the stored name; e.g. "gsm_x" becomes "gray_highcont_gsm_x".
+                    geoActionTrigger.MappedIconUri = ("gray" + ($"{(_highContrastModeActivated ? "_highcont" : "")}") + "_" + $"{geoActionTrigger.IconUri}").ToLower();
+                    continue;
+                }
+
+                if (geoActionTrigger.IconUri.IsEmpty()) continue;
+                // The first underscore-separated segment is taken as the base colour, and the high
+                // contrast marker is inserted straight after it; e.g. "blue_open" becomes
+                // "blue_highcont_open".
+                var iconBaseColor = geoActionTrigger.IconUri.Split("_")[0];
+                // Splitting on the colour text, with empty entries removed, leaves the remainder
+                // starting at its underscore in iconDetails[0].
+                var iconDetails = geoActionTrigger.IconUri.Split([iconBaseColor], StringSplitOptions.RemoveEmptyEntries);
+                geoActionTrigger.MappedIconUri = (iconBaseColor + ($"{(_highContrastModeActivated ? "_highcont" : "")}") + iconDetails[0]).ToLower();
             }
 
-            if (geoActionTrigger.IconUri.IsEmpty()) continue;
-            // The first underscore-separated segment is taken as the base colour, and the high
-            // contrast marker is inserted straight after it; e.g. "blue_open" becomes
-            // "blue_highcont_open".
-            var iconBaseColor = geoActionTrigger.IconUri.Split("_")[0];
-            // Splitting on the colour text, with empty entries removed, leaves the remainder
-            // starting at its underscore in iconDetails[0].
-            var iconDetails = geoActionTrigger.IconUri.Split([iconBaseColor], StringSplitOptions.RemoveEmptyEntries);
-            geoActionTrigger.MappedIconUri = (iconBaseColor + ($"{(_highContrastModeActivated ? "_highcont" : "")}") + iconDetails[0]).ToLower();
-        }
-
-        ActionSequence = new ObservableCollection<GeoFenceTriggerModel>(_geoActionModel.GeoFenceTriggers);
+            _taskManager.InvokeOnMainThread(() =>
+            {
+                ActionSequence = new ObservableCollection<GeoFenceTriggerModel>(geoActionModel.GeoFenceTriggers);
+            });
+        });
     }
 
     void AddActionsToActionSequence(List<ActivationModel> selectedActions)

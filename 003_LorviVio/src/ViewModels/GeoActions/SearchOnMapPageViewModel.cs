@@ -284,7 +284,17 @@ internal class SearchOnMapPageViewModel : BindableBase, IInitialize, IPageLifecy
         {
             // Query is the entry plus the country, e.g. "12 Long St" with country "Xland" gives
             // "12 Long St, Xland".
-            var locations = await Geocoding.GetLocationsAsync($"{AddressEntry}{(_userCountry.IsEmpty() ? "" : $", {_userCountry}")}");
+            IEnumerable<Location> locations;
+            try
+            {
+                locations = await Geocoding.GetLocationsAsync($"{AddressEntry}{(_userCountry.IsEmpty() ? "" : $", {_userCountry}")}");
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex);
+                _toastService.Long($"{LanguageResource.No}");
+                return;
+            }
             location = locations.FirstOrDefault();
             
             if (location == null)

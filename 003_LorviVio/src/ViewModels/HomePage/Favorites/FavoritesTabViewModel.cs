@@ -547,8 +547,8 @@ internal class FavoritesTabViewModel : BindableBase, IRegionAware
 						return;
 					}
 					// Response values 4 and 5, and a time-barred response, mark the frame as
-					// Failed. Any other response not handled above leaves the state as it is until
-					// the delayed reset.
+					// Failed. Any other response not handled above leaves Pending, which finally
+					// sets back to Idle.
 					if ((uint)(activationResponse - 4) <= 1u || activationResponse == ActivationResponseEnum.ACTIVATION_TIME_BARRED)
 					{
 						action.State = ActionFrameState.Failed;
@@ -563,6 +563,10 @@ internal class FavoritesTabViewModel : BindableBase, IRegionAware
 		}
 		finally
 		{
+			if (action.State == ActionFrameState.Pending)
+			{
+				action.State = ActionFrameState.Idle;
+			}
 			_actionInProgress = false;
 			// The delayed reset keeps Success or Failed on screen for 2 seconds. Pending is left
 			// alone so that a still-running send is not shown as Idle.

@@ -126,23 +126,34 @@ public class NotificationsWidgetCarTests
                 first.Send(push);
             first.Send("wait 1");
         }
-        using var app = phone.Start();
-        const string unread = @"Label: Inbox\s+\[\d+\] Label: 18\n";
-        var screen = app.TapOn(app.Send("wait 2"), "Inbox");
-        for (var i = 0; i < 10 && !System.Text.RegularExpressions.Regex.IsMatch(screen, unread); i++)
-            screen = app.Send("wait 1");
-        Assert.Matches(unread, screen);
-        Assert.DoesNotContain("Maintenance tonight", screen);
-        screen = app.TapOn(screen, "Load More");
-        Assert.Contains("Label: Maintenance tonight", screen);
-        screen = app.TapOn(app.WaitFor(app.TapOn(screen, "FilterList"), "Filter by device"), "Front gate");
-        Assert.DoesNotContain("Maintenance tonight", screen);
-        // A long press selects a message; the selection bar's bin (icon 529) deletes it.
-        screen = app.TapOn(app.TapOn(app.Send("hold " + Phone.Number(screen, "Gate opened 26")), "529"), "Favorites");
-        screen = app.TapOn(screen, "Inbox");
-        Assert.Contains("Label: Gate opened 25", screen);
-        Assert.DoesNotContain("Gate opened 26", screen);
-        Assert.DoesNotMatch(@"Label: Inbox\s+\[\d+\] Label: \d+\n", screen);
+        using (var app = phone.Start())
+        {
+            const string unread = @"Label: Inbox\s+\[\d+\] Label: 18\n";
+            var screen = app.TapOn(app.Send("wait 2"), "Inbox");
+            for (var i = 0; i < 10 && !System.Text.RegularExpressions.Regex.IsMatch(screen, unread); i++)
+                screen = app.Send("wait 1");
+            Assert.Matches(unread, screen);
+            Assert.DoesNotContain("Maintenance tonight", screen);
+            screen = app.TapOn(screen, "Load More");
+            Assert.Contains("Label: Maintenance tonight", screen);
+            screen = app.TapOn(app.WaitFor(app.TapOn(screen, "FilterList"), "Filter by device"), "Front gate");
+            Assert.DoesNotContain("Maintenance tonight", screen);
+            // A long press selects a message; the selection bar's bin (icon 529) deletes it.
+            screen = app.TapOn(app.Send("hold " + Phone.Number(screen, "Gate opened 26")), "529");
+            // Clearing the filter shows the other device's message again.
+            screen = app.TapOn(screen, "FilterListOff");
+            Assert.Contains("Label: Maintenance tonight", screen);
+            screen = app.TapOn(app.TapOn(screen, "Favorites"), "Inbox");
+            Assert.Contains("Label: Gate opened 25", screen);
+            Assert.DoesNotContain("Gate opened 26", screen);
+            Assert.DoesNotMatch(@"Label: Inbox\s+\[\d+\] Label: \d+\n", screen);
+
+            // All of a filtered list selected and deleted: only that device's messages go, without asking to delete all.
+            screen = app.TapOn(app.WaitFor(app.TapOn(app.TapOn(screen, "Load More"), "FilterList"), "Filter by device"), "Front gate");
+            screen = app.TapOn(app.TapOn(app.Send("hold " + Phone.Number(screen, "Gate opened 25")), "611"), "529");
+            Assert.Contains("Label: No messages", screen);
+        }
+        Assert.Contains("Label: Maintenance tonight", phone.Run("wait 2", "tap 25", "wait 1"));
     }
 
     [Fact]

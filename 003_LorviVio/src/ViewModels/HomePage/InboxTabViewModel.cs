@@ -232,7 +232,7 @@ internal partial class InboxTabViewModel : BindableBase, IRegionAware
 	[PrismCommand]
 	void DeleteNotificationsCommandHandler()
 	{
-        if (IsAllSelected)
+        if (IsAllSelected && IsFilterActive is false)
         {
             // Deleting everything needs confirmation, so it runs on the main thread to show the
             // alert. A cancel leaves the selection unchanged.
@@ -253,11 +253,11 @@ internal partial class InboxTabViewModel : BindableBase, IRegionAware
         var notificationsToRemove = _notifications.Where(x => x.IsSelected).ToList();
 		var notificationsToKeep = _notifications.Where(x => x.IsSelected is false).ToList();
 
-		// Only the kept visible items remain, so notifications outside the current view are also
-		// dropped from _allNotifications.
-		_allNotifications = notificationsToKeep;
+		// Only the removed items are dropped from _allNotifications, so notifications outside the
+		// current view stay.
+		_allNotifications = _allNotifications.Where(x => !notificationsToRemove.Any(r => r.Timestamp == x.Timestamp && r.OperatorGuid == x.OperatorGuid)).ToList();
 
-        _taskManager.InvokeOnMainThread(() => Notifications = [.. _allNotifications]);
+        _taskManager.InvokeOnMainThread(() => Notifications = [.. notificationsToKeep]);
         _ = Task.Run(() => _database.DeleteNotificationsAsync([.. notificationsToRemove]));
         CloseSelectionSnackbar();
 	}

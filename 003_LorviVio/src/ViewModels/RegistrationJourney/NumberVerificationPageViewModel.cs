@@ -123,9 +123,10 @@ internal class NumberVerificationPageViewModel : BindableBase, IInitialize, INav
 			{
 				AllCountries = allCountries;
 
-				SelectedCountry = selectedCountry;
-				CountryCode = selectedCountry?.CountryCode.ToString();
-				CountryCodeNumeric = selectedCountry?.PhoneCode;
+				var navigationCountry = _numberVerificationPageNavigationModel == null ? null : allCountries.FirstOrDefault(x => x.CountryCode == _numberVerificationPageNavigationModel.CountryCode);
+				SelectedCountry = navigationCountry ?? selectedCountry;
+				CountryCode = SelectedCountry?.CountryCode.ToString();
+				CountryCodeNumeric = SelectedCountry?.PhoneCode;
 
 				IsInitializing = false;
 
@@ -167,9 +168,12 @@ internal class NumberVerificationPageViewModel : BindableBase, IInitialize, INav
 
 			// This lookup uses the country passed in by the previous page and replaces the ZA
 			// default when it is found.
-			SelectedCountry = AllCountries.FirstOrDefault(x => x.CountryCode == _numberVerificationPageNavigationModel.CountryCode);
-			CountryCode = SelectedCountry?.CountryCode.ToString();
-			CountryCodeNumeric = SelectedCountry?.PhoneCode;
+			if (AllCountries != null)
+			{
+				SelectedCountry = AllCountries.FirstOrDefault(x => x.CountryCode == _numberVerificationPageNavigationModel.CountryCode);
+				CountryCode = SelectedCountry?.CountryCode.ToString();
+				CountryCodeNumeric = SelectedCountry?.PhoneCode;
+			}
 		}
 
 		//Process Selection Popup Return Data Model

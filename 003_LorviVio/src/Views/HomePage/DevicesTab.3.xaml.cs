@@ -157,7 +157,7 @@ public partial class DevicesTab : ContentView
             BackgroundColor = Color.FromArgb("#1864AB")
         };
 
-        Image arrowImage = new Image
+        Image arrowImageMessage = new Image
         {
             Source = ImageSource.FromFile(@"demandestab_drawable_keyboard_right_arrow31x28.png"),
             VerticalOptions = LayoutOptions.Center,
@@ -166,16 +166,16 @@ public partial class DevicesTab : ContentView
             HorizontalOptions = LayoutOptions.End,
         };
 
-        var arrowGest = new TapGestureRecognizer();
-        arrowGest.Tapped += (s, e) =>
+        var arrowGestMessage = new TapGestureRecognizer();
+        arrowGestMessage.Tapped += (s, e) =>
         {
             OpenMessage();
         };
 
-        arrowImage.GestureRecognizers.Add(arrowGest);
+        arrowImageMessage.GestureRecognizers.Add(arrowGestMessage);
         // Label (colonne 1, occupant toute la largeur)
 
-        var labelView = new Label
+        var labelViewMessage = new Label
         {
             Text = "Action Rapide",
             TextColor = Colors.White,
@@ -184,15 +184,15 @@ public partial class DevicesTab : ContentView
             HorizontalOptions = LayoutOptions.Start
         };
 
-        var labelTextGestu = new TapGestureRecognizer();
-        labelTextGestu.Tapped += (s, e) =>
+        var labelTextGestuMessage = new TapGestureRecognizer();
+        labelTextGestuMessage.Tapped += (s, e) =>
         {
             OpenMessage();
         };
 
-        labelView.GestureRecognizers.Add(labelTextGestu);
+        labelViewMessage.GestureRecognizers.Add(labelTextGestuMessage);
 
-        var boxView = new BoxView
+        var boxViewMessage = new BoxView
         {
             HeightRequest = 2,
             Color = Colors.White
@@ -202,9 +202,9 @@ public partial class DevicesTab : ContentView
         gridMessage.Add(img, 0, 0);
         // Grid.Add takes the column before the row. The BoxView goes in column 1 of row 1, under
         // the label.
-        gridMessage.Add(labelView, 1, 0);
-        gridMessage.Add(arrowImage, 2, 0);
-        gridMessage.Add(boxView, 1, 1);
+        gridMessage.Add(labelViewMessage, 1, 0);
+        gridMessage.Add(arrowImageMessage, 2, 0);
+        gridMessage.Add(boxViewMessage, 1, 1);
 
         svContener.Add(gridMessage);
 
@@ -271,7 +271,7 @@ public partial class DevicesTab : ContentView
                     }
 
                     info.Parent_Ident = device.centseStatus_ccspareaa_result1;
-                    info.TableTag = device.centseStatus_description2_result5.Replace(":", "_");
+                    info.TableTag = device.centseStatus_description2_result5?.Replace(":", "_");
                     info.System = system;
                     info.OrgId = orgId;
                     info.Beacon = device.locOutLatitude + "" + device.locOutLongitude;
@@ -404,7 +404,7 @@ public partial class DevicesTab : ContentView
                     }
 
                     info.Parent_Ident = device.centseStatus_ccspareaa_result1;
-                    info.TableTag = device.centseStatus_description2_result5.Replace(":", "_");
+                    info.TableTag = device.centseStatus_description2_result5?.Replace(":", "_");
                     info.System = system;
                     info.OrgId = orgId;
                     info.Beacon = device.locOutLatitude + "" + device.locOutLongitude;
@@ -530,7 +530,7 @@ public partial class DevicesTab : ContentView
                     }
 
                     info.Parent_Ident = device.centseStatus_ccspareaa_result1;
-                    info.TableTag = device.centseStatus_description2_result5.Replace(":", "_");
+                    info.TableTag = device.centseStatus_description2_result5?.Replace(":", "_");
                     info.System = system;
                     info.OrgId = orgId;
                     info.Beacon = device.locOutLatitude + "" + device.locOutLongitude;
@@ -1198,7 +1198,7 @@ public partial class DevicesTab : ContentView
 
                 accDescBtn.GestureRecognizers.Add(btnGestture);            
 
-                Grid gridMessageViewAccTop = new Grid
+                Grid gridMessageViewAccItem = new Grid
                 {
                     Margin = new Thickness(10, 5, 10, 5),
                     Padding = new Thickness(10, 5, 10, 5),
@@ -1212,11 +1212,11 @@ public partial class DevicesTab : ContentView
                 };
 
                 // Ajouter les éléments dans la grille
-                gridMessageViewAccTop.Add(imgAccViewbotAccess, 0, 0);
-                gridMessageViewAccTop.Add(labelViewAccessoirbot, 1, 0);
-                gridMessageViewAccTop.Add(rightSideArrowImageViewAccView, 2, 0);
+                gridMessageViewAccItem.Add(imgAccViewbotAccess, 0, 0);
+                gridMessageViewAccItem.Add(labelViewAccessoirbot, 1, 0);
+                gridMessageViewAccItem.Add(rightSideArrowImageViewAccView, 2, 0);
                 stack.Children.Add(accDescBtn);
-                stack.Children.Add(gridMessageViewAccTop);
+                stack.Children.Add(gridMessageViewAccItem);
 
                 accialois.Children.Add(stack);
             }
@@ -1244,6 +1244,8 @@ public partial class DevicesTab : ContentView
                     // and opens UCcreateMediaView with the accessory's own ident, serial, media
                     // and desc.
                     _selectedAccessory = _selectedDevice;
+                    if (_selectedDevice == null)
+                        return;
                     var ident = _selectedDevice.ident;
                     var serial = _selectedDevice.serial;
                     var media = _selectedDevice.media;

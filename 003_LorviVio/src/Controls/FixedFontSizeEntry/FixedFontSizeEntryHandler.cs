@@ -15,7 +15,7 @@ namespace LorviVio.Controls.FixedFontSizeEntry;
 /// </summary>
 public class FixedFontSizeEntryHandler : Microsoft.Maui.Handlers.EntryHandler
 {
-    public FixedFontSizeEntryHandler()
+    static FixedFontSizeEntryHandler()
     {
         Mapper.AppendToMapping("FontSize", MapTextSize);
     }

@@ -12,7 +12,7 @@ namespace LorviVio.Controls.FixedFontSizeLabel;
 /// </summary>
 public class FixedFontSizeLabelHandler : LabelHandler
 {
-    public FixedFontSizeLabelHandler()
+    static FixedFontSizeLabelHandler()
     {
         Mapper.AppendToMapping("FontSize", MapTextSize);
     }

@@ -460,8 +460,8 @@ namespace LorviVio.ViewModels.DeviceDetail
                     return;
                 }
 
-                // Responses not listed here leave the frame in Pending, which the delayed reset in
-                // finally skips.
+                // Responses not listed here leave the frame in Pending until finally sets it back
+                // to Idle.
                 if (response == ActivationResponseEnum.ACTIVATION_OK)
                     action.State = ActionFrameState.Success;
 
@@ -484,6 +484,8 @@ namespace LorviVio.ViewModels.DeviceDetail
                 // The busy flag is cleared right away, but the frame keeps showing its result for
                 // two seconds. The check in the delayed reset keeps a newly started send from
                 // being overwritten.
+                if (action.State == ActionFrameState.Pending)
+                    action.State = ActionFrameState.Idle;
                 _actionInProgress = false;
 
                 _taskManager.InvokeOnMainThreadAfterDelay(TimeSpan.FromSeconds(2), () =>

@@ -252,7 +252,7 @@ public class AccessSharingTests
         Assert.Contains("Label: Gate\n", screen);
         Assert.DoesNotContain("Label: Old gate", screen);
 
-        // Job 48: another period reloads the logs of that period and the title names it.
+        // Another period reloads the logs of that period and the title names it.
         screen = app.TapOn(app.TapOn(screen, "Date_range"), "Access logs period past seven days");
         screen = app.WaitFor(screen, "Gate Ultra (Access logs period past seven days)");
         Assert.Contains("Label: Gate Ultra (Access logs period past seven days)", screen);

@@ -7,7 +7,7 @@ using SQLite;
 
 namespace LorviVio.JobTests;
 
-/// <summary>App settings (jobs 23-35), reached from the home shell's Settings button.</summary>
+/// <summary>App settings, reached from the home shell's Settings button.</summary>
 public class AppSettingsTests
 {
     /// <summary>Types one input and returns the screen once the page has loaded.</summary>

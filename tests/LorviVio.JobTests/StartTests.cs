@@ -11,7 +11,7 @@ public class StartTests
         Assert.EndsWith("(the app's process ended)\n", transcript);
     }
 
-    // Job 52: a failure the app catches goes through its logger to Crashlytics, which sends the report with the logged
+    // A failure the app catches goes through its logger to Crashlytics, which sends the report with the logged
     // breadcrumb (the stand-in prints it): with no app versions published, the start's update check cannot read them.
     // A crash the app's crash handler kept goes to Application Insights (the server receives it) on the second start after it.
     [Fact]

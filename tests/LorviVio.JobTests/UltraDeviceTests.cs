@@ -51,7 +51,7 @@ public class UltraDeviceTests
         return at < 0 ? null : lines.Skip(at + 1).FirstOrDefault(l => l.Contains("Label: "))?.Split("Label: ")[1];
     }
 
-    // Job 22 (with the configuration request at start): the Ultra device the server lists for the number appears
+    // With the configuration request at start, the Ultra device the server lists for the number appears
     // on Home; its detail shows the IO states read from the device, and a latching action switches its output.
     [Fact]
     public void The_servers_ultra_device_opens_with_its_io_states_and_an_action_switches_the_yard_light()
@@ -71,7 +71,7 @@ public class UltraDeviceTests
         Assert.Equal("On", After(app.Send("wait 3"), "Yard light"));
     }
 
-    // Job 22: the Info tab shows what the device reports; an SMS command opens the composer to the device's number.
+    // The Info tab shows what the device reports; an SMS command opens the composer to the device's number.
     [Fact]
     public void The_info_tab_shows_the_device_status_and_an_sms_command_goes_to_the_devices_number()
     {
@@ -89,7 +89,7 @@ public class UltraDeviceTests
         Assert.Contains("RUNUSSD.*100#", screens.Split("> tap 42\n")[1]);
     }
 
-    // Job 22: a push for the device shows in the detail page's own inbox; an airtime push fills the network balance.
+    // A push for the device shows in the detail page's own inbox; an airtime push fills the network balance.
     [Fact]
     public void A_push_for_the_device_shows_in_its_inbox_and_an_airtime_push_fills_the_network_balance()
     {
@@ -101,7 +101,7 @@ public class UltraDeviceTests
         Assert.Equal("30", After(Phone.Last(screens), "Ultra info sms tokens remaining"));
     }
 
-    // Job 22 rules: only a device administrator gets the Info and SMS tabs; an offline device's states read Unknown
+    // Rules: only a device administrator gets the Info and SMS tabs; an offline device's states read Unknown
     // and an action on it fails.
     [Fact]
     public void A_user_who_is_not_admin_gets_no_device_info_and_an_offline_device_shows_unknown_and_fails_the_action()
@@ -163,7 +163,7 @@ public class UltraDeviceTests
         Assert.Contains("── toast: Not supported in demo mode", app.Send("tap 12"));
     }
 
-    // Job 36: Ultra settings "Fetch permissions" asks the server again and goes home; leaving the app out of battery
+    // Ultra settings "Fetch permissions" asks the server again and goes home; leaving the app out of battery
     // optimisation takes the item away; blocking notifications for one device and for all is told to the server and
     // read back from it.
     [Fact]

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace LorviVio.Tests;
 
-/// <summary>Job 8: the alpha build's PIN gate (DetermineStartupPage leaves it off while IsAlphaAppPinRequired is false).</summary>
+/// <summary>The alpha build's PIN gate (DetermineStartupPage leaves it off while IsAlphaAppPinRequired is false).</summary>
 public class AppPinGateTests
 {
     sealed class Navigation : INavigationService

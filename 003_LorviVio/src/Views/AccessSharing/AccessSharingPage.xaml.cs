@@ -7,7 +7,7 @@ namespace LorviVio.Views.AccessSharing;
 public partial class AccessSharingPage : ContentPage
 {
     /// <summary>
-    /// Page layout is built in code by InitializeComponent (AccessSharingPage.2.xaml.cs).
+    /// Page layout is built in code by InitializeComponent (AccessSharingPage.Layout.xaml.cs).
     /// </summary>
     public AccessSharingPage()
     {

@@ -38,15 +38,15 @@ public class BluetoothConnectionService : IBluetoothConnectionService
 
    public void SwitchOnBluetooth()
    {
-      var residT = ContextCompat.CheckSelfPermission(Application.Context, Android.Manifest.Permission.BluetoothConnect);
-      var res = ContextCompat.CheckSelfPermission(Application.Context, Android.Manifest.Permission.Bluetooth);
-      var res2 = ContextCompat.CheckSelfPermission(Application.Context, Android.Manifest.Permission.BluetoothScan);
+      var bluetoothConnectPermission = ContextCompat.CheckSelfPermission(Application.Context, Android.Manifest.Permission.BluetoothConnect);
+      var bluetoothPermission = ContextCompat.CheckSelfPermission(Application.Context, Android.Manifest.Permission.Bluetooth);
+      var bluetoothScanPermission = ContextCompat.CheckSelfPermission(Application.Context, Android.Manifest.Permission.BluetoothScan);
 
       // The permissions required by the running Android version must be granted; any denial shows a toast instead of the enable
       // prompt.
       if (Build.VERSION.SdkInt >= BuildVersionCodes.S
-         ? (residT == Android.Content.PM.Permission.Denied || res2 == Android.Content.PM.Permission.Denied)
-         : res == Android.Content.PM.Permission.Denied)
+         ? (bluetoothConnectPermission == Android.Content.PM.Permission.Denied || bluetoothScanPermission == Android.Content.PM.Permission.Denied)
+         : bluetoothPermission == Android.Content.PM.Permission.Denied)
       {
          ContainerLocator.Container.Resolve<ICustomToastService>()?.Long(LanguageResource.AcceptPermissions);
 

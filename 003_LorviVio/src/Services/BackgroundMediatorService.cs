@@ -248,18 +248,18 @@ internal class BackgroundMediatorService : IBackgroundMediatorService
     public async Task<List<NotificationModel>> GetNotificationsAsync()
     {
         await _actionsLoaded.Task;
-        List<NotificationModel> notifcations = (await _database.GetNotificationsAsync())
+        List<NotificationModel> notifications = (await _database.GetNotificationsAsync())
             .Where(notification => OperatorModels.Any(device => notification.OperatorGuid == device.Uuid))
             .OrderByDescending(x => x.Timestamp)
             .ToList();
 
-        foreach (NotificationModel n in notifcations)
+        foreach (NotificationModel n in notifications)
         {
             n.Title = LanguageHelpers.Translate(n.Title);
             n.Description = LanguageHelpers.Translate(n.Description);
         }
 
-        return notifcations;
+        return notifications;
     }
 
     public async Task<ActivationResponseEnum> PerformActivationAsync(Guid operatorUuid, int triggerId)

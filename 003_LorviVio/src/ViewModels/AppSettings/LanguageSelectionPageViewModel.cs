@@ -27,9 +27,9 @@ internal partial class LanguageSelectionPageViewModel : BindableBase, IInitializ
     /// Starts in the loading state so the view can show progress until the stored settings arrive
     /// in Initialize.
     /// </summary>
-    public LanguageSelectionPageViewModel(ITaskManager taskManger, IDatabaseService databaseService)
+    public LanguageSelectionPageViewModel(ITaskManager taskManager, IDatabaseService databaseService)
     {
-        _taskManager = taskManger;
+        _taskManager = taskManager;
         _databaseService = databaseService;
         _isInitializing = true;
     }

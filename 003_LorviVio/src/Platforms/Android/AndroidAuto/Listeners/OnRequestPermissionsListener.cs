@@ -22,7 +22,7 @@ internal class OnRequestPermissionsListener : Java.Lang.Object, IOnRequestPermis
 		_screenManager = screenManager;
     }
 
-    public void OnRequestPermissionsResult(IList<string?> grandtedPermissions, IList<string?> rejectedPermissions)
+    public void OnRequestPermissionsResult(IList<string?> grantedPermissions, IList<string?> rejectedPermissions)
 	{
 		// Any rejection leaves the current screen in place and does not scan.
 		if(rejectedPermissions.Count > 0) { return; }

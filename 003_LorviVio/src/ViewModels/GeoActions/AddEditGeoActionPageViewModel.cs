@@ -186,13 +186,13 @@ internal partial class AddEditGeoActionPageViewModel : BindableBase, IInitialize
     {
         var actions = ActionSequence.ToList();
         actions.Remove(actionToRemove);
-        var squenceIndex = 1;
+        var sequenceIndex = 1;
         // Renumbers the remaining actions from 1 so the sequence stays gap-free after a removal;
         // e.g. removing index 2 of [1,2,3] leaves [1,2]. A new collection is assigned so the bound
         // view sees the property change rather than per-item edits.
         ActionSequence = new ObservableCollection<GeoFenceTriggerModel>(actions.Select(action =>
         {
-            action.SequenceIndex = squenceIndex++;
+            action.SequenceIndex = sequenceIndex++;
             return action;
         }));
     }

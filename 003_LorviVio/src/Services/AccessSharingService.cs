@@ -349,20 +349,20 @@ namespace LorviVio.Services
             // The badge preference is recomputed from shares owned by other people. It stays
             // visible while any of them still has a user who has not accepted.
             var pendingSharedAccesses = (await _database.GetSharedAccessesAsync()).Where(x => x.Owner.User.Number != registeredUser.Number).ToList();
-            var anyPendingAcceptence = false;
+            var anyPendingAcceptance = false;
             foreach (var sharedAccess in pendingSharedAccesses.ToList())
             {
                 // The loop stops at the first share that has an unaccepted user, so the flag is
                 // true if any share qualifies and false only when none do.
-                anyPendingAcceptence = sharedAccess.Users.Any(x => x.Accepted == false);
-                if (anyPendingAcceptence)
+                anyPendingAcceptance = sharedAccess.Users.Any(x => x.Accepted == false);
+                if (anyPendingAcceptance)
                 {
                     break;
                 }
             }
             // The same preference key is written by DeleteMyUserFromSharedAccess and
             // HasUnacceptedAccessSharesAsync, and the three calculations must stay in step.
-            Preferences.Set("NewAccessShareAvailableBadgeVisible", anyPendingAcceptence);
+            Preferences.Set("NewAccessShareAvailableBadgeVisible", anyPendingAcceptance);
             
             _eventAggregator.GetEvent<AccessShareUpdatedEvent>().Publish();
             _eventAggregator.GetEvent<DevicesUpdatedEvent>().Publish();
@@ -616,17 +616,17 @@ namespace LorviVio.Services
                 // The pending badge is recalculated here from the shares that remain after the
                 // deletion.
                 var remainingSharedAccesses = (await _database.GetSharedAccessesAsync()).ToList().Where(x => x.Owner.User.Number != user.Number).ToList();
-                var anyPendingAcceptence = false;
+                var anyPendingAcceptance = false;
 
                 foreach (var sharedAccess in remainingSharedAccesses)
                 {
-                    anyPendingAcceptence = sharedAccess.Users.Any(x => x.Accepted == false);
-                    if (anyPendingAcceptence == true)
+                    anyPendingAcceptance = sharedAccess.Users.Any(x => x.Accepted == false);
+                    if (anyPendingAcceptance == true)
                     {
                         break;
                     }
                 }
-                Preferences.Set("NewAccessShareAvailableBadgeVisible", anyPendingAcceptence);
+                Preferences.Set("NewAccessShareAvailableBadgeVisible", anyPendingAcceptance);
 
                 _eventAggregator.GetEvent<AccessShareAcceptedEvent>().Publish();
                 
@@ -911,20 +911,20 @@ namespace LorviVio.Services
             // falls back to an empty list, which hides the badge.
             var sharedAccesses = (await GetSharedAccesses())?.ToList() ?? new List<SharedAccessModel>();
             var remoteSharedAccesses = sharedAccesses.ToList().Where(x => x.Owner.User.Number != user.Number).ToList();
-            var anyPendingAcceptence = false;
+            var anyPendingAcceptance = false;
 
             foreach (var sharedAccess in remoteSharedAccesses)
             {
-                anyPendingAcceptence = sharedAccess.Users.Any(x => x.Accepted == false);
+                anyPendingAcceptance = sharedAccess.Users.Any(x => x.Accepted == false);
                     
-                if (anyPendingAcceptence)
+                if (anyPendingAcceptance)
                 {
                     break;
                 }
             }
             
-            Preferences.Set("NewAccessShareAvailableBadgeVisible", anyPendingAcceptence);
-            return anyPendingAcceptence;
+            Preferences.Set("NewAccessShareAvailableBadgeVisible", anyPendingAcceptance);
+            return anyPendingAcceptance;
         }
 
 

@@ -382,9 +382,9 @@ public class NotificationFlagParserSlider : NotificationFlagParserBase
         #region Flag 1 CheckIRBOTest Logic
         
         var currentIrboTestState = (flags1 & (1 << 19)) == 0;
-        var previousIroboTestState = (currentOperator.PreviousFlags1 & (1 << 19)) == 0;
+        var previousIrboTestState = (currentOperator.PreviousFlags1 & (1 << 19)) == 0;
         
-        if (!currentIrboTestState && previousIroboTestState)
+        if (!currentIrboTestState && previousIrboTestState)
         {
             PublishNotification(remoteAdvertisingPacket.OperatorUuid, "IRBO", "TestFailed", LanguageResource.OpeningBeamsTestFailed);
         }
@@ -666,9 +666,9 @@ public class NotificationFlagParserSlider : NotificationFlagParserBase
         #region Flag 2 CheckOriginMagneteMissing Logic
 
         var currentOriginMagnetMissingState = (flags2 & (1 << 18)) == 0;
-        var previousOriginMagneteMissingState = (currentOperator.PreviousFlags2 & (1 << 18)) == 0;
+        var previousOriginMagnetMissingState = (currentOperator.PreviousFlags2 & (1 << 18)) == 0;
         
-        if (!currentOriginMagnetMissingState && previousOriginMagneteMissingState)
+        if (!currentOriginMagnetMissingState && previousOriginMagnetMissingState)
         {
             PublishNotification(remoteAdvertisingPacket.OperatorUuid, "Origin", "MagnetMissing", LanguageResource.CheckOriginMagnet, true);
         }

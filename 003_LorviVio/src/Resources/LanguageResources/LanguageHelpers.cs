@@ -36,9 +36,9 @@ namespace LorviVio.Resources.LanguageResources
         {
             // Throws ArgumentException for a tag .NET does not know, before any culture has been
             // changed.
-            var cX = System.Globalization.CultureInfo.GetCultureInfoByIetfLanguageTag(languageTag);
+            var cultureInfo = System.Globalization.CultureInfo.GetCultureInfoByIetfLanguageTag(languageTag);
 
-            SetCultureInfo(cX);
+            SetCultureInfo(cultureInfo);
         }
 
         public static void SetCultureInfo(CultureInfo cultureInfo)

@@ -56,10 +56,10 @@ public class NotificationProcessingService : INotificationProcessingService
 
          var audioService = (AudioManager?)Platform.AppContext.GetSystemService(Context.AudioService);
 
-         var nValue = audioService?.GetStreamVolume(Android.Media.Stream.Notification);
+         var notificationVolume = audioService?.GetStreamVolume(Android.Media.Stream.Notification);
 
          // A null volume, with no audio service, is not treated as muted.
-         if (nValue == 0)
+         if (notificationVolume == 0)
             isMutedOnDevice = true;
 
          var forceNotificationMute = isMutedOnDevice || isSilent;

@@ -489,9 +489,8 @@ namespace LorviVio.ViewModels.HomePage
                 //   and it navigates to the home tab, but the modal is left open.
                 IsMoreSnackbarOpen = false;
                 
-                var tmp = tab;
-                index = (int)tmp;
-                ViewedTabIndex = (int)tmp;
+                index = (int)tab;
+                ViewedTabIndex = (int)tab;
                 SelectedTabIndex = index;
 
                 // This hack solves an issue on iOS, where the animation fails to play when
@@ -516,9 +515,8 @@ namespace LorviVio.ViewModels.HomePage
                 IsMoreSnackbarOpen = false;
                 IsMoreSnackbarOverlayOpen = false;
                 
-                var tmp = tab;
-                index = (int)tmp;
-                ViewedTabIndex = (int)tmp;
+                index = (int)tab;
+                ViewedTabIndex = (int)tab;
                 SelectedTabIndex = index;
             }
             // Show modal

@@ -142,15 +142,13 @@ public class DatabaseService : IDatabaseService
     public async Task<List<OperatorModel>> GetOperatorsAsync()
     {
         var operatorsDb = await _database.Table<OperatorModelDbV2>().ToListAsync();
-        var operators = operatorsDb.Select(OperatorModelMapper.FromDb).ToList();
-        return operators;
+        return operatorsDb.Select(OperatorModelMapper.FromDb).ToList();
     }
 
     public async Task<List<OperatorModel>> GetNonSharedOperatorsAsync()
     {
         var operatorsDb = await _database.Table<OperatorModelDbV2>().Where(x => x.IsSharedDevice == false).ToListAsync();
-        var operators = operatorsDb.Select(OperatorModelMapper.FromDb).ToList();
-        return operators;
+        return operatorsDb.Select(OperatorModelMapper.FromDb).ToList();
     }    
     
     public async Task<OperatorModel> GetOperatorByGuidAsync(Guid operatorUuid)
@@ -287,8 +285,7 @@ public class DatabaseService : IDatabaseService
     {
         // Counts every operator whose product code is neither of the two ultra codes;
         // AnyUltraOperators uses the opposite filter.
-        var operatorModelsCount = await _database.Table<OperatorModelDbV2>().CountAsync(x => x.ProductCode != InfraVersionProductCodeEnum.GSPEAKULTRA && x.ProductCode != InfraVersionProductCodeEnum.GULTRA);
-        return operatorModelsCount;
+        return await _database.Table<OperatorModelDbV2>().CountAsync(x => x.ProductCode != InfraVersionProductCodeEnum.GSPEAKULTRA && x.ProductCode != InfraVersionProductCodeEnum.GULTRA);
     }
 
 
@@ -416,14 +413,12 @@ public class DatabaseService : IDatabaseService
 
     public async Task<int> GetUnreadNotificationCountAsync()
     {
-        var count = await _database.Table<NotificationModelDbV2>().Where(x => x.Read == false).CountAsync();
-        return count;
+        return await _database.Table<NotificationModelDbV2>().Where(x => x.Read == false).CountAsync();
     }
 
     public async Task<int> GetUnreadNotificationCountByDeviceGuidAsync(Guid deviceGuid)
     {
-        var count = await _database.Table<NotificationModelDbV2>().Where(x => x.OperatorGuid == deviceGuid && x.Read == false).CountAsync();
-        return count;
+        return await _database.Table<NotificationModelDbV2>().Where(x => x.OperatorGuid == deviceGuid && x.Read == false).CountAsync();
     }
 
     public async Task<List<NotificationModel>> GetNotificationsAsync()

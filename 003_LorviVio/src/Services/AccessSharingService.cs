@@ -806,8 +806,7 @@ namespace LorviVio.Services
             // path returns earlier.
             _toastService.Long(LanguageResource.CommunicationFailed);
             
-            var emptyList = new List<AccessLogModel>();
-            return emptyList;
+            return new List<AccessLogModel>();
         }
         
         /// <summary>

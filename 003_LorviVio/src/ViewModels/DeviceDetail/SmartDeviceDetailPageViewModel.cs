@@ -429,9 +429,9 @@ namespace LorviVio.ViewModels.DeviceDetail
                 // send it.
                 if (response == ActivationResponseEnum.ACTIVATION_CONFIGURATION_MISMATCH)
                 {
-                    CONNECTION_EVENT r = await _userRemoteService.AddUserRemoteTemplate(_device);
+                    CONNECTION_EVENT connectionEvent = await _userRemoteService.AddUserRemoteTemplate(_device);
 
-                    _toastService.Short(r == CONNECTION_EVENT.DICTIONARY_SUCCESS
+                    _toastService.Short(connectionEvent == CONNECTION_EVENT.DICTIONARY_SUCCESS
                             ? LanguageResource.ConfigurationUpdated
                             : LanguageResource.ConfigurationNotUpdated);
 

@@ -50,7 +50,7 @@ public partial class SearchBarFrame : ContentView
         }
         set
         {
-            base.SetValue(SearchBarFrame.TextProperty, (object)value);
+            base.SetValue(SearchBarFrame.TextProperty, value);
         }
     }
     
@@ -62,7 +62,7 @@ public partial class SearchBarFrame : ContentView
         }
         set
         {
-            base.SetValue(SearchBarFrame.PlaceholderProperty, (object)value);
+            base.SetValue(SearchBarFrame.PlaceholderProperty, value);
         }
     }
     
@@ -78,7 +78,7 @@ public partial class SearchBarFrame : ContentView
         }
         set
         {
-            base.SetValue(SearchBarFrame.TextChangedCommandProperty, (object)value);
+            base.SetValue(SearchBarFrame.TextChangedCommandProperty, value);
         }
     }
     
@@ -90,7 +90,7 @@ public partial class SearchBarFrame : ContentView
         }
         set
         {
-            base.SetValue(SearchBarFrame.SearchCommandProperty, (object)value);
+            base.SetValue(SearchBarFrame.SearchCommandProperty, value);
         }
     }
 }

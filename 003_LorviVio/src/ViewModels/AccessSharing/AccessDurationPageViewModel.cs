@@ -332,7 +332,7 @@ internal partial class AccessDurationPageViewModel : BindableBase, IInitialize, 
 				string description = accessType.AsString(EnumFormat.Description) ?? "";
 				return new DropdownModel
 				{
-					Value = (Enum)accessType,
+					Value = accessType,
 					Name = Resources.LanguageResources.LanguageHelpers.Translate(description)!
 				};
 			});

@@ -13,7 +13,7 @@ namespace LorviVio.Services
         readonly string _serverEndpoint;
         readonly string _apiKey;
         public string _apiKeyHeaderName;
-        ILoggerService ind;
+        ILoggerService _loggerService;
 
         #endregion
 
@@ -21,7 +21,7 @@ namespace LorviVio.Services
         
         public WebApiService(ILoggerService loggerService)
         {
-            ind = loggerService;
+            _loggerService = loggerService;
             _serverEndpoint = "http://localendpoint";
             _apiKeyHeaderName = "x-api-key";
             _apiKey = "invalidapikey";
@@ -52,7 +52,7 @@ namespace LorviVio.Services
             }
             catch (Exception ex)
             {
-                ind?.LogException("WebApiService.SendPostAsync", ex);
+                _loggerService?.LogException("WebApiService.SendPostAsync", ex);
                 return new HttpResponseMessage { StatusCode = System.Net.HttpStatusCode.ServiceUnavailable };
             }
         }
@@ -81,7 +81,7 @@ namespace LorviVio.Services
             }
             catch (Exception ex)
             {
-                ind?.LogException("WebApiService.SendAuthenticatedPostAsync", ex);
+                _loggerService?.LogException("WebApiService.SendAuthenticatedPostAsync", ex);
                 return new HttpResponseMessage { StatusCode = System.Net.HttpStatusCode.ServiceUnavailable };
             }
         }

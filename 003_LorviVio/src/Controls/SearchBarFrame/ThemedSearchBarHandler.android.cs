@@ -28,8 +28,8 @@ public class ThemedSearchBarHandler : SearchBarHandler
 
             // The icon is looked up by resource id inside the native view; if it is absent the
             // cast yields null and no tint is applied.
-            var sides = ((global::Android.Views.View)binder.PlatformView).FindViewById(Resource.Id.searchback_icon) as ImageView;
-            sides?.SetColorFilter(themedSearchBar.IconColor.ToPlatform());
+            var searchIcon = ((global::Android.Views.View)binder.PlatformView).FindViewById(Resource.Id.searchback_icon) as ImageView;
+            searchIcon?.SetColorFilter(themedSearchBar.IconColor.ToPlatform());
         }
         catch (Exception e)
         {

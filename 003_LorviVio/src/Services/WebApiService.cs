@@ -43,8 +43,7 @@ namespace LorviVio.Services
                     client.Timeout = TimeSpan.FromSeconds(timeoutSeconds);
                     // An empty endpoint leaves a trailing slash, for example "/api/users/".
                     var request = new HttpRequestMessage(HttpMethod.Post, $"{_serverEndpoint}/api/{controller}/{endpoint}");
-                    var c = new StringContent(content, System.Text.Encoding.UTF8, "application/json");
-                    request.Content = c;
+                    request.Content = new StringContent(content, System.Text.Encoding.UTF8, "application/json");
                     return await client.SendAsync(request);
                 }
 
@@ -73,8 +72,7 @@ namespace LorviVio.Services
                     // The header name is written out here, so changing _apiKeyHeaderName does not
                     // change the header that is sent.
                     request.Headers.Add("x-api-key", _apiKey);
-                    var c = new StringContent(content, System.Text.Encoding.UTF8, "application/json");
-                    request.Content = c;
+                    request.Content = new StringContent(content, System.Text.Encoding.UTF8, "application/json");
                     return await client.SendAsync(request);
                 }
                 return new HttpResponseMessage { StatusCode = System.Net.HttpStatusCode.ServiceUnavailable };

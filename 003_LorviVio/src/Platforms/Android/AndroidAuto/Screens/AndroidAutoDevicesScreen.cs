@@ -137,11 +137,11 @@ namespace LorviVio.Platforms.Android.AndroidAuto.Screens
             catch ( System.Exception ex )
             {
                 _loggerService.LogException("Devices Screen On Get Template:", ex);
-                var maintIcon = new CarIcon.Builder(IconCompat.CreateWithResource(_carContext, Resource.Drawable.ActiveAlarm)).Build();
+                var exceptionIcon = new CarIcon.Builder(IconCompat.CreateWithResource(_carContext, Resource.Drawable.ActiveAlarm)).Build();
                 return new MessageTemplate.Builder(LanguageResource.CarExceptionMessage)
                     .SetHeaderAction(Action.AppIcon)
                     .SetTitle(LanguageResource.CarExceptionTitle)
-                    .SetIcon(maintIcon)
+                    .SetIcon(exceptionIcon)
                     .Build();
             }
         }

@@ -175,18 +175,18 @@ internal class AndroidAutoOperatorScreen : Screen
                 imageName = imageName.Replace(".jpg", "").Replace(".png", "");
 				// The icon name is looked up by reflection on the drawable constants; names with
 				// no match fall back to mc_default.
-				var driveableIcon = typeof(ResourceConstant.Drawable).GetField(imageName);
+				var drawableIconField = typeof(ResourceConstant.Drawable).GetField(imageName);
 
                 CarIcon.Builder imageBuilder;
 
-				if(driveableIcon == null)
+				if(drawableIconField == null)
 				{
 					imageBuilder = new CarIcon.Builder(
                     IconCompat.CreateWithResource(_carContext, Resource.Drawable.mc_default));
                 }
 				else
 				{
-					var drawableIconId = (int)driveableIcon.GetValue(null);
+					var drawableIconId = (int)drawableIconField.GetValue(null);
 
 					imageBuilder = new CarIcon.Builder(
 					IconCompat.CreateWithResource(_carContext, drawableIconId));

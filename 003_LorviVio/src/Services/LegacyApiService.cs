@@ -202,10 +202,10 @@ namespace LorviVio.Services
 
                 using (var client = new HttpClient())
                 {
-                    var viewInvoiceUrl = $"{_serverEndpoint}/api/{controller}?{queryString}";
+                    var requestUrl = $"{_serverEndpoint}/api/{controller}?{queryString}";
                     // This GET sets no timeout, so HttpClient's default applies rather than the 15
                     // seconds used for posts.
-                    return await client.GetAsync(new Uri(string.Format(viewInvoiceUrl)));
+                    return await client.GetAsync(new Uri(string.Format(requestUrl)));
                 }
             }
             catch (Exception ex)

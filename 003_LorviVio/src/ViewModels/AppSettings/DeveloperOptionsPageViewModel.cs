@@ -33,8 +33,8 @@ internal class DeveloperOptionsPageViewModel : BindableBase, IInitialize, INavig
     
     private bool _isPageTapLocked;
 
-    private TapLock _severSelectionTappedCommandTapLock;
-    private DelegateCommand _severSelectionTappedCommand;
+    private TapLock _serverSelectionTappedCommandTapLock;
+    private DelegateCommand _serverSelectionTappedCommand;
 
     public DeveloperOptionsPageViewModel(ITaskManager taskManager,
                                          IUserRegistrationService userRegistrationService,
@@ -52,7 +52,7 @@ internal class DeveloperOptionsPageViewModel : BindableBase, IInitialize, INavig
 
         _developerSettingsMenuItems = new ObservableCollection<SettingsMenuItemModel>();
         
-        _severSelectionTappedCommandTapLock = new TapLock();
+        _serverSelectionTappedCommandTapLock = new TapLock();
     }
 
     public bool IsInitializing
@@ -67,10 +67,10 @@ internal class DeveloperOptionsPageViewModel : BindableBase, IInitialize, INavig
         set => SetProperty(ref _developerSettingsMenuItems, value);
     }
 
-    public TapLock SeverSelectionTappedCommandTapLock
+    public TapLock ServerSelectionTappedCommandTapLock
     {
-        get => _severSelectionTappedCommandTapLock;
-        set => SetProperty(ref _severSelectionTappedCommandTapLock, value);
+        get => _serverSelectionTappedCommandTapLock;
+        set => SetProperty(ref _serverSelectionTappedCommandTapLock, value);
     }
 
     public void Initialize(INavigationParameters parameters)
@@ -94,14 +94,14 @@ internal class DeveloperOptionsPageViewModel : BindableBase, IInitialize, INavig
 
     #region Commands
 
-    public DelegateCommand SeverSelectionTappedCommand =>
-        _severSelectionTappedCommand ??= new DelegateCommand(SeverSelectionTappedCommandHandlerTapLock);
+    public DelegateCommand ServerSelectionTappedCommand =>
+        _serverSelectionTappedCommand ??= new DelegateCommand(ServerSelectionTappedCommandHandlerTapLock);
 
     /// <summary>
     /// Same page-wide lock pattern as the backup page: the flag blocks repeat taps while the
     /// navigation is under way and is cleared in finally.
     /// </summary>
-    private void SeverSelectionTappedCommandHandlerTapLock()
+    private void ServerSelectionTappedCommandHandlerTapLock()
     {
         if (_isPageTapLocked)
         {
@@ -114,7 +114,7 @@ internal class DeveloperOptionsPageViewModel : BindableBase, IInitialize, INavig
         {
             try
             {
-                await SeverSelectionTappedCommandTapLock.RunAsync(SeverSelectionTappedCommandHandler);
+                await ServerSelectionTappedCommandTapLock.RunAsync(ServerSelectionTappedCommandHandler);
             }
             finally
             {
@@ -123,7 +123,7 @@ internal class DeveloperOptionsPageViewModel : BindableBase, IInitialize, INavig
         });
     }
     
-    private async Task SeverSelectionTappedCommandHandler()
+    private async Task ServerSelectionTappedCommandHandler()
     {
         // Null until Initialize finishes loading the user, so taps before then do nothing.
         if (_registeredUser is null)
@@ -170,7 +170,7 @@ internal class DeveloperOptionsPageViewModel : BindableBase, IInitialize, INavig
                 Title = LanguageResources.LanguageResource.ServerSelection,
                 SelectedSettingsText = user.Server.AsString(EnumFormat.Description),
                 Icon = MaterialOutlinedIcons.ViewModule,
-                OnTappedCommand = SeverSelectionTappedCommand
+                OnTappedCommand = ServerSelectionTappedCommand
             }
         ];
     }

@@ -162,11 +162,11 @@ internal class FileTransferService(
                 var headerInfo = ByteArrayToObjectConverter.ByteArrayToObject<SYSFILE_HEADER_INFO>(
                     (await transferService.ReadFile(
                         fileLogicalAddress,
-                        16)).data);
+                        DxHeaderSize)).data);
 
                 // Read data
                 var file = await transferService.ReadFile(
-                    (LogicalAddressesEnum)((int)fileLogicalAddress + 16),
+                    (LogicalAddressesEnum)((int)fileLogicalAddress + DxHeaderSize),
                     (int)headerInfo.fileSize);
 
                 // Returns null when the decompressed length does not match expectedFileSize.

@@ -212,10 +212,8 @@ namespace LorviVio.NotificationFlags
                 PublishNotification(remoteAdvertisingPacket.OperatorUuid, "DoorError", "ImbalanceDetected", LanguageResource.DoorNotBalanced);
             }
 
-            // This tests bit 0, the same bit as the obstruction check, so the two alerts fire
-            // together.
-            var runTimeIsGood = (flags1 & 1 << 0) == 0;
-            var runTimeStateChanged = (currentOperator.PreviousFlags1 & 1 << 0) == 0;
+            var runTimeIsGood = (flags1 & 1 << 3) == 0;
+            var runTimeStateChanged = (currentOperator.PreviousFlags1 & 1 << 3) == 0;
             if (!runTimeIsGood && runTimeStateChanged)
             {
                 PublishNotification(remoteAdvertisingPacket.OperatorUuid, "RunTimeExceeded", "RunTimeExceededDescription", LanguageResource.MotorRunTimeLimitOperation);

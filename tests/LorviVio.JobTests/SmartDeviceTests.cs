@@ -138,8 +138,9 @@ public class SmartDeviceTests
     [Fact]
     public void A_battery_fault_in_the_advert_shows_on_the_overlay_raises_a_local_alert_and_lands_in_the_inbox()
     {
-        // Both devices are added and in range, each with a fault: the Dx its battery, the SDO4 SMART a collision.
-        using var phone = PhoneWith(peripherals => { foreach (var peripheral in peripherals) peripheral!["firmware"]!["notificationFlags1"] = 1; });
+        // Both devices are added and in range, each with two faults in one advert: the Dx its battery and mains, the
+        // SDO4 SMART a collision and an imbalance (its run-time bit is clear).
+        using var phone = PhoneWith(peripherals => { peripherals[0]!["firmware"]!["notificationFlags1"] = 3; peripherals[1]!["firmware"]!["notificationFlags1"] = 5; });
         var added = phone.RunAll([.. AddDx, "tap 14", "wait 4"]);
         var transcript = phone.RunAll("wait 2", "tap 17", "wait 2", "back", "tap 12", "wait 2", "tap 8");
         Assert.Matches(@"Image: File: sdo_status_closed.png\s+\[\d+\] Label: Closed", transcript.Split("\n> ")[^5]);
@@ -148,7 +149,27 @@ public class SmartDeviceTests
         var inbox = Phone.Last(transcript);
         Assert.Contains("Dx Battery error: Check battery", added + transcript);
         Assert.Contains("SDO4 SMART Collision: Collision detected", added + transcript);
+        Assert.Contains("Dx Mains: Mains problem", added + transcript);
+        Assert.Contains("SDO4 SMART Door error: Imbalance detected", added + transcript);
+        Assert.DoesNotContain("Run time exceeded", added + transcript);
         Assert.Matches(@"Label: Battery error\s+\[\d+\] Label: Check battery", inbox);
+        Assert.Matches(@"Label: Mains\s+\[\d+\] Label: Mains problem", inbox);
+    }
+
+    [Fact]
+    public void A_user_the_device_no_longer_knows_is_sent_to_the_not_registered_help_at_each_tap()
+    {
+        using var phone = Phone.Registered();
+        phone.Run(AddDx);
+        PhoneWith(peripherals => peripherals[0]!["firmware"]!["users"]![0]!["phoneNumber"] = "+27820000000", phone);
+        using var app = phone.Start();
+        app.Send("wait 2");
+        var screen = app.WaitFor(app.Send("tap 12"), "Open close");
+        var row = Row(screen, "Open close");
+        // The device answers both taps alike (authentication failed).
+        Assert.Contains("=== No devices found page ===", app.SendUntil($"tap {row}", "No devices found page", 20));
+        app.Send("back");
+        Assert.Contains("=== No devices found page ===", app.SendUntil($"tap {row}", "No devices found page", 20));
     }
 
     [Fact]

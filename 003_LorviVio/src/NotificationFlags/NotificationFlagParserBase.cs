@@ -21,10 +21,9 @@ namespace LorviVio.NotificationFlags
         /// </summary>
         public bool UpdatingOperatorFlags = false;
         /// <summary>
-        /// This is set while a notification is being saved. Other notifications during that time
-        /// are published as events only.
+        /// This is held while a notification is being saved, so the saves run one at a time.
         /// </summary>
-        public bool DbThreadMutex = false;
+        public readonly SemaphoreSlim DbThreadMutex = new(1, 1);
 
         public abstract Task Parse(OperatorModel operatorModel, RemoteAdvertisingPacket remoteAdvertisingPacket);
         private protected abstract OperatorStatusModel OperatorStatusMap(RemoteAdvertisingPacket remoteAdvertisingPacket);

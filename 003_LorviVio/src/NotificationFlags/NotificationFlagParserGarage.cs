@@ -423,15 +423,7 @@ namespace LorviVio.NotificationFlags
                 NotificationTextToSpeech = textToSpeechDescription,
             };
 
-            // The in-app event is always published, even when the steps below are skipped.
             _eventAggregator.GetEvent<NotificationGeneratedEvent>().Publish(notification);
-
-            // While a previous notification is still being saved, the local notification, speech
-            // and database save are all skipped for this one.
-            if (DbThreadMutex)
-                return;
-
-            DbThreadMutex = true;
 
             var localNotification = new global::Shiny.Notifications.Notification
             {
@@ -453,10 +445,16 @@ namespace LorviVio.NotificationFlags
 
             _ = Task.Run(async () =>
             {
-                await _bleRemoteDatabase.AddNotificationAsync(notification);
-                // The flag is cleared only after the save finishes, which opens the way for the
-                // next full notification.
-                DbThreadMutex = false;
+                // A save waits for the one before it to finish.
+                await DbThreadMutex.WaitAsync();
+                try
+                {
+                    await _bleRemoteDatabase.AddNotificationAsync(notification);
+                }
+                finally
+                {
+                    DbThreadMutex.Release();
+                }
             });
         }
     }

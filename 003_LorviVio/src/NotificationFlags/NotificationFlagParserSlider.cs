@@ -902,9 +902,8 @@ public class NotificationFlagParserSlider : NotificationFlagParserBase
     }
     
     /// <summary>
-    /// The view model event is always published. The local notification, the speech and the
-    /// database insert run only when no earlier insert is still pending. Notifications raised in
-    /// that window, including the others from the same packet, reach only the view model.
+    /// Each notification is published to the view model, shown, spoken when enabled and stored;
+    /// the database inserts run one at a time.
     /// </summary>
     private protected override void PublishNotification(System.Guid operatorGuid, string title, string description, string textToSpeechDescription, bool isUrgent = false)
     {
@@ -928,12 +927,6 @@ public class NotificationFlagParserSlider : NotificationFlagParserBase
         // publish the notification to the view model
         _eventAggregator.GetEvent<NotificationGeneratedEvent>().Publish(notification);
         
-        // don't raise duplicate notifications
-        if (DbThreadMutex) return;
-        // The flag is raised before the background work starts and is cleared only after the
-        // database insert completes. A failed insert leaves it set.
-        DbThreadMutex = true;
-
         // create the local Shiny notification
         var localNotification = new Notification
         {
@@ -956,10 +949,16 @@ public class NotificationFlagParserSlider : NotificationFlagParserBase
         // store the notification in the db
         _ = Task.Run(async () =>
         {
-            // Clearing the flag after the insert ends the suppression window, so the next
-            // transition is stored and shown again.
-            await _bleRemoteDatabase.AddNotificationAsync(notification);
-            DbThreadMutex = false;
+            // An insert waits for the one before it to finish.
+            await DbThreadMutex.WaitAsync();
+            try
+            {
+                await _bleRemoteDatabase.AddNotificationAsync(notification);
+            }
+            finally
+            {
+                DbThreadMutex.Release();
+            }
         });
     }
     

@@ -64,8 +64,8 @@ public class BleManagerService : IBleManagerService
     private CancellationTokenSource? _connectCancellationToken;
 
     /// <summary>
-    /// Static, so duplicate suppression carries across instances and across connections: a reply
-    /// identical to the last accepted one is dropped even after reconnecting.
+    /// Static, so it is shared across instances. Each remote write clears it, so only a repeat of
+    /// a notification since that write is dropped.
     /// </summary>
     static byte[] _previousPacket; 
 
@@ -270,7 +270,9 @@ public class BleManagerService : IBleManagerService
                 return Array.Empty<byte>();
             }
 
-            // Created before writing so a reply arriving during the write is not lost.
+            // Created before writing so a reply arriving during the write is not lost. The reply to
+            // this write may repeat the previous one's bytes.
+            _previousPacket = null;
             _writeRemoteServiceCompletionSource = new TaskCompletionSource<byte[]>();
             if (_connectedPeripheral != null)
             {
@@ -296,8 +298,8 @@ public class BleManagerService : IBleManagerService
 
     private void RaiseRemotePacketReceived(byte[] bytes)
     {
-        // Repeated identical notifications are ignored entirely: no timer stop, no completion, no
-        // event.
+        // Notifications repeating the last one since the write are ignored entirely: no timer stop,
+        // no completion, no event.
         if (_previousPacket != null && _previousPacket.SequenceEqual(bytes))
         {
             ConsoleLogger.Log($"_previousPacket == bytes");

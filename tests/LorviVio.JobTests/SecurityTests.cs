@@ -16,4 +16,22 @@ public class SecurityTests
 
         Assert.Contains("=== Home ===", phone.Run("type 6 9999", "wait 1", "tap 4", "type 6 1234", "wait 1"));
     }
+
+    [Fact]
+    public void A_pin_that_secure_storage_fails_to_keep_is_not_kept_in_plain_preferences()
+    {
+        using var phone = Phone.Registered();
+        using var app = phone.Start();
+        app.Send("wait 2");
+        // From here on every secure-storage write fails (its file is a folder now).
+        File.Delete(Path.Combine(phone.Dir, "securestorage.json"));
+        Directory.CreateDirectory(Path.Combine(phone.Dir, "securestorage.json"));
+        app.Send("tap 2");
+        app.Send("tap 19");
+        app.Send("tap 6");
+        app.Send("type 6 1234");
+        app.Send("type 6 1234");
+        app.Send("wait 1");
+        Assert.DoesNotContain("1234", File.ReadAllText(Path.Combine(phone.Dir, "preferences.json")));
+    }
 }

@@ -217,8 +217,8 @@ class UserAuthenticationService : IUserAuthenticationService
  
         try
         {
-            // Secure storage comes first; Preferences holds the fallback copy written whenever a
-            // secure write throws, so both must keep using the same key.
+            // Secure storage comes first; Preferences holds the fallback copy written when a secure
+            // write of the first-run defaults throws, so both must keep using the same key.
             userAuthenticationModelString = await _secureStorageService.GetAsync("UserAuthenticationConfig");
         }
         catch (Exception ex)
@@ -283,9 +283,9 @@ class UserAuthenticationService : IUserAuthenticationService
             }
             catch (Exception ex)
             {
+                // This copy holds the PIN, so it is not written to plain preferences; the next read
+                // switches fingerprint off again.
                 _loggerService.LogException(ex.Message, ex);
-
-                Preferences.Set("UserAuthenticationConfig", userAuthenticationModelString);
             }
         }
 
@@ -392,7 +392,11 @@ class UserAuthenticationService : IUserAuthenticationService
         {
             _loggerService.LogException(ex.Message, ex);
 
-            Preferences.Set("UserAuthenticationConfig", serializedAuthenticationModel);
+            // The configuration holds the PIN, so it is not kept in plain preferences instead.
+            return new UserAuthenticationResultModel()
+            {
+                AuthenticationStatus = UserAuthenticationStatusEnum.AuthenticationFailed
+            };
         }
 
         return new UserAuthenticationResultModel()

@@ -1,7 +1,7 @@
 // Plain stand-in for the app's generated _Microsoft.Android.Resource.Designer.ResourceConstant (no Android):
 // the ids of the resources under 003_LorviVio/src/Platforms/Android/Resources and of the app's images
-// (003_LorviVio/src/Resources/Images, drawables under their file names), one constant each. The drawable ids that
-// the car screens write as numbers keep those numbers (named after their use there).
+// (003_LorviVio/src/Resources/Images, drawables under their file names), one constant each. The car screens'
+// drawables keep the ids those screens once wrote as numbers (named after their use there).
 namespace _Microsoft.Android.Resource.Designer
 {
     public partial class ResourceConstant

@@ -81,7 +81,7 @@ namespace LorviVio.Platforms.Android.AndroidAuto.Screens
 
                     _taskManager.InvokeOnMainThread(() =>
                     {
-                        var appIcon = new CarIcon.Builder(IconCompat.CreateWithResource(_carContext, 2131230962)).Build();
+                        var appIcon = new CarIcon.Builder(IconCompat.CreateWithResource(_carContext, Resource.Drawable.car_app_icon)).Build();
 
                         _favouritesTemplate = new MessageTemplate.Builder(Resources.LanguageResources.LanguageResource.CarExceptionMessage)
                             .SetHeaderAction(Action.AppIcon)
@@ -106,7 +106,7 @@ namespace LorviVio.Platforms.Android.AndroidAuto.Screens
             {
                 _loggerService?.LogException("Favourites Screen On Get Template:", ex);
 
-                var appIcon = new CarIcon.Builder(IconCompat.CreateWithResource(_carContext, 2131230962)).Build();
+                var appIcon = new CarIcon.Builder(IconCompat.CreateWithResource(_carContext, Resource.Drawable.car_app_icon)).Build();
 
                 return new MessageTemplate.Builder(Resources.LanguageResources.LanguageResource.CarExceptionMessage)
                     .SetHeaderAction(Action.AppIcon)
@@ -210,10 +210,10 @@ namespace LorviVio.Platforms.Android.AndroidAuto.Screens
         {
             try
             {
-                var refresh = new CarIcon.Builder(IconCompat.CreateWithResource(_carContext, 2131231117))
+                var refresh = new CarIcon.Builder(IconCompat.CreateWithResource(_carContext, Resource.Drawable.car_refresh))
                     .Build();
 
-                var settings = new CarIcon.Builder(IconCompat.CreateWithResource(_carContext, 2131231347))
+                var settings = new CarIcon.Builder(IconCompat.CreateWithResource(_carContext, Resource.Drawable.car_settings))
                     .Build();
 
                 // The settings icon opens the Inbox screen.
@@ -275,7 +275,7 @@ namespace LorviVio.Platforms.Android.AndroidAuto.Screens
                     if (id == null)
                     {
                         carIconBuilder = new CarIcon.Builder(IconCompat.CreateWithResource(_carContext,
-                            2131231498));
+                            Resource.Drawable.mc_default));
                     }
                     else
                     {
@@ -326,7 +326,7 @@ namespace LorviVio.Platforms.Android.AndroidAuto.Screens
                     if (selectedActionIndex == i)
                     {
                         carIcon = new CarIcon.Builder(IconCompat.CreateWithResource(_carContext,
-                                2131231135))
+                                Resource.Drawable.car_pending))
                             .Build();
                     }
 
@@ -364,7 +364,7 @@ namespace LorviVio.Platforms.Android.AndroidAuto.Screens
             {
                 _loggerService?.LogException("Generate Favorites Template:", ex);
 
-                var appIcon = new CarIcon.Builder(IconCompat.CreateWithResource(_carContext, 2131230962)).Build();
+                var appIcon = new CarIcon.Builder(IconCompat.CreateWithResource(_carContext, Resource.Drawable.car_app_icon)).Build();
 
                 _favouritesTemplate = new MessageTemplate.Builder(Resources.LanguageResources.LanguageResource.CarExceptionMessage)
                     .SetHeaderAction(Action.AppIcon)

@@ -60,7 +60,7 @@ namespace LorviVio.Platforms.Android.AndroidAuto.Screens
 
                 if (id == null)
                 {
-                    carIconBuilder = new CarIcon.Builder(IconCompat.CreateWithResource(_carContext, 2131231498));
+                    carIconBuilder = new CarIcon.Builder(IconCompat.CreateWithResource(_carContext, Resource.Drawable.mc_default));
                 }
                 else
                 {
@@ -80,7 +80,7 @@ namespace LorviVio.Platforms.Android.AndroidAuto.Screens
             {
                 _loggerService?.LogException("OnGetTemplate Exception", ex);
 
-                var appIcon = new CarIcon.Builder(IconCompat.CreateWithResource(_carContext, 2131230962)).Build();
+                var appIcon = new CarIcon.Builder(IconCompat.CreateWithResource(_carContext, Resource.Drawable.car_app_icon)).Build();
 
                 return new MessageTemplate.Builder(Resources.LanguageResources.LanguageResource.CarExceptionMessage)
                     .SetHeaderAction(Action.AppIcon)

@@ -74,7 +74,7 @@ namespace LorviVio.Platforms.Android.AndroidAuto.Screens
             {
                 _loggerService?.LogException("OnGetTemplate Exception", ex);
 
-                var appIcon = new CarIcon.Builder(IconCompat.CreateWithResource(_carContext, 2131230962)).Build();
+                var appIcon = new CarIcon.Builder(IconCompat.CreateWithResource(_carContext, Resource.Drawable.car_app_icon)).Build();
 
                 return new MessageTemplate.Builder(Resources.LanguageResources.LanguageResource.CarExceptionMessage)
                     .SetHeaderAction(Action.AppIcon)
@@ -92,10 +92,10 @@ namespace LorviVio.Platforms.Android.AndroidAuto.Screens
                 // for good once new ones push them past the limit.
                 _notificationList = _notificationList?.Take(30).ToList();
 
-                var refreshActionIcon = new CarIcon.Builder(IconCompat.CreateWithResource(_carContext, 2131231128))
+                var refreshActionIcon = new CarIcon.Builder(IconCompat.CreateWithResource(_carContext, Resource.Drawable.car_refresh_alt))
                     .Build();
 
-                var settingsActionIcon = new CarIcon.Builder(IconCompat.CreateWithResource(_carContext, 2131231117))
+                var settingsActionIcon = new CarIcon.Builder(IconCompat.CreateWithResource(_carContext, Resource.Drawable.car_refresh))
                     .Build();
 
                 // Despite the variable names, this action goes to Favourites and the next one goes
@@ -138,7 +138,7 @@ namespace LorviVio.Platforms.Android.AndroidAuto.Screens
 
                             if (id == null)
                             {
-                                var carIconBuilder = new CarIcon.Builder(IconCompat.CreateWithResource(_carContext, 2131231498));
+                                var carIconBuilder = new CarIcon.Builder(IconCompat.CreateWithResource(_carContext, Resource.Drawable.mc_default));
                                 carIcon = carIconBuilder.Build();
                             }
                             else
@@ -182,7 +182,7 @@ namespace LorviVio.Platforms.Android.AndroidAuto.Screens
             {
                 _loggerService?.LogException("Generate Inbox Template Exception", ex);
 
-                var appIcon = new CarIcon.Builder(IconCompat.CreateWithResource(_carContext, 2131230962)).Build();
+                var appIcon = new CarIcon.Builder(IconCompat.CreateWithResource(_carContext, Resource.Drawable.car_app_icon)).Build();
 
                 _inboxTemplate = new MessageTemplate.Builder(Resources.LanguageResources.LanguageResource.CarExceptionMessage)
                     .SetHeaderAction(Action.AppIcon)

@@ -221,7 +221,7 @@ internal class AndroidAutoOperatorScreen : Screen
 				if (selectedActionIndex == index)
 				{
 					imageBuilder = new CarIcon.Builder(
-						IconCompat.CreateWithResource(_carContext, 2131231135)
+						IconCompat.CreateWithResource(_carContext, Resource.Drawable.car_pending)
 						);
 				}
 

@@ -40,8 +40,6 @@ namespace Android.App
 
         public virtual Android.Views.View? CurrentFocus => null;
 
-        public virtual Android.Views.Window? Window { get; } = new Android.Views.Window ();
-
         protected virtual void OnCreate (Bundle? savedInstanceState)
         {
             JavaCalls.Record ("android/app/Activity", "onCreate.(Landroid/os/Bundle;)V", this, savedInstanceState);

@@ -1,6 +1,5 @@
 // Plain stand-in for Mono.Android's Android.Views.InputMethods.InputMethodManager (no Android): the soft
-// keyboard; hiding it is recorded.
-using Android.OS;
+// keyboard; showing it is recorded.
 using Android.Runtime;
 using Java.Interop;
 
@@ -9,15 +8,15 @@ namespace Android.Views.InputMethods
     [Register ("android/view/inputmethod/InputMethodManager", DoNotGenerateAcw = true)]
     public sealed class InputMethodManager : Java.Lang.Object
     {
-        public bool HideSoftInputFromWindow (IBinder? windowToken, [GeneratedEnum] HideSoftInputFlags flags)
+        public bool ShowSoftInput (Android.Views.View? view, [GeneratedEnum] ShowFlags flags)
         {
-            JavaCalls.Record ("android/view/inputmethod/InputMethodManager", "hideSoftInputFromWindow.(Landroid/os/IBinder;I)Z", this, windowToken, (int) flags);
-            return windowToken != null;
+            JavaCalls.Record ("android/view/inputmethod/InputMethodManager", "showSoftInput.(Landroid/view/View;I)Z", this, view, (int) flags);
+            return view != null;
         }
     }
 
-    public enum HideSoftInputFlags
+    public enum ShowFlags
     {
-        None = 0,
+        Implicit = 1,
     }
 }

@@ -1,11 +1,8 @@
-// Plain stand-in for Mono.Android's Android.Views.View, ViewStates and Window (no Android): a native view
-// of the plain host with an id, child views found by id, a background tint and focus; clearing focus is
-// recorded.
+// Plain stand-in for Mono.Android's Android.Views.View and ViewStates (no Android): a native view of the
+// plain host with an id, child views found by id and a background tint.
 using System.Collections.Generic;
 using Android.Content.Res;
-using Android.OS;
 using Android.Runtime;
-using Java.Interop;
 
 namespace Android.Views
 {
@@ -18,8 +15,6 @@ namespace Android.Views
 
         public virtual ColorStateList? BackgroundTintList { get; set; }
 
-        public IBinder? WindowToken { get; } = new Binder ();
-
         public View? FindViewById (int id)
         {
             if (Id == id)
@@ -29,11 +24,6 @@ namespace Android.Views
                     return found;
             return null;
         }
-
-        public virtual void ClearFocus ()
-        {
-            JavaCalls.Record ("android/view/View", "clearFocus.()V", this);
-        }
     }
 
     public enum ViewStates
@@ -41,11 +31,5 @@ namespace Android.Views
         Visible = 0,
         Invisible = 4,
         Gone = 8,
-    }
-
-    [Register ("android/view/Window", DoNotGenerateAcw = true)]
-    public class Window : Java.Lang.Object
-    {
-        public View DecorView { get; } = new View ();
     }
 }

@@ -13,17 +13,13 @@ public class KeyboardService : IKeyboardService
    {
       try
       {
-         // Despite its name this hides the keyboard and clears focus.
          if (Application.Context.GetSystemService(Context.InputMethodService) is not InputMethodManager inputManager)
             return;
 
-         var activity = Platform.CurrentActivity;
-         var windowToken = activity?.CurrentFocus?.WindowToken;
-         // A null window token is passed through when nothing has focus.
-         inputManager.HideSoftInputFromWindow(windowToken, 0);
-
-         if (activity == null) return;
-         activity.Window?.DecorView.ClearFocus();
+         // The keyboard types into the focused view; with nothing focused it is not shown.
+         var focusedView = Platform.CurrentActivity?.CurrentFocus;
+         if (focusedView == null) return;
+         inputManager.ShowSoftInput(focusedView, ShowFlags.Implicit);
       }
       catch (Exception ex)
       {

@@ -164,16 +164,14 @@ namespace LorviVio.Platforms.Android.AndroidAuto.Sessions
         /// Exceptions are logged and swallowed so a failed restart never reaches the event
         /// publisher.
         /// </summary>
-        private void RestartBleAdapter()
+        private async void RestartBleAdapter()
         {
             try
             {
                 if ( _bluetoothManager != null )
                 {
                     _bluetoothManager?.Adapter?.Disable();
-                    // The returned task is not awaited, so this line does not pause between
-                    // Disable and Enable.
-                    Task.Delay(2000);
+                    await Task.Delay(2000);
                     _bluetoothManager?.Adapter?.Enable();
                 }
             }

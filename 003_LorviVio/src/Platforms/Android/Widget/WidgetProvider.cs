@@ -244,15 +244,15 @@ public class WidgetProvider : AppWidgetProvider
         }
     }
 
-    // Favourites and views are built once and shared by all instances; only the size adjustments
-    // differ for each id.
+    // Favourites are read once for all instances; each id gets its own views, since its size
+    // adjustments are posted after the loop has moved on.
     public static void Update(Context context, AppWidgetManager appWidgetManager, int[] appWidgetIds)
     {
         var favorites = SetupFavoriteTriggers();
-        var widgetView = BuildRemoteViews(context, favorites);
 
         foreach (var appWidgetId in appWidgetIds)
         {
+            var widgetView = BuildRemoteViews(context, favorites);
             var appWidgetOptions = appWidgetManager.GetAppWidgetOptions(appWidgetId);
 
             ResizeViews(context, appWidgetManager, appWidgetOptions, appWidgetId, favorites, widgetView);
